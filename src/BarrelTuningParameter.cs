@@ -1,0 +1,9 @@
+public class BarrelTuningParameters : RatioParameters<BarrelTuningParameter>
+{
+}
+
+[System.Serializable]
+public class BarrelTuningParameter : RatioParameter
+{
+
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class CircusBallPathNode : MonoBehaviour
+{
+    void Awake()
+    {
+
+    }
+
+    private void OnDrawGizmos()
+    {
+
+    }
+}

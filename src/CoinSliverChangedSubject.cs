@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class CoinSliverChangedSubject : Subject
+{
+
+    public delegate void EventHandler();
+    private EventHandler m_onNotify;
+
+    public event EventHandler OnNotify
+    {
+        add
+        {
+            m_onNotify += value;
+            value();
+        }
+        remove
+        {
+            m_onNotify -= value;
+        }
+    }
+
+    public override void Notify()
+    {
+        if (m_onNotify != null)
+        {
+            m_onNotify();
+        }
+    }
+}

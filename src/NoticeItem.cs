@@ -1,0 +1,9 @@
+public class NoticeItem : UnityEngine.MonoBehaviour
+{
+	private void Start()
+	{
+	}
+	private void Update()
+	{
+	}
+}

@@ -1,0 +1,50 @@
+using System;
+using UnityEngine;
+using UnityEngine.Audio;
+
+public class SkillDreamland : SkillBase
+{
+	public GameObject m_dreamland;
+
+	public AudioMixerGroup m_audioMixer;
+
+	public Vector3 m_offset = Vector3.zero;
+
+	private void Start()
+	{
+		this.Init();
+	}
+
+	private void Init()
+	{
+		GameObject gameObject = Camera.main.gameObject;
+		GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this.m_dreamland);
+		if (gameObject && gameObject2)
+		{
+			gameObject2.transform.SetParent(gameObject.transform);
+			gameObject2.transform.localPosition = this.m_offset;
+			gameObject2.transform.localScale = Vector3.one;
+		}
+		GameObject global = Singleton<GameManager>.Instance().GetGlobal();
+		if (global)
+		{
+			global.GetComponent<AudioSource>().outputAudioMixerGroup = this.m_audioMixer;
+			global.GetComponent<AudioSource>().Play();
+		}
+	}
+
+	private void OnDestroy()
+	{
+		Transform transform = Camera.main.gameObject.transform.Find("CameraEffectsClouds(Clone)");
+		if (transform != null)
+		{
+			UnityEngine.Object.Destroy(transform.gameObject);
+		}
+		GameObject global = Singleton<GameManager>.Instance().GetGlobal();
+		if (global)
+		{
+			global.GetComponent<AudioSource>().outputAudioMixerGroup = null;
+			global.GetComponent<AudioSource>().Play();
+		}
+	}
+}

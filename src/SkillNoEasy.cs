@@ -1,0 +1,6 @@
+using UnityEngine;
+using Random = UnityEngine.Random;
+
+public class SkillNoEasy : SkillBase 
+{
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public abstract class Subject : MonoBehaviour {
+	public abstract void Notify();
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class TestShop : MonoBehaviour {
+
+	public void ClickBtnPurchaseCoin(){
+	}
+
+	public void ClickBtnPurchaseKey(){
+	}
+}

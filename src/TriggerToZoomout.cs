@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class TriggerToZoomout : Trigger
+{
+    [SerializeField]
+    private float kCameraZoomOutSize = 4.8f;
+    [SerializeField]
+    private float kCameraZoomOutSmoothTime = 0.5f;
+
+    void Awake()
+    {
+        m_isTriggered = false;
+    }
+
+    void OnTriggerExit2D(Collider2D other)
+    {
+        if (other.gameObject.CompareTag("Player") && m_isTriggered == false)
+        {
+		    CharacterBase character = other.gameObject.GetComponentInParent<CharacterBase>();
+			if (character == GameController.Instance().GetCharacter()) {
+				m_isTriggered = true;
+				CameraFollow.ZoomOut(kCameraZoomOutSize,kCameraZoomOutSmoothTime);
+			}
+        }
+    }
+}
