@@ -2076,7 +2076,7 @@ public class CharacterBase : MonoBehaviour
 			} else if (deathCause == eCharacterDeathCause.DEATH_CAUSE_ZIPLINE) {
 				ZiplineHook ziplineHook = this.GetZiplineHook();
 				if (ziplineHook) {
-					ziplineHook.Unlock ();
+					ziplineHook.Unlock (false);
 					ZiplineTourRoom.SetStateOnZiplineDeath (this);
 
 					SingletonBehaviour<AudioManager>.Instance().Play(m_soundHitOtherCharacter, transform.position);

@@ -968,7 +968,7 @@ public class GameController : SingletonBehaviour<GameController> {
 			} else if (m_currentGameState == eGameState.PLAYING) {
 				int gameBGMRandomCount = UnityEngine.Random.Range(0, 3);
 				if (m_isUseRandomBGM && m_lastGameState != eGameState.PAUSE && m_lastGameState != eGameState.COMMON_PAUSE) {
-					PlaySound((cfgSounds.SoundID)(cfgSounds.SoundID.BGM_GAME_1 + gameBGMRandomCount), true, 0);
+					PlaySound((cfgSounds.SoundID)(cfgSounds.SoundID.BGM_SPEED_1A + gameBGMRandomCount), true, 0);
 				}
 				LeaveBatterySaving();
 			}

@@ -5,6 +5,13 @@ public class Killer : MonoBehaviour
 {
 	const string MESSAGE_KILLED_CHARACTER = "KilledTheCharacter";
 
+	// killers told apart by their death cause
+	public enum KillerType
+	{
+		BEE_NEST = (int)CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE,
+		BEE_COUPLE = (int)CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE,
+	}
+
 	[SerializeField]
 	protected CharacterBase.eCharacterDeathCause deathCause;
 

@@ -53,7 +53,7 @@ public class SkillHoleUp : SkillBase
             if (m_lockCount == 0)
             {
 				m_host.SetAnimation(CharacterBase.eAnimationPriority.PRIORITY_SKILL,HIDEANIMATION, false);
-				m_host.AddAnimation(CharacterBase.eAnimationPriority.PRIORITY_SKILL,HIDEINANIMATION, true);
+				m_host.AddAnimation(CharacterBase.eAnimationPriority.PRIORITY_SKILL,HIDEINANIMATION, true, 0);
             }
             m_lockCount++;
         }
@@ -67,7 +67,7 @@ public class SkillHoleUp : SkillBase
             if (m_lockCount == 0)
             {
                 m_host.SetAnimation(CharacterBase.eAnimationPriority.PRIORITY_SKILL,HIDEUPANIMATION, false);
-                m_host.AddAnimation(CharacterBase.eAnimationPriority.PRIORITY_DEFAULT, "run", true);
+                m_host.AddAnimation(CharacterBase.eAnimationPriority.PRIORITY_DEFAULT, "run", true, 0);
             }
         }
     }
@@ -80,7 +80,7 @@ public class SkillHoleUp : SkillBase
         if (m_count <= 0)
         {
             m_host.SetAnimation(CharacterBase.eAnimationPriority.PRIORITY_SKILL,HIDEUPANIMATION, false);
-            m_host.AddAnimation(CharacterBase.eAnimationPriority.PRIORITY_DEFAULT, "run", true);
+            m_host.AddAnimation(CharacterBase.eAnimationPriority.PRIORITY_DEFAULT, "run", true, 0);
             return;
         }
     }

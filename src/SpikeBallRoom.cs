@@ -365,7 +365,7 @@ public class SpikeBallRoom : RoomBase
                 }
                 else if (t.CanAutoChangeDirection)
                 {
-                    if (t.m_direction == SpikeBall.Direction.Left)
+                    if (t.m_direction == SpikeBall.eDirection.DIRECTION_LEFT)
                     {
                         position.x = m_cameraTarget.position.x + t.GetLeft;
                     }
@@ -376,7 +376,7 @@ public class SpikeBallRoom : RoomBase
                 }
                 else
                 {
-                    if (t.m_direction == SpikeBall.Direction.Left)
+                    if (t.m_direction == SpikeBall.eDirection.DIRECTION_LEFT)
                     {
                         position.x = m_cameraTarget.position.x + t.GetLeft;
                     }

@@ -60,7 +60,7 @@ public class TransformRoom : Room {
 
     public void SetStatus(RoomStatus currentStatus) {
         status = currentStatus;
-        Character character = SingletonBehaviour<GameController>.Instance().GetCharacter();
+        CharacterBase character = SingletonBehaviour<GameController>.Instance().GetCharacter();
         if (character.transform.position.x > transform.position.x + 2f) {
             return;
         }

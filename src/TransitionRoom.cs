@@ -257,7 +257,7 @@ public class TransitionRoom : RoomBase
 			DifficultyCurve.Data difficultyData = nextRoom.GetDifficultyCurveData();
 			SingletonBehaviour<GameController>.Instance().SetGameSpeedUp(difficultyData);
 			SingletonBehaviour<GameController>.Instance().PlaySound(
-				cfgSounds.SoundID.BGM_SPECIAL, true);
+				cfgSounds.SoundID.BGM_SPECIAL, true, 0);
 			Helper.GetGameController().PlayCameraVfx(difficultyData.m_vfx);
 			SingletonBehaviour<AudioManager>.Instance().Play(m_soundPointStop, transform);
 		}

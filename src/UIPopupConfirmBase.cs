@@ -13,8 +13,8 @@ public class UIPopupConfirmBase : MonoBehaviour
     [SerializeField] protected Image m_bgImg;
     [SerializeField] protected Image m_confirmIcon;
 
-    public Action onClickCancel;
-    public Action onClickConfirm;
+    public System.Action onClickCancel;
+    public System.Action onClickConfirm;
 
     [SerializeField] private bool m_isAutoDestroy;
 

@@ -244,7 +244,7 @@ public class UIRooms : MonoBehaviour
         rM.InitCurRooms();
 
         //reload next room
-        SingletonBehaviour<GameController>.Instance().ReloadNextRoomInMainRoom();
+        SingletonBehaviour<GameController>.Instance().ReloadNextRoomInMainRoom(null);
         
         GameObject uiPowMask = GameObject.Find("BtnMask");
         if (uiPowMask != null)

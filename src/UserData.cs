@@ -53,8 +53,8 @@ public class UserData : Singleton<UserData>
     private int m_goldGiftCount;
     private int m_giftType;
     private CoinChangedSubject m_coinChangedSubject;
-    private PresentChangedSubject m_presentChangedSubject;
-    private GoldPresentChangedSubject m_goldPresentChangedSubject;
+    private PresentInGameChangedSubject m_presentChangedSubject;
+    private GoldPresentInGameChangedSubject m_goldPresentChangedSubject;
     private int m_freeReviveUsed;
 
     public void Init()
@@ -66,8 +66,8 @@ public class UserData : Singleton<UserData>
 		}
         // register user data's subjects
         m_coinChangedSubject = SubjectManager.Instance().GetSubject<CoinChangedSubject>();
-        m_presentChangedSubject = SubjectManager.Instance().GetSubject<PresentChangedSubject>();
-        m_goldPresentChangedSubject = SubjectManager.Instance().GetSubject<GoldPresentChangedSubject>();
+        m_presentChangedSubject = SubjectManager.Instance().GetSubject<PresentInGameChangedSubject>();
+        m_goldPresentChangedSubject = SubjectManager.Instance().GetSubject<GoldPresentInGameChangedSubject>();
 
         Load();
     }

@@ -167,7 +167,7 @@ public class ZiplineTourRoom : RoomBase
                     if (hook)
                     {
                         hook.SetSpeed(speed);
-                        hook.SetPlayer(player);
+                        hook.SetPlayer(player, true);
                         var switchLaneComp = character.GetComponent<ZiplineEnemySwitchLane>();
                         if (switchLaneComp)
                             switchLaneComp.Init(hook);

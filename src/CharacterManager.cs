@@ -1,0 +1,667 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The character table and the player's characters: unlocked, selected, level and skin, cooldown after
+/// a death and the free wake-up. State is kept in PlayerPrefsX under the keys the cloud restore writes
+/// (UserData.UpdateUserData).
+/// </summary>
+public class CharacterManager : Singleton<CharacterManager>
+{
+    #region Keys
+
+    const string KEY_OWNED = "CurrentOwnedCharacter_";
+    const string KEY_LEVEL = "CharacterIndex_{0}_Level_";
+    const string KEY_DEATHS = "NumberDeaths";
+    const string KEY_SKIN = "CharacterSelectedSkin_";
+    const string KEY_COLDDOWN_REMAINING = "CharacterIndex_{0}_ColdDowmRemaining";
+    const string KEY_COLDDOWN_LASTTIME = "CharacterIndex_{0}_ColdDowmLastTime";
+    const string KEY_SELECTED = "SelectedCharacter";
+    const string KEY_FREE_REGEN = "CharacterFreeRegen";
+
+    #endregion
+
+    public const int MAX_LEVEL = 3;
+    const string RESOURCE_PATH_PREFIX = "Characters/";
+
+    #region Table
+
+    // index, name, prefab, rarity, skill id, unlocked at start, rare room (0: none)
+    static readonly object[][] CHARACTER_TABLE = new object[][]
+    {
+        new object[] { 101, "Proto",        "Proto",        1, 0,  true,  0 },
+        new object[] { 102, "Sprinter",     "Sprinter",     1, 4,  false, 0 },
+        new object[] { 103, "Hopper",       "Hopper",       1, 2,  false, 0 },
+        new object[] { 104, "Coiny",        "Coiny",        1, 7,  false, 0 },
+        new object[] { 105, "Guardian",     "Guardian",     1, 1,  false, 0 },
+        new object[] { 106, "Turbit",       "Turbit",       2, 5,  false, 0 },
+        new object[] { 107, "Proton",       "Proton",       1, 24, true,  0 },
+        new object[] { 108, "Flower",       "Flower",       2, 8,  false, 0 },
+        new object[] { 109, "Stone",        "Stone",        2, 6,  false, 0 },
+        new object[] { 110, "Cutter",       "Cutter",       3, 9,  false, 0 },
+        new object[] { 111, "Duster",       "Duster",       3, 10, false, 11 },
+        new object[] { 112, "Moose",        "Moose",        2, 15, false, 0 },
+        new object[] { 113, "BirdNana",     "BirdNana",     3, 13, false, 0 },
+        new object[] { 114, "IceQueen",     "IceQueen",     3, 14, false, 0 },
+        new object[] { 115, "Matchstick",   "Matchstick",   2, 20, false, 0 },
+        new object[] { 116, "OctopusBaby",  "OctopusBaby",  3, 21, false, 0 },
+        new object[] { 117, "Cactus",       "Cactus",       2, 22, false, 0 },
+        new object[] { 118, "Fisher",       "Fisher",       2, 25, false, 0 },
+        new object[] { 119, "Shroom",       "Shroom",       2, 26, false, 0 },
+        new object[] { 120, "Magnet",       "Magnet",       2, 23, false, 0 },
+        new object[] { 127, "Monkey",       "Monkey",       1, 3,  false, 0 },
+        new object[] { 128, "HunFung",      "HunFung",      3, 11, false, 9 },
+        new object[] { 150, "QiXi",         "QiXi",         3, 16, false, 0 },
+        new object[] { 151, "Ghosty",       "Ghosty",       3, 12, false, 9 },
+        new object[] { 155, "Gifty",        "Gifty",        3, 17, false, 0 },
+        new object[] { 158, "Santa",        "Santa",        3, 16, false, 0 },
+        new object[] { 159, "Elf",          "Elf",          3, 18, false, 0 },
+    };
+
+    // skill id, component, attribute key, value at level 1..MAX_LEVEL (a skill may have several rows)
+    static readonly object[][] SKILL_TABLE = new object[][]
+    {
+        new object[] { 1,  "SkillShield",             "RoomCount",        new float[] { 1f, 2f, 3f } },
+        new object[] { 2,  "SkillAgainJump",          "Count",            new float[] { 1f, 1f, 2f } },
+        new object[] { 3,  "SkillEscapeChaser",       "Count",            new float[] { 1f, 2f, 3f } },
+        new object[] { 4,  "SkillSpeedUp",            "Ratio",            new float[] { 0.1f, 0.15f, 0.2f } },
+        new object[] { 5,  "SkillShell",              "NumberRange",      new float[] { 1f, 2f, 3f } },
+        new object[] { 6,  "SkillStoneSkin",          "NumberRange",      new float[] { 1f, 2f, 3f } },
+        new object[] { 7,  "SkillDoubleCoin",         "Ratio",            new float[] { 2f, 2f, 3f } },
+        new object[] { 8,  "SkillDropGift",           "Ratio",            new float[] { 0.1f, 0.2f, 0.3f } },
+        new object[] { 9,  "SkillRevive",             "RatioRevive",      new float[] { 1f, 1f, 1f } },
+        new object[] { 9,  "SkillRevive",             "RatioExtraRevive", new float[] { 0f, 0.1f, 0.2f } },
+        new object[] { 10, "SkillEatDust",            "NumberRange",      new float[] { 1f, 2f, 3f } },
+        new object[] { 11, "SkillRepelGhost",         "NumberRange",      new float[] { 2f, 3f, 4f } },
+        new object[] { 11, "SkillRepelGhost",         "BonusScore",       new float[] { 1f, 2f, 3f } },
+        new object[] { 12, "SkillGhostForm",          "Count",            new float[] { 10f, 8f, 6f } },
+        new object[] { 13, "SkillBirdNana",           "RatioRevive",      new float[] { 0.5f, 0.6f, 0.7f } },
+        new object[] { 13, "SkillBirdNana",           "RatioExtraRevive", new float[] { 0f, 0.1f, 0.2f } },
+        new object[] { 14, "SkillIceQueen",           "NumberRange",      new float[] { 3f, 3f, 2f } },
+        new object[] { 14, "SkillIceQueen",           "NumberRoom",       new float[] { 1f, 2f, 3f } },
+        new object[] { 15, "SkillMoose",              "NumberRange",      new float[] { 2f, 3f, 4f } },
+        new object[] { 16, "SkillEnemyChangePresent", "RatioPresent",     new float[] { 0.2f, 0.3f, 0.4f } },
+        new object[] { 17, "SkillCNYDog",             "NumberRange",      new float[] { 3f, 3f, 3f } },
+        new object[] { 17, "SkillCNYDog",             "BonusScore",       new float[] { 1f, 2f, 3f } },
+        new object[] { 18, "SkillHoleUp",             "Count",            new float[] { 1f, 2f, 3f } },
+        new object[] { 19, "SkillRepelSlime",         "NumberRange",      new float[] { 2f, 3f, 4f } },
+        new object[] { 19, "SkillRepelSlime",         "Distance",         new float[] { 1f, 2f, 3f } },
+        new object[] { 20, "SkillEatFire",            "NumberRange",      new float[] { 1f, 2f, 3f } },
+        new object[] { 21, "SkillBirthKid",           "Count",            new float[] { 1f, 1f, 2f } },
+        new object[] { 22, "SkillCactus",             "Count",            new float[] { 1f, 1f, 2f } },
+        new object[] { 23, "SkillImproveCoin",        "Ratio",            new float[] { 0.3f, 0.5f, 0.7f } },
+        new object[] { 24, "SkillScoreMultiple",      "BonusScore",       new float[] { 1f, 2f, 3f } },
+        new object[] { 25, "SkillEatFish",            "NumberRange",      new float[] { 3f, 4f, 5f } },
+        new object[] { 26, "SkillShroom",             "NumberRange",      new float[] { 1f, 2f, 3f } },
+    };
+
+    // per rarity 1..3: bonus score percent per level, seconds of cooldown, coins to wake up
+    static readonly float[] BONUS_PER_LEVEL = { 5f, 10f, 15f };
+    static readonly float[] COLDDOWN_TIME = { 300f, 600f, 900f };
+    static readonly int[] REVIVE_COST = { 100, 200, 300 };
+
+    #endregion
+
+    #region Nested types
+
+    public class CharacterSkill
+    {
+        public class SkillLevel
+        {
+            public int m_level;
+            public Dictionary<string, float> m_skillAttributes = new Dictionary<string, float>();
+        }
+
+        public int m_skillId;
+        public string m_componentName;
+        public List<SkillLevel> m_levels = new List<SkillLevel>();
+
+        public SkillLevel GetLevel(int level)
+        {
+            if (m_levels.Count == 0)
+            {
+                return null;
+            }
+            int i = Mathf.Clamp(level, 1, m_levels.Count) - 1;
+            return m_levels[i];
+        }
+    }
+
+    public class CharacterInfo
+    {
+        public delegate void CoolDownDelegate(float remainingTime);
+
+        public int m_index;
+        public string m_name;
+        public string m_prefabName;
+        public string m_uiTexture;
+        public int m_skillId;
+        public int m_level = 1;
+        public bool m_isUnlocked;
+        public bool m_isInitUnlocked;
+        public int m_totalDeaths;
+        public int _selectedSkinIdx;
+        public int m_reviveCost;
+        public float m_coldDownTime;
+        public bool m_isColdDown;
+        /// <summary>Seconds left at m_coldDownLastTime.</summary>
+        public float m_coldDownRemainingTime;
+        public DateTime m_coldDownLastTime = DateTime.Now;
+        public int m_rareRoom;
+        protected int m_rarity = 1;
+        protected string[] m_skinIcons;
+
+        public event CoolDownDelegate OnCoolDownUpdate;
+        public event System.Action OnCoolDownEnd;
+
+        public int RarityLevel
+        {
+            get { return m_rarity; }
+        }
+
+        public string[] SkinIcons
+        {
+            get { return m_skinIcons; }
+        }
+
+        public int SelectedSkinIndex
+        {
+            get { return _selectedSkinIdx; }
+            set
+            {
+                _selectedSkinIdx = Mathf.Clamp(value, 0, m_level - 1);
+                PlayerPrefsX.SetIntArray(KEY_SKIN + m_index, new int[] { _selectedSkinIdx });
+            }
+        }
+
+        /// <summary>The skill level follows the character level.</summary>
+        public int SkillLevel
+        {
+            get { return m_level; }
+        }
+
+        public CharacterInfo(int index, string name, string prefabName, int rarity, int skillId, bool initUnlocked, int rareRoom)
+        {
+            m_index = index;
+            m_name = name;
+            m_prefabName = prefabName;
+            m_uiTexture = "UI/Characters/" + prefabName;
+            m_rarity = rarity;
+            m_skillId = skillId;
+            m_isInitUnlocked = initUnlocked;
+            m_rareRoom = rareRoom;
+            m_coldDownTime = COLDDOWN_TIME[rarity - 1];
+            m_reviveCost = REVIVE_COST[rarity - 1];
+            m_skinIcons = new string[MAX_LEVEL];
+            for (int i = 0; i < MAX_LEVEL; ++i)
+            {
+                m_skinIcons[i] = prefabName + "_skin" + i;
+            }
+        }
+
+        public void Load()
+        {
+            m_isUnlocked = PlayerPrefsX.GetInt(KEY_OWNED + m_index, m_isInitUnlocked ? 1 : 0) == 1;
+            m_level = Mathf.Clamp(PlayerPrefsX.GetInt(string.Format(KEY_LEVEL, m_index), 1), 1, MAX_LEVEL);
+            m_totalDeaths = PlayerPrefsX.GetInt(KEY_DEATHS + m_index, 0);
+            int[] skins = PlayerPrefsX.GetIntArray(KEY_SKIN + m_index);
+            _selectedSkinIdx = (skins != null && skins.Length > 0) ? Mathf.Clamp(skins[0], 0, m_level - 1) : 0;
+
+            m_coldDownRemainingTime = PlayerPrefsX.GetFloat(string.Format(KEY_COLDDOWN_REMAINING, m_index), 0f);
+            DateTime lastTime;
+            if (DateTime.TryParse(PlayerPrefsX.GetString(string.Format(KEY_COLDDOWN_LASTTIME, m_index), string.Empty), out lastTime))
+            {
+                m_coldDownLastTime = lastTime;
+            }
+            m_isColdDown = m_coldDownRemainingTime > 0f;
+            if (m_isColdDown && GetColdDownRemainingTime() <= 0f)
+            {
+                ClearColdDown();
+            }
+        }
+
+        public string GetCharName()
+        {
+            return m_name;
+        }
+
+        /// <summary>Extra score in percent given at the end of a run.</summary>
+        public float GetBonusNumber()
+        {
+            return BONUS_PER_LEVEL[m_rarity - 1] * m_level;
+        }
+
+        public bool IsEmpty()
+        {
+            return string.IsNullOrEmpty(m_prefabName);
+        }
+
+        public bool IsMaxLevel()
+        {
+            return m_level >= MAX_LEVEL;
+        }
+
+        public bool IsColdDown()
+        {
+            return m_isColdDown;
+        }
+
+        public float GetColdDownRemainingTime()
+        {
+            if (!m_isColdDown)
+            {
+                return 0f;
+            }
+            float passed = (float)(DateTime.Now - m_coldDownLastTime).TotalSeconds;
+            return Mathf.Max(0f, m_coldDownRemainingTime - passed);
+        }
+
+        public void ColdDown()
+        {
+            m_isColdDown = true;
+            m_coldDownRemainingTime = m_coldDownTime;
+            m_coldDownLastTime = DateTime.Now;
+            m_totalDeaths++;
+            PlayerPrefsX.SetInt(KEY_DEATHS + m_index, m_totalDeaths);
+            SaveColdDown();
+        }
+
+        public void ClearColdDown()
+        {
+            bool wasColdDown = m_isColdDown;
+            m_isColdDown = false;
+            m_coldDownRemainingTime = 0f;
+            m_coldDownLastTime = DateTime.Now;
+            SaveColdDown();
+            if (wasColdDown && OnCoolDownEnd != null)
+            {
+                OnCoolDownEnd();
+            }
+        }
+
+        /// <summary>Called each second by the cooldown timer while cooling down.</summary>
+        public void UpdateColdDown()
+        {
+            if (!m_isColdDown)
+            {
+                return;
+            }
+            float remaining = GetColdDownRemainingTime();
+            if (remaining <= 0f)
+            {
+                ClearColdDown();
+                return;
+            }
+            if (OnCoolDownUpdate != null)
+            {
+                OnCoolDownUpdate(remaining);
+            }
+        }
+
+        void SaveColdDown()
+        {
+            PlayerPrefsX.SetFloat(string.Format(KEY_COLDDOWN_REMAINING, m_index), m_coldDownRemainingTime);
+            PlayerPrefsX.SetString(string.Format(KEY_COLDDOWN_LASTTIME, m_index), m_coldDownLastTime.ToString());
+        }
+
+        public void SetUnlocked(bool unlocked)
+        {
+            m_isUnlocked = unlocked;
+            PlayerPrefsX.SetInt(KEY_OWNED + m_index, unlocked ? 1 : 0);
+        }
+
+        /// <summary>One level up; each level brings its skin, which becomes the selected one.</summary>
+        public bool LevelUp()
+        {
+            if (IsMaxLevel())
+            {
+                return false;
+            }
+            m_level++;
+            PlayerPrefsX.SetInt(string.Format(KEY_LEVEL, m_index), m_level);
+            SelectedSkinIndex = m_level - 1;
+            return true;
+        }
+    }
+
+    /// <summary>Ticks the cooldowns once a second of real time.</summary>
+    public class CoolDownTimer : MonoBehaviour
+    {
+        float m_timer;
+
+        void Update()
+        {
+            m_timer += Time.unscaledDeltaTime;
+            if (m_timer < 1f)
+            {
+                return;
+            }
+            m_timer = 0f;
+            Singleton<CharacterManager>.Instance().UpdateColdDown();
+        }
+    }
+
+    #endregion
+
+    public Hashtable raresList;
+
+    List<CharacterInfo> m_characters = new List<CharacterInfo>();
+    Dictionary<int, CharacterInfo> m_characterMap = new Dictionary<int, CharacterInfo>();
+    Dictionary<int, CharacterSkill> m_skills = new Dictionary<int, CharacterSkill>();
+    int m_selectedCharacter;
+    bool m_freeRegen;
+    CoolDownTimer m_timer;
+
+    /// <summary>Last character chosen by the player, or 0 when it cannot run now (locked or cooling down).</summary>
+    public static int LastSelectedCharIndex
+    {
+        get
+        {
+            CharacterManager manager = Singleton<CharacterManager>.Instance();
+            CharacterInfo info = manager.GetCharacterInfo(manager.m_selectedCharacter);
+            if (info == null || !info.m_isUnlocked || info.IsColdDown())
+            {
+                return 0;
+            }
+            return info.m_index;
+        }
+    }
+
+    public bool FreeRegen
+    {
+        get { return m_freeRegen; }
+    }
+
+    private CharacterManager()
+    {
+        foreach (object[] row in SKILL_TABLE)
+        {
+            int skillId = (int)row[0];
+            CharacterSkill skill;
+            if (!m_skills.TryGetValue(skillId, out skill))
+            {
+                skill = new CharacterSkill();
+                skill.m_skillId = skillId;
+                skill.m_componentName = (string)row[1];
+                for (int i = 0; i < MAX_LEVEL; ++i)
+                {
+                    CharacterSkill.SkillLevel level = new CharacterSkill.SkillLevel();
+                    level.m_level = i + 1;
+                    skill.m_levels.Add(level);
+                }
+                m_skills.Add(skillId, skill);
+            }
+            float[] values = (float[])row[3];
+            for (int i = 0; i < MAX_LEVEL; ++i)
+            {
+                skill.m_levels[i].m_skillAttributes[(string)row[2]] = values[i];
+            }
+        }
+
+        raresList = new Hashtable();
+        foreach (object[] row in CHARACTER_TABLE)
+        {
+            CharacterInfo info = new CharacterInfo((int)row[0], (string)row[1], (string)row[2], (int)row[3], (int)row[4], (bool)row[5], (int)row[6]);
+            info.Load();
+            m_characters.Add(info);
+            m_characterMap.Add(info.m_index, info);
+            if (info.m_rareRoom > 0)
+            {
+                raresList.Add(info.m_index, info.m_rareRoom);
+            }
+        }
+
+        m_selectedCharacter = PlayerPrefsX.GetInt(KEY_SELECTED, m_characters[0].m_index);
+        m_freeRegen = PlayerPrefsX.GetBool(KEY_FREE_REGEN, false);
+        StartTimer();
+    }
+
+    void StartTimer()
+    {
+        if (m_timer == null)
+        {
+            GameObject go = new GameObject("CharacterCoolDownTimer");
+            m_timer = go.AddComponent<CoolDownTimer>();
+        }
+    }
+
+    void UpdateColdDown()
+    {
+        for (int i = 0; i < m_characters.Count; ++i)
+        {
+            m_characters[i].UpdateColdDown();
+        }
+    }
+
+    public string GetCharacterResourcePathPrefix()
+    {
+        return RESOURCE_PATH_PREFIX;
+    }
+
+    public List<CharacterInfo> GetCharacterList()
+    {
+        return m_characters;
+    }
+
+    public CharacterInfo GetCharacterInfo(int characterIndex)
+    {
+        CharacterInfo info;
+        m_characterMap.TryGetValue(characterIndex, out info);
+        return info;
+    }
+
+    public CharacterSkill.SkillLevel GetSkillLevelInfo(int index, int skillLevel)
+    {
+        CharacterInfo info = GetCharacterInfo(index);
+        if (info == null)
+        {
+            return null;
+        }
+        CharacterSkill skill;
+        if (!m_skills.TryGetValue(info.m_skillId, out skill))
+        {
+            return null;
+        }
+        return skill.GetLevel(skillLevel);
+    }
+
+    public List<CharacterInfo> GetCharactersWithRarity(int level)
+    {
+        return m_characters.FindAll(c => c.RarityLevel == level);
+    }
+
+    #region Unlock
+
+    public int GetCount()
+    {
+        return m_characters.Count;
+    }
+
+    public List<CharacterInfo> GetUnlockCharacterList()
+    {
+        return m_characters.FindAll(c => c.m_isUnlocked);
+    }
+
+    public List<int> GetUnlockedIndexes()
+    {
+        return GetUnlockCharacterList().ConvertAll(c => c.m_index);
+    }
+
+    public int GetUnlockedCount()
+    {
+        return GetUnlockCharacterList().Count;
+    }
+
+    public bool IsUnlocked(int index)
+    {
+        CharacterInfo info = GetCharacterInfo(index);
+        return info != null && info.m_isUnlocked;
+    }
+
+    public bool IsInitUnlocked(int index)
+    {
+        CharacterInfo info = GetCharacterInfo(index);
+        return info != null && info.m_isInitUnlocked;
+    }
+
+    public bool IsAllUnlocked()
+    {
+        return GetUnlockedCount() == GetCount();
+    }
+
+    public void Unlock(int index)
+    {
+        CharacterInfo info = GetCharacterInfo(index);
+        if (info != null)
+        {
+            info.SetUnlocked(true);
+            PlayerPrefsX.Save();
+        }
+    }
+
+    /// <summary>Characters unlocked at the start cannot be locked.</summary>
+    public void Lock(int index)
+    {
+        CharacterInfo info = GetCharacterInfo(index);
+        if (info == null || info.m_isInitUnlocked)
+        {
+            return;
+        }
+        info.SetUnlocked(false);
+        if (m_selectedCharacter == index)
+        {
+            SetSelectedCharacter(GetRandomAvailableCharacter().m_index);
+        }
+        PlayerPrefsX.Save();
+    }
+
+    public void UnlockAll()
+    {
+        foreach (CharacterInfo info in m_characters)
+        {
+            info.SetUnlocked(true);
+        }
+        PlayerPrefsX.Save();
+    }
+
+    public void LockAll()
+    {
+        foreach (CharacterInfo info in m_characters)
+        {
+            if (!info.m_isInitUnlocked)
+            {
+                info.SetUnlocked(false);
+            }
+        }
+        if (!IsUnlocked(m_selectedCharacter))
+        {
+            SetSelectedCharacter(GetRandomAvailableCharacter().m_index);
+        }
+        PlayerPrefsX.Save();
+    }
+
+    #endregion
+
+    #region Selection
+
+    public int GetSelectedCharacter()
+    {
+        return m_selectedCharacter;
+    }
+
+    public void SetSelectedCharacter(int index)
+    {
+        if (GetCharacterInfo(index) == null)
+        {
+            return;
+        }
+        m_selectedCharacter = index;
+        PlayerPrefsX.SetInt(KEY_SELECTED, index);
+        PlayerPrefsX.Save();
+    }
+
+    /// <summary>
+    /// A random unlocked character that is not cooling down; if every one is resting, the one with the
+    /// shortest rest left.
+    /// </summary>
+    public CharacterInfo GetRandomAvailableCharacter()
+    {
+        List<CharacterInfo> unlocked = GetUnlockCharacterList();
+        List<CharacterInfo> available = unlocked.FindAll(c => !c.IsColdDown());
+        if (available.Count > 0)
+        {
+            return available[UnityEngine.Random.Range(0, available.Count)];
+        }
+        if (unlocked.Count == 0)
+        {
+            return m_characters[0];
+        }
+        CharacterInfo best = unlocked[0];
+        foreach (CharacterInfo info in unlocked)
+        {
+            if (info.GetColdDownRemainingTime() < best.GetColdDownRemainingTime())
+            {
+                best = info;
+            }
+        }
+        return best;
+    }
+
+    #endregion
+
+    #region Level and skin
+
+    /// <summary>Raises the level, which brings the next skin. False at max level.</summary>
+    public bool LevelUp(int index)
+    {
+        CharacterInfo info = GetCharacterInfo(index);
+        if (info == null || !info.LevelUp())
+        {
+            return false;
+        }
+        PlayerPrefsX.Save();
+        return true;
+    }
+
+    /// <summary>A reward of one more skin for a character the player already has.</summary>
+    public void UnlockOneSkins(int index)
+    {
+        LevelUp(index);
+    }
+
+    #endregion
+
+    #region Cooldown
+
+    /// <summary>The character rests after a death.</summary>
+    public void ColdDown(int index)
+    {
+        CharacterInfo info = GetCharacterInfo(index);
+        if (info == null)
+        {
+            return;
+        }
+        info.ColdDown();
+        PlayerPrefsX.Save();
+        StartTimer();
+    }
+
+    /// <summary>The next wake-up is free (SkillFreeRegen on a death).</summary>
+    public void SetFreeRegen()
+    {
+        m_freeRegen = true;
+        PlayerPrefsX.SetBool(KEY_FREE_REGEN, true);
+        PlayerPrefsX.Save();
+    }
+
+    public void UseFreeRegen()
+    {
+        m_freeRegen = false;
+        PlayerPrefsX.SetBool(KEY_FREE_REGEN, false);
+        PlayerPrefsX.Save();
+    }
+
+    #endregion
+}

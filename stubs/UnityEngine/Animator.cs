@@ -1,0 +1,67 @@
+// Stands in for UnityEngine.Animator: keeps its parameters and the state each layer was last told to play; no animation is evaluated.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        float m_speed = 1f;
+        bool m_applyRootMotion;
+
+        [NonSerialized] readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
+        [NonSerialized] readonly HashSet<string> m_triggers = new HashSet<string>();
+        [NonSerialized] readonly Dictionary<int, AnimatorStateInfo> m_states = new Dictionary<int, AnimatorStateInfo>();
+
+        public float speed { get { return m_speed; } set { m_speed = value; } }
+        public bool applyRootMotion { get { return m_applyRootMotion; } set { m_applyRootMotion = value; } }
+
+        // layer -1 means the first layer that has the state; with no controller graph that is layer 0
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
+            m_states[Math.Max(layer, 0)] = new AnimatorStateInfo(stateName, NameHash(stateName));
+        }
+
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
+            m_states[Math.Max(layer, 0)] = new AnimatorStateInfo(null, stateNameHash);
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            AnimatorStateInfo info;
+            if (m_states.TryGetValue(layerIndex, out info)) return info;
+            return new AnimatorStateInfo("", 0);
+        }
+
+        // whether the first layer is in the named state
+        public bool IsCurrentState(string stateName)
+        {
+            return GetCurrentAnimatorStateInfo(0).IsName(stateName);
+        }
+
+        public void SetBool(string name, bool value) { m_bools[name] = value; }
+
+        public bool GetBool(string name)
+        {
+            bool value;
+            return m_bools.TryGetValue(name, out value) && value;
+        }
+
+        // a trigger stays set until a transition of the controller uses it; there is no controller graph here
+        public void SetTrigger(string name) { m_triggers.Add(name); }
+
+        // the engine's name hash (CRC-32 of the name)
+        internal static int NameHash(string name)
+        {
+            if (name == null) return 0;
+            uint crc = 0xFFFFFFFFu;
+            foreach (char ch in name)
+            {
+                crc ^= (byte)ch;
+                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320u : crc >> 1;
+            }
+            return unchecked((int)~crc);
+        }
+    }
+}

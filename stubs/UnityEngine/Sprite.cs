@@ -1,0 +1,7 @@
+// Stands in for UnityEngine.Sprite: a named image asset (no pixels).
+namespace UnityEngine
+{
+    public sealed class Sprite : Object
+    {
+    }
+}
