@@ -8,6 +8,11 @@ public class CharInfo : MonoBehaviour
 {
     public delegate void PurchaserResultDelegate(bool result);
 
+    public GameObject m_switchButton;
+    public CooldownInfo m_cooldownInfo;
+    public SpotLightUIAnim m_spotLight;
+    public SpotLightUIAnim m_missionSpotLight;
+
     private bool m_inPurchaseLocked = false;
 
     public void PurchaseCharacter(int charId, PurchaserResultDelegate purchaserResult = null)
@@ -40,5 +45,17 @@ public class CharInfo : MonoBehaviour
                 purchaserResult(result);
             }
         });
+    }
+
+    public void HideSpotLight()
+    {
+        m_spotLight.Hide();
+        m_missionSpotLight.Hide();
+    }
+
+    public void ShowMissionBtnSpotLight()
+    {
+        m_missionSpotLight.gameObject.SetActive(true);
+        m_missionSpotLight.ShowByAnim();
     }
 }

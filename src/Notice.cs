@@ -311,7 +311,7 @@ public class Notice : MonoBehaviour
 	public string GetCharacterPrice()
 	{
 		string productName   = "character" + buyCharId;
-		ProductData _product = ProductData.FindProductCharacter(productName);
+		ProductData.Product _product = ProductData.FindProductCharacter(productName);
 		return _product.formattedPrice;
 	}
 }

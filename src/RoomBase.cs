@@ -177,12 +177,17 @@ public class RoomBase : Room
     // 按房间等级生成金币
     public void GenerateCoins()
     {
-        int coinLevel = m_roomInfo != null ? m_roomInfo.RoomLevel : 1;
+        int coinLevel = GetCoinLevel();
         CoinSequence[] sequences = GetComponentsInChildren<CoinSequence>();
         for (int i = 0; i < sequences.Length; i++)
         {
             sequences[i].GenerateCoins(coinLevel);
         }
+    }
+
+    protected virtual int GetCoinLevel()
+    {
+        return m_roomInfo != null ? m_roomInfo.RoomLevel : 1;
     }
 
     // 回收: 清除障碍, 重置可重置的物体

@@ -97,7 +97,8 @@ namespace Spine
             if (trackIndex < 0 || trackIndex >= tracks.Count) return;
             TrackEntry current = tracks.Items[trackIndex];
             if (current == null) return;
-            if (End != null) End(this, trackIndex);
+            EndEntry(trackIndex, current);
+            // an End callback may have set another entry on the track
             if (tracks.Items[trackIndex] == current) tracks.Items[trackIndex] = null;
         }
 
@@ -111,9 +112,17 @@ namespace Spine
         void SetCurrent(int index, TrackEntry entry)
         {
             TrackEntry current = ExpandToIndex(index);
-            if (current != null && End != null) End(this, index);
+            if (current != null) EndEntry(index, current);
             tracks.Items[index] = entry;
             if (Start != null) Start(this, index);
+        }
+
+        // Once for each entry, even when an End callback replaces or clears it again.
+        void EndEntry(int index, TrackEntry entry)
+        {
+            if (entry.ended) return;
+            entry.ended = true;
+            if (End != null) End(this, index);
         }
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)

@@ -7,6 +7,7 @@ namespace Spine
         public bool loop;
         public float delay, time, lastTime = -1, endTime, timeScale = 1;
         internal TrackEntry next;
+        internal bool ended; // End was called for it
 
         public Animation Animation { get { return animation; } }
         public bool Loop { get { return loop; } set { loop = value; } }

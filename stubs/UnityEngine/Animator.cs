@@ -6,6 +6,8 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
         float m_speed = 1f;
         bool m_applyRootMotion;
 

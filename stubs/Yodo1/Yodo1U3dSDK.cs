@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 public class Yodo1U3dSDK : MonoBehaviour
@@ -59,7 +60,7 @@ public class Yodo1U3dSDK : MonoBehaviour
                 return;
             }
             try { callback.Invoke(null, new object[] { flag, code }); }
-            catch (TargetInvocationException e) { throw e.InnerException ?? e; }
+            catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException ?? e).Throw(); }
         }
     }
 

@@ -1,0 +1,2 @@
+// void (bool)
+public delegate void DelegateVB(bool value);

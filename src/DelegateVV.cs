@@ -1,0 +1,2 @@
+// void ()
+public delegate void DelegateVV();

@@ -1,0 +1,6 @@
+// game events sent to the missions through GameEventMgr
+public enum GameEvent
+{
+    GE_RESTART,
+    GE_ENTERROOM,
+}

@@ -1,0 +1,5 @@
+// parameter of a GameEvent (GE_ENTERROOM: the room id)
+public struct GameEventParam
+{
+    public int _nParam;
+}

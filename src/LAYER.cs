@@ -1,0 +1,5 @@
+// physics layers the code compares by number
+public enum LAYER
+{
+    TRAP = 12,
+}

@@ -1,0 +1,173 @@
+using UnityEngine;
+using Spine.Unity;
+
+// 主房间: the character capsule and its carousel, the character info panel, the room gallery,
+// the scientist and the cake shown after a run.
+public class MainRoom : Room
+{
+    public CharsScroll m_charsScroll;
+    public CharInfo m_charInfoPanel;
+    public CharStage charStage;
+    public RoomGallery RoomGallery;
+
+    [SerializeField]
+    private Transform m_characterSpawnPosition;
+    [SerializeField]
+    private Transform m_suckPoint;
+    [SerializeField]
+    private Transform m_roomGalleryPosition;
+    [SerializeField]
+    private SkeletonAnimation m_scientist;
+    [SerializeField]
+    private GameObject m_cake;
+    [SerializeField]
+    private GameObject m_missionInfo;
+
+    // 房间画廊里选了房间
+    public event System.Action onUIRoomSelectedHandler;
+    // 回到主房间, 房间加载完
+    public System.Action onRoomLoadOver;
+
+    private int m_galleryRoomIndex = -1;
+
+    // 玩家正在主房间里 (before the run starts)
+    public bool IsStayHere
+    {
+        get
+        {
+            GameController gameController = SingletonBehaviour<GameController>.Instance();
+            return gameController.GetActiveRoom() == this && gameController.GetGameState() == GameController.eGameState.INIT;
+        }
+    }
+
+    public Vector3 GetCharacterSpawnPosition()
+    {
+        if (m_characterSpawnPosition != null)
+        {
+            return m_characterSpawnPosition.position;
+        }
+        return transform.position;
+    }
+
+    // 角色被吸走的位置 (capsule bottom)
+    public Vector3 GeSuckPoint()
+    {
+        if (m_suckPoint != null)
+        {
+            return m_suckPoint.position;
+        }
+        return GetCharacterSpawnPosition() + Vector3.down * 2f;
+    }
+
+    // 结束一局后回到主房间
+    public void OnBackToRoom()
+    {
+        GameCamera.Instance.Mover.MoveToMainRoom();
+        if (m_cake != null)
+        {
+            m_cake.SetActive(false);
+        }
+        if (onRoomLoadOver != null)
+        {
+            onRoomLoadOver();
+        }
+    }
+
+    public void ShowCake()
+    {
+        if (m_cake != null)
+        {
+            m_cake.SetActive(true);
+        }
+    }
+
+    // 唤醒冷却中的角色 (free: the free wake-ups of FreeReviveCharacter)
+    public void Revive(bool isFree)
+    {
+        CharacterManager cm = Singleton<CharacterManager>.Instance();
+        CharacterManager.CharacterInfo info = cm.GetCharacterInfo(cm.GetSelectedCharacter());
+        if (info == null)
+        {
+            return;
+        }
+
+        if (!isFree)
+        {
+            if (Helper.GetCoin() < info.m_reviveCost)
+            {
+                return;
+            }
+            Helper.AddCoin(-info.m_reviveCost);
+            StatisticsAnalytics.Buy("revive_character", 1, info.m_reviveCost);
+        }
+
+        info.ClearColdDown();
+
+        PlayerEventParam param = new PlayerEventParam();
+        param.pe = RoDPlayerEvent.PE_REVIVECHARACTER;
+        param.chaid = info.m_index;
+        Singleton<PlayerEventMgr>.Instance().SendEvent(param);
+
+        SingletonBehaviour<GameController>.Instance().LoadCharacterInMainRoom(false, info.m_index);
+    }
+
+    // 看完广告免费唤醒
+    public void WakeupCharacterFree()
+    {
+        if (!Singleton<ADManager>.Instance().HasVideoAd())
+        {
+            return;
+        }
+        Singleton<ADManager>.Instance().ShowVideoAd(this, (bool finished) =>
+        {
+            if (finished)
+            {
+                Revive(true);
+            }
+        });
+    }
+
+    public void ScientistPlay(string animationName, bool loop)
+    {
+        if (m_scientist != null && m_scientist.state != null)
+        {
+            m_scientist.state.SetAnimation(0, animationName, loop);
+        }
+    }
+
+    public void OnUnlockMissionInfo()
+    {
+        if (m_missionInfo != null)
+        {
+            m_missionInfo.SetActive(true);
+        }
+    }
+
+    public void ShowRoomGallery(int roomIndex)
+    {
+        m_galleryRoomIndex = roomIndex;
+        if (m_roomGalleryPosition != null)
+        {
+            GameCamera.Instance.Mover.MoveToRoomGallery(m_roomGalleryPosition.position);
+        }
+        if (RoomGallery != null && roomIndex >= 0)
+        {
+            RoomGallery.SetToTube(roomIndex);
+        }
+    }
+
+    // 在画廊里选了房间: the next run starts with it
+    public void OnRoomSelected(int roomID)
+    {
+        RoomManager.RoomInfo roomInfo = Singleton<RoomManager>.Instance().GetRoomInfo(roomID);
+        if (roomInfo == null || !roomInfo.m_isUnlocked)
+        {
+            return;
+        }
+        SingletonBehaviour<GameController>.Instance().ReloadNextRoomInMainRoom(roomInfo);
+        if (onUIRoomSelectedHandler != null)
+        {
+            onUIRoomSelectedHandler();
+        }
+    }
+}

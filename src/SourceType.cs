@@ -1,0 +1,5 @@
+// where a reward came from (analytics)
+public enum SourceType
+{
+    Gift = 1,
+}

@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+// 暂停界面 (Missions/UIPauseScreen): the missions on stage with their progress, resume, and home
+// (ends the run and goes back to the main room).
+public class UIPauseScreen : MonoBehaviour
+{
+    public enum PauseType
+    {
+        None,
+    }
+
+    [SerializeField]
+    private Text[] m_missionTexts;
+    [SerializeField]
+    private ProgressBar[] m_missionProgress;
+    [SerializeField]
+    private GameObject[] m_missionCompleteMarks;
+
+    private PauseType m_pauseType = PauseType.None;
+
+    public void RefreshView(PauseType pauseType)
+    {
+        m_pauseType = pauseType;
+
+        MissionManager missionManager = MissionManager.Instance;
+        List<RoDMission> missions = missionManager != null ? missionManager.GetStageMissions() : null;
+        int count = m_missionTexts != null ? m_missionTexts.Length : 0;
+        for (int i = 0; i < count; i++)
+        {
+            RoDMission mission = (missions != null && i < missions.Count) ? missions[i] : null;
+            if (m_missionTexts[i] != null)
+            {
+                m_missionTexts[i].gameObject.SetActive(mission != null);
+                if (mission != null)
+                {
+                    m_missionTexts[i].text = mission.m_counter.MissionDesc;
+                }
+            }
+            if (m_missionProgress != null && i < m_missionProgress.Length && m_missionProgress[i] != null)
+            {
+                m_missionProgress[i].gameObject.SetActive(mission != null);
+                if (mission != null)
+                {
+                    m_missionProgress[i].maxValue = mission.m_counter.CountGoal;
+                    m_missionProgress[i].value = Mathf.Min(mission.m_counter.CountNum, mission.m_counter.CountGoal);
+                }
+            }
+            if (m_missionCompleteMarks != null && i < m_missionCompleteMarks.Length && m_missionCompleteMarks[i] != null)
+            {
+                m_missionCompleteMarks[i].SetActive(mission != null && mission.GetState() != MISSION_STATE.MISSION_STATE_START);
+            }
+        }
+    }
+
+    public void ClickBtnResume()
+    {
+        GameController gameController = SingletonBehaviour<GameController>.Instance();
+        if (gameController.GetGameState() == GameController.eGameState.PAUSE)
+        {
+            gameController.GameResume();
+        }
+    }
+
+    // 回到主房间: resume first so the time scale comes back, then the run is reset
+    public void ClickBtnHome()
+    {
+        GameController gameController = SingletonBehaviour<GameController>.Instance();
+        if (gameController.GetGameState() == GameController.eGameState.PAUSE)
+        {
+            gameController.GameResume();
+        }
+        gameController.PlayAgain();
+    }
+}

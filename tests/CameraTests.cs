@@ -1,0 +1,226 @@
+using System.Reflection;
+using Spine.Unity;
+using UnityEngine;
+using Xunit;
+
+// The main camera's components on the stand-in's frame loop. The camera object is built as the
+// first scene holds it (Camera tagged MainCamera with its AudioListener and AudioSource), the
+// character as its prefab holds it, and a room with the camera limits its prefab children give.
+public class CameraTests
+{
+    const float kSize = 3.2f;
+    const float kAspect = 1.5f;
+
+    static void Start()
+    {
+        FrameLoop.Reset();
+        PlayerPrefs.DeleteAll();
+        Time.timeScale = 1f;
+    }
+
+    static Camera BuildCamera()
+    {
+        GameObject go = new GameObject("GameCamera");
+        go.tag = "MainCamera";
+        go.transform.position = new Vector3(0f, 0f, -10f);
+        Camera camera = go.AddComponent<Camera>();
+        camera.orthographicSize = kSize;
+        camera.aspect = kAspect;
+        go.AddComponent<AudioListener>();
+        go.AddComponent<AudioSource>();
+        return camera;
+    }
+
+    static CharacterBase BuildCharacter(int id = 101)
+    {
+        GameObject go = new GameObject("Proto");
+        go.AddComponent<SkeletonAnimation>();
+        Rigidbody2D body = go.AddComponent<Rigidbody2D>();
+        body.gravityScale = 0f;
+        go.AddComponent<MeshRenderer>();
+        go.AddComponent<AudioSource>();
+        go.AddComponent<AudioListener>();
+
+        GameObject bodyCollider = new GameObject("Body");
+        bodyCollider.tag = "Player";
+        bodyCollider.transform.SetParent(go.transform);
+        bodyCollider.AddComponent<BoxCollider2D>();
+
+        CharacterBase character = go.AddComponent<CharacterBase>();
+        character.m_characterIndex = id;
+        return character;
+    }
+
+    static void SetField(object target, string name, object value)
+    {
+        FieldInfo field = null;
+        for (System.Type type = target.GetType(); field == null && type != null; type = type.BaseType)
+        {
+            field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+        }
+        field.SetValue(target, value);
+    }
+
+    // a room whose camera area runs from minY to maxY
+    static Room BuildRoom(float minY, float maxY, bool scrollY)
+    {
+        GameObject go = new GameObject("Room");
+        Room room = go.AddComponent<Room>();
+        Transform min = new GameObject("CameraMin").transform;
+        min.SetParent(go.transform);
+        min.position = new Vector3(0f, minY, 0f);
+        Transform max = new GameObject("CameraMax").transform;
+        max.SetParent(go.transform);
+        max.position = new Vector3(100f, maxY, 0f);
+        SetField(room, "m_cameraMinPosition", min);
+        SetField(room, "m_cameraMaxPosition", max);
+        SetField(room, "m_scrollY", scrollY);
+        return room;
+    }
+
+    static GameController StartRunIn(Room room, CharacterBase character)
+    {
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        gc.SetCharacter(character);
+        SingletonBehaviour<RoomLoader>.Instance().SetActiveRoom(room);
+        return gc;
+    }
+
+    [Fact]
+    public void FollowsTheRunningCharacterInsideTheRoomLimits()
+    {
+        Start();
+        Camera camera = BuildCamera();
+        CharacterBase character = BuildCharacter();
+        GameController gc = StartRunIn(BuildRoom(-2f, 6.4f, true), character);
+        FrameLoop.Step();
+
+        gc.SetCameraFollow();
+        Assert.NotNull(camera.GetComponent<CameraFollow>());
+
+        // the character runs right and climbs far above the room's top (carried, as on a lift)
+        character.CRigidbody.isKinematic = true;
+        Vector3 start = character.transform.position;
+        for (int i = 1; i <= 250; i++)
+        {
+            // runs for 150 frames, then stands at the top
+            int step = Mathf.Min(i, 150);
+            character.transform.position = start + new Vector3(0.1f * step, 0.1f * step, 0f);
+            FrameLoop.Step();
+            Assert.True(camera.transform.position.y <= 6.4f - kSize + 0.001f);
+        }
+
+        Vector3 position = camera.transform.position;
+        Assert.Equal(character.transform.position.x + 0.125f * kSize * kAspect, position.x, 1);
+        Assert.Equal(6.4f - kSize, position.y, 2);
+        Assert.Equal(-10f, position.z, 3);
+    }
+
+    [Fact]
+    public void StaysLowInARoomThatDoesNotScroll()
+    {
+        Start();
+        Camera camera = BuildCamera();
+        CharacterBase character = BuildCharacter();
+        GameController gc = StartRunIn(BuildRoom(-2f, 10f, false), character);
+        FrameLoop.Step();
+        gc.SetCameraFollow();
+
+        character.transform.position = new Vector3(0f, 5f, 0f);
+        FrameLoop.Run(2f);
+
+        // inside the limits the camera keeps its height; below them it is brought up to them
+        Assert.Equal(-2f + kSize, camera.transform.position.y, 2);
+    }
+
+    [Fact]
+    public void ShakeOfBrokenGlassMovesTheCameraAndSettles()
+    {
+        Start();
+        Camera camera = BuildCamera();
+        camera.gameObject.AddComponent<CameraFollow>();
+        Vector3 origin = camera.transform.position;
+
+        GameObject glass = new GameObject("Glass");
+        GameObject vfx = new GameObject("Vfx");
+        vfx.transform.SetParent(glass.transform);
+        GalssBroken broken = glass.AddComponent<GalssBroken>();
+        SetField(broken, "m_vfx", vfx.AddComponent<ParticleSystem>());
+        SetField(broken, "m_audioSource", glass.AddComponent<AudioSource>());
+        GameObject player = new GameObject("Body");
+        player.tag = "Player";
+        FrameLoop.Step();
+
+        glass.SendMessage("OnTriggerEnter2D", player.AddComponent<BoxCollider2D>());
+        float moved = 0f;
+        for (int i = 0; i < 10; i++)
+        {
+            FrameLoop.Step();
+            moved = Mathf.Max(moved, (camera.transform.position - origin).magnitude);
+        }
+        Assert.True(moved > 0.01f);
+
+        FrameLoop.Run(1f);
+        Assert.True((camera.transform.position - origin).magnitude < 0.0001f);
+    }
+
+    [Fact]
+    public void DyingEffectZoomsInOnTheCharacter()
+    {
+        Start();
+        Camera camera = BuildCamera();
+        camera.gameObject.AddComponent<CameraFollow>();
+        camera.gameObject.AddComponent<CameraZoom>();
+        CharacterBase character = BuildCharacter();
+        character.transform.position = new Vector3(3f, 1f, 0f);
+        GameController gc = StartRunIn(BuildRoom(-10f, 10f, true), character);
+
+        GameObject configs = Singleton<GameManager>.Instance().GetConfigsCenter();
+        cfgDeathEffects effects = configs.GetComponent<cfgDeathEffects>() ?? configs.AddComponent<cfgDeathEffects>();
+        cfgDeathEffects.sDeathEffectParams spike = new cfgDeathEffects.sDeathEffectParams();
+        spike.death = CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE;
+        spike.zoomin = true;
+        spike.zoominDelay = 0.2f;
+        spike.zoominRatio = 0.5f;
+        spike.zoominSpeed = 5f;
+        spike.followCharacter = true;
+        effects.DeathEffectParams = new[] { spike };
+        FrameLoop.Step();
+
+        gc.StartCharacterDyingEffect(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE);
+        FrameLoop.Run(0.1f);
+        Assert.Equal(kSize, camera.orthographicSize, 3);
+
+        FrameLoop.Run(3f);
+        Assert.Equal(kSize * 0.5f, camera.orthographicSize, 2);
+        Assert.Equal(3f, camera.transform.position.x, 1);
+        Assert.Equal(1f, camera.transform.position.y, 1);
+
+        // the revive's reset gives the camera back its size
+        camera.GetComponent<CameraZoom>().Reset();
+        Assert.Equal(kSize, camera.orthographicSize, 3);
+    }
+
+    [Fact]
+    public void ZoomTriggerChangesTheSizeAndTheResetRestoresIt()
+    {
+        Start();
+        Camera camera = BuildCamera();
+        camera.gameObject.AddComponent<CameraFollow>();
+        CharacterBase character = BuildCharacter();
+        GameController gc = StartRunIn(BuildRoom(-10f, 10f, true), character);
+
+        GameObject trigger = new GameObject("ZoomOut");
+        trigger.AddComponent<BoxCollider2D>();
+        trigger.AddComponent<TriggerToZoomout>();
+        FrameLoop.Step();
+
+        trigger.SendMessage("OnTriggerExit2D", character.GetComponentInChildren<BoxCollider2D>());
+        FrameLoop.Run(3f);
+        Assert.Equal(4.8f, camera.orthographicSize, 2);
+
+        // a new run resets the camera
+        gc.Init();
+        Assert.Equal(kSize, camera.orthographicSize, 3);
+    }
+}

@@ -1,0 +1,314 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Missions, tutorial steps, the reward video, purchases and achievements on the stand-in's frame
+// loop, through the first commit's screens and the Yodo1 stand-in.
+public class MetaTests
+{
+    static void Start()
+    {
+        FrameLoop.Reset();
+        PlayerPrefs.DeleteAll();
+        Time.timeScale = 1f;
+        // as the boot does
+        Singleton<UserData>.Instance().Init();
+    }
+
+    static void SetField(object target, string name, object value)
+    {
+        FieldInfo field = null;
+        for (System.Type type = target.GetType(); field == null && type != null; type = type.BaseType)
+        {
+            field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+        }
+        field.SetValue(target, value);
+    }
+
+    static Text BuildText(string name, Transform parent)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent);
+        return go.AddComponent<Text>();
+    }
+
+    // A player from an earlier session: missions active, and on stage the mission that the saved
+    // line "id,goal,reward,count,state" describes.
+    static MissionManager LoadMissions(string savedMission)
+    {
+        PlayerPrefsX.SetBool("Mission_Active", true);
+        PlayerPrefsX.SetString("Mission_Stage", savedMission);
+        return MissionManager.Instance;
+    }
+
+    static RoDMission OnStage(MissionManager missions, int missionId)
+    {
+        return missions.GetStageMissions().Find(m => m._missionID == missionId);
+    }
+
+    [Fact]
+    public void MissionEventAdvancesAndCompletesAMission()
+    {
+        Start();
+        // mission 4: collect coins, here 3 for 150 gold
+        MissionManager missions = LoadMissions("4,3,150,0,0");
+        RoDMission mission = OnStage(missions, 4);
+        Assert.Equal(3, missions.GetStageMissions().Count);
+
+        MissionManager.OnEvent(MissionEvent.GetCoin, 1);
+        MissionManager.OnEvent(MissionEvent.GetCoin, 1);
+        Assert.Equal(2f, mission.m_counter.CountNum);
+        Assert.Equal(MISSION_STATE.MISSION_STATE_START, mission.GetState());
+        Assert.Same(mission.m_counter, missions.GetShowTVCounter());
+
+        MissionManager.OnEvent(MissionEvent.GetCoin, 1);
+        Assert.Equal(MISSION_STATE.MISSION_STATE_COMPLETE, mission.GetState());
+        Assert.Same(mission, missions.PeekCompeleteMission());
+
+        // the end of the run rewards it, and the next stage brings another mission in its place
+        int coins = Helper.GetCoin();
+        Assert.Same(mission, missions.PopCompeleteMission());
+        Assert.Equal(coins + 150, Helper.GetCoin());
+        missions.StageMissions();
+        Assert.Null(OnStage(missions, 4));
+        Assert.Equal(3, missions.GetStageMissions().Count);
+    }
+
+    [Fact]
+    public void RoomMissionCountsOnlyInItsRoom()
+    {
+        Start();
+        // mission 13: enter the kitchen (room 12)
+        MissionManager missions = LoadMissions("13,2,150,0,0");
+        RoDMission mission = OnStage(missions, 13);
+        Room fishTank = new GameObject("FishTank").AddComponent<Room>();
+        fishTank.SetRoomID(2);
+        Room kitchen = new GameObject("KitchenRoom").AddComponent<Room>();
+        kitchen.SetRoomID(12);
+
+        MissionManager.OnEvent(MissionEvent.EnterRoom, fishTank);
+        Assert.Equal(0f, mission.m_counter.CountNum);
+        MissionManager.OnEvent(MissionEvent.EnterRoom, kitchen);
+        Assert.Equal(1f, mission.m_counter.CountNum);
+    }
+
+    [Fact]
+    public void MissionLessonStagesPlayableMissions()
+    {
+        Start();
+        MissionManager missions = MissionManager.Instance;
+        Assert.Empty(missions.GetStageMissions());
+
+        MissionManager.ActiveMissions();
+        List<RoDMission> stage = missions.GetStageMissions();
+        Assert.Equal(3, stage.Count);
+        Assert.Equal(3, stage.ConvertAll(m => m._missionID).Distinct().Count());
+        // a new player has only the first rooms: no mission on stage asks for another one
+        Assert.All(stage, m => Assert.False(m.m_info.IsLocked));
+        Assert.All(stage, m => Assert.Equal(MISSION_STATE.MISSION_STATE_START, m.GetState()));
+    }
+
+    static TutorialMakeAMinion BuildMakeAMinion(out GameObject hidden, out Transform playButton)
+    {
+        GameObject go = new GameObject("UIMain");
+        go.SetActive(false);
+        hidden = new GameObject("GachaButton");
+        playButton = new GameObject("PlayNewCharacter").transform;
+        playButton.localPosition = new Vector3(40f, 0f, 0f);
+        TutorialMakeAMinion lesson = go.AddComponent<TutorialMakeAMinion>();
+        SetField(lesson, "m_hiddenGameObjects", new[] { hidden });
+        SetField(lesson, "m_buttonPlayNewCharacter", playButton);
+        go.SetActive(true);
+        return lesson;
+    }
+
+    [Fact]
+    public void FinishedTutorialStepIsKeptAndTheNextCheckSeesIt()
+    {
+        Start();
+        GameObject hidden;
+        Transform playButton;
+        BuildMakeAMinion(out hidden, out playButton);
+        Assert.False(hidden.activeSelf);
+        Assert.Equal(0f, playButton.localPosition.x);
+
+        List<TutorialManager.eEventSequence> reported = new List<TutorialManager.eEventSequence>();
+        SingletonBehaviour<TutorialManager>.Instance().onTutorialFinished = (step, isFinished) => reported.Add(step);
+        TutorialManager.SetTutorial(TutorialManager.eEventSequence.MAKE_A_MINION, true);
+        Assert.Equal(new[] { TutorialManager.eEventSequence.MAKE_A_MINION }, reported);
+
+        // the next session
+        FrameLoop.Reset();
+        BuildMakeAMinion(out hidden, out playButton);
+        Assert.True(TutorialManager.IsMakeMinion);
+        Assert.True(hidden.activeSelf);
+        Assert.Equal(150f, playButton.localPosition.x);
+        Assert.False(TutorialManager.IsSelectCharacter);
+    }
+
+    [Fact]
+    public void CoinPackPurchaseFailsUnpaidAndLeavesTheCoins()
+    {
+        Start();
+        int coins = Helper.GetCoin();
+        GameObject go = new GameObject("UIProductItem");
+        UIProductItem item = go.AddComponent<UIProductItem>();
+        item.goCoinEvent = new GameObject("CoinEvent");
+        bool bought = false;
+        item.onBuyProduct = product => bought = true;
+        item.SetProductInfo("coins_pack_2", ProductData.FindProduct("coins_pack_2").formattedPrice);
+
+        item.Buy();
+        FrameLoop.Run(31f);
+
+        Assert.False(bought);
+        Assert.Equal(coins, Helper.GetCoin());
+        Assert.Equal(0, PlayerPrefs.GetInt("ROD_VIP", 0));
+
+        // the purchase lock is released: the next try asks the service again and fails the same way
+        item.Buy();
+        FrameLoop.Run(31f);
+        Assert.Equal(coins, Helper.GetCoin());
+    }
+
+    [Fact]
+    public void CharacterPurchaseFailsUnpaidAndLeavesItLocked()
+    {
+        Start();
+        int coins = Helper.GetCoin();
+        // the trial of Santa (158) has run out: its purchase offer
+        Global.TRIAL_CHARID = 158;
+        try
+        {
+            GameObject go = new GameObject("UITrialPurchaseScreen");
+            go.SetActive(false);
+            UITrialPurchaseScreen screen = go.AddComponent<UITrialPurchaseScreen>();
+            screen.tParent = go.transform;
+            screen.preBuyButton = new GameObject("PreBuy");
+            screen.behindBuyButton = new GameObject("BehindBuy");
+            screen.textTip = BuildText("Tip", go.transform);
+            screen.textPrice = BuildText("Price", go.transform);
+            go.SetActive(true);
+            Assert.Equal(ProductData.FindProductCharacter("character158").formattedPrice, screen.textPrice.text);
+
+            bool? result = null;
+            screen.PurchaseCharacter(158, paid => result = paid);
+            FrameLoop.Run(31f);
+
+            Assert.False(result);
+            Assert.False(Singleton<CharacterManager>.Instance().IsUnlocked(158));
+            Assert.Equal(coins, Helper.GetCoin());
+        }
+        finally
+        {
+            Global.TRIAL_CHARID = 0;
+        }
+    }
+
+    static CharacterBase BuildCharacter(int id, Transform parent = null)
+    {
+        GameObject go = new GameObject("Proto");
+        if (parent != null)
+        {
+            go.transform.SetParent(parent);
+        }
+        go.AddComponent<Spine.Unity.SkeletonAnimation>();
+        go.AddComponent<Rigidbody2D>();
+        go.AddComponent<MeshRenderer>();
+        go.AddComponent<AudioSource>();
+        GameObject bodyCollider = new GameObject("Body");
+        bodyCollider.tag = "Player";
+        bodyCollider.transform.SetParent(go.transform);
+        bodyCollider.AddComponent<BoxCollider2D>();
+        CharacterBase character = go.AddComponent<CharacterBase>();
+        character.m_characterIndex = id;
+        return character;
+    }
+
+    // a prefab: built under an inactive parent, so its scripts get no Awake until instantiated
+    static Transform PrefabParent()
+    {
+        GameObject parent = new GameObject("Prefabs");
+        parent.SetActive(false);
+        return parent.transform;
+    }
+
+    static UIReviveScreen ReviveScreenPrefab()
+    {
+        GameObject go = new GameObject("UIReviveScreen");
+        go.transform.SetParent(PrefabParent());
+        go.AddComponent<AudioSource>();
+        UIReviveScreen screen = go.AddComponent<UIReviveScreen>();
+        SetField(screen, "TextCountdown", BuildText("Countdown", go.transform));
+        SetField(screen, "m_textReviveCoin", BuildText("ReviveCoin", go.transform));
+        SetField(screen, "m_textReviveTip", BuildText("ReviveTip", go.transform));
+        screen.coinBanner = new GameObject("CoinBanner");
+        screen.coinBanner.transform.SetParent(go.transform);
+        screen.adBanner = new GameObject("AdBanner");
+        screen.adBanner.transform.SetParent(go.transform);
+        screen.adBanner.AddComponent<Button>();
+        screen.tipBanner = new GameObject("TipBanner");
+        screen.tipBanner.transform.SetParent(go.transform);
+        return screen;
+    }
+
+    [Fact]
+    public void RewardVideoOnTheReviveScreenRevivesTheCharacter()
+    {
+        Start();
+        GameObject cameraObject = new GameObject("GameCamera");
+        cameraObject.tag = "MainCamera";
+        cameraObject.AddComponent<Camera>();
+        cameraObject.AddComponent<AudioListener>();
+        cameraObject.AddComponent<AudioSource>();
+        cameraObject.AddComponent<CameraFollow>();
+        cameraObject.AddComponent<CameraZoom>();
+
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        CharacterBase prefab = BuildCharacter(101, PrefabParent());
+        Resources.Provide(characters.GetCharacterResourcePathPrefix() + characters.GetCharacterInfo(101).m_prefabName, prefab.gameObject);
+        GameObject info = new GameObject("UIInfo");
+        info.transform.SetParent(PrefabParent());
+        info.AddComponent<UIInfo>();
+        Resources.Provide("UIInfo", info);
+        Resources.Provide("UIReviveScreen", ReviveScreenPrefab().gameObject);
+
+        // the run: the character died in the active room, the next room is loaded ahead of it
+        Room tail = new GameObject("TailRoom").AddComponent<Room>();
+        Room active = new GameObject("ActiveRoom").AddComponent<Room>();
+        active.transform.position = new Vector3(20f, 0f, 0f);
+        Room next = new GameObject("NextRoom").AddComponent<Room>();
+        next.transform.position = new Vector3(40f, 0f, 0f);
+        RoomLoader loader = SingletonBehaviour<RoomLoader>.Instance();
+        loader.SetActiveRoom(active);
+        loader.SetNextRoom(next);
+        SetField(loader, "m_tailRoom", tail);
+        CharacterBase dead = BuildCharacter(101);
+        dead.transform.position = new Vector3(25f, 0f, 0f);
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        gc.Init();
+        gc.SetCharacter(dead);
+        UIManager ui = SingletonBehaviour<UIManager>.Instance();
+        ui.LoadUI("UIInfo");
+        GameObject screenObject = ui.LoadUI("UIReviveScreen");
+        FrameLoop.Step();
+        Assert.True(screenObject.GetComponent<UIReviveScreen>().adBanner.activeSelf);
+
+        screenObject.GetComponent<UIReviveScreen>().WatchAD();
+        FrameLoop.Run(0.2f);
+
+        Assert.True(gc.revivedUseCoinOrAD);
+        Assert.NotSame(dead, gc.GetCharacter());
+        Assert.True(screenObject == null);
+        // the revive counts toward the achievements
+        Assert.True(PlayerPrefsX.GetBool("Achievement_Revive_1", false));
+
+        // the new character comes out of the next room and runs on
+        FrameLoop.Run(3f);
+        Assert.Equal(GameController.eGameState.PLAYING, gc.GetGameState());
+        Assert.Equal(CharacterBase.eCharacterState.STATE_RUNNING, gc.GetCharacter().GetState());
+    }
+}

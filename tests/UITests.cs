@@ -1,0 +1,364 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The screens on the stand-in's frame loop: each test builds the screen object and the children its
+// fields bind, as its prefab would, hands it to Resources and lets UIManager load it; buttons are
+// wired to the screen's handlers as the prefab wires them.
+public class UITests
+{
+    static void Start()
+    {
+        FrameLoop.Reset();
+        PlayerPrefs.DeleteAll();
+        Time.timeScale = 1f;
+        // a fresh start of the game: the plain managers read the cleared prefs again
+        Fresh<CharacterManager>();
+        Fresh<RoomManager>();
+        Fresh<CoinsInGame>();
+        Fresh<UserData>();
+    }
+
+    static void Fresh<T>() where T : class
+    {
+        typeof(Singleton<T>).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    static void SetField(object target, string name, object value)
+    {
+        FieldInfo field = null;
+        for (System.Type type = target.GetType(); field == null && type != null; type = type.BaseType)
+        {
+            field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+        }
+        field.SetValue(target, value);
+    }
+
+    static T GetField<T>(object target, string name)
+    {
+        return (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(target);
+    }
+
+    // a prefab: built under an inactive parent, so its scripts get no Awake until instantiated
+    static Transform PrefabParent()
+    {
+        GameObject parent = new GameObject("Prefabs");
+        parent.SetActive(false);
+        return parent.transform;
+    }
+
+    static GameObject Child(string name, Transform parent)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent);
+        return go;
+    }
+
+    static CharacterBase BuildCharacter(int id, Transform parent = null)
+    {
+        GameObject go = new GameObject("Character" + id);
+        if (parent != null)
+        {
+            go.transform.SetParent(parent);
+        }
+        go.AddComponent<Spine.Unity.SkeletonAnimation>();
+        go.AddComponent<Rigidbody2D>();
+        go.AddComponent<MeshRenderer>();
+        go.AddComponent<AudioSource>();
+        GameObject bodyCollider = Child("Body", go.transform);
+        bodyCollider.tag = "Player";
+        bodyCollider.AddComponent<BoxCollider2D>();
+        CharacterBase character = go.AddComponent<CharacterBase>();
+        character.m_characterIndex = id;
+        return character;
+    }
+
+    static void BuildCamera()
+    {
+        GameObject cameraObject = new GameObject("GameCamera");
+        cameraObject.tag = "MainCamera";
+        cameraObject.AddComponent<Camera>();
+        cameraObject.AddComponent<AudioListener>();
+        cameraObject.AddComponent<AudioSource>();
+        cameraObject.AddComponent<CameraFollow>();
+        cameraObject.AddComponent<CameraZoom>();
+    }
+
+    // the main screen with its play button
+    static UIMain LoadMainScreen()
+    {
+        GameObject prefab = Child("UIMain", PrefabParent());
+        UIMain main = prefab.AddComponent<UIMain>();
+        main.m_gamePlayButton = Child("BtnPlay", prefab.transform);
+        main.m_gamePlayButton.AddComponent<Button>();
+        Resources.Provide("UIMain", prefab);
+
+        UIMain screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIMain").GetComponent<UIMain>();
+        screen.m_gamePlayButton.GetComponent<Button>().onClick.AddListener(screen.ClickBtnPlay);
+        return screen;
+    }
+
+    [Fact]
+    public void PlayButtonStartsTheRun()
+    {
+        Start();
+        CharacterBase character = BuildCharacter(101);
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        gc.SetCharacter(character);
+        gc.SetGameState(GameController.eGameState.INIT);
+        UIMain main = LoadMainScreen();
+        FrameLoop.Step();
+
+        main.m_gamePlayButton.GetComponent<Button>().onClick.Invoke();
+        FrameLoop.Step();
+
+        Assert.Equal(GameController.eGameState.PLAYING, gc.GetGameState());
+        Assert.True(character.GetComponent<Rigidbody2D>().velocity.x > 0f);
+        // the main screen is gone once the run starts
+        Assert.Null(SingletonBehaviour<UIManager>.Instance().FindUI("UIMain"));
+    }
+
+    [Fact]
+    public void PlayButtonDoesNotStartWithARestingCharacter()
+    {
+        Start();
+        CharacterBase character = BuildCharacter(101);
+        Singleton<CharacterManager>.Instance().ColdDown(101);
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        gc.SetCharacter(character);
+        gc.SetGameState(GameController.eGameState.INIT);
+        UIMain main = LoadMainScreen();
+        FrameLoop.Step();
+
+        main.m_gamePlayButton.GetComponent<Button>().onClick.Invoke();
+        FrameLoop.Step();
+
+        Assert.Equal(GameController.eGameState.INIT, gc.GetGameState());
+        Assert.NotNull(SingletonBehaviour<UIManager>.Instance().FindUI("UIMain"));
+    }
+
+    [Fact]
+    public void HudShowsTheScoreAndCoinsAsTheyChange()
+    {
+        Start();
+        Singleton<UserData>.Instance().Init();
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        gc.Init();
+
+        GameObject prefab = Child("UIInfo", PrefabParent());
+        UIInfo info = prefab.AddComponent<UIInfo>();
+        SetField(info, "m_textScore", Child("Score", prefab.transform).AddComponent<Text>());
+        SetField(info, "m_textCoin", Child("Coin", prefab.transform).AddComponent<Text>());
+        SetField(info, "m_textCoinInGame", Child("CoinInGame", prefab.transform).AddComponent<Text>());
+        Resources.Provide("UIInfo", prefab);
+        UIInfo hud = SingletonBehaviour<UIManager>.Instance().LoadUI("UIInfo").GetComponent<UIInfo>();
+        FrameLoop.Step();
+        int wallet = Helper.GetCoin();
+
+        gc.AddScores(57);
+        Helper.AddGold(1);
+        Helper.AddCopper(2);
+        FrameLoop.Step();
+
+        Assert.Equal("57", GetField<Text>(hud, "m_textScore").text);
+        Assert.Equal("3", GetField<Text>(hud, "m_textCoinInGame").text);
+        Assert.Equal(Helper.GetCoinToShow(wallet + 3), GetField<Text>(hud, "m_textCoin").text);
+    }
+
+    [Fact]
+    public void GameOverShowsTheRunsScoreAndPlayAgainResetsTheRun()
+    {
+        Start();
+        BuildCamera();
+        Singleton<UserData>.Instance().Init();
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        gc.Init();
+        Helper.ResetCoinsInGame();
+        gc.AddScores(150);
+        Helper.AddGold(3);
+
+        GameObject prefab = Child("UIGameOver", PrefabParent());
+        UIGameOver gameOver = prefab.AddComponent<UIGameOver>();
+        SetField(gameOver, "m_textScore", Child("Score", prefab.transform).AddComponent<Text>());
+        SetField(gameOver, "m_textCoin", Child("Coin", prefab.transform).AddComponent<Text>());
+        SetField(gameOver, "m_textBestScore", Child("Best", prefab.transform).AddComponent<Text>());
+        Resources.Provide("UIGameOver", prefab);
+        GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGameOver");
+        FrameLoop.Step();
+
+        UIGameOver shown = screen.GetComponent<UIGameOver>();
+        Assert.Equal("150", GetField<Text>(shown, "m_textScore").text);
+        Assert.Equal("3", GetField<Text>(shown, "m_textCoin").text);
+        Assert.Equal("150", GetField<Text>(shown, "m_textBestScore").text);
+        // the run's score is kept toward the next room and as the best score
+        Assert.Equal(150f, PlayerPrefsX.GetFloat("HistoryScore", 0));
+        Assert.Equal(150, PlayerPrefsX.GetInt("BestScore", 0));
+
+        shown.ClickBtnPlayAgain();
+        FrameLoop.Run(1f);
+
+        Assert.True(screen == null);
+        Assert.Equal(0, gc.GetDistance());
+        Assert.Equal(0, Helper.GetGoldCoinsInGame());
+    }
+
+    [Fact]
+    public void RunScoreBuildsTheRoomItReaches()
+    {
+        Start();
+        RoomManager rooms = Singleton<RoomManager>.Instance();
+        RoomManager.RoomInfo next = rooms.GetRoomList().First(r => !r.m_isUnlocked && r.m_unlockScore > 0);
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        gc.Init();
+        PlayerPrefsX.SetFloat("HistoryScore", next.m_unlockScore - 10);
+        gc.AddScores(10);
+
+        GameObject prefab = Child("UIGameOver", PrefabParent());
+        prefab.AddComponent<UIGameOver>();
+        Resources.Provide("UIGameOver", prefab);
+        SingletonBehaviour<UIManager>.Instance().LoadUI("UIGameOver");
+        FrameLoop.Step();
+
+        Assert.True(rooms.IsUnlocked(next.m_index));
+        Assert.Equal(next.m_index, gc.GachaRoomIndex);
+        Assert.True(gc.IsNewGachaRoom);
+    }
+
+    static UIGacha LoadGoldGacha()
+    {
+        GameObject prefab = Child("UIGachaCharacter", PrefabParent());
+        prefab.AddComponent<UIGacha>();
+        Resources.Provide("UIGachaCharacter", prefab);
+        return SingletonBehaviour<UIManager>.Instance().LoadUI("UIGachaCharacter").GetComponent<UIGacha>();
+    }
+
+    [Fact]
+    public void GoldGachaSpinSpendsCoinsAndUnlocksACharacter()
+    {
+        Start();
+        Singleton<UserData>.Instance().Init();
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        int unlocked = characters.GetUnlockedCount();
+        int coins = Helper.GetCoin();
+        UIGacha gacha = LoadGoldGacha();
+        FrameLoop.Step();
+
+        gacha.ClickBtnSpin();
+
+        // the tutorial's first spin makes the monkey
+        Assert.True(characters.IsUnlocked(TutorialChecker.CHAR_ID_MONKEY));
+        Assert.Equal(unlocked + 1, characters.GetUnlockedCount());
+        Assert.Equal(coins - Global.CHARACTER_GACHA_COST, Helper.GetCoin());
+        Assert.True(TutorialManager.IsMakeMinion);
+        Assert.Equal(TutorialChecker.CHAR_ID_MONKEY, SingletonBehaviour<GameController>.Instance().GachaCharIndex);
+    }
+
+    [Fact]
+    public void GoldGachaWithoutEnoughCoinsDoesNotSpin()
+    {
+        Start();
+        Singleton<UserData>.Instance().Init();
+        Helper.AddCoin(Global.CHARACTER_GACHA_COST - 1 - Helper.GetCoin());
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        int unlocked = characters.GetUnlockedCount();
+        UIGacha gacha = LoadGoldGacha();
+        FrameLoop.Step();
+
+        gacha.ClickBtnSpin();
+
+        Assert.Equal(unlocked, characters.GetUnlockedCount());
+        Assert.Equal(Global.CHARACTER_GACHA_COST - 1, Helper.GetCoin());
+        Assert.False(TutorialManager.IsMakeMinion);
+    }
+
+    // the carousel's tube as its prefab holds it
+    static GameObject TubePrefab()
+    {
+        GameObject go = Child("CharCylinder", PrefabParent());
+        UICharTube tube = go.AddComponent<UICharTube>();
+        SetField(tube, "m_button", Child("Button", go.transform).AddComponent<Button>());
+        SetField(tube, "m_cooldownText", Child("Level", go.transform).AddComponent<Text>());
+        tube.starbackground = Child("StarBG", go.transform).AddComponent<SpriteRenderer>();
+        tube.StarBG = new Sprite[3];
+        GameObject backGlass = Child("BackGlass", go.transform);
+        tube.m_backGlassNode = backGlass.transform;
+        tube.m_backGlassSR = backGlass.AddComponent<SpriteRenderer>();
+        FieldInfo offsets = typeof(UICharTube).GetField("m_offsetXCharacter", BindingFlags.NonPublic | BindingFlags.Instance);
+        offsets.SetValue(tube, System.Array.CreateInstance(offsets.FieldType.GetElementType(), 0));
+        return go;
+    }
+
+    static CharsScroll BuildMainRoomWithCarousel()
+    {
+        Resources.Provide(UICharTube.CHAR_TUBE_SRC_PATH, TubePrefab());
+        GameObject head = Child("CharacterHead", PrefabParent());
+        head.AddComponent<tk2dSprite>();
+        Resources.Provide(UICharTube.CHAR_HEAD_SRC_PATH, head);
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        foreach (CharacterManager.CharacterInfo info in characters.GetUnlockCharacterList())
+        {
+            Resources.Provide(characters.GetCharacterResourcePathPrefix() + info.m_prefabName, BuildCharacter(info.m_index, PrefabParent()).gameObject);
+        }
+
+        MainRoom mainRoom = new GameObject("MainRoom").AddComponent<MainRoom>();
+        SetField(SingletonBehaviour<RoomLoader>.Instance(), "m_mainRoom", mainRoom);
+        CharsScroll scroll = Child("CharsScroll", mainRoom.transform).AddComponent<CharsScroll>();
+        scroll.m_charStage = Child("CharStage", scroll.transform).AddComponent<CharStage>();
+        mainRoom.m_charsScroll = scroll;
+        return scroll;
+    }
+
+    static UICharTube Tube(CharsScroll scroll, int charId)
+    {
+        return scroll.GetComponentsInChildren<UICharTube>().First(t => t.GetCharID() == charId);
+    }
+
+    [Fact]
+    public void SelectingACharacterInTheCarouselLoadsItInTheMainRoom()
+    {
+        Start();
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        int first = characters.GetUnlockCharacterList()[0].m_index;
+        int other = characters.GetUnlockCharacterList()[1].m_index;
+        characters.SetSelectedCharacter(first);
+        CharsScroll scroll = BuildMainRoomWithCarousel();
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        gc.SetGameState(GameController.eGameState.INIT);
+        FrameLoop.Step();
+        gc.LoadCharacterInMainRoom(false, first);
+        FrameLoop.Run(0.2f);
+        Assert.True(scroll.IsAllCharLoaded);
+
+        Tube(scroll, other).OnButtonClick();
+        FrameLoop.Run(2f);
+
+        Assert.Equal(other, gc.GetCharacter().GetCharacterID());
+        Assert.Equal(other, characters.GetSelectedCharacter());
+        Assert.Equal(other, scroll.m_charStage.CurrentCharacterInfo.m_index);
+    }
+
+    [Fact]
+    public void ALockedCharacterInTheCarouselIsShownButNotPlayed()
+    {
+        Start();
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        int first = characters.GetUnlockCharacterList()[0].m_index;
+        int locked = characters.GetCharacterList().First(c => !c.m_isUnlocked).m_index;
+        characters.SetSelectedCharacter(first);
+        CharsScroll scroll = BuildMainRoomWithCarousel();
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        gc.SetGameState(GameController.eGameState.INIT);
+        FrameLoop.Step();
+        gc.LoadCharacterInMainRoom(false, first);
+        FrameLoop.Run(0.2f);
+
+        Tube(scroll, locked).OnButtonClick();
+        FrameLoop.Run(2f);
+
+        Assert.Equal(locked, scroll.m_charStage.CurrentCharacterInfo.m_index);
+        Assert.Equal(first, gc.GetCharacter().GetCharacterID());
+        Assert.Equal(first, characters.GetSelectedCharacter());
+    }
+}
