@@ -4,8 +4,9 @@ using UnityEngine;
 // privacy consent until it is accepted, else the copyright splash; both go on to Begin.
 public class Main : MonoBehaviour
 {
-    public GameObject m_privacyPrefab;
-    public GameObject m_copyrightPrefab;
+    // the consent and the splash wait inactive in the scene
+    public GameObject m_privacy;
+    public GameObject m_copyright;
 
     public static bool IsBatterySaving = false;
 
@@ -25,11 +26,11 @@ public class Main : MonoBehaviour
 
         if (PlayerPrefs.GetInt("PrivacyPolicyAccept", 0) == 0)
         {
-            Instantiate(m_privacyPrefab);
+            m_privacy.SetActive(true);
         }
         else
         {
-            Instantiate(m_copyrightPrefab);
+            m_copyright.SetActive(true);
         }
     }
 }

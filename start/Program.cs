@@ -10,8 +10,9 @@ using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
-static class Program
+public static class Program
 {
     const float FrameTime = 0.02f;
 
@@ -49,27 +50,32 @@ static class Program
             InputFeed.Tap(Screen.width / 2f, Screen.height / 2f);
     }
 
-    // What the first scene holds.
-    static void BuildScene()
+    // What the first scene holds. Objects whose scripts read their inspector data on Awake are
+    // built inactive, filled in, then switched on, as a scene loads them.
+    public static void BuildScene()
     {
         GameObject camera = new GameObject("GameCamera");
+        camera.SetActive(false);
         camera.tag = "MainCamera";
-        Camera cam = camera.AddComponent<Camera>();
-        cam.orthographic = true;
-        cam.orthographicSize = 5f;
+        camera.AddComponent<Camera>().orthographic = true;
         camera.AddComponent<AudioListener>();
         camera.AddComponent<AudioSource>();
         camera.AddComponent<CameraFollow>();
         camera.AddComponent<CameraZoom>();
         camera.AddComponent<CameraMove>();
         camera.AddComponent<NoiseEffect>();
-        camera.AddComponent<GameCamera>();
+        GameCamera gameCamera = camera.AddComponent<GameCamera>();
+        gameCamera.m_screenCam = Child(camera, "ScreenCam").AddComponent<Camera>();
+        gameCamera.m_blackBG = Child(camera, "BlackBG");
+        camera.SetActive(true);
 
         new GameObject("EventSystem").AddComponent<EventSystem>();
         new GameObject("TutorialChecker").AddComponent<TutorialChecker>();
 
-        // the difficulty curve is scene data: one step a difficulty, each a little faster
-        DifficultyCurve curve = new GameObject("DifficultyCurve").AddComponent<DifficultyCurve>();
+        // the difficulty curve: one step a difficulty, each a little faster
+        GameObject curveObject = new GameObject("DifficultyCurve");
+        curveObject.SetActive(false);
+        DifficultyCurve curve = curveObject.AddComponent<DifficultyCurve>();
         Array values = Enum.GetValues(typeof(eDifficulty));
         DifficultyCurve.Data[] data = new DifficultyCurve.Data[values.Length];
         for (int i = 0; i < data.Length; i++)
@@ -80,23 +86,38 @@ static class Program
             SetField(data[i], "m_gameTimeScale", 1f + 0.1f * i);
         }
         SetField(curve, "m_data", data);
+        curveObject.SetActive(true);
+
+        // the consent (its accept button fills the screen) and the splash wait inactive
+        GameObject privacy = new GameObject("Privacy");
+        privacy.SetActive(false);
+        Privacy consent = privacy.AddComponent<Privacy>();
+        GameObject accept = Child(privacy, "BtnAccept");
+        RectTransform rect = accept.AddComponent<RectTransform>();
+        rect.sizeDelta = new Vector2(Screen.width, Screen.height);
+        rect.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+        accept.AddComponent<Image>();
+        accept.AddComponent<Button>().onClick.AddListener(consent.ClickBtnAccept);
+
+        GameObject copyright = new GameObject("UICopyright");
+        copyright.SetActive(false);
+        copyright.AddComponent<UICopyright>();
 
         global::Main boot = new GameObject("Main").AddComponent<global::Main>();
-        boot.m_privacyPrefab = Prefab<Privacy>("Privacy");
-        boot.m_copyrightPrefab = Prefab<UICopyright>("UICopyright");
+        boot.m_privacy = privacy;
+        boot.m_copyright = copyright;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform);
+        return child;
     }
 
     // a serialized field, as the scene file sets it
     static void SetField(object target, string name, object value)
     {
         target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-    }
-
-    static GameObject Prefab<T>(string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.AddComponent<T>();
-        Resources.Provide("Start/" + name, go);
-        return go;
     }
 }

@@ -1,4 +1,5 @@
-// Stands in for UnityEngine.EventSystems.EventSystem: the scene's UI event hub (current, the selected object, whether a pointer is over the UI).
+// Stands in for UnityEngine.EventSystems.EventSystem: the scene's UI event hub (current, the selected object, whether a pointer is over the UI);
+// with its input module's part, a tap released over a UI element clicks the nearest click handler at or above it.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -48,6 +49,25 @@ namespace UnityEngine.EventSystems
                 }
             }
             return best;
+        }
+
+        void Update()
+        {
+            if (current != this || !Input.GetMouseButtonUp(0))
+            {
+                return;
+            }
+            UI.Graphic hit = RaycastUI(Input.mousePosition);
+            for (Transform t = hit != null ? hit.transform : null; t != null; t = t.parent)
+            {
+                IPointerClickHandler handler = t.GetComponent<IPointerClickHandler>();
+                if (handler != null)
+                {
+                    m_currentSelected = t.gameObject;
+                    handler.OnPointerClick(new PointerEventData(this));
+                    return;
+                }
+            }
         }
 
         protected virtual void OnEnable()
