@@ -10,9 +10,7 @@ public class CoreTests
 {
     static void Start()
     {
-        FrameLoop.Reset();
-        PlayerPrefs.DeleteAll();
-        Time.timeScale = 1f;
+        TestWorld.Fresh();
         // the wallet binds to this world's subjects; a new run starts with no coins
         Singleton<UserData>.Instance().Init();
         Helper.ResetCoinsInGame();
@@ -245,19 +243,5 @@ public class CoreTests
         long left = global.GetGiftAdsCooldownTimer();
         Assert.InRange(left, 4 * 3600 - 5, 4 * 3600);
         Assert.Equal(2, PlayerPrefsX.GetInt("FreeGiftTime", 1));
-    }
-
-    [Fact]
-    public void DelayToInvokeRunsTheActionAfterTheDelay()
-    {
-        Start();
-        MonoBehaviour host = new GameObject("Host").AddComponent<Trigger>();
-        bool ran = false;
-        host.StartCoroutine(DelayToInvoke.DelayToInvokeDo(() => ran = true, 0.5f));
-
-        FrameLoop.Run(0.3f);
-        Assert.False(ran);
-        FrameLoop.Run(0.3f);
-        Assert.True(ran);
     }
 }

@@ -9,38 +9,6 @@ using Xunit;
 // wired to the screen's handlers as the prefab wires them.
 public class UITests
 {
-    static void Start()
-    {
-        FrameLoop.Reset();
-        PlayerPrefs.DeleteAll();
-        Time.timeScale = 1f;
-        // a fresh start of the game: the plain managers read the cleared prefs again
-        Fresh<CharacterManager>();
-        Fresh<RoomManager>();
-        Fresh<CoinsInGame>();
-        Fresh<UserData>();
-    }
-
-    static void Fresh<T>() where T : class
-    {
-        typeof(Singleton<T>).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-    }
-
-    static void SetField(object target, string name, object value)
-    {
-        FieldInfo field = null;
-        for (System.Type type = target.GetType(); field == null && type != null; type = type.BaseType)
-        {
-            field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-        }
-        field.SetValue(target, value);
-    }
-
-    static T GetField<T>(object target, string name)
-    {
-        return (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(target);
-    }
-
     // a prefab: built under an inactive parent, so its scripts get no Awake until instantiated
     static Transform PrefabParent()
     {
@@ -86,6 +54,15 @@ public class UITests
         cameraObject.AddComponent<CameraZoom>();
     }
 
+    // the loading screen that room loading reports its progress on
+    static void ProvideLoadingScreen()
+    {
+        GameObject prefab = Child("UILoading", PrefabParent());
+        UILoading loading = prefab.AddComponent<UILoading>();
+        TestWorld.SetField(loading, "m_loadingText", Child("Text", prefab.transform).AddComponent<Text>());
+        Resources.Provide("UILoading", prefab);
+    }
+
     // the main screen with its play button
     static UIMain LoadMainScreen()
     {
@@ -103,7 +80,7 @@ public class UITests
     [Fact]
     public void PlayButtonStartsTheRun()
     {
-        Start();
+        TestWorld.Fresh();
         CharacterBase character = BuildCharacter(101);
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.SetCharacter(character);
@@ -123,7 +100,7 @@ public class UITests
     [Fact]
     public void PlayButtonDoesNotStartWithARestingCharacter()
     {
-        Start();
+        TestWorld.Fresh();
         CharacterBase character = BuildCharacter(101);
         Singleton<CharacterManager>.Instance().ColdDown(101);
         GameController gc = SingletonBehaviour<GameController>.Instance();
@@ -142,16 +119,16 @@ public class UITests
     [Fact]
     public void HudShowsTheScoreAndCoinsAsTheyChange()
     {
-        Start();
+        TestWorld.Fresh();
         Singleton<UserData>.Instance().Init();
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.Init();
 
         GameObject prefab = Child("UIInfo", PrefabParent());
         UIInfo info = prefab.AddComponent<UIInfo>();
-        SetField(info, "m_textScore", Child("Score", prefab.transform).AddComponent<Text>());
-        SetField(info, "m_textCoin", Child("Coin", prefab.transform).AddComponent<Text>());
-        SetField(info, "m_textCoinInGame", Child("CoinInGame", prefab.transform).AddComponent<Text>());
+        TestWorld.SetField(info, "m_textScore", Child("Score", prefab.transform).AddComponent<Text>());
+        TestWorld.SetField(info, "m_textCoin", Child("Coin", prefab.transform).AddComponent<Text>());
+        TestWorld.SetField(info, "m_textCoinInGame", Child("CoinInGame", prefab.transform).AddComponent<Text>());
         Resources.Provide("UIInfo", prefab);
         UIInfo hud = SingletonBehaviour<UIManager>.Instance().LoadUI("UIInfo").GetComponent<UIInfo>();
         FrameLoop.Step();
@@ -162,15 +139,15 @@ public class UITests
         Helper.AddCopper(2);
         FrameLoop.Step();
 
-        Assert.Equal("57", GetField<Text>(hud, "m_textScore").text);
-        Assert.Equal("3", GetField<Text>(hud, "m_textCoinInGame").text);
-        Assert.Equal(Helper.GetCoinToShow(wallet + 3), GetField<Text>(hud, "m_textCoin").text);
+        Assert.Equal("57", TestWorld.GetField<Text>(hud, "m_textScore").text);
+        Assert.Equal("3", TestWorld.GetField<Text>(hud, "m_textCoinInGame").text);
+        Assert.Equal(Helper.GetCoinToShow(wallet + 3), TestWorld.GetField<Text>(hud, "m_textCoin").text);
     }
 
     [Fact]
     public void GameOverShowsTheRunsScoreAndPlayAgainResetsTheRun()
     {
-        Start();
+        TestWorld.Fresh();
         BuildCamera();
         Singleton<UserData>.Instance().Init();
         GameController gc = SingletonBehaviour<GameController>.Instance();
@@ -181,17 +158,18 @@ public class UITests
 
         GameObject prefab = Child("UIGameOver", PrefabParent());
         UIGameOver gameOver = prefab.AddComponent<UIGameOver>();
-        SetField(gameOver, "m_textScore", Child("Score", prefab.transform).AddComponent<Text>());
-        SetField(gameOver, "m_textCoin", Child("Coin", prefab.transform).AddComponent<Text>());
-        SetField(gameOver, "m_textBestScore", Child("Best", prefab.transform).AddComponent<Text>());
+        TestWorld.SetField(gameOver, "m_textScore", Child("Score", prefab.transform).AddComponent<Text>());
+        TestWorld.SetField(gameOver, "m_textCoin", Child("Coin", prefab.transform).AddComponent<Text>());
+        TestWorld.SetField(gameOver, "m_textBestScore", Child("Best", prefab.transform).AddComponent<Text>());
         Resources.Provide("UIGameOver", prefab);
+        ProvideLoadingScreen();
         GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGameOver");
         FrameLoop.Step();
 
         UIGameOver shown = screen.GetComponent<UIGameOver>();
-        Assert.Equal("150", GetField<Text>(shown, "m_textScore").text);
-        Assert.Equal("3", GetField<Text>(shown, "m_textCoin").text);
-        Assert.Equal("150", GetField<Text>(shown, "m_textBestScore").text);
+        Assert.Equal("150", TestWorld.GetField<Text>(shown, "m_textScore").text);
+        Assert.Equal("3", TestWorld.GetField<Text>(shown, "m_textCoin").text);
+        Assert.Equal("150", TestWorld.GetField<Text>(shown, "m_textBestScore").text);
         // the run's score is kept toward the next room and as the best score
         Assert.Equal(150f, PlayerPrefsX.GetFloat("HistoryScore", 0));
         Assert.Equal(150, PlayerPrefsX.GetInt("BestScore", 0));
@@ -207,7 +185,7 @@ public class UITests
     [Fact]
     public void RunScoreBuildsTheRoomItReaches()
     {
-        Start();
+        TestWorld.Fresh();
         RoomManager rooms = Singleton<RoomManager>.Instance();
         RoomManager.RoomInfo next = rooms.GetRoomList().First(r => !r.m_isUnlocked && r.m_unlockScore > 0);
         GameController gc = SingletonBehaviour<GameController>.Instance();
@@ -237,7 +215,7 @@ public class UITests
     [Fact]
     public void GoldGachaSpinSpendsCoinsAndUnlocksACharacter()
     {
-        Start();
+        TestWorld.Fresh();
         Singleton<UserData>.Instance().Init();
         CharacterManager characters = Singleton<CharacterManager>.Instance();
         int unlocked = characters.GetUnlockedCount();
@@ -258,7 +236,7 @@ public class UITests
     [Fact]
     public void GoldGachaWithoutEnoughCoinsDoesNotSpin()
     {
-        Start();
+        TestWorld.Fresh();
         Singleton<UserData>.Instance().Init();
         Helper.AddCoin(Global.CHARACTER_GACHA_COST - 1 - Helper.GetCoin());
         CharacterManager characters = Singleton<CharacterManager>.Instance();
@@ -278,8 +256,8 @@ public class UITests
     {
         GameObject go = Child("CharCylinder", PrefabParent());
         UICharTube tube = go.AddComponent<UICharTube>();
-        SetField(tube, "m_button", Child("Button", go.transform).AddComponent<Button>());
-        SetField(tube, "m_cooldownText", Child("Level", go.transform).AddComponent<Text>());
+        TestWorld.SetField(tube, "m_button", Child("Button", go.transform).AddComponent<Button>());
+        TestWorld.SetField(tube, "m_cooldownText", Child("Level", go.transform).AddComponent<Text>());
         tube.starbackground = Child("StarBG", go.transform).AddComponent<SpriteRenderer>();
         tube.StarBG = new Sprite[3];
         GameObject backGlass = Child("BackGlass", go.transform);
@@ -303,7 +281,7 @@ public class UITests
         }
 
         MainRoom mainRoom = new GameObject("MainRoom").AddComponent<MainRoom>();
-        SetField(SingletonBehaviour<RoomLoader>.Instance(), "m_mainRoom", mainRoom);
+        TestWorld.SetField(SingletonBehaviour<RoomLoader>.Instance(), "m_mainRoom", mainRoom);
         CharsScroll scroll = Child("CharsScroll", mainRoom.transform).AddComponent<CharsScroll>();
         scroll.m_charStage = Child("CharStage", scroll.transform).AddComponent<CharStage>();
         mainRoom.m_charsScroll = scroll;
@@ -318,7 +296,7 @@ public class UITests
     [Fact]
     public void SelectingACharacterInTheCarouselLoadsItInTheMainRoom()
     {
-        Start();
+        TestWorld.Fresh();
         CharacterManager characters = Singleton<CharacterManager>.Instance();
         int first = characters.GetUnlockCharacterList()[0].m_index;
         int other = characters.GetUnlockCharacterList()[1].m_index;
@@ -342,7 +320,7 @@ public class UITests
     [Fact]
     public void ALockedCharacterInTheCarouselIsShownButNotPlayed()
     {
-        Start();
+        TestWorld.Fresh();
         CharacterManager characters = Singleton<CharacterManager>.Instance();
         int first = characters.GetUnlockCharacterList()[0].m_index;
         int locked = characters.GetCharacterList().First(c => !c.m_isUnlocked).m_index;
