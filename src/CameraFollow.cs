@@ -150,7 +150,9 @@ public class CameraFollow : MonoBehaviour
         SetOffset(offsetX, offsetY, smoothTime, maxSpeed, 0f);
     }
 
-    // deltaTime: the fixed step the offset eases by each frame (0 for the frame's own)
+    // deltaTime: the fixed step the offset eases by each frame (0 for the frame's own). Following
+    // with an offset ends a follow policy (a room's fixed target or slope, as HolidayHut's ResetRun
+    // and the next room's SetCameraFollow hand the camera back to the character).
     public static void SetOffset(float offsetX, float offsetY, float smoothTime, float maxSpeed, float deltaTime)
     {
         CameraFollow cf = Current;
@@ -158,6 +160,7 @@ public class CameraFollow : MonoBehaviour
         {
             return;
         }
+        cf.m_policy = null;
         cf.m_targetOffsetX = offsetX;
         cf.m_targetOffsetY = offsetY;
         cf.m_offsetSmoothTime = smoothTime;

@@ -1,14 +1,14 @@
 using UnityEngine;
 
-// On the main camera: in the main room the camera glides between the main room (where it starts),
-// the room gallery and the doors screen, and tells the tutorial and the doors where it is.
+// On the main camera: in the main room the camera glides between the main room (where it starts)
+// and the room gallery (the doors screen, whose staged door plays its sound only there), and tells
+// the tutorial and the doors where it is.
 public class CameraMove : MonoBehaviour
 {
     enum eLocation
     {
         MAIN_ROOM,
         ROOM_GALLERY,
-        DOORS_SCREEN,
     }
 
     [SerializeField] float m_smoothTime = 0.3f;
@@ -36,7 +36,7 @@ public class CameraMove : MonoBehaviour
 
     public bool IsAtDoorsScreen()
     {
-        return m_location == eLocation.DOORS_SCREEN && !m_isMoving;
+        return IsAtRoomGallery();
     }
 
     public void MoveToMainRoom()
@@ -47,11 +47,6 @@ public class CameraMove : MonoBehaviour
     public void MoveToRoomGallery(Vector3 position)
     {
         MoveTo(eLocation.ROOM_GALLERY, position);
-    }
-
-    public void MoveToDoorsScreen(Vector3 position)
-    {
-        MoveTo(eLocation.DOORS_SCREEN, position);
     }
 
     void MoveTo(eLocation location, Vector3 position)

@@ -22,7 +22,6 @@ public class Main : MonoBehaviour
         Singleton<ABManager>.Instance().Init();
         SingletonBehaviour<GameController>.Instance().Init();
         SingletonBehaviour<RoomLoader>.Instance().Init();
-        GameController.LeaveBatterySaving();
 
         if (PlayerPrefs.GetInt("PrivacyPolicyAccept", 0) == 0)
         {

@@ -12,6 +12,7 @@ using UnityEngine;
 // the others, 1 means that one event reaches the goal (the game measures the goal itself, as the
 // circus ball does with the seconds of mission 39). A mission whose goal is reached waits for its
 // reward (PopCompeleteMission), then leaves the stage at StageMissions and cools down for its days.
+// While the run plays, a mission that counts shows its icon over the character's head.
 // The stage, the counts and the cooldowns are kept in PlayerPrefsX.
 public class MissionManager : MonoBehaviour
 {
@@ -164,14 +165,15 @@ public class MissionManager : MonoBehaviour
         return null;
     }
 
-    // gives the reward of the first completed mission and returns it (null when none waits)
+    // gives the reward of the first completed mission (times the A/B test's multiplier of the claim)
+    // and returns it (null when none waits)
     public RoDMission PopCompeleteMission()
     {
         RoDMission mission = PeekCompeleteMission();
         if (mission != null)
         {
             mission.m_state = MISSION_STATE.MISSION_STATE_REWARDED;
-            Helper.AddCoin(mission.m_counter.RewardGold);
+            Helper.AddCoin(mission.m_counter.RewardGold * Singleton<ABManager>.Instance().ABMissionReward());
             SaveStage();
         }
         return mission;
@@ -209,7 +211,7 @@ public class MissionManager : MonoBehaviour
 
     void CountEvent(MissionEvent missionEvent, object value)
     {
-        bool changed = false;
+        MissionInfo counted = null;
         for (int i = 0; i < m_stage.Count; i++)
         {
             RoDMission mission = m_stage[i];
@@ -256,7 +258,7 @@ public class MissionManager : MonoBehaviour
             {
                 counter.CountNum += Convert.ToSingle(value);
             }
-            changed = true;
+            counted = info;
 
             if (counter.IsReached)
             {
@@ -268,9 +270,17 @@ public class MissionManager : MonoBehaviour
                 }
             }
         }
-        if (changed)
+        if (counted == null)
         {
-            SaveStage();
+            return;
+        }
+        SaveStage();
+
+        // during the run the icon of the mission that counted shows over the character's head
+        GameController game = FindObjectOfType<GameController>();
+        if (game != null && game.GetGameState() == GameController.eGameState.PLAYING && game.GetCharacter() != null)
+        {
+            game.GetCharacter().ShowMissionTag(counted.m_icon);
         }
     }
 

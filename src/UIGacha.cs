@@ -173,11 +173,6 @@ public class UIGacha : MonoBehaviour
         GachaPoolManager.GachaPool pool = poolManager.GetGachaPool(m_gachaType);
         if (pool == null)
         {
-            poolManager.Init();
-            pool = poolManager.GetGachaPool(m_gachaType);
-        }
-        if (pool == null)
-        {
             return null;
         }
 

@@ -29,6 +29,7 @@ public class UIMain : MonoBehaviour
     {
         m_coinChangedSubject = SingletonBehaviour<SubjectManager>.Instance().GetSubject<CoinChangedSubject>();
         m_coinChangedSubject.OnNotify += OnCoinChanged;
+        OnCoinChanged();
         EnableButtonGachaRoom(TutorialManager.IsRegularStepEnd);
     }
 

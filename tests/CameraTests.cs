@@ -1,4 +1,3 @@
-using System.Reflection;
 using Spine.Unity;
 using UnityEngine;
 using Xunit;
@@ -10,13 +9,6 @@ public class CameraTests
 {
     const float kSize = 3.2f;
     const float kAspect = 1.5f;
-
-    static void Start()
-    {
-        FrameLoop.Reset();
-        PlayerPrefs.DeleteAll();
-        Time.timeScale = 1f;
-    }
 
     static Camera BuildCamera()
     {
@@ -51,16 +43,6 @@ public class CameraTests
         return character;
     }
 
-    static void SetField(object target, string name, object value)
-    {
-        FieldInfo field = null;
-        for (System.Type type = target.GetType(); field == null && type != null; type = type.BaseType)
-        {
-            field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-        }
-        field.SetValue(target, value);
-    }
-
     // a room whose camera area runs from minY to maxY
     static Room BuildRoom(float minY, float maxY, bool scrollY)
     {
@@ -72,9 +54,9 @@ public class CameraTests
         Transform max = new GameObject("CameraMax").transform;
         max.SetParent(go.transform);
         max.position = new Vector3(100f, maxY, 0f);
-        SetField(room, "m_cameraMinPosition", min);
-        SetField(room, "m_cameraMaxPosition", max);
-        SetField(room, "m_scrollY", scrollY);
+        TestWorld.SetField(room, "m_cameraMinPosition", min);
+        TestWorld.SetField(room, "m_cameraMaxPosition", max);
+        TestWorld.SetField(room, "m_scrollY", scrollY);
         return room;
     }
 
@@ -89,7 +71,7 @@ public class CameraTests
     [Fact]
     public void FollowsTheRunningCharacterInsideTheRoomLimits()
     {
-        Start();
+        TestWorld.Fresh();
         Camera camera = BuildCamera();
         CharacterBase character = BuildCharacter();
         GameController gc = StartRunIn(BuildRoom(-2f, 6.4f, true), character);
@@ -119,7 +101,7 @@ public class CameraTests
     [Fact]
     public void StaysLowInARoomThatDoesNotScroll()
     {
-        Start();
+        TestWorld.Fresh();
         Camera camera = BuildCamera();
         CharacterBase character = BuildCharacter();
         GameController gc = StartRunIn(BuildRoom(-2f, 10f, false), character);
@@ -134,9 +116,38 @@ public class CameraTests
     }
 
     [Fact]
+    public void SlopeTriggerLeadsTheCameraUntilTheNextRoomHandsItBack()
+    {
+        TestWorld.Fresh();
+        Camera camera = BuildCamera();
+        CharacterBase character = BuildCharacter();
+        GameController gc = StartRunIn(BuildRoom(-100f, 100f, true), character);
+        character.CRigidbody.isKinematic = true;
+        GameObject trigger = new GameObject("CameraSlope");
+        trigger.AddComponent<BoxCollider2D>();
+        TriggerToCameraFixedEulerAngleZ slope = trigger.AddComponent<TriggerToCameraFixedEulerAngleZ>();
+        TestWorld.SetField(slope, "m_eulerAngleZ", 45f);
+        TestWorld.SetField(slope, "m_ratioX", CameraFixedRatio.zero);
+        FrameLoop.Step();
+        gc.SetCameraFollow();
+
+        // past the trigger the camera climbs the 45 degree slope from it, whatever the character's height
+        trigger.SendMessage("OnTriggerEnter2D", character.GetComponentInChildren<BoxCollider2D>());
+        character.transform.position = new Vector3(4f, 0f, 0f);
+        FrameLoop.Step();
+        Assert.Equal(4f, camera.transform.position.x, 2);
+        Assert.Equal(4f, camera.transform.position.y, 2);
+
+        // entering the next room follows the character again
+        gc.SetCameraFollow();
+        FrameLoop.Run(3f);
+        Assert.Equal(character.transform.position.y, camera.transform.position.y, 1);
+    }
+
+    [Fact]
     public void ShakeOfBrokenGlassMovesTheCameraAndSettles()
     {
-        Start();
+        TestWorld.Fresh();
         Camera camera = BuildCamera();
         camera.gameObject.AddComponent<CameraFollow>();
         Vector3 origin = camera.transform.position;
@@ -145,8 +156,8 @@ public class CameraTests
         GameObject vfx = new GameObject("Vfx");
         vfx.transform.SetParent(glass.transform);
         GalssBroken broken = glass.AddComponent<GalssBroken>();
-        SetField(broken, "m_vfx", vfx.AddComponent<ParticleSystem>());
-        SetField(broken, "m_audioSource", glass.AddComponent<AudioSource>());
+        TestWorld.SetField(broken, "m_vfx", vfx.AddComponent<ParticleSystem>());
+        TestWorld.SetField(broken, "m_audioSource", glass.AddComponent<AudioSource>());
         GameObject player = new GameObject("Body");
         player.tag = "Player";
         FrameLoop.Step();
@@ -167,7 +178,7 @@ public class CameraTests
     [Fact]
     public void DyingEffectZoomsInOnTheCharacter()
     {
-        Start();
+        TestWorld.Fresh();
         Camera camera = BuildCamera();
         camera.gameObject.AddComponent<CameraFollow>();
         camera.gameObject.AddComponent<CameraZoom>();
@@ -204,7 +215,7 @@ public class CameraTests
     [Fact]
     public void ZoomTriggerChangesTheSizeAndTheResetRestoresIt()
     {
-        Start();
+        TestWorld.Fresh();
         Camera camera = BuildCamera();
         camera.gameObject.AddComponent<CameraFollow>();
         CharacterBase character = BuildCharacter();

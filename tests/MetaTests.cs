@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -11,21 +10,9 @@ public class MetaTests
 {
     static void Start()
     {
-        FrameLoop.Reset();
-        PlayerPrefs.DeleteAll();
-        Time.timeScale = 1f;
+        TestWorld.Fresh();
         // as the boot does
         Singleton<UserData>.Instance().Init();
-    }
-
-    static void SetField(object target, string name, object value)
-    {
-        FieldInfo field = null;
-        for (System.Type type = target.GetType(); field == null && type != null; type = type.BaseType)
-        {
-            field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-        }
-        field.SetValue(target, value);
     }
 
     static Text BuildText(string name, Transform parent)
@@ -119,8 +106,8 @@ public class MetaTests
         playButton = new GameObject("PlayNewCharacter").transform;
         playButton.localPosition = new Vector3(40f, 0f, 0f);
         TutorialMakeAMinion lesson = go.AddComponent<TutorialMakeAMinion>();
-        SetField(lesson, "m_hiddenGameObjects", new[] { hidden });
-        SetField(lesson, "m_buttonPlayNewCharacter", playButton);
+        TestWorld.SetField(lesson, "m_hiddenGameObjects", new[] { hidden });
+        TestWorld.SetField(lesson, "m_buttonPlayNewCharacter", playButton);
         go.SetActive(true);
         return lesson;
     }
@@ -242,9 +229,9 @@ public class MetaTests
         go.transform.SetParent(PrefabParent());
         go.AddComponent<AudioSource>();
         UIReviveScreen screen = go.AddComponent<UIReviveScreen>();
-        SetField(screen, "TextCountdown", BuildText("Countdown", go.transform));
-        SetField(screen, "m_textReviveCoin", BuildText("ReviveCoin", go.transform));
-        SetField(screen, "m_textReviveTip", BuildText("ReviveTip", go.transform));
+        TestWorld.SetField(screen, "TextCountdown", BuildText("Countdown", go.transform));
+        TestWorld.SetField(screen, "m_textReviveCoin", BuildText("ReviveCoin", go.transform));
+        TestWorld.SetField(screen, "m_textReviveTip", BuildText("ReviveTip", go.transform));
         screen.coinBanner = new GameObject("CoinBanner");
         screen.coinBanner.transform.SetParent(go.transform);
         screen.adBanner = new GameObject("AdBanner");
@@ -285,7 +272,7 @@ public class MetaTests
         RoomLoader loader = SingletonBehaviour<RoomLoader>.Instance();
         loader.SetActiveRoom(active);
         loader.SetNextRoom(next);
-        SetField(loader, "m_tailRoom", tail);
+        TestWorld.SetField(loader, "m_tailRoom", tail);
         CharacterBase dead = BuildCharacter(101);
         dead.transform.position = new Vector3(25f, 0f, 0f);
         GameController gc = SingletonBehaviour<GameController>.Instance();

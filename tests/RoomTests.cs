@@ -1,21 +1,26 @@
-using System.Reflection;
 using Spine.Unity;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
-// Rooms on the stand-in's frame loop: the touch dispatch to the active room, entering and leaving
-// rooms, the next room's choice, and the room table kept in PlayerPrefsX. Each test builds what a
-// scene or a room prefab would hold (the main camera, the character, the room objects).
+// Rooms on the stand-in's frame loop: the touch dispatch to the active room and what the room kinds
+// do with it, entering and leaving rooms, the next room's choice, killers, coins, and the room table
+// kept in PlayerPrefsX. Each test builds what a scene or a room prefab would hold (the main camera,
+// the character, the room objects); prefabs handed to Resources sit under an inactive holder.
 public class RoomTests
 {
-    static void SetField(object target, string name, object value)
+    static Transform PrefabParent()
     {
-        FieldInfo field = null;
-        for (System.Type t = target.GetType(); t != null && field == null; t = t.BaseType)
-        {
-            field = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-        }
-        field.SetValue(target, value);
+        GameObject parent = new GameObject("Prefabs");
+        parent.SetActive(false);
+        return parent.transform;
+    }
+
+    static GameObject Child(string name, Transform parent)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent);
+        return go;
     }
 
     static GameObject Vfx(string name)
@@ -28,9 +33,7 @@ public class RoomTests
 
     static void Start()
     {
-        FrameLoop.Reset();
-        PlayerPrefs.DeleteAll();
-        Singleton<RoomManager>.Instance().Init();
+        TestWorld.Fresh();
 
         GameObject camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
@@ -54,9 +57,8 @@ public class RoomTests
         go.AddComponent<MeshRenderer>();
         go.AddComponent<AudioSource>();
 
-        GameObject bodyCollider = new GameObject("Body");
+        GameObject bodyCollider = Child("Body", go.transform);
         bodyCollider.tag = "Player";
-        bodyCollider.transform.SetParent(go.transform);
         bodyCollider.AddComponent<BoxCollider2D>();
 
         CharacterBase character = go.AddComponent<CharacterBase>();
@@ -85,14 +87,154 @@ public class RoomTests
             go.transform.SetParent(parent);
         }
         TransformRoom door = go.AddComponent<TransformRoom>();
-        door.door = new GameObject("door").AddComponent<Animator>();
-        door.doorBack = new GameObject("doorBack").AddComponent<Animator>();
-        door.markLight = new GameObject("markLight").AddComponent<tk2dSprite>();
-        door.lightBottom = new GameObject("lightBottom").AddComponent<tk2dSprite>();
-        door.lightSide = new GameObject("lightSide").AddComponent<tk2dSprite>();
-        door.reviveAnim = new GameObject("reviveAnim").AddComponent<Animator>();
+        door.door = Child("door", go.transform).AddComponent<Animator>();
+        door.doorBack = Child("doorBack", go.transform).AddComponent<Animator>();
+        door.markLight = Child("markLight", go.transform).AddComponent<tk2dSprite>();
+        door.lightBottom = Child("lightBottom", go.transform).AddComponent<tk2dSprite>();
+        door.lightSide = Child("lightSide", go.transform).AddComponent<tk2dSprite>();
+        door.reviveAnim = Child("reviveAnim", go.transform).AddComponent<Animator>();
         go.SetActive(true);
         return door;
+    }
+
+    // what Begin hands RoomLoader: the prefabs of the rooms first unlocked, the door, the banner,
+    // the main room and the loading screen (shown while loading); the room assets are loaded and the main room is active
+    static RoomLoader LoadMainRoom()
+    {
+        Transform prefabs = PrefabParent();
+        Resources.Provide("Rooms/LaserRoom", Child("LaserRoom", prefabs).AddComponent<LaserRoom>().gameObject);
+        Resources.Provide("Rooms/KitchenRoom", Child("KitchenRoom", prefabs).AddComponent<KitchenRoom>().gameObject);
+        Resources.Provide("Rooms/FishTank", Child("FishTank", prefabs).AddComponent<FishTank>().gameObject);
+        Resources.Provide("Rooms/TransformRoom", BuildTransformRoom(prefabs).gameObject);
+        Resources.Provide("Rooms/MainRoom", Child("MainRoom", prefabs).AddComponent<MainRoom>().gameObject);
+        Resources.Provide("SceneObjects/RoomInfoBanner", Child("RoomInfoBanner", prefabs).AddComponent<RoomInfoBanner>().gameObject);
+        UILoading loading = Child("UILoading", prefabs).AddComponent<UILoading>();
+        TestWorld.SetField(loading, "m_loadingText", Child("Text", loading.transform).AddComponent<Text>());
+        Resources.Provide("UILoading", loading.gameObject);
+
+        // the scene's difficulty curve: one step
+        GameObject curve = new GameObject("DifficultyCurve");
+        curve.SetActive(false);
+        TestWorld.SetField(curve.AddComponent<DifficultyCurve>(), "m_data", new[] { new DifficultyCurve.Data() });
+        curve.SetActive(true);
+
+        RoomLoader loader = SingletonBehaviour<RoomLoader>.Instance();
+        loader.Init();
+        loader.LoadRoomAssets(null);
+        FrameLoop.Run(0.5f);
+        loader.LoadMainRoomAsync(null);
+        FrameLoop.Run(0.5f);
+        return loader;
+    }
+
+    // the in-run HUD the room kinds show and hide the letter box of
+    static void LoadInfoScreen()
+    {
+        Resources.Provide("UIInfo", Child("UIInfo", PrefabParent()).AddComponent<UIInfo>().gameObject);
+        SingletonBehaviour<UIManager>.Instance().LoadUI("UIInfo");
+    }
+
+    static T AddNamed<T>(Component target, string field, string name) where T : Component
+    {
+        T part = Child(name, target.transform).AddComponent<T>();
+        TestWorld.SetField(target, field, part);
+        return part;
+    }
+
+    // the spider-web room: its fall trigger, the camera target the character swings around, the
+    // web animator, one character setting, and the room action that starts the swing
+    static SpikeBallRoom BuildSpikeBallRoom()
+    {
+        SpikeBallRoom room = BuildRoom<SpikeBallRoom>(18);
+        AddNamed<TriggerToFall>(room, "m_triggerToFall", "TriggerToFall").gameObject.AddComponent<BoxCollider2D>();
+        AddNamed<Transform>(room, "m_cameraTarget", "CameraTarget").position = new Vector3(10f, 0f, 0f);
+        AddNamed<Animator>(room, "m_spiderWebAni", "SpiderWeb");
+        SpikeBallRoom.CharacterParameters parameters = new SpikeBallRoom.CharacterParameters();
+        parameters.m_characterName = "Proto";
+        parameters.m_angleZ = 30f;
+        parameters.m_offsetX = 1.5f;
+        TestWorld.SetField(room, "m_characterParameters", new[] { parameters });
+        GameObject fall = Child("CharacterFall", room.transform);
+        fall.AddComponent<BoxCollider2D>();
+        TestWorld.SetField(fall.AddComponent<RoomAction>(), "m_actionName", "CharacterFall");
+        return room;
+    }
+
+    // the character falls into the web and the swing starts, as the room's triggers do it
+    static void SwingInTheWeb(SpikeBallRoom room, CharacterBase character)
+    {
+        room.OnEnterRoomLoad();
+        room.transform.Find("TriggerToFall").gameObject.SendMessage("OnTriggerEnter2D", character.CCollider);
+        room.transform.Find("CharacterFall").gameObject.SendMessage("OnTriggerEnter2D", character.CCollider);
+    }
+
+    static Zipline BuildZipline(Transform room, float y)
+    {
+        GameObject go = Child("Zipline", room);
+        go.transform.position = new Vector3(0f, y, 0f);
+        go.AddComponent<BoxCollider2D>();
+        Zipline zipline = go.AddComponent<Zipline>();
+        AddNamed<Transform>(zipline, "m_head", "Head").position = new Vector3(0f, y, 0f);
+        AddNamed<Transform>(zipline, "m_tail", "Tail").position = new Vector3(40f, y, 0f);
+        return zipline;
+    }
+
+    // the zipline room: two lines, its easy setting (a hazard creator that makes nothing, as
+    // between two close action-zone ends), the birds' perch, and the jump trigger
+    static ZiplineTourRoom BuildZiplineTourRoom()
+    {
+        ZiplineTourRoom room = BuildRoom<ZiplineTourRoom>(14);
+        Difficulty easy = new Difficulty();
+        easy.HazardCreater = Child("HazardCreater", room.transform);
+        easy.HazardCreater.SetActive(false);
+        easy.HazardCreater.AddComponent<HazardCreater>();
+        Difficulty.Attribute cameraOffset = new Difficulty.Attribute();
+        cameraOffset.m_key = "CameraOffset";
+        cameraOffset.m_value = "0.125";
+        easy.m_attributes.Add(cameraOffset);
+        TestWorld.SetField(room, "m_easyDifficulty", easy);
+        TestWorld.SetField(room, "m_tutorialDifficulty", easy.HazardCreater);
+        room.SetDifficultyCurveData(new DifficultyCurve.Data());
+        AddNamed<Transform>(room, "m_colliderActionZoneIn", "ActionZoneIn");
+        AddNamed<Transform>(room, "m_colliderActionZoneEnd", "ActionZoneEnd").position = new Vector3(5f, 0f, 0f);
+        AddNamed<TriggerToJump>(room, "m_triggerToJump", "TriggerToJump");
+        TestWorld.SetField(room, "m_ziplineBirdPrefab", Child("ZiplineBird", PrefabParent()));
+        TestWorld.SetField(room, "m_ziplineBirdPotentialPositions", new System.Collections.Generic.List<Transform> { Child("Perch", room.transform).transform });
+        BuildZipline(room.transform, 4f);
+        BuildZipline(room.transform, 0f);
+        return room;
+    }
+
+    // the hook the character carries into the zipline room
+    static ZiplineHook BuildHook(CharacterBase character)
+    {
+        GameObject go = Child("ZiplineHook", character.transform);
+        go.SetActive(false);
+        go.AddComponent<Rigidbody2D>().isKinematic = true;
+        go.AddComponent<BoxCollider2D>();
+        ZiplineHook hook = go.AddComponent<ZiplineHook>();
+        TestWorld.SetField(hook, "m_head", Child("Head", go.transform));
+        TestWorld.SetField(hook, "m_tail", Child("Tail", go.transform));
+        hook.m_vfx = Child("Vfx", go.transform).AddComponent<ParticleSystem>();
+        hook.m_boostVfx = Child("BoostVfx", go.transform).AddComponent<ParticleSystem>();
+        AddNamed<AudioSource>(hook, "m_soundOnZipLinePlayer", "Sound");
+        go.SetActive(true);
+        return hook;
+    }
+
+    // a group of coins as a room holds it: the spots the room fills with coins of its level
+    static CoinSequence BuildCoinSequence(Transform room, int count)
+    {
+        GameObject go = Child("CoinSequence", room);
+        go.SetActive(false);
+        CoinSequence sequence = go.AddComponent<CoinSequence>();
+        sequence.CoinNumber = count;
+        for (int i = 0; i < count; i++)
+        {
+            Child("Coin" + i, go.transform).AddComponent<CoinInstantiate>().transform.localPosition = new Vector3(i, 0f, 0f);
+        }
+        go.SetActive(true);
+        return sequence;
     }
 
     static void Play(Room room)
@@ -144,8 +286,8 @@ public class RoomTests
         CharacterBase character = BuildCharacter();
         UmbrellaRoom room = BuildRoom<UmbrellaRoom>(1);
         TriggerToFall trigger = new GameObject("TriggerToFall").AddComponent<TriggerToFall>();
-        SetField(room, "m_triggerToFall", trigger);
-        SetField(room, "m_ratioSpeedFall", 2f);
+        TestWorld.SetField(room, "m_triggerToFall", trigger);
+        TestWorld.SetField(room, "m_ratioSpeedFall", 2f);
         FrameLoop.Step();
         trigger.CanSlowFall = true;
         character.StartFall(3f);
@@ -234,5 +376,139 @@ public class RoomTests
         }
 
         Assert.True(rm.IsPausedInitRooms());
+    }
+
+    [Fact]
+    public void NextRoomIsTheOneRoomOrderLogicPicks()
+    {
+        Start();
+        // a room just unlocked is RoomOrderLogic's next pick
+        SingletonBehaviour<RoomOrderLogic>.Instance().PushFrontNewUnlockedRoom(12);
+        RoomLoader loader = LoadMainRoom();
+
+        loader.LoadNextRoom();
+        FrameLoop.Run(0.5f);
+
+        Assert.Equal(12, loader.GetNextRoom().GetRoomID());
+        Assert.Equal("KitchenRoom", ((RoomBase)loader.GetNextRoom()).GetRoomInfo().m_prefabName);
+    }
+
+    [Fact]
+    public void TutorialRoomComesFirstWhileTheTutorialAsksForIt()
+    {
+        Start();
+        TutorialManager tutorial = SingletonBehaviour<TutorialManager>.Instance();
+        tutorial.SetTutorialFinished(TutorialManager.eEventSequence.MAKE_A_MINION, true);
+        SingletonBehaviour<RoomOrderLogic>.Instance().PushFrontNewUnlockedRoom(12);
+        RoomLoader loader = LoadMainRoom();
+
+        loader.LoadNextRoom();
+        FrameLoop.Run(0.5f);
+        Assert.Equal(RoomManager.TUTORIAL_ROOM_ID, loader.GetNextRoom().GetRoomID());
+
+        // once the tutorial has unlocked a new room, RoomOrderLogic picks again
+        tutorial.SetTutorialFinished(TutorialManager.eEventSequence.UNLOCK_NEW_ROOM, true);
+        loader.Reload();
+        FrameLoop.Run(0.5f);
+        Assert.Equal(12, loader.GetNextRoom().GetRoomID());
+    }
+
+    [Fact]
+    public void KillerInTheRoomKillsTheCharacterAndTheRoomTakesItsBody()
+    {
+        Start();
+        LoadInfoScreen();
+        CharacterBase character = BuildCharacter();
+        character.m_vfxBloodPrefab = Vfx("Blood");
+        SpikeBallRoom room = BuildSpikeBallRoom();
+        GameObject spikeBall = Child("SpikeBall", room.transform);
+        spikeBall.AddComponent<BoxCollider2D>();
+        spikeBall.AddComponent<Killer>();
+        FrameLoop.Step();
+        character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
+        Play(room);
+        SwingInTheWeb(room, character);
+
+        spikeBall.SendMessage("OnTriggerEnter2D", character.CCollider);
+
+        Assert.True(character.IsDead());
+        // the web room turns the body over (its KilledTheCharacter)
+        Assert.Equal(270f, character.transform.localEulerAngles.z, 1);
+    }
+
+    [Fact]
+    public void SpikeBallRoomTapSwitchesTheCharacterToTheOtherSide()
+    {
+        Start();
+        LoadInfoScreen();
+        CharacterBase character = BuildCharacter();
+        SpikeBallRoom room = BuildSpikeBallRoom();
+        FrameLoop.Step();
+        character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
+        Play(room);
+        SwingInTheWeb(room, character);
+        Assert.Equal(11.5f, character.transform.position.x, 3);
+
+        InputFeed.Tap(480f, 320f);
+        FrameLoop.Step();
+
+        Assert.Equal(8.5f, character.transform.position.x, 3);
+        Assert.True(character.transform.localScale.x < 0f);
+    }
+
+    [Fact]
+    public void ZiplineTourRoomTapSwitchesTheCharacterToTheNextLane()
+    {
+        Start();
+        CharacterBase character = BuildCharacter();
+        ZiplineHook hook = BuildHook(character);
+        ZiplineTourRoom room = BuildZiplineTourRoom();
+        FrameLoop.Step();
+        Play(room);
+        room.OnEnterRoomLoad();
+        FrameLoop.Step();
+        Zipline top = room.GetComponentsInChildren<Zipline>()[0];
+        top.AttachHook(hook, 5f);
+        FrameLoop.Step();
+        Assert.True(hook.IsLockedToZipline());
+
+        InputFeed.Tap(480f, 320f);
+        FrameLoop.Step();
+
+        Assert.False(hook.IsLockedToZipline());
+        Assert.Null(character.transform.parent);
+        Assert.Same(character.transform, hook.transform.parent);
+        Assert.Equal(CharacterBase.eCharacterState.STATE_FALL, character.GetState());
+    }
+
+    [Fact]
+    public void CoinPickupsCountAndTheLastOfAGroupCompletesIt()
+    {
+        Start();
+        Singleton<UserData>.Instance().Init();
+        GameObject coin = Child("CopperCoin", PrefabParent());
+        coin.AddComponent<BoxCollider2D>();
+        coin.AddComponent<Coin>();
+        Resources.Provide("SceneObjects/CopperCoin", coin);
+        CharacterBase character = BuildCharacter();
+        KitchenRoom room = BuildRoom<KitchenRoom>(12);
+        CoinSequence group = BuildCoinSequence(room.transform, 2);
+        FrameLoop.Step();
+        Play(room);
+        room.OnEnterRoomLoad();
+        int completed = 0;
+        Singleton<PlayerEventMgr>.Instance().onSendEvent += e => completed += e.pe == RoDPlayerEvent.PE_COINSEQUENCE ? 1 : 0;
+        Coin[] coins = group.GetComponentsInChildren<Coin>();
+        Assert.Equal(2, coins.Length);
+
+        coins[0].SendMessage("OnTriggerEnter2D", character.CCollider);
+        Assert.Equal(1, Helper.GetCoinInGame());
+        Assert.Equal(0, completed);
+        Assert.False(coins[0].gameObject.activeSelf);
+
+        coins[1].SendMessage("OnTriggerEnter2D", character.CCollider);
+        Assert.Equal(2, Helper.GetCoinInGame());
+        Assert.Equal(2, Helper.GetGoldCoinsInGame());
+        Assert.Equal(1, completed);
     }
 }

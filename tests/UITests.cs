@@ -206,6 +206,8 @@ public class UITests
 
     static UIGacha LoadGoldGacha()
     {
+        // the pools, read at boot as Main reads them
+        Singleton<GachaPoolManager>.Instance().Init();
         GameObject prefab = Child("UIGachaCharacter", PrefabParent());
         prefab.AddComponent<UIGacha>();
         Resources.Provide("UIGachaCharacter", prefab);
