@@ -258,6 +258,23 @@ public class RoomBase : Room
         ShowTeacher();
     }
 
+    // 飞行房间 (slime cave, haunted hall; no room class of their own): 点击扇动翅膀.
+    // Flap does nothing without the wings TriggerToFly gives, so the rooms that call base.OnTouch keep their own action.
+    public override void OnTouch(Vector3 position)
+    {
+        base.OnTouch(position);
+
+        CharacterBase character = SingletonBehaviour<GameController>.Instance().GetCharacter();
+        if (character)
+        {
+            character.Flap();
+            if (character.GetState() == CharacterBase.eCharacterState.STATE_FLAPPING)
+            {
+                BeginClick();
+            }
+        }
+    }
+
     #endregion
 
     #region teacher

@@ -55,6 +55,7 @@ public class UIGameOver : MonoBehaviour
                 if (prizeScreen != null)
                 {
                     prizeScreen.SetPrize(UIPrizeScreen.PrizeType.GAMEOVER);
+                    prizeScreen.SetCharacterName(prizeScreen.GetOneUnlockedCharacterName());
                     EnablePlayAgain(false);
                 }
             }

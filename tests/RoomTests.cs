@@ -280,6 +280,35 @@ public class RoomTests
     }
 
     [Fact]
+    public void FlyingRoomTapFlapsAgainAfterTheWingsFirstFlap()
+    {
+        Start();
+        LoadInfoScreen();
+        GameObject wings = Child("FlyWings", PrefabParent());
+        wings.AddComponent<Rigidbody2D>();
+        wings.AddComponent<FlyWithWings>();
+        Resources.Provide("SceneObjects/Equipment/FlyWings", wings);
+        CharacterBase character = BuildCharacter();
+        RoomBase room = BuildRoom<RoomBase>(4);
+        GameObject trigger = Child("TriggerToFly", room.transform);
+        trigger.AddComponent<TriggerToFly>();
+        FrameLoop.Step();
+        character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
+        Play(room);
+
+        trigger.SendMessage("OnTriggerEnter2D", character.GetComponentInChildren<Collider2D>());
+        FrameLoop.Run(1f);
+        Assert.True(character.CRigidbody.velocity.y < 0f);
+
+        InputFeed.Tap(480f, 320f);
+        FrameLoop.Step();
+        FrameLoop.Step();
+
+        Assert.Equal(CharacterBase.eCharacterState.STATE_FLAPPING, character.GetState());
+        Assert.True(character.CRigidbody.velocity.y > 0f);
+    }
+
+    [Fact]
     public void UmbrellaRoomFallsFastWhileHeldAndSlowOnRelease()
     {
         Start();

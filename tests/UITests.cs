@@ -204,6 +204,65 @@ public class UITests
         Assert.True(gc.IsNewGachaRoom);
     }
 
+    [Fact]
+    public void GameOverScoreFliesIntoTheRoomBarAndShowsTheBuiltRoom()
+    {
+        TestWorld.Fresh();
+        RoomManager.RoomInfo next = Singleton<RoomManager>.Instance().GetRoomList().First(r => !r.m_isUnlocked && r.m_unlockScore > 0);
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        gc.Init();
+        PlayerPrefsX.SetFloat("HistoryScore", next.m_unlockScore - 40);
+        gc.AddScores(100);
+
+        GameObject prefab = Child("UIGameOver", PrefabParent());
+        GameObject panel = Child("ScoreToUnlockRoom", prefab.transform);
+        ScoreToUnlockRoom toUnlock = panel.AddComponent<ScoreToUnlockRoom>();
+        TestWorld.SetField(toUnlock, "m_scoreBar", Child("Bar", panel.transform).AddComponent<ProgressBar>());
+        TestWorld.SetField(toUnlock, "m_scoreFrom", Child("From", panel.transform).transform);
+        TestWorld.SetField(toUnlock, "m_scoreEffectPrefab", Child("ScoreEffect", PrefabParent()).AddComponent<UIGameOverScoreEffect>());
+        TestWorld.SetField(toUnlock, "m_newRoomBanner", Child("NewRoom", panel.transform));
+        TestWorld.SetField(Child("Banner", panel.transform).AddComponent<AnimEventScoreBanner>(), "ScriptScore", toUnlock);
+        TestWorld.SetField(prefab.AddComponent<UIGameOver>(), "m_scoreToUnlockRoom", toUnlock);
+        Resources.Provide("UIGameOver", prefab);
+        GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGameOver");
+        FrameLoop.Step();
+        ScoreToUnlockRoom shown = screen.GetComponentInChildren<ScoreToUnlockRoom>();
+        ProgressBar bar = TestWorld.GetField<ProgressBar>(shown, "m_scoreBar");
+
+        screen.GetComponentInChildren<AnimEventScoreBanner>().AnimScoreBannerDone(null);
+        FrameLoop.Step();
+        Assert.NotEmpty(shown.GetComponentsInChildren<UIGameOverScoreEffect>());
+        Assert.Equal(next.m_unlockScore - 40, bar.value);
+
+        FrameLoop.Run(1f);
+        Assert.Empty(shown.GetComponentsInChildren<UIGameOverScoreEffect>());
+        Assert.Equal(next.m_unlockScore, bar.value);
+        Assert.True(TestWorld.GetField<GameObject>(shown, "m_newRoomBanner").activeSelf);
+    }
+
+    [Fact]
+    public void TutorialGameOverOpensTheFreeGiftFromAnUnlockedCharacter()
+    {
+        TestWorld.Fresh();
+        SingletonBehaviour<GameController>.Instance().Init();
+        TutorialManager.SetTutorial(TutorialManager.eEventSequence.SELECT_CHARACTER, true);
+
+        GameObject prize = Child("UIPrizeScreen", PrefabParent());
+        TestWorld.SetField(prize.AddComponent<UIPrizeScreen>(), "m_characterName", Child("Name", prize.transform).AddComponent<Text>());
+        Resources.Provide("UIPrizeScreen", prize);
+        GameObject prefab = Child("UIGameOver", PrefabParent());
+        TestWorld.SetField(prefab.AddComponent<UIGameOver>(), "m_btnPlayAgain", Child("BtnPlayAgain", prefab.transform).AddComponent<Button>());
+        Resources.Provide("UIGameOver", prefab);
+        UIGameOver gameOver = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGameOver").GetComponent<UIGameOver>();
+        FrameLoop.Step();
+
+        UIPrizeScreen shown = SingletonBehaviour<UIManager>.Instance().LoadUI("UIPrizeScreen").GetComponent<UIPrizeScreen>();
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        string name = TestWorld.GetField<Text>(shown, "m_characterName").text;
+        Assert.Contains(characters.GetUnlockedIndexes(), id => characters.GetCharacterInfo(id).m_name == name);
+        Assert.False(TestWorld.GetField<Button>(gameOver, "m_btnPlayAgain").interactable);
+    }
+
     static UIGacha LoadGoldGacha()
     {
         // the pools, read at boot as Main reads them
