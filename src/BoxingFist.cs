@@ -23,12 +23,7 @@ public class BoxingFist : MonoBehaviour
     [SerializeField]
     private Animator m_animator;
 
-    private Smasher m_smasher;
-
-    public void SetSmasher(Smasher smasher)
-    {
-        m_smasher = smasher;
-    }
+    public void SetSmasher(Smasher smasher) { }
 
     public void Warning()
     {

@@ -11,13 +11,11 @@ public class CharacterEmotion : MonoBehaviour
     public FadeInOut m_fadeInOut;
     public int m_destroyTimer = 2;
 
-    private int m_characterID;
     private float m_timer;
     private bool m_destroying = false;
 
     public void Init(int characterID)
     {
-        m_characterID = characterID;
         m_timer = m_destroyTimer;
         m_destroying = false;
         if (m_fadeInOut != null)

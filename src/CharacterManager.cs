@@ -28,73 +28,73 @@ public class CharacterManager : Singleton<CharacterManager>
 
     #region Table
 
-    // index, name, prefab, rarity, skill id, unlocked at start, rare room (0: none)
+    // index, name (also the prefab's), rarity, skill id, unlocked at start, rare room (0: none)
     static readonly object[][] CHARACTER_TABLE = new object[][]
     {
-        new object[] { 101, "Proto",        "Proto",        1, 0,  true,  0 },
-        new object[] { 102, "Sprinter",     "Sprinter",     1, 4,  false, 0 },
-        new object[] { 103, "Hopper",       "Hopper",       1, 2,  false, 0 },
-        new object[] { 104, "Coiny",        "Coiny",        1, 7,  false, 0 },
-        new object[] { 105, "Guardian",     "Guardian",     1, 1,  false, 0 },
-        new object[] { 106, "Turbit",       "Turbit",       2, 5,  false, 0 },
-        new object[] { 107, "Proton",       "Proton",       1, 24, true,  0 },
-        new object[] { 108, "Flower",       "Flower",       2, 8,  false, 0 },
-        new object[] { 109, "Stone",        "Stone",        2, 6,  false, 0 },
-        new object[] { 110, "Cutter",       "Cutter",       3, 9,  false, 0 },
-        new object[] { 111, "Duster",       "Duster",       3, 10, false, 11 },
-        new object[] { 112, "Moose",        "Moose",        2, 15, false, 0 },
-        new object[] { 113, "BirdNana",     "BirdNana",     3, 13, false, 0 },
-        new object[] { 114, "IceQueen",     "IceQueen",     3, 14, false, 0 },
-        new object[] { 115, "Matchstick",   "Matchstick",   2, 20, false, 0 },
-        new object[] { 116, "OctopusBaby",  "OctopusBaby",  3, 21, false, 0 },
-        new object[] { 117, "Cactus",       "Cactus",       2, 22, false, 0 },
-        new object[] { 118, "Fisher",       "Fisher",       2, 25, false, 0 },
-        new object[] { 119, "Shroom",       "Shroom",       2, 26, false, 0 },
-        new object[] { 120, "Magnet",       "Magnet",       2, 23, false, 0 },
-        new object[] { 127, "Monkey",       "Monkey",       1, 3,  false, 0 },
-        new object[] { 128, "HunFung",      "HunFung",      3, 11, false, 9 },
-        new object[] { 150, "QiXi",         "QiXi",         3, 16, false, 0 },
-        new object[] { 151, "Ghosty",       "Ghosty",       3, 12, false, 9 },
-        new object[] { 155, "Gifty",        "Gifty",        3, 17, false, 0 },
-        new object[] { 158, "Santa",        "Santa",        3, 16, false, 0 },
-        new object[] { 159, "Elf",          "Elf",          3, 18, false, 0 },
+        new object[] { 101, "Proto",        1, 0,  true,  0 },
+        new object[] { 102, "Sprinter",     1, 4,  false, 0 },
+        new object[] { 103, "Hopper",       1, 2,  false, 0 },
+        new object[] { 104, "Coiny",        1, 7,  false, 0 },
+        new object[] { 105, "Guardian",     1, 1,  false, 0 },
+        new object[] { 106, "Turbit",       2, 5,  false, 0 },
+        new object[] { 107, "Proton",       1, 24, true,  0 },
+        new object[] { 108, "Flower",       2, 8,  false, 0 },
+        new object[] { 109, "Stone",        2, 6,  false, 0 },
+        new object[] { 110, "Cutter",       3, 9,  false, 0 },
+        new object[] { 111, "Duster",       3, 10, false, 11 },
+        new object[] { 112, "Moose",        2, 15, false, 0 },
+        new object[] { 113, "BirdNana",     3, 13, false, 0 },
+        new object[] { 114, "IceQueen",     3, 14, false, 0 },
+        new object[] { 115, "Matchstick",   2, 20, false, 0 },
+        new object[] { 116, "OctopusBaby",  3, 21, false, 0 },
+        new object[] { 117, "Cactus",       2, 22, false, 0 },
+        new object[] { 118, "Fisher",       2, 25, false, 0 },
+        new object[] { 119, "Shroom",       2, 26, false, 0 },
+        new object[] { 120, "Magnet",       2, 23, false, 0 },
+        new object[] { 127, "Monkey",       1, 3,  false, 0 },
+        new object[] { 128, "HunFung",      3, 11, false, 9 },
+        new object[] { 150, "QiXi",         3, 16, false, 0 },
+        new object[] { 151, "Ghosty",       3, 12, false, 9 },
+        new object[] { 155, "Gifty",        3, 17, false, 0 },
+        new object[] { 158, "Santa",        3, 16, false, 0 },
+        new object[] { 159, "Elf",          3, 18, false, 0 },
     };
 
-    // skill id, component, attribute key, value at level 1..MAX_LEVEL (a skill may have several rows)
+    // skill id, attribute key, value at level 1..MAX_LEVEL (a skill may have several rows); its component
     static readonly object[][] SKILL_TABLE = new object[][]
     {
-        new object[] { 1,  "SkillShield",             "RoomCount",        new float[] { 1f, 2f, 3f } },
-        new object[] { 2,  "SkillAgainJump",          "Count",            new float[] { 1f, 1f, 2f } },
-        new object[] { 3,  "SkillEscapeChaser",       "Count",            new float[] { 1f, 2f, 3f } },
-        new object[] { 4,  "SkillSpeedUp",            "Ratio",            new float[] { 0.1f, 0.15f, 0.2f } },
-        new object[] { 5,  "SkillShell",              "NumberRange",      new float[] { 1f, 2f, 3f } },
-        new object[] { 6,  "SkillStoneSkin",          "NumberRange",      new float[] { 1f, 2f, 3f } },
-        new object[] { 7,  "SkillDoubleCoin",         "Ratio",            new float[] { 2f, 2f, 3f } },
-        new object[] { 8,  "SkillDropGift",           "Ratio",            new float[] { 0.1f, 0.2f, 0.3f } },
-        new object[] { 9,  "SkillRevive",             "RatioRevive",      new float[] { 1f, 1f, 1f } },
-        new object[] { 9,  "SkillRevive",             "RatioExtraRevive", new float[] { 0f, 0.1f, 0.2f } },
-        new object[] { 10, "SkillEatDust",            "NumberRange",      new float[] { 1f, 2f, 3f } },
-        new object[] { 11, "SkillRepelGhost",         "NumberRange",      new float[] { 2f, 3f, 4f } },
-        new object[] { 11, "SkillRepelGhost",         "BonusScore",       new float[] { 1f, 2f, 3f } },
-        new object[] { 12, "SkillGhostForm",          "Count",            new float[] { 10f, 8f, 6f } },
-        new object[] { 13, "SkillBirdNana",           "RatioRevive",      new float[] { 0.5f, 0.6f, 0.7f } },
-        new object[] { 13, "SkillBirdNana",           "RatioExtraRevive", new float[] { 0f, 0.1f, 0.2f } },
-        new object[] { 14, "SkillIceQueen",           "NumberRange",      new float[] { 3f, 3f, 2f } },
-        new object[] { 14, "SkillIceQueen",           "NumberRoom",       new float[] { 1f, 2f, 3f } },
-        new object[] { 15, "SkillMoose",              "NumberRange",      new float[] { 2f, 3f, 4f } },
-        new object[] { 16, "SkillEnemyChangePresent", "RatioPresent",     new float[] { 0.2f, 0.3f, 0.4f } },
-        new object[] { 17, "SkillCNYDog",             "NumberRange",      new float[] { 3f, 3f, 3f } },
-        new object[] { 17, "SkillCNYDog",             "BonusScore",       new float[] { 1f, 2f, 3f } },
-        new object[] { 18, "SkillHoleUp",             "Count",            new float[] { 1f, 2f, 3f } },
-        new object[] { 19, "SkillRepelSlime",         "NumberRange",      new float[] { 2f, 3f, 4f } },
-        new object[] { 19, "SkillRepelSlime",         "Distance",         new float[] { 1f, 2f, 3f } },
-        new object[] { 20, "SkillEatFire",            "NumberRange",      new float[] { 1f, 2f, 3f } },
-        new object[] { 21, "SkillBirthKid",           "Count",            new float[] { 1f, 1f, 2f } },
-        new object[] { 22, "SkillCactus",             "Count",            new float[] { 1f, 1f, 2f } },
-        new object[] { 23, "SkillImproveCoin",        "Ratio",            new float[] { 0.3f, 0.5f, 0.7f } },
-        new object[] { 24, "SkillScoreMultiple",      "BonusScore",       new float[] { 1f, 2f, 3f } },
-        new object[] { 25, "SkillEatFish",            "NumberRange",      new float[] { 3f, 4f, 5f } },
-        new object[] { 26, "SkillShroom",             "NumberRange",      new float[] { 1f, 2f, 3f } },
+        new object[] { 1,  "RoomCount",        new float[] { 1f, 2f, 3f } }, // SkillShield
+        new object[] { 2,  "Count",            new float[] { 1f, 1f, 2f } }, // SkillAgainJump
+        new object[] { 3,  "Count",            new float[] { 1f, 2f, 3f } }, // SkillEscapeChaser
+        new object[] { 4,  "Ratio",            new float[] { 0.1f, 0.15f, 0.2f } }, // SkillSpeedUp
+        new object[] { 5,  "NumberRange",      new float[] { 1f, 2f, 3f } }, // SkillShell
+        new object[] { 6,  "NumberRange",      new float[] { 1f, 2f, 3f } }, // SkillStoneSkin
+        new object[] { 7,  "Ratio",            new float[] { 2f, 2f, 3f } }, // SkillDoubleCoin
+        new object[] { 8,  "Ratio",            new float[] { 0.1f, 0.2f, 0.3f } }, // SkillDropGift
+        new object[] { 9,  "RatioRevive",      new float[] { 1f, 1f, 1f } }, // SkillRevive
+        new object[] { 9,  "RatioExtraRevive", new float[] { 0f, 0.1f, 0.2f } }, // SkillRevive
+        new object[] { 10, "NumberRange",      new float[] { 1f, 2f, 3f } }, // SkillEatDust
+        new object[] { 11, "NumberRange",      new float[] { 2f, 3f, 4f } }, // SkillRepelGhost
+        new object[] { 11, "BonusScore",       new float[] { 1f, 2f, 3f } }, // SkillRepelGhost
+        new object[] { 12, "Count",            new float[] { 10f, 8f, 6f } }, // SkillGhostForm
+        new object[] { 13, "RatioRevive",      new float[] { 0.5f, 0.6f, 0.7f } }, // SkillBirdNana
+        new object[] { 13, "RatioExtraRevive", new float[] { 0f, 0.1f, 0.2f } }, // SkillBirdNana
+        new object[] { 14, "NumberRange",      new float[] { 3f, 3f, 2f } }, // SkillIceQueen
+        new object[] { 14, "NumberRoom",       new float[] { 1f, 2f, 3f } }, // SkillIceQueen
+        new object[] { 15, "NumberRange",      new float[] { 2f, 3f, 4f } }, // SkillMoose
+        new object[] { 16, "RatioPresent",     new float[] { 0.2f, 0.3f, 0.4f } }, // SkillEnemyChangePresent
+        new object[] { 17, "NumberRange",      new float[] { 3f, 3f, 3f } }, // SkillCNYDog
+        new object[] { 17, "BonusScore",       new float[] { 1f, 2f, 3f } }, // SkillCNYDog
+        new object[] { 18, "Count",            new float[] { 1f, 2f, 3f } }, // SkillHoleUp
+        new object[] { 19, "NumberRange",      new float[] { 2f, 3f, 4f } }, // SkillRepelSlime
+        new object[] { 19, "Distance",         new float[] { 1f, 2f, 3f } }, // SkillRepelSlime
+        new object[] { 20, "NumberRange",      new float[] { 1f, 2f, 3f } }, // SkillEatFire
+        new object[] { 21, "Count",            new float[] { 1f, 1f, 2f } }, // SkillBirthKid
+        new object[] { 22, "Count",            new float[] { 1f, 1f, 2f } }, // SkillCactus
+        new object[] { 23, "Ratio",            new float[] { 0.3f, 0.5f, 0.7f } }, // SkillImproveCoin
+        new object[] { 24, "BonusScore",       new float[] { 1f, 2f, 3f } }, // SkillScoreMultiple
+        new object[] { 25, "NumberRange",      new float[] { 3f, 4f, 5f } }, // SkillEatFish
+        new object[] { 26, "NumberRange",      new float[] { 1f, 2f, 3f } }, // SkillShroom
     };
 
     // per rarity 1..3: bonus score percent per level, seconds of cooldown, coins to wake up
@@ -110,22 +110,14 @@ public class CharacterManager : Singleton<CharacterManager>
     {
         public class SkillLevel
         {
-            public int m_level;
             public Dictionary<string, float> m_skillAttributes = new Dictionary<string, float>();
         }
 
-        public int m_skillId;
-        public string m_componentName;
         public List<SkillLevel> m_levels = new List<SkillLevel>();
 
         public SkillLevel GetLevel(int level)
         {
-            if (m_levels.Count == 0)
-            {
-                return null;
-            }
-            int i = Mathf.Clamp(level, 1, m_levels.Count) - 1;
-            return m_levels[i];
+            return m_levels[Mathf.Clamp(level, 1, m_levels.Count) - 1];
         }
     }
 
@@ -149,7 +141,6 @@ public class CharacterManager : Singleton<CharacterManager>
         /// <summary>Seconds left at m_coldDownLastTime.</summary>
         public float m_coldDownRemainingTime;
         public DateTime m_coldDownLastTime = DateTime.Now;
-        public int m_rareRoom;
         protected int m_rarity = 1;
         protected string[] m_skinIcons;
 
@@ -182,22 +173,21 @@ public class CharacterManager : Singleton<CharacterManager>
             get { return m_level; }
         }
 
-        public CharacterInfo(int index, string name, string prefabName, int rarity, int skillId, bool initUnlocked, int rareRoom)
+        public CharacterInfo(int index, string name, int rarity, int skillId, bool initUnlocked)
         {
             m_index = index;
             m_name = name;
-            m_prefabName = prefabName;
-            m_uiTexture = "UI/Characters/" + prefabName;
+            m_prefabName = name;
+            m_uiTexture = "UI/Characters/" + name;
             m_rarity = rarity;
             m_skillId = skillId;
             m_isInitUnlocked = initUnlocked;
-            m_rareRoom = rareRoom;
             m_coldDownTime = COLDDOWN_TIME[rarity - 1];
             m_reviveCost = REVIVE_COST[rarity - 1];
             m_skinIcons = new string[MAX_LEVEL];
             for (int i = 0; i < MAX_LEVEL; ++i)
             {
-                m_skinIcons[i] = prefabName + "_skin" + i;
+                m_skinIcons[i] = name + "_skin" + i;
             }
         }
 
@@ -383,33 +373,29 @@ public class CharacterManager : Singleton<CharacterManager>
             if (!m_skills.TryGetValue(skillId, out skill))
             {
                 skill = new CharacterSkill();
-                skill.m_skillId = skillId;
-                skill.m_componentName = (string)row[1];
                 for (int i = 0; i < MAX_LEVEL; ++i)
                 {
-                    CharacterSkill.SkillLevel level = new CharacterSkill.SkillLevel();
-                    level.m_level = i + 1;
-                    skill.m_levels.Add(level);
+                    skill.m_levels.Add(new CharacterSkill.SkillLevel());
                 }
                 m_skills.Add(skillId, skill);
             }
-            float[] values = (float[])row[3];
+            float[] values = (float[])row[2];
             for (int i = 0; i < MAX_LEVEL; ++i)
             {
-                skill.m_levels[i].m_skillAttributes[(string)row[2]] = values[i];
+                skill.m_levels[i].m_skillAttributes[(string)row[1]] = values[i];
             }
         }
 
         raresList = new Hashtable();
         foreach (object[] row in CHARACTER_TABLE)
         {
-            CharacterInfo info = new CharacterInfo((int)row[0], (string)row[1], (string)row[2], (int)row[3], (int)row[4], (bool)row[5], (int)row[6]);
+            CharacterInfo info = new CharacterInfo((int)row[0], (string)row[1], (int)row[2], (int)row[3], (bool)row[4]);
             info.Load();
             m_characters.Add(info);
             m_characterMap.Add(info.m_index, info);
-            if (info.m_rareRoom > 0)
+            if ((int)row[5] > 0)
             {
-                raresList.Add(info.m_index, info.m_rareRoom);
+                raresList.Add(info.m_index, (int)row[5]);
             }
         }
 

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Base of the second-chance skills (SkillBirdNana): SetGodMode makes the character an untouchable
 /// flyer that moves on by itself for m_godTime seconds, then EndGodMode puts it back on its feet.
-/// Counts as a combo when it takes over.
+/// A SkillCombo, as the bird scores a combo when it takes over.
 /// </summary>
 public class GodModeBase : SkillCombo
 {

@@ -4,20 +4,17 @@ using UnityEngine;
 
 // Buys a product of ProductData through the Yodo1 payment bridge. The request names this object
 // as the receiver of the payment service's answer ({"code": ...}, code 1 when paid); the caller gets
-// true only for that answer. An unknown product, a second purchase while one is waiting, or no
-// answer within kTimeout real seconds count as unpaid.
+// true only for that answer. An unknown product, or a second purchase while one is waiting, counts
+// as unpaid.
 public class IAPurchaser : MonoBehaviour
 {
     const string kCallbackName = "OnPurchaseResult";
     const int kPayType = 0;
     const int kCodePaid = 1;
-    const float kTimeout = 30f;
 
     static IAPurchaser s_instance;
 
-    string m_productId;
     Action<bool> m_callback;
-    float m_timer;
 
     static IAPurchaser Instance
     {
@@ -45,9 +42,7 @@ public class IAPurchaser : MonoBehaviour
             return;
         }
 
-        purchaser.m_productId = productId;
         purchaser.m_callback = callback;
-        purchaser.m_timer = kTimeout;
         Yodo1U3dPaymentForAndroidLocal.purchase(productId, kPayType, string.Empty, purchaser.gameObject.name, kCallbackName);
     }
 
@@ -63,37 +58,9 @@ public class IAPurchaser : MonoBehaviour
         if (answer != null && answer.ContainsKey("code"))
         {
             isPaid = Convert.ToInt32(answer["code"]) == kCodePaid;
-            // an answer about another product pays nothing for this one
-            if (answer.ContainsKey("product_id") && answer["product_id"].ToString() != m_productId)
-            {
-                isPaid = false;
-            }
         }
-        Answer(isPaid);
-    }
-
-    void Update()
-    {
-        if (m_callback == null)
-        {
-            return;
-        }
-        m_timer -= Time.unscaledDeltaTime;
-        if (m_timer <= 0f)
-        {
-            Debug.LogWarning("IAPurchaser: no answer for " + m_productId);
-            Answer(false);
-        }
-    }
-
-    void Answer(bool isPaid)
-    {
         Action<bool> callback = m_callback;
         m_callback = null;
-        m_productId = null;
-        if (callback != null)
-        {
-            callback(isPaid);
-        }
+        callback(isPaid);
     }
 }

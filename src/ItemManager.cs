@@ -7,15 +7,13 @@ public class ItemManager : Singleton<ItemManager>
 {
     public class Item
     {
-        public int type;
         public string name;
         public string desc;
         public bool isOwned;
         public bool isEquipped;
 
-        public Item(int type, string name, string desc)
+        public Item(string name, string desc)
         {
-            this.type = type;
             this.name = name;
             this.desc = desc;
         }
@@ -26,8 +24,8 @@ public class ItemManager : Singleton<ItemManager>
 
     readonly Item[] m_items =
     {
-        new Item(0, "Plain Coins", "Coins as they come."),
-        new Item(1, "Big Coins", "Now and then a coin in a row grows into a big coin worth more."),
+        new Item("Plain Coins", "Coins as they come."),
+        new Item("Big Coins", "Now and then a coin in a row grows into a big coin worth more."),
     };
 
     private ItemManager()

@@ -28,8 +28,6 @@ public class MainRoom : Room
     // 回到主房间, 房间加载完
     public System.Action onRoomLoadOver;
 
-    private int m_galleryRoomIndex = -1;
-
     // 玩家正在主房间里 (before the run starts)
     public bool IsStayHere
     {
@@ -145,7 +143,6 @@ public class MainRoom : Room
 
     public void ShowRoomGallery(int roomIndex)
     {
-        m_galleryRoomIndex = roomIndex;
         if (m_roomGalleryPosition != null)
         {
             GameCamera.Instance.Mover.MoveToRoomGallery(m_roomGalleryPosition.position);
@@ -153,21 +150,6 @@ public class MainRoom : Room
         if (RoomGallery != null && roomIndex >= 0)
         {
             RoomGallery.SetToTube(roomIndex);
-        }
-    }
-
-    // 在画廊里选了房间: the next run starts with it
-    public void OnRoomSelected(int roomID)
-    {
-        RoomManager.RoomInfo roomInfo = Singleton<RoomManager>.Instance().GetRoomInfo(roomID);
-        if (roomInfo == null || !roomInfo.m_isUnlocked)
-        {
-            return;
-        }
-        SingletonBehaviour<GameController>.Instance().ReloadNextRoomInMainRoom(roomInfo);
-        if (onUIRoomSelectedHandler != null)
-        {
-            onUIRoomSelectedHandler();
         }
     }
 }

@@ -211,6 +211,8 @@ public class MissionManager : MonoBehaviour
 
     void CountEvent(MissionEvent missionEvent, object value)
     {
+        GameController game = FindObjectOfType<GameController>();
+        bool isPlaying = game != null && game.GetGameState() == GameController.eGameState.PLAYING;
         MissionInfo counted = null;
         for (int i = 0; i < m_stage.Count; i++)
         {
@@ -220,7 +222,7 @@ public class MissionManager : MonoBehaviour
             {
                 continue;
             }
-            if (!IsInRequiredRoom(info, missionEvent, value) || !IsWithRequiredCharacter(info))
+            if (!IsInRequiredRoom(info, missionEvent, value) || !IsWithRequiredCharacter(info, game))
             {
                 continue;
             }
@@ -263,8 +265,7 @@ public class MissionManager : MonoBehaviour
             if (counter.IsReached)
             {
                 mission.m_state = MISSION_STATE.MISSION_STATE_COMPLETE;
-                GameController gc = FindObjectOfType<GameController>();
-                if (gc != null && gc.GetGameState() == GameController.eGameState.PLAYING)
+                if (isPlaying)
                 {
                     UIMissions.ShowCompleteMissionTip(mission);
                 }
@@ -277,8 +278,7 @@ public class MissionManager : MonoBehaviour
         SaveStage();
 
         // during the run the icon of the mission that counted shows over the character's head
-        GameController game = FindObjectOfType<GameController>();
-        if (game != null && game.GetGameState() == GameController.eGameState.PLAYING && game.GetCharacter() != null)
+        if (isPlaying && game.GetCharacter() != null)
         {
             game.GetCharacter().ShowMissionTag(counted.m_icon);
         }
@@ -308,14 +308,13 @@ public class MissionManager : MonoBehaviour
         return info.m_required_roomId_list.Contains(roomId);
     }
 
-    static bool IsWithRequiredCharacter(MissionInfo info)
+    static bool IsWithRequiredCharacter(MissionInfo info, GameController game)
     {
         if (!info.m_isCharacterRequired)
         {
             return true;
         }
-        GameController gc = FindObjectOfType<GameController>();
-        CharacterBase character = gc != null ? gc.GetCharacter() : null;
+        CharacterBase character = game != null ? game.GetCharacter() : null;
         return character != null && info.m_required_charId_list.Contains(character.GetCharacterID());
     }
 

@@ -9,11 +9,8 @@ public class NewCharacterScreen : MonoBehaviour
     [SerializeField]
     private Image m_imageCharacter;
 
-    private int m_chaid;
-
     public void SetChaid(int chaid)
     {
-        m_chaid = chaid;
         CharacterManager.CharacterInfo info = Singleton<CharacterManager>.Instance().GetCharacterInfo(chaid);
         if (info == null)
         {

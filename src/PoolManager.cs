@@ -88,7 +88,7 @@ public class PoolManager : SingletonBehaviour<PoolManager>
     private ParticleSystem CreateCoinVFX()
     {
         GameObject prefab = Resources.Load(COIN_VFX_PREFAB) as GameObject;
-        GameObject go = prefab != null ? Instantiate(prefab, transform, false) as GameObject : new GameObject(COIN_VFX_PREFAB);
+        GameObject go = prefab != null ? Instantiate(prefab) as GameObject : new GameObject(COIN_VFX_PREFAB);
         go.transform.SetParent(transform, false);
         ParticleSystem vfx = go.GetComponentInChildren<ParticleSystem>();
         if (vfx == null)

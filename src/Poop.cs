@@ -12,23 +12,19 @@ public class Poop : MonoBehaviour
     public float OffsetCameraX;
 
     private bool m_isFollowCamera = true;
-    private bool m_isScaled = false;
 
     public void SetFollowCamera(bool follow)
     {
         m_isFollowCamera = follow;
     }
 
-    // 被技能缩小了, 下落也变慢
-    public void SetScaled()
-    {
-        m_isScaled = true;
-    }
+    // 被技能缩小了 (the caller scales it; nothing changes here)
+    public void SetScaled() { }
 
     void Update()
     {
         Vector3 position = transform.position;
-        position.y -= m_fallSpeed * (m_isScaled ? 0.5f : 1f) * Time.deltaTime;
+        position.y -= m_fallSpeed * Time.deltaTime;
 
         Camera camera = Camera.main;
         if (m_isFollowCamera && camera != null)

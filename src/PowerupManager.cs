@@ -6,15 +6,13 @@ public class PowerupManager : Singleton<PowerupManager>
 {
     public class Powerup
     {
-        public int _Type;
         public string _Name;
         public string _Desc;
         public int _Price;
         public int _NumOwned;
 
-        public Powerup(int type, string name, string desc, int price)
+        public Powerup(string name, string desc, int price)
         {
-            _Type = type;
             _Name = name;
             _Desc = desc;
             _Price = price;
@@ -25,8 +23,8 @@ public class PowerupManager : Singleton<PowerupManager>
 
     readonly Powerup[] m_powerups =
     {
-        new Powerup(0, "Heart", "A spare heart.", 1000),
-        new Powerup(1, "Shield", "A shield.", 500),
+        new Powerup("Heart", "A spare heart.", 1000),
+        new Powerup("Shield", "A shield.", 500),
     };
 
     private PowerupManager()

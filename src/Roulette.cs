@@ -19,14 +19,12 @@ public class Roulette : MonoBehaviour
     private float m_showResultTime = 0.5f;
 
     private SkillBase m_owner;
-    private bool m_result;
     private float m_stopAngle;
     private float m_timer;
     private bool m_spinning = false;
 
     public void Init(bool result, SkillBase owner, float currentRatio)
     {
-        m_result = result;
         m_owner = owner;
         float winAngle = 360f * Mathf.Clamp01(currentRatio);
         if (m_winArea != null)

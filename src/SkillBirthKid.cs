@@ -11,8 +11,6 @@ public class SkillBirthKid : SkillBase
     [SerializeField]
     private AudioClip m_audioBirth;
     [SerializeField]
-    private float m_kidScale = 0.8f;
-    [SerializeField]
     private float m_defaultCount = 1f;
 
     private float m_count;
@@ -64,12 +62,11 @@ public class SkillBirthKid : SkillBase
             SingletonBehaviour<AudioManager>.Instance().Play(m_audioBirth, host.transform);
         }
 
-        host.transform.localScale *= m_kidScale;
         if (kid == null)
         {
             kid = host.gameObject.AddComponent<SkillKid>();
         }
-        kid.SetGod(kid.m_godTime);
+        kid.SetGod();
         MissionManager.OnEvent(MissionEvent.TriggerSkill, 1);
     }
 }

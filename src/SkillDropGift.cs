@@ -9,6 +9,7 @@ public class SkillDropGift : SkillBase
     // Use this for initialization
     void Start()
     {
+        Init();
     }
 
     void Init()

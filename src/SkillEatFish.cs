@@ -28,6 +28,7 @@ public class SkillEatFish : SkillBase
     private bool m_enable = false;
     private bool m_flagEating = false;
     private float m_skillNumbers;
+    private GameObject m_eatenFood;
 
     public bool IsLaunch
     {
@@ -125,8 +126,6 @@ public class SkillEatFish : SkillBase
             Invoke("EndActive", DELAY_UNTIL_FISH_EATEN);
         }
     }
-
-    GameObject m_eatenFood;
 
     void FinishEating()
     {

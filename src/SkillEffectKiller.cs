@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the skills that neutralise hazards (stone skin, shell, shroom, eat robot, eat dust,
-/// befriend bee). Killer.Check asks CanEffect; TakeEffect launches the skill on the first hazard,
+/// befriend bee, eat fire). Killer.Check asks CanEffect; TakeEffect launches the skill on the first hazard,
 /// which spends one of its uses (skill attribute "NumberRange"), and then every hazard met while it
 /// lasts is handled by OnEffect instead of killing. The launch slows time for a moment
 /// (onTimeScaleOver fires when time is back), and blinks for its last second.
@@ -151,6 +151,13 @@ public class SkillEffectKiller : SkillBase
         }
 
         MissionManager.OnEvent(MissionEvent.TriggerSkill, 1);
+
+        // the skill lesson, where the character holds one, starts at the first launch
+        TutorialTeachSkill tutorial = GetComponentInParent<TutorialTeachSkill>();
+        if (tutorial != null)
+        {
+            tutorial.CheckTutorial();
+        }
     }
 
     void ResetTimeScale()

@@ -19,6 +19,7 @@ public class SkillHoleUp : SkillBase
     void Start()
     {
         m_host = GetComponent<CharacterBase>();
+        Init();
     }
 
     private void Init()

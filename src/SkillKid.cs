@@ -9,14 +9,9 @@ public class SkillKid : MonoBehaviour
 
     private float m_godEndTime = 0f;
 
-    void Start()
+    public void SetGod()
     {
-        SetGod(m_godTime);
-    }
-
-    public void SetGod(float time)
-    {
-        m_godEndTime = Time.time + time;
+        m_godEndTime = Time.time + m_godTime;
     }
 
     public bool IsGod()

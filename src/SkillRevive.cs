@@ -46,11 +46,6 @@ public class SkillRevive : SkillBase
 
     public void Revive()
     {
-        if (m_currentRatio <= 0f)
-        {
-            m_currentRatio = 1f;
-        }
-
         if (m_isReaper && UnityEngine.Random.Range(0f, 1f) > m_currentRatio)
         {
             m_isUsed = true;

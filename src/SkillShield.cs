@@ -21,6 +21,7 @@ public class SkillShield : SkillBase {
     private void Start()
     {
         m_host = GetComponent<CharacterBase>();
+        Init();
     }
 
     void Init () 

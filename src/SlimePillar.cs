@@ -41,7 +41,7 @@ public class SlimePillar : MonoBehaviour, Resettable
     {
     }
 
-    // 默认: 整根柱子退开
+    // 默认: 只记下被技能影响过 (moving the parts away is the subclass's: SlimePillarBubbles)
     public virtual void Repel(float repelDistance, float givenDelay)
     {
         m_repelDelay = givenDelay;

@@ -9,8 +9,6 @@ public class TransformSkins : MonoBehaviour
     [SerializeField]
     private string[] m_skinNames = new string[0];
 
-    private int m_currentSkin = -1;
-
     public bool ReplaceSkin(int index)
     {
         if (index < 0 || index >= m_skinNames.Length || string.IsNullOrEmpty(m_skinNames[index]))
@@ -26,12 +24,6 @@ public class TransformSkins : MonoBehaviour
 
         skeletonAnimation.skeleton.SetSkin(m_skinNames[index]);
         skeletonAnimation.skeleton.SetSlotsToSetupPose();
-        m_currentSkin = index;
         return true;
-    }
-
-    public int GetCurrentSkin()
-    {
-        return m_currentSkin;
     }
 }

@@ -18,11 +18,8 @@ public class UICharactersInfo : MonoBehaviour
     [SerializeField]
     private Image m_imageCharacter;
 
-    private int m_chaid;
-
     public void SetChaID(int chaid)
     {
-        m_chaid = chaid;
         CharacterManager.CharacterInfo info = Singleton<CharacterManager>.Instance().GetCharacterInfo(chaid);
         if (info == null)
         {

@@ -11,7 +11,6 @@ public class UIGacha : MonoBehaviour
 {
     public class ChaUpgradeResult
     {
-        public int _level;
         public int _upgradedSkinIndex;
     }
 
@@ -204,7 +203,6 @@ public class UIGacha : MonoBehaviour
             result._cardCount = info.RarityLevel;
             Helper.AddCard(result._cardCount);
         }
-        result._chaUpgradeRes._level = info.m_level;
         result._chaUpgradeRes._upgradedSkinIndex = info.SelectedSkinIndex;
 
         GameController gameController = SingletonBehaviour<GameController>.Instance();

@@ -18,12 +18,8 @@ public class UIPauseScreen : MonoBehaviour
     [SerializeField]
     private GameObject[] m_missionCompleteMarks;
 
-    private PauseType m_pauseType = PauseType.None;
-
     public void RefreshView(PauseType pauseType)
     {
-        m_pauseType = pauseType;
-
         MissionManager missionManager = MissionManager.Instance;
         List<RoDMission> missions = missionManager != null ? missionManager.GetStageMissions() : null;
         int count = m_missionTexts != null ? m_missionTexts.Length : 0;

@@ -1,4 +1,3 @@
-using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -12,34 +11,18 @@ public class CameraTests
 
     static Camera BuildCamera()
     {
-        GameObject go = new GameObject("GameCamera");
-        go.tag = "MainCamera";
-        go.transform.position = new Vector3(0f, 0f, -10f);
-        Camera camera = go.AddComponent<Camera>();
+        Camera camera = TestWorld.BuildCamera();
+        camera.transform.position = new Vector3(0f, 0f, -10f);
         camera.orthographicSize = kSize;
         camera.aspect = kAspect;
-        go.AddComponent<AudioListener>();
-        go.AddComponent<AudioSource>();
         return camera;
     }
 
-    static CharacterBase BuildCharacter(int id = 101)
+    // one that no gravity pulls down
+    static CharacterBase BuildCharacter()
     {
-        GameObject go = new GameObject("Proto");
-        go.AddComponent<SkeletonAnimation>();
-        Rigidbody2D body = go.AddComponent<Rigidbody2D>();
-        body.gravityScale = 0f;
-        go.AddComponent<MeshRenderer>();
-        go.AddComponent<AudioSource>();
-        go.AddComponent<AudioListener>();
-
-        GameObject bodyCollider = new GameObject("Body");
-        bodyCollider.tag = "Player";
-        bodyCollider.transform.SetParent(go.transform);
-        bodyCollider.AddComponent<BoxCollider2D>();
-
-        CharacterBase character = go.AddComponent<CharacterBase>();
-        character.m_characterIndex = id;
+        CharacterBase character = TestWorld.BuildCharacter(101);
+        character.GetComponent<Rigidbody2D>().gravityScale = 0f;
         return character;
     }
 

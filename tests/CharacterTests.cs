@@ -1,4 +1,3 @@
-using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -7,22 +6,12 @@ using Xunit;
 // Player, plus the skill components under test.
 public class CharacterTests
 {
-    static CharacterBase BuildCharacter(int id = 101)
+    // one that gravity pulls down twice as hard, with its blood effect
+    static CharacterBase BuildCharacter(int id = 101, Transform parent = null)
     {
-        GameObject go = new GameObject("Proto");
-        go.AddComponent<SkeletonAnimation>();
-        Rigidbody2D body = go.AddComponent<Rigidbody2D>();
-        body.gravityScale = 2f;
-        go.AddComponent<MeshRenderer>();
-        go.AddComponent<AudioSource>();
-
-        GameObject bodyCollider = new GameObject("Body");
-        bodyCollider.tag = "Player";
-        bodyCollider.transform.SetParent(go.transform);
-        bodyCollider.AddComponent<BoxCollider2D>();
-
-        CharacterBase character = go.AddComponent<CharacterBase>();
-        character.m_characterIndex = id;
+        CharacterBase character = TestWorld.BuildCharacter(id, parent);
+        character.GetComponent<Rigidbody2D>().gravityScale = 2f;
+        character.m_vfxBloodPrefab = TestWorld.Vfx("Blood");
         return character;
     }
 
@@ -34,13 +23,16 @@ public class CharacterTests
         return floor;
     }
 
-    static Killer BuildKiller(CharacterBase.eCharacterDeathCause cause = CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE)
+    static Killer BuildKiller(CharacterBase.eCharacterDeathCause cause = CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, Transform parent = null)
     {
         GameObject go = new GameObject("Killer");
+        if (parent != null)
+        {
+            go.transform.SetParent(parent);
+        }
         go.AddComponent<BoxCollider2D>();
         Killer killer = go.AddComponent<Killer>();
-        typeof(Killer).GetField("deathCause", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .SetValue(killer, cause);
+        TestWorld.SetField(killer, "deathCause", cause);
         return killer;
     }
 
@@ -54,23 +46,85 @@ public class CharacterTests
         character.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(floor.GetComponent<Collider2D>(), character.CCollider));
     }
 
-    // A built effect prefab: the code plays its particles and sorts its renderer.
-    static GameObject Vfx(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.AddComponent<ParticleSystem>();
-        go.AddComponent<MeshRenderer>();
-        return go;
-    }
-
+    // an empty scene but for its main camera, and the effects the moves load
     static void Start()
     {
-        FrameLoop.Reset();
-        PlayerPrefs.DeleteAll();
+        TestWorld.Fresh();
+        TestWorld.BuildCamera();
         foreach (string path in new[] { "VFX/againjump", "VFX/vfx_swimdown", "VFX/SwimBubbleTrail", "VFX/jumps_out_of_water" })
         {
-            Resources.Provide(path, Vfx(path));
+            Resources.Provide(path, TestWorld.Vfx(path));
         }
+    }
+
+    // What the boot leaves for a run: the scene's difficulty curve, the HUD, a player
+    // past the tutorial, and the character prefabs a revive makes the character anew from.
+    static GameController Boot(params CharacterBase[] prefabs)
+    {
+        GameObject curve = new GameObject("DifficultyCurve");
+        curve.SetActive(false);
+        TestWorld.SetField(curve.AddComponent<DifficultyCurve>(), "m_data", new[] { new DifficultyCurve.Data() });
+        curve.SetActive(true);
+        SingletonBehaviour<TutorialManager>.Instance().SetActive(false);
+        Resources.Provide("UIInfo", TestWorld.Child("UIInfo", TestWorld.PrefabParent()).AddComponent<UIInfo>().gameObject);
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        foreach (CharacterBase prefab in prefabs)
+        {
+            Resources.Provide(characters.GetCharacterResourcePathPrefix() + characters.GetCharacterInfo(prefab.m_characterIndex).m_prefabName, prefab.gameObject);
+        }
+
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        gc.Init();
+        SingletonBehaviour<UIManager>.Instance().LoadUI("UIInfo");
+        return gc;
+    }
+
+    // the character starts running in the active room
+    static GameController Run(GameController gc, Room room, CharacterBase character)
+    {
+        gc.SetCharacter(character);
+        SingletonBehaviour<RoomLoader>.Instance().SetActiveRoom(room);
+        FrameLoop.Step();
+        character.transform.position = room.transform.position;
+        character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
+        gc.SetGameState(GameController.eGameState.PLAYING);
+        return gc;
+    }
+
+    // a run in a room built by the test
+    static GameController Play(Room room, CharacterBase character)
+    {
+        return Run(Boot(), room, character);
+    }
+
+    // A run that has reached its first room: RoomLoader with the room assets Begin loads (the
+    // rooms first unlocked, the door, the main room), the first room entered and the next one loaded ahead.
+    static Room PlayInFirstRoom(CharacterBase character, CharacterBase prefab)
+    {
+        GameController gc = Boot(prefab);
+        Transform prefabs = TestWorld.PrefabParent();
+        Resources.Provide("Rooms/LaserRoom", TestWorld.Child("LaserRoom", prefabs).AddComponent<LaserRoom>().gameObject);
+        Resources.Provide("Rooms/FishTank", TestWorld.Child("FishTank", prefabs).AddComponent<FishTank>().gameObject);
+        Resources.Provide("Rooms/KitchenRoom", TestWorld.Child("KitchenRoom", prefabs).AddComponent<KitchenRoom>().gameObject);
+        Resources.Provide("Rooms/TransformRoom", TestWorld.BuildTransformRoom(prefabs).gameObject);
+        Resources.Provide("Rooms/MainRoom", TestWorld.Child("MainRoom", prefabs).AddComponent<MainRoom>().gameObject);
+        Resources.Provide("SceneObjects/RoomInfoBanner", TestWorld.Child("RoomInfoBanner", prefabs).AddComponent<RoomInfoBanner>().gameObject);
+        UILoading loading = TestWorld.Child("UILoading", prefabs).AddComponent<UILoading>();
+        TestWorld.SetField(loading, "m_loadingText", TestWorld.Child("Text", loading.transform).AddComponent<UnityEngine.UI.Text>());
+        Resources.Provide("UILoading", loading.gameObject);
+
+        RoomLoader loader = SingletonBehaviour<RoomLoader>.Instance();
+        loader.Init();
+        loader.LoadRoomAssets(null);
+        FrameLoop.Run(0.5f);
+        loader.LoadMainRoomAsync(null);
+        FrameLoop.Run(0.5f);
+        loader.LoadNextRoom();
+        Room first = loader.GetNextRoom();
+        loader.LoadNextRoom();
+        FrameLoop.Step();
+        Run(gc, first, character);
+        return first;
     }
 
     [Fact]
@@ -115,16 +169,27 @@ public class CharacterTests
     {
         Start();
         CharacterBase character = BuildCharacter();
-        character.m_vfxDropInWater = Vfx("Splash");
+        character.m_vfxDropInWater = TestWorld.Vfx("Splash");
         FrameLoop.Step();
         character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
 
         character.DropInWater(0f);
         Assert.Equal(CharacterBase.eCharacterState.STATE_SWIMMING, character.GetState());
 
+        // the dive sets the dive speed in every fixed step; the step's physics then adds the
+        // water's lift (gravity scale -1 under the surface), so the speed stays the same
+        float lift = -Physics2D.gravity.y * Time.fixedDeltaTime;
         character.SwimDive();
         FrameLoop.Step();
-        Assert.Equal(-CharacterBase.SWIM_DIVE_FORCE, character.CRigidbody.velocity.y, 3);
+        Assert.Equal(-CharacterBase.SWIM_DIVE_FORCE + lift, character.CRigidbody.velocity.y, 3);
+        FrameLoop.Run(0.5f);
+        Assert.Equal(-CharacterBase.SWIM_DIVE_FORCE + lift, character.CRigidbody.velocity.y, 3);
+        Assert.True(character.transform.position.y < -2f);
+
+        // out of the dive the lift brings the swimmer back up
+        character.StopSwimDive();
+        FrameLoop.Run(0.5f);
+        Assert.True(character.CRigidbody.velocity.y > 0f);
     }
 
     [Fact]
@@ -171,26 +236,218 @@ public class CharacterTests
         Assert.Equal(-gravity, character.CRigidbody.gravityScale, 3);
     }
 
+    // the scene's death effect settings for a cause: a slow motion after a short delay
+    static void SlowMotionOnDeath(CharacterBase.eCharacterDeathCause cause)
+    {
+        cfgDeathEffects.sDeathEffectParams effect = new cfgDeathEffects.sDeathEffectParams();
+        effect.death = cause;
+        effect.slowmo = true;
+        effect.slowmoDelay = 0.1f;
+        effect.slowmoRatio = 0.5f;
+        effect.slowmoLength = 1f;
+        Singleton<GameManager>.Instance().GetConfigsCenter().GetComponent<cfgDeathEffects>().DeathEffectParams = new[] { effect };
+    }
+
     [Fact]
-    public void DeathByKillerPutsTheCharacterOnCooldown()
+    public void DeathByKillerRunsTheDeathEffectThenGameOverAndCooldown()
     {
         Start();
         CharacterManager manager = Singleton<CharacterManager>.Instance();
-        manager.GetCharacterInfo(101).ClearColdDown();
         manager.SetSelectedCharacter(101);
         CharacterBase character = BuildCharacter(101);
-        character.m_vfxBloodPrefab = Vfx("Blood");
-        FrameLoop.Step();
-        character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
+        LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
+        GameController gc = Play(room, character);
+        SlowMotionOnDeath(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE);
 
         Touch(BuildKiller(), character);
         Assert.True(character.IsDead());
+        FrameLoop.Run(0.3f);
+        Assert.Equal(0.5f, Time.timeScale, 3);
+        Assert.False(manager.GetCharacterInfo(101).IsColdDown());
 
-        FrameLoop.Run(2.5f);
+        FrameLoop.Run(3f);
+        Assert.Equal(GameController.eGameState.GAMEOVER, gc.GetGameState());
         Assert.True(manager.GetCharacterInfo(101).IsColdDown());
         Assert.True(PlayerPrefsX.GetFloat("CharacterIndex_101_ColdDowmRemaining", 0f) > 0f);
         Assert.Equal(0, CharacterManager.LastSelectedCharIndex);
         Assert.False(manager.GetRandomAvailableCharacter().IsColdDown());
+    }
+
+    // the heart a player picks up in a room: it rides over the character's head
+    static ItemOneRevive PickUpHeart(CharacterBase character)
+    {
+        GameObject go = new GameObject("OneRevive");
+        go.AddComponent<BoxCollider2D>();
+        ItemOneRevive heart = go.AddComponent<ItemOneRevive>();
+        heart.m_vfxDisappear = TestWorld.Vfx("HeartDisappear");
+        heart.m_vfxInit = TestWorld.Child("Init", go.transform).AddComponent<ParticleSystem>();
+        heart.m_vfxAttach = TestWorld.Child("Attach", go.transform).AddComponent<ParticleSystem>();
+        FrameLoop.Step();
+        go.SendMessage("OnTriggerEnter2D", character.CCollider);
+        return heart;
+    }
+
+    [Fact]
+    public void HeartItemRevivesTheCharacterInTheNextRoom()
+    {
+        Start();
+        CharacterBase character = BuildCharacter(101);
+        Room room = PlayInFirstRoom(character, BuildCharacter(101, TestWorld.PrefabParent()));
+        GameController gc = Helper.GetGameController();
+        ItemOneRevive heart = PickUpHeart(character);
+        Assert.Same(character.transform, heart.transform.parent);
+
+        // a crocodile is too much for the heart, so the character dies with it on
+        Touch(BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_CROCODILE, room.transform), character);
+        Assert.True(character.IsDead());
+        FrameLoop.Run(2.5f);
+        Assert.NotSame(character, gc.GetCharacter());
+        Assert.NotEqual(GameController.eGameState.GAMEOVER, gc.GetGameState());
+
+        FrameLoop.Run(3f);
+        CharacterBase revived = gc.GetCharacter();
+        Assert.Equal(GameController.eGameState.PLAYING, gc.GetGameState());
+        Assert.Equal(CharacterBase.eCharacterState.STATE_RUNNING, revived.GetState());
+        Assert.True(revived.transform.position.x >= gc.GetNextRoom().transform.position.x);
+        Assert.False(Singleton<CharacterManager>.Instance().GetCharacterInfo(101).IsColdDown());
+    }
+
+    [Fact]
+    public void HeartItemTakesAHitInsteadOfTheCharacter()
+    {
+        Start();
+        CharacterBase character = BuildCharacter(101);
+        LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
+        Play(room, character);
+        ItemOneRevive heart = PickUpHeart(character);
+        Killer killer = BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, room.transform);
+
+        Touch(killer, character);
+        FrameLoop.Step();
+
+        Assert.False(character.IsDead());
+        Assert.True(heart == null);
+        Assert.True(killer == null);
+    }
+
+    [Fact]
+    public void SkillReviveRewindsToTheStartOfTheRoom()
+    {
+        Start();
+        CharacterBase character = BuildCharacter(110);
+        character.gameObject.AddComponent<SkillRevive>();
+        CharacterBase prefab = BuildCharacter(110, TestWorld.PrefabParent());
+        prefab.gameObject.AddComponent<SkillRevive>();
+        Room room = PlayInFirstRoom(character, prefab);
+        GameController gc = Helper.GetGameController();
+        character.transform.position = room.transform.position + new Vector3(6f, 0f, 0f);
+
+        Touch(BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, room.transform), character);
+        Assert.True(character.IsDead());
+        FrameLoop.Run(4f);
+
+        // a new character at the start of the same room, loaded again; the revive is spent
+        CharacterBase revived = gc.GetCharacter();
+        Room rewound = gc.GetActiveRoom();
+        Assert.NotSame(character, revived);
+        Assert.EndsWith("_Revived", rewound.name);
+        Assert.Equal(room.GetRoomID(), rewound.GetRoomID());
+        Assert.Equal(room.transform.position.x, rewound.transform.position.x, 3);
+        Assert.Equal(GameController.eGameState.PLAYING, gc.GetGameState());
+        Assert.Equal(rewound.transform.position.x, revived.transform.position.x, 3);
+        Assert.True(revived.GetComponent<SkillRevive>().IsUsed);
+        Assert.False(Singleton<CharacterManager>.Instance().GetCharacterInfo(110).IsColdDown());
+
+        // the next death ends the run
+        Touch(BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, rewound.transform), revived);
+        FrameLoop.Run(2.5f);
+        Assert.Equal(GameController.eGameState.GAMEOVER, gc.GetGameState());
+    }
+
+    [Fact]
+    public void ShieldTakenOnTheFirstLandingSavesFromOneKiller()
+    {
+        Start();
+        CharacterBase character = BuildCharacter(105);
+        SkillShield shield = character.gameObject.AddComponent<SkillShield>();
+        shield.m_prefabShield = TestWorld.Child("Shield", TestWorld.PrefabParent());
+        shield.m_vfxShieldBurst = TestWorld.Vfx("ShieldBurst");
+        LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
+        Play(room, character);
+        character.SetState(CharacterBase.eCharacterState.STATE_INIT);
+        Land(character, BuildFloor());
+
+        Killer first = BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, room.transform);
+        Touch(first, character);
+        FrameLoop.Step();
+        Assert.False(character.IsDead());
+        Assert.True(first == null);
+
+        FrameLoop.Run(0.5f);
+        Touch(BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, room.transform), character);
+        Assert.True(character.IsDead());
+    }
+
+    [Fact]
+    public void BirdNanaRouletteDecidesBetweenGodModeAndTheEnd()
+    {
+        Start();
+        Resources.Provide("SceneObjects/Skills/Roulette", TestWorld.Child("Roulette", TestWorld.PrefabParent()).AddComponent<Roulette>().gameObject);
+        CharacterBase character = BuildCharacter(113);
+        SkillBirdNana skill = character.gameObject.AddComponent<SkillBirdNana>();
+        TestWorld.SetField(skill, "m_random", true);
+        MineCartRoom room = TestWorld.BuildRoom<MineCartRoom>(8);
+        GameController gc = Play(room, character);
+
+        Touch(BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE, room.transform), character);
+        Assert.False(character.IsDead());
+        bool won = TestWorld.GetField<bool>(skill, "m_result");
+        FrameLoop.Run(3f);
+
+        if (won)
+        {
+            Assert.True(skill.IsGod());
+            Assert.Equal(CharacterBase.eCharacterState.STATE_GOD, character.GetState());
+            Touch(BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, room.transform), character);
+            Assert.False(character.IsDead());
+        }
+        else
+        {
+            Assert.Equal(GameController.eGameState.GAMEOVER, gc.GetGameState());
+            Assert.True(Singleton<CharacterManager>.Instance().GetCharacterInfo(113).IsColdDown());
+        }
+    }
+
+    [Fact]
+    public void EnemyChangeCoinSkillTurnsABeeIntoACoin()
+    {
+        Start();
+        Singleton<UserData>.Instance().Init();
+        foreach (Coin.Type type in new[] { Coin.Type.CopperCoin, Coin.Type.SliverCoin, Coin.Type.GoldCoin })
+        {
+            GameObject coinPrefab = TestWorld.Child(type.ToString(), TestWorld.PrefabParent());
+            coinPrefab.AddComponent<BoxCollider2D>();
+            TestWorld.SetField(coinPrefab.AddComponent<Coin>(), "m_coinType", type);
+            Resources.Provide("SceneObjects/" + type, coinPrefab);
+        }
+        CharacterBase character = BuildCharacter(101);
+        character.gameObject.AddComponent<SkillEnemyChangeCoin>().m_vfxTurnToGold = TestWorld.Vfx("TurnToGold");
+        BeeHiveRoom room = TestWorld.BuildRoom<BeeHiveRoom>(3);
+        Play(room, character);
+        Killer bee = BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE, room.transform);
+        bee.transform.position = new Vector3(4f, 1f, 0f);
+
+        // the bee comes into the skill's reach before it reaches the character
+        character.gameObject.SendMessage("OnTriggerEnter2D", bee.GetComponent<Collider2D>());
+        FrameLoop.Step();
+        Assert.True(bee == null);
+        Coin coin = room.GetComponentInChildren<Coin>();
+        Assert.NotNull(coin);
+        Assert.Equal(4f, coin.transform.position.x, 3);
+
+        coin.gameObject.SendMessage("OnTriggerEnter2D", character.CCollider);
+        Assert.Equal(1, Helper.GetCoinInGame());
+        Assert.False(character.IsDead());
     }
 
     [Fact]
@@ -230,6 +487,54 @@ public class CharacterTests
 
         Touch(BuildKiller(), character);
         Assert.True(character.IsDead());
+    }
+
+    [Fact]
+    public void TurbitsFirstSkillLaunchTeachesTheSkill()
+    {
+        Start();
+        Resources.Provide("UIScientistBottomMessageBlackBG", TestWorld.Child("UIScientistBottomMessageBlackBG", TestWorld.PrefabParent()).AddComponent<UIScientistBottomMessage>().gameObject);
+        CharacterBase character = BuildCharacter(106);
+        character.gameObject.AddComponent<SkillShell>();
+        character.gameObject.AddComponent<TutorialTeachSkill>();
+        LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
+        GameController gc = Play(room, character);
+
+        Touch(BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, room.transform), character);
+        FrameLoop.Run(1f);
+        Assert.False(character.IsDead());
+        Assert.True(TutorialManager.IsTeachSkill);
+        Assert.Equal(GameController.eGameState.COMMON_PAUSE, gc.GetGameState());
+        Assert.Equal(0f, Time.timeScale);
+
+        SingletonBehaviour<UIManager>.Instance().GetComponentInChildren<UIScientistBottomMessage>().OnPointerClick(null);
+        FrameLoop.Run(1f);
+        Assert.Equal(GameController.eGameState.PLAYING, gc.GetGameState());
+        Assert.Equal(1f, Time.timeScale, 3);
+    }
+
+    [Fact]
+    public void DropGiftLeavesABoxWithTheLevelsShareOfTheRunsCoins()
+    {
+        Start();
+        Singleton<UserData>.Instance().Init();
+        GameObject boxPrefab = TestWorld.Child("DropCoinBox", TestWorld.PrefabParent());
+        boxPrefab.AddComponent<BoxCollider2D>();
+        boxPrefab.AddComponent<CoinBox>();
+        Resources.Provide("SceneObjects/Skills/DropCoinBox", boxPrefab);
+        CharacterBase character = BuildCharacter(108);
+        character.gameObject.AddComponent<SkillDropGift>();
+        LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
+        Play(room, character);
+        Helper.AddCopper(20);
+        int wallet = Helper.GetCoin();
+
+        Touch(BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, room.transform), character);
+        FrameLoop.Run(1.5f);
+        room.GetComponentInChildren<CoinBox>().gameObject.SendMessage("OnTriggerEnter2D", character.CCollider);
+
+        // level 1 gives back a tenth of the 20 coins picked up, and one more
+        Assert.Equal(wallet + 3, Helper.GetCoin());
     }
 
     [Fact]

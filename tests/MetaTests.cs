@@ -195,38 +195,10 @@ public class MetaTests
         }
     }
 
-    static CharacterBase BuildCharacter(int id, Transform parent = null)
-    {
-        GameObject go = new GameObject("Proto");
-        if (parent != null)
-        {
-            go.transform.SetParent(parent);
-        }
-        go.AddComponent<Spine.Unity.SkeletonAnimation>();
-        go.AddComponent<Rigidbody2D>();
-        go.AddComponent<MeshRenderer>();
-        go.AddComponent<AudioSource>();
-        GameObject bodyCollider = new GameObject("Body");
-        bodyCollider.tag = "Player";
-        bodyCollider.transform.SetParent(go.transform);
-        bodyCollider.AddComponent<BoxCollider2D>();
-        CharacterBase character = go.AddComponent<CharacterBase>();
-        character.m_characterIndex = id;
-        return character;
-    }
-
-    // a prefab: built under an inactive parent, so its scripts get no Awake until instantiated
-    static Transform PrefabParent()
-    {
-        GameObject parent = new GameObject("Prefabs");
-        parent.SetActive(false);
-        return parent.transform;
-    }
-
     static UIReviveScreen ReviveScreenPrefab()
     {
         GameObject go = new GameObject("UIReviveScreen");
-        go.transform.SetParent(PrefabParent());
+        go.transform.SetParent(TestWorld.PrefabParent());
         go.AddComponent<AudioSource>();
         UIReviveScreen screen = go.AddComponent<UIReviveScreen>();
         TestWorld.SetField(screen, "TextCountdown", BuildText("Countdown", go.transform));
@@ -246,19 +218,15 @@ public class MetaTests
     public void RewardVideoOnTheReviveScreenRevivesTheCharacter()
     {
         Start();
-        GameObject cameraObject = new GameObject("GameCamera");
-        cameraObject.tag = "MainCamera";
-        cameraObject.AddComponent<Camera>();
-        cameraObject.AddComponent<AudioListener>();
-        cameraObject.AddComponent<AudioSource>();
+        GameObject cameraObject = TestWorld.BuildCamera().gameObject;
         cameraObject.AddComponent<CameraFollow>();
         cameraObject.AddComponent<CameraZoom>();
 
         CharacterManager characters = Singleton<CharacterManager>.Instance();
-        CharacterBase prefab = BuildCharacter(101, PrefabParent());
+        CharacterBase prefab = TestWorld.BuildCharacter(101, TestWorld.PrefabParent());
         Resources.Provide(characters.GetCharacterResourcePathPrefix() + characters.GetCharacterInfo(101).m_prefabName, prefab.gameObject);
         GameObject info = new GameObject("UIInfo");
-        info.transform.SetParent(PrefabParent());
+        info.transform.SetParent(TestWorld.PrefabParent());
         info.AddComponent<UIInfo>();
         Resources.Provide("UIInfo", info);
         Resources.Provide("UIReviveScreen", ReviveScreenPrefab().gameObject);
@@ -273,7 +241,7 @@ public class MetaTests
         loader.SetActiveRoom(active);
         loader.SetNextRoom(next);
         TestWorld.SetField(loader, "m_tailRoom", tail);
-        CharacterBase dead = BuildCharacter(101);
+        CharacterBase dead = TestWorld.BuildCharacter(101);
         dead.transform.position = new Vector3(25f, 0f, 0f);
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.Init();

@@ -1,4 +1,3 @@
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -9,107 +8,41 @@ using Xunit;
 // the character, the room objects); prefabs handed to Resources sit under an inactive holder.
 public class RoomTests
 {
-    static Transform PrefabParent()
-    {
-        GameObject parent = new GameObject("Prefabs");
-        parent.SetActive(false);
-        return parent.transform;
-    }
-
-    static GameObject Child(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent);
-        return go;
-    }
-
-    static GameObject Vfx(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.AddComponent<ParticleSystem>();
-        go.AddComponent<MeshRenderer>();
-        return go;
-    }
-
     static void Start()
     {
         TestWorld.Fresh();
 
-        GameObject camera = new GameObject("Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-        camera.AddComponent<AudioListener>();
-        camera.AddComponent<AudioSource>();
+        TestWorld.BuildCamera();
 
         foreach (string path in new[] { "VFX/againjump", "VFX/vfx_swimdown" })
         {
-            Resources.Provide(path, Vfx(path));
+            Resources.Provide(path, TestWorld.Vfx(path));
         }
         SingletonBehaviour<GameController>.Instance().Init();
     }
 
+    // one that gravity pulls down twice as hard, the character of the run
     static CharacterBase BuildCharacter(int id = 101)
     {
-        GameObject go = new GameObject("Proto");
-        go.AddComponent<SkeletonAnimation>();
-        Rigidbody2D body = go.AddComponent<Rigidbody2D>();
-        body.gravityScale = 2f;
-        go.AddComponent<MeshRenderer>();
-        go.AddComponent<AudioSource>();
-
-        GameObject bodyCollider = Child("Body", go.transform);
-        bodyCollider.tag = "Player";
-        bodyCollider.AddComponent<BoxCollider2D>();
-
-        CharacterBase character = go.AddComponent<CharacterBase>();
-        character.m_characterIndex = id;
+        CharacterBase character = TestWorld.BuildCharacter(id);
+        character.GetComponent<Rigidbody2D>().gravityScale = 2f;
         SingletonBehaviour<GameController>.Instance().SetCharacter(character);
         return character;
-    }
-
-    static T BuildRoom<T>(int roomID) where T : RoomBase
-    {
-        GameObject go = new GameObject(typeof(T).Name);
-        T room = go.AddComponent<T>();
-        room.SetRoomID(roomID);
-        room.SetRoomInfo(Singleton<RoomManager>.Instance().GetRoomInfo(roomID));
-        room.SetDifficultyCurveData(new DifficultyCurve.Data());
-        return room;
-    }
-
-    // the door every room holds as its child "TransformRoom"
-    static TransformRoom BuildTransformRoom(Transform parent)
-    {
-        GameObject go = new GameObject("TransformRoom");
-        go.SetActive(false);
-        if (parent != null)
-        {
-            go.transform.SetParent(parent);
-        }
-        TransformRoom door = go.AddComponent<TransformRoom>();
-        door.door = Child("door", go.transform).AddComponent<Animator>();
-        door.doorBack = Child("doorBack", go.transform).AddComponent<Animator>();
-        door.markLight = Child("markLight", go.transform).AddComponent<tk2dSprite>();
-        door.lightBottom = Child("lightBottom", go.transform).AddComponent<tk2dSprite>();
-        door.lightSide = Child("lightSide", go.transform).AddComponent<tk2dSprite>();
-        door.reviveAnim = Child("reviveAnim", go.transform).AddComponent<Animator>();
-        go.SetActive(true);
-        return door;
     }
 
     // what Begin hands RoomLoader: the prefabs of the rooms first unlocked, the door, the banner,
     // the main room and the loading screen (shown while loading); the room assets are loaded and the main room is active
     static RoomLoader LoadMainRoom()
     {
-        Transform prefabs = PrefabParent();
-        Resources.Provide("Rooms/LaserRoom", Child("LaserRoom", prefabs).AddComponent<LaserRoom>().gameObject);
-        Resources.Provide("Rooms/KitchenRoom", Child("KitchenRoom", prefabs).AddComponent<KitchenRoom>().gameObject);
-        Resources.Provide("Rooms/FishTank", Child("FishTank", prefabs).AddComponent<FishTank>().gameObject);
-        Resources.Provide("Rooms/TransformRoom", BuildTransformRoom(prefabs).gameObject);
-        Resources.Provide("Rooms/MainRoom", Child("MainRoom", prefabs).AddComponent<MainRoom>().gameObject);
-        Resources.Provide("SceneObjects/RoomInfoBanner", Child("RoomInfoBanner", prefabs).AddComponent<RoomInfoBanner>().gameObject);
-        UILoading loading = Child("UILoading", prefabs).AddComponent<UILoading>();
-        TestWorld.SetField(loading, "m_loadingText", Child("Text", loading.transform).AddComponent<Text>());
+        Transform prefabs = TestWorld.PrefabParent();
+        Resources.Provide("Rooms/LaserRoom", TestWorld.Child("LaserRoom", prefabs).AddComponent<LaserRoom>().gameObject);
+        Resources.Provide("Rooms/KitchenRoom", TestWorld.Child("KitchenRoom", prefabs).AddComponent<KitchenRoom>().gameObject);
+        Resources.Provide("Rooms/FishTank", TestWorld.Child("FishTank", prefabs).AddComponent<FishTank>().gameObject);
+        Resources.Provide("Rooms/TransformRoom", TestWorld.BuildTransformRoom(prefabs).gameObject);
+        Resources.Provide("Rooms/MainRoom", TestWorld.Child("MainRoom", prefabs).AddComponent<MainRoom>().gameObject);
+        Resources.Provide("SceneObjects/RoomInfoBanner", TestWorld.Child("RoomInfoBanner", prefabs).AddComponent<RoomInfoBanner>().gameObject);
+        UILoading loading = TestWorld.Child("UILoading", prefabs).AddComponent<UILoading>();
+        TestWorld.SetField(loading, "m_loadingText", TestWorld.Child("Text", loading.transform).AddComponent<Text>());
         Resources.Provide("UILoading", loading.gameObject);
 
         // the scene's difficulty curve: one step
@@ -130,13 +63,13 @@ public class RoomTests
     // the in-run HUD the room kinds show and hide the letter box of
     static void LoadInfoScreen()
     {
-        Resources.Provide("UIInfo", Child("UIInfo", PrefabParent()).AddComponent<UIInfo>().gameObject);
+        Resources.Provide("UIInfo", TestWorld.Child("UIInfo", TestWorld.PrefabParent()).AddComponent<UIInfo>().gameObject);
         SingletonBehaviour<UIManager>.Instance().LoadUI("UIInfo");
     }
 
     static T AddNamed<T>(Component target, string field, string name) where T : Component
     {
-        T part = Child(name, target.transform).AddComponent<T>();
+        T part = TestWorld.Child(name, target.transform).AddComponent<T>();
         TestWorld.SetField(target, field, part);
         return part;
     }
@@ -145,7 +78,7 @@ public class RoomTests
     // web animator, one character setting, and the room action that starts the swing
     static SpikeBallRoom BuildSpikeBallRoom()
     {
-        SpikeBallRoom room = BuildRoom<SpikeBallRoom>(18);
+        SpikeBallRoom room = TestWorld.BuildRoom<SpikeBallRoom>(18);
         AddNamed<TriggerToFall>(room, "m_triggerToFall", "TriggerToFall").gameObject.AddComponent<BoxCollider2D>();
         AddNamed<Transform>(room, "m_cameraTarget", "CameraTarget").position = new Vector3(10f, 0f, 0f);
         AddNamed<Animator>(room, "m_spiderWebAni", "SpiderWeb");
@@ -154,7 +87,7 @@ public class RoomTests
         parameters.m_angleZ = 30f;
         parameters.m_offsetX = 1.5f;
         TestWorld.SetField(room, "m_characterParameters", new[] { parameters });
-        GameObject fall = Child("CharacterFall", room.transform);
+        GameObject fall = TestWorld.Child("CharacterFall", room.transform);
         fall.AddComponent<BoxCollider2D>();
         TestWorld.SetField(fall.AddComponent<RoomAction>(), "m_actionName", "CharacterFall");
         return room;
@@ -170,7 +103,7 @@ public class RoomTests
 
     static Zipline BuildZipline(Transform room, float y)
     {
-        GameObject go = Child("Zipline", room);
+        GameObject go = TestWorld.Child("Zipline", room);
         go.transform.position = new Vector3(0f, y, 0f);
         go.AddComponent<BoxCollider2D>();
         Zipline zipline = go.AddComponent<Zipline>();
@@ -183,9 +116,9 @@ public class RoomTests
     // between two close action-zone ends), the birds' perch, and the jump trigger
     static ZiplineTourRoom BuildZiplineTourRoom()
     {
-        ZiplineTourRoom room = BuildRoom<ZiplineTourRoom>(14);
+        ZiplineTourRoom room = TestWorld.BuildRoom<ZiplineTourRoom>(14);
         Difficulty easy = new Difficulty();
-        easy.HazardCreater = Child("HazardCreater", room.transform);
+        easy.HazardCreater = TestWorld.Child("HazardCreater", room.transform);
         easy.HazardCreater.SetActive(false);
         easy.HazardCreater.AddComponent<HazardCreater>();
         Difficulty.Attribute cameraOffset = new Difficulty.Attribute();
@@ -198,8 +131,8 @@ public class RoomTests
         AddNamed<Transform>(room, "m_colliderActionZoneIn", "ActionZoneIn");
         AddNamed<Transform>(room, "m_colliderActionZoneEnd", "ActionZoneEnd").position = new Vector3(5f, 0f, 0f);
         AddNamed<TriggerToJump>(room, "m_triggerToJump", "TriggerToJump");
-        TestWorld.SetField(room, "m_ziplineBirdPrefab", Child("ZiplineBird", PrefabParent()));
-        TestWorld.SetField(room, "m_ziplineBirdPotentialPositions", new System.Collections.Generic.List<Transform> { Child("Perch", room.transform).transform });
+        TestWorld.SetField(room, "m_ziplineBirdPrefab", TestWorld.Child("ZiplineBird", TestWorld.PrefabParent()));
+        TestWorld.SetField(room, "m_ziplineBirdPotentialPositions", new System.Collections.Generic.List<Transform> { TestWorld.Child("Perch", room.transform).transform });
         BuildZipline(room.transform, 4f);
         BuildZipline(room.transform, 0f);
         return room;
@@ -208,15 +141,15 @@ public class RoomTests
     // the hook the character carries into the zipline room
     static ZiplineHook BuildHook(CharacterBase character)
     {
-        GameObject go = Child("ZiplineHook", character.transform);
+        GameObject go = TestWorld.Child("ZiplineHook", character.transform);
         go.SetActive(false);
         go.AddComponent<Rigidbody2D>().isKinematic = true;
         go.AddComponent<BoxCollider2D>();
         ZiplineHook hook = go.AddComponent<ZiplineHook>();
-        TestWorld.SetField(hook, "m_head", Child("Head", go.transform));
-        TestWorld.SetField(hook, "m_tail", Child("Tail", go.transform));
-        hook.m_vfx = Child("Vfx", go.transform).AddComponent<ParticleSystem>();
-        hook.m_boostVfx = Child("BoostVfx", go.transform).AddComponent<ParticleSystem>();
+        TestWorld.SetField(hook, "m_head", TestWorld.Child("Head", go.transform));
+        TestWorld.SetField(hook, "m_tail", TestWorld.Child("Tail", go.transform));
+        hook.m_vfx = TestWorld.Child("Vfx", go.transform).AddComponent<ParticleSystem>();
+        hook.m_boostVfx = TestWorld.Child("BoostVfx", go.transform).AddComponent<ParticleSystem>();
         AddNamed<AudioSource>(hook, "m_soundOnZipLinePlayer", "Sound");
         go.SetActive(true);
         return hook;
@@ -225,13 +158,13 @@ public class RoomTests
     // a group of coins as a room holds it: the spots the room fills with coins of its level
     static CoinSequence BuildCoinSequence(Transform room, int count)
     {
-        GameObject go = Child("CoinSequence", room);
+        GameObject go = TestWorld.Child("CoinSequence", room);
         go.SetActive(false);
         CoinSequence sequence = go.AddComponent<CoinSequence>();
         sequence.CoinNumber = count;
         for (int i = 0; i < count; i++)
         {
-            Child("Coin" + i, go.transform).AddComponent<CoinInstantiate>().transform.localPosition = new Vector3(i, 0f, 0f);
+            TestWorld.Child("Coin" + i, go.transform).AddComponent<CoinInstantiate>().transform.localPosition = new Vector3(i, 0f, 0f);
         }
         go.SetActive(true);
         return sequence;
@@ -249,7 +182,7 @@ public class RoomTests
     {
         Start();
         CharacterBase character = BuildCharacter();
-        LaserRoom room = BuildRoom<LaserRoom>(16);
+        LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
         FrameLoop.Step();
         character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
         room.m_isTouchAvailable = true;
@@ -266,7 +199,7 @@ public class RoomTests
     {
         Start();
         CharacterBase character = BuildCharacter();
-        LaserRoom room = BuildRoom<LaserRoom>(16);
+        LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
         FrameLoop.Step();
         character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
         room.m_isTouchAvailable = true;
@@ -284,13 +217,13 @@ public class RoomTests
     {
         Start();
         LoadInfoScreen();
-        GameObject wings = Child("FlyWings", PrefabParent());
+        GameObject wings = TestWorld.Child("FlyWings", TestWorld.PrefabParent());
         wings.AddComponent<Rigidbody2D>();
         wings.AddComponent<FlyWithWings>();
         Resources.Provide("SceneObjects/Equipment/FlyWings", wings);
         CharacterBase character = BuildCharacter();
-        RoomBase room = BuildRoom<RoomBase>(4);
-        GameObject trigger = Child("TriggerToFly", room.transform);
+        RoomBase room = TestWorld.BuildRoom<RoomBase>(4);
+        GameObject trigger = TestWorld.Child("TriggerToFly", room.transform);
         trigger.AddComponent<TriggerToFly>();
         FrameLoop.Step();
         character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
@@ -313,7 +246,7 @@ public class RoomTests
     {
         Start();
         CharacterBase character = BuildCharacter();
-        UmbrellaRoom room = BuildRoom<UmbrellaRoom>(1);
+        UmbrellaRoom room = TestWorld.BuildRoom<UmbrellaRoom>(1);
         TriggerToFall trigger = new GameObject("TriggerToFall").AddComponent<TriggerToFall>();
         TestWorld.SetField(room, "m_triggerToFall", trigger);
         TestWorld.SetField(room, "m_ratioSpeedFall", 2f);
@@ -339,7 +272,7 @@ public class RoomTests
         Start();
         BuildCharacter();
         SingletonBehaviour<RoomOrderLogic>.Instance().Init();
-        KitchenRoom room = BuildRoom<KitchenRoom>(12);
+        KitchenRoom room = TestWorld.BuildRoom<KitchenRoom>(12);
         FrameLoop.Step();
         Play(room);
 
@@ -355,8 +288,8 @@ public class RoomTests
         Start();
         CharacterBase character = BuildCharacter();
         SingletonBehaviour<RoomOrderLogic>.Instance().Init();
-        RoomBase room = BuildRoom<BeeHiveRoom>(12);
-        BuildTransformRoom(room.transform);
+        RoomBase room = TestWorld.BuildRoom<BeeHiveRoom>(12);
+        TestWorld.BuildTransformRoom(room.transform);
         GameObject trigger = new GameObject("TriggerEnterRoom");
         trigger.transform.SetParent(room.transform);
         trigger.AddComponent<BoxCollider2D>();
@@ -448,9 +381,9 @@ public class RoomTests
         Start();
         LoadInfoScreen();
         CharacterBase character = BuildCharacter();
-        character.m_vfxBloodPrefab = Vfx("Blood");
+        character.m_vfxBloodPrefab = TestWorld.Vfx("Blood");
         SpikeBallRoom room = BuildSpikeBallRoom();
-        GameObject spikeBall = Child("SpikeBall", room.transform);
+        GameObject spikeBall = TestWorld.Child("SpikeBall", room.transform);
         spikeBall.AddComponent<BoxCollider2D>();
         spikeBall.AddComponent<Killer>();
         FrameLoop.Step();
@@ -515,12 +448,12 @@ public class RoomTests
     {
         Start();
         Singleton<UserData>.Instance().Init();
-        GameObject coin = Child("CopperCoin", PrefabParent());
+        GameObject coin = TestWorld.Child("CopperCoin", TestWorld.PrefabParent());
         coin.AddComponent<BoxCollider2D>();
         coin.AddComponent<Coin>();
         Resources.Provide("SceneObjects/CopperCoin", coin);
         CharacterBase character = BuildCharacter();
-        KitchenRoom room = BuildRoom<KitchenRoom>(12);
+        KitchenRoom room = TestWorld.BuildRoom<KitchenRoom>(12);
         CoinSequence group = BuildCoinSequence(room.transform, 2);
         FrameLoop.Step();
         Play(room);

@@ -12,24 +12,9 @@ public class StartTests
         return SingletonBehaviour<UIManager>.Instance().FindUI("UIComic");
     }
 
-    // a prefab: built under an inactive parent, so its scripts get no Awake until instantiated
-    static GameObject Prefab(string name)
-    {
-        GameObject parent = new GameObject("Prefabs");
-        parent.SetActive(false);
-        return Child(name, parent.transform);
-    }
-
-    static GameObject Child(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent);
-        return go;
-    }
-
     static GameObject Button(string name, GameObject screen)
     {
-        GameObject button = Child(name, screen.transform);
+        GameObject button = TestWorld.Child(name, screen.transform);
         button.AddComponent<Button>();
         return button;
     }
@@ -37,43 +22,36 @@ public class StartTests
     // the prefabs of the main room, its screens, the loading screen and the characters it can show
     static void ProvideMainRoomPrefabs()
     {
-        GameObject loading = Prefab("UILoading");
-        TestWorld.SetField(loading.AddComponent<UILoading>(), "m_loadingText", Child("Text", loading.transform).AddComponent<Text>());
+        GameObject loading = TestWorld.Child("UILoading", TestWorld.PrefabParent());
+        TestWorld.SetField(loading.AddComponent<UILoading>(), "m_loadingText", TestWorld.Child("Text", loading.transform).AddComponent<Text>());
         // Begin loads it from UI/, the loading subject by its name
         Resources.Provide("UI/UILoading", loading);
         Resources.Provide("UILoading", loading);
 
-        GameObject main = Prefab("UIMain");
+        GameObject main = TestWorld.Child("UIMain", TestWorld.PrefabParent());
         UIMain uiMain = main.AddComponent<UIMain>();
         uiMain.m_gamePlayButton = Button("BtnPlay", main);
         uiMain.m_randomCharButton = Button("BtnRandomChar", main);
         uiMain.m_roomGalleryButton = Button("BtnRoomGallery", main);
         uiMain.m_selectRoomButton = Button("BtnSelectRoom", main);
         uiMain.m_characterGachaButton = Button("BtnGacha", main);
-        TestWorld.SetField(uiMain, "m_textCoin", Child("Coin", main.transform).AddComponent<Text>());
+        TestWorld.SetField(uiMain, "m_textCoin", TestWorld.Child("Coin", main.transform).AddComponent<Text>());
         Resources.Provide("UIMain", main);
-        GameObject info = Prefab("UIInfo");
+        GameObject info = TestWorld.Child("UIInfo", TestWorld.PrefabParent());
         info.AddComponent<UIInfo>();
         Resources.Provide("UIInfo", info);
 
-        GameObject room = Prefab("MainRoom");
+        GameObject room = TestWorld.Child("MainRoom", TestWorld.PrefabParent());
         MainRoom mainRoom = room.AddComponent<MainRoom>();
-        mainRoom.m_charsScroll = Child("CharsScroll", room.transform).AddComponent<CharsScroll>();
-        mainRoom.m_charsScroll.m_charStage = Child("CharStage", mainRoom.m_charsScroll.transform).AddComponent<CharStage>();
-        mainRoom.RoomGallery = Child("RoomGallery", room.transform).AddComponent<RoomGallery>();
+        mainRoom.m_charsScroll = TestWorld.Child("CharsScroll", room.transform).AddComponent<CharsScroll>();
+        mainRoom.m_charsScroll.m_charStage = TestWorld.Child("CharStage", mainRoom.m_charsScroll.transform).AddComponent<CharStage>();
+        mainRoom.RoomGallery = TestWorld.Child("RoomGallery", room.transform).AddComponent<RoomGallery>();
         Resources.Provide("Rooms/MainRoom", room);
 
         CharacterManager characters = Singleton<CharacterManager>.Instance();
         foreach (CharacterManager.CharacterInfo character in characters.GetUnlockCharacterList())
         {
-            GameObject go = Prefab("Character" + character.m_index);
-            go.AddComponent<Spine.Unity.SkeletonAnimation>();
-            go.AddComponent<Rigidbody2D>();
-            go.AddComponent<AudioSource>();
-            GameObject body = Child("Body", go.transform);
-            body.tag = "Player";
-            body.AddComponent<BoxCollider2D>();
-            go.AddComponent<CharacterBase>().m_characterIndex = character.m_index;
+            GameObject go = TestWorld.BuildCharacter(character.m_index, TestWorld.PrefabParent()).gameObject;
             Resources.Provide(characters.GetCharacterResourcePathPrefix() + character.m_prefabName, go);
         }
     }

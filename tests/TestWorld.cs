@@ -3,7 +3,8 @@ using System.Reflection;
 using UnityEngine;
 
 // What every test does first: an empty scene, no saved data, and the plain managers made anew so
-// that they read the cleared data again. Also the serialized fields that a scene or prefab sets.
+// that they read the cleared data again. Also the serialized fields that a scene or prefab sets,
+// and the objects that several test files build as a scene or prefab holds them.
 public static class TestWorld
 {
     public static void Fresh()
@@ -19,6 +20,87 @@ public static class TestWorld
                 baseType.GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             }
         }
+    }
+
+    // a prefab: built under an inactive parent, so its scripts wake only in the copies made of it
+    public static Transform PrefabParent()
+    {
+        GameObject parent = new GameObject("Prefabs");
+        parent.SetActive(false);
+        return parent.transform;
+    }
+
+    public static GameObject Child(string name, Transform parent)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent);
+        return go;
+    }
+
+    // the first scene's main camera, with its AudioListener and AudioSource
+    public static Camera BuildCamera()
+    {
+        GameObject go = new GameObject("GameCamera");
+        go.tag = "MainCamera";
+        Camera camera = go.AddComponent<Camera>();
+        go.AddComponent<AudioListener>();
+        go.AddComponent<AudioSource>();
+        return camera;
+    }
+
+    // a character as its prefab holds it: the skeleton, its body and sound, and the collider
+    // "Body" tagged Player
+    public static CharacterBase BuildCharacter(int id, Transform parent = null)
+    {
+        GameObject go = new GameObject("Proto");
+        go.transform.SetParent(parent);
+        go.AddComponent<Spine.Unity.SkeletonAnimation>();
+        go.AddComponent<Rigidbody2D>();
+        go.AddComponent<MeshRenderer>();
+        go.AddComponent<AudioSource>();
+        GameObject body = Child("Body", go.transform);
+        body.tag = "Player";
+        body.AddComponent<BoxCollider2D>();
+        CharacterBase character = go.AddComponent<CharacterBase>();
+        character.m_characterIndex = id;
+        return character;
+    }
+
+    // a built effect prefab: the code plays its particles and sorts its renderer
+    public static GameObject Vfx(string name)
+    {
+        GameObject go = new GameObject(name);
+        go.AddComponent<ParticleSystem>();
+        go.AddComponent<MeshRenderer>();
+        return go;
+    }
+
+    // a room of the room table, with the difficulty curve's first step
+    public static T BuildRoom<T>(int roomID) where T : RoomBase
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        T room = go.AddComponent<T>();
+        room.SetRoomID(roomID);
+        room.SetRoomInfo(Singleton<RoomManager>.Instance().GetRoomInfo(roomID));
+        room.SetDifficultyCurveData(new DifficultyCurve.Data());
+        return room;
+    }
+
+    // the door every room holds as its child "TransformRoom"
+    public static TransformRoom BuildTransformRoom(Transform parent)
+    {
+        GameObject go = new GameObject("TransformRoom");
+        go.SetActive(false);
+        go.transform.SetParent(parent);
+        TransformRoom door = go.AddComponent<TransformRoom>();
+        door.door = Child("door", go.transform).AddComponent<Animator>();
+        door.doorBack = Child("doorBack", go.transform).AddComponent<Animator>();
+        door.markLight = Child("markLight", go.transform).AddComponent<tk2dSprite>();
+        door.lightBottom = Child("lightBottom", go.transform).AddComponent<tk2dSprite>();
+        door.lightSide = Child("lightSide", go.transform).AddComponent<tk2dSprite>();
+        door.reviveAnim = Child("reviveAnim", go.transform).AddComponent<Animator>();
+        go.SetActive(true);
+        return door;
     }
 
     public static void SetField(object target, string name, object value)

@@ -9,66 +9,21 @@ using Xunit;
 // wired to the screen's handlers as the prefab wires them.
 public class UITests
 {
-    // a prefab: built under an inactive parent, so its scripts get no Awake until instantiated
-    static Transform PrefabParent()
-    {
-        GameObject parent = new GameObject("Prefabs");
-        parent.SetActive(false);
-        return parent.transform;
-    }
-
-    static GameObject Child(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent);
-        return go;
-    }
-
-    static CharacterBase BuildCharacter(int id, Transform parent = null)
-    {
-        GameObject go = new GameObject("Character" + id);
-        if (parent != null)
-        {
-            go.transform.SetParent(parent);
-        }
-        go.AddComponent<Spine.Unity.SkeletonAnimation>();
-        go.AddComponent<Rigidbody2D>();
-        go.AddComponent<MeshRenderer>();
-        go.AddComponent<AudioSource>();
-        GameObject bodyCollider = Child("Body", go.transform);
-        bodyCollider.tag = "Player";
-        bodyCollider.AddComponent<BoxCollider2D>();
-        CharacterBase character = go.AddComponent<CharacterBase>();
-        character.m_characterIndex = id;
-        return character;
-    }
-
-    static void BuildCamera()
-    {
-        GameObject cameraObject = new GameObject("GameCamera");
-        cameraObject.tag = "MainCamera";
-        cameraObject.AddComponent<Camera>();
-        cameraObject.AddComponent<AudioListener>();
-        cameraObject.AddComponent<AudioSource>();
-        cameraObject.AddComponent<CameraFollow>();
-        cameraObject.AddComponent<CameraZoom>();
-    }
-
     // the loading screen that room loading reports its progress on
     static void ProvideLoadingScreen()
     {
-        GameObject prefab = Child("UILoading", PrefabParent());
+        GameObject prefab = TestWorld.Child("UILoading", TestWorld.PrefabParent());
         UILoading loading = prefab.AddComponent<UILoading>();
-        TestWorld.SetField(loading, "m_loadingText", Child("Text", prefab.transform).AddComponent<Text>());
+        TestWorld.SetField(loading, "m_loadingText", TestWorld.Child("Text", prefab.transform).AddComponent<Text>());
         Resources.Provide("UILoading", prefab);
     }
 
     // the main screen with its play button
     static UIMain LoadMainScreen()
     {
-        GameObject prefab = Child("UIMain", PrefabParent());
+        GameObject prefab = TestWorld.Child("UIMain", TestWorld.PrefabParent());
         UIMain main = prefab.AddComponent<UIMain>();
-        main.m_gamePlayButton = Child("BtnPlay", prefab.transform);
+        main.m_gamePlayButton = TestWorld.Child("BtnPlay", prefab.transform);
         main.m_gamePlayButton.AddComponent<Button>();
         Resources.Provide("UIMain", prefab);
 
@@ -81,7 +36,7 @@ public class UITests
     public void PlayButtonStartsTheRun()
     {
         TestWorld.Fresh();
-        CharacterBase character = BuildCharacter(101);
+        CharacterBase character = TestWorld.BuildCharacter(101);
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.SetCharacter(character);
         gc.SetGameState(GameController.eGameState.INIT);
@@ -101,7 +56,7 @@ public class UITests
     public void PlayButtonDoesNotStartWithARestingCharacter()
     {
         TestWorld.Fresh();
-        CharacterBase character = BuildCharacter(101);
+        CharacterBase character = TestWorld.BuildCharacter(101);
         Singleton<CharacterManager>.Instance().ColdDown(101);
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.SetCharacter(character);
@@ -124,11 +79,11 @@ public class UITests
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.Init();
 
-        GameObject prefab = Child("UIInfo", PrefabParent());
+        GameObject prefab = TestWorld.Child("UIInfo", TestWorld.PrefabParent());
         UIInfo info = prefab.AddComponent<UIInfo>();
-        TestWorld.SetField(info, "m_textScore", Child("Score", prefab.transform).AddComponent<Text>());
-        TestWorld.SetField(info, "m_textCoin", Child("Coin", prefab.transform).AddComponent<Text>());
-        TestWorld.SetField(info, "m_textCoinInGame", Child("CoinInGame", prefab.transform).AddComponent<Text>());
+        TestWorld.SetField(info, "m_textScore", TestWorld.Child("Score", prefab.transform).AddComponent<Text>());
+        TestWorld.SetField(info, "m_textCoin", TestWorld.Child("Coin", prefab.transform).AddComponent<Text>());
+        TestWorld.SetField(info, "m_textCoinInGame", TestWorld.Child("CoinInGame", prefab.transform).AddComponent<Text>());
         Resources.Provide("UIInfo", prefab);
         UIInfo hud = SingletonBehaviour<UIManager>.Instance().LoadUI("UIInfo").GetComponent<UIInfo>();
         FrameLoop.Step();
@@ -148,7 +103,9 @@ public class UITests
     public void GameOverShowsTheRunsScoreAndPlayAgainResetsTheRun()
     {
         TestWorld.Fresh();
-        BuildCamera();
+        Camera camera = TestWorld.BuildCamera();
+        camera.gameObject.AddComponent<CameraFollow>();
+        camera.gameObject.AddComponent<CameraZoom>();
         Singleton<UserData>.Instance().Init();
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.Init();
@@ -156,11 +113,11 @@ public class UITests
         gc.AddScores(150);
         Helper.AddGold(3);
 
-        GameObject prefab = Child("UIGameOver", PrefabParent());
+        GameObject prefab = TestWorld.Child("UIGameOver", TestWorld.PrefabParent());
         UIGameOver gameOver = prefab.AddComponent<UIGameOver>();
-        TestWorld.SetField(gameOver, "m_textScore", Child("Score", prefab.transform).AddComponent<Text>());
-        TestWorld.SetField(gameOver, "m_textCoin", Child("Coin", prefab.transform).AddComponent<Text>());
-        TestWorld.SetField(gameOver, "m_textBestScore", Child("Best", prefab.transform).AddComponent<Text>());
+        TestWorld.SetField(gameOver, "m_textScore", TestWorld.Child("Score", prefab.transform).AddComponent<Text>());
+        TestWorld.SetField(gameOver, "m_textCoin", TestWorld.Child("Coin", prefab.transform).AddComponent<Text>());
+        TestWorld.SetField(gameOver, "m_textBestScore", TestWorld.Child("Best", prefab.transform).AddComponent<Text>());
         Resources.Provide("UIGameOver", prefab);
         ProvideLoadingScreen();
         GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGameOver");
@@ -193,7 +150,7 @@ public class UITests
         PlayerPrefsX.SetFloat("HistoryScore", next.m_unlockScore - 10);
         gc.AddScores(10);
 
-        GameObject prefab = Child("UIGameOver", PrefabParent());
+        GameObject prefab = TestWorld.Child("UIGameOver", TestWorld.PrefabParent());
         prefab.AddComponent<UIGameOver>();
         Resources.Provide("UIGameOver", prefab);
         SingletonBehaviour<UIManager>.Instance().LoadUI("UIGameOver");
@@ -214,14 +171,14 @@ public class UITests
         PlayerPrefsX.SetFloat("HistoryScore", next.m_unlockScore - 40);
         gc.AddScores(100);
 
-        GameObject prefab = Child("UIGameOver", PrefabParent());
-        GameObject panel = Child("ScoreToUnlockRoom", prefab.transform);
+        GameObject prefab = TestWorld.Child("UIGameOver", TestWorld.PrefabParent());
+        GameObject panel = TestWorld.Child("ScoreToUnlockRoom", prefab.transform);
         ScoreToUnlockRoom toUnlock = panel.AddComponent<ScoreToUnlockRoom>();
-        TestWorld.SetField(toUnlock, "m_scoreBar", Child("Bar", panel.transform).AddComponent<ProgressBar>());
-        TestWorld.SetField(toUnlock, "m_scoreFrom", Child("From", panel.transform).transform);
-        TestWorld.SetField(toUnlock, "m_scoreEffectPrefab", Child("ScoreEffect", PrefabParent()).AddComponent<UIGameOverScoreEffect>());
-        TestWorld.SetField(toUnlock, "m_newRoomBanner", Child("NewRoom", panel.transform));
-        TestWorld.SetField(Child("Banner", panel.transform).AddComponent<AnimEventScoreBanner>(), "ScriptScore", toUnlock);
+        TestWorld.SetField(toUnlock, "m_scoreBar", TestWorld.Child("Bar", panel.transform).AddComponent<ProgressBar>());
+        TestWorld.SetField(toUnlock, "m_scoreFrom", TestWorld.Child("From", panel.transform).transform);
+        TestWorld.SetField(toUnlock, "m_scoreEffectPrefab", TestWorld.Child("ScoreEffect", TestWorld.PrefabParent()).AddComponent<UIGameOverScoreEffect>());
+        TestWorld.SetField(toUnlock, "m_newRoomBanner", TestWorld.Child("NewRoom", panel.transform));
+        TestWorld.SetField(TestWorld.Child("Banner", panel.transform).AddComponent<AnimEventScoreBanner>(), "ScriptScore", toUnlock);
         TestWorld.SetField(prefab.AddComponent<UIGameOver>(), "m_scoreToUnlockRoom", toUnlock);
         Resources.Provide("UIGameOver", prefab);
         GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGameOver");
@@ -247,11 +204,11 @@ public class UITests
         SingletonBehaviour<GameController>.Instance().Init();
         TutorialManager.SetTutorial(TutorialManager.eEventSequence.SELECT_CHARACTER, true);
 
-        GameObject prize = Child("UIPrizeScreen", PrefabParent());
-        TestWorld.SetField(prize.AddComponent<UIPrizeScreen>(), "m_characterName", Child("Name", prize.transform).AddComponent<Text>());
+        GameObject prize = TestWorld.Child("UIPrizeScreen", TestWorld.PrefabParent());
+        TestWorld.SetField(prize.AddComponent<UIPrizeScreen>(), "m_characterName", TestWorld.Child("Name", prize.transform).AddComponent<Text>());
         Resources.Provide("UIPrizeScreen", prize);
-        GameObject prefab = Child("UIGameOver", PrefabParent());
-        TestWorld.SetField(prefab.AddComponent<UIGameOver>(), "m_btnPlayAgain", Child("BtnPlayAgain", prefab.transform).AddComponent<Button>());
+        GameObject prefab = TestWorld.Child("UIGameOver", TestWorld.PrefabParent());
+        TestWorld.SetField(prefab.AddComponent<UIGameOver>(), "m_btnPlayAgain", TestWorld.Child("BtnPlayAgain", prefab.transform).AddComponent<Button>());
         Resources.Provide("UIGameOver", prefab);
         UIGameOver gameOver = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGameOver").GetComponent<UIGameOver>();
         FrameLoop.Step();
@@ -267,7 +224,7 @@ public class UITests
     {
         // the pools, read at boot as Main reads them
         Singleton<GachaPoolManager>.Instance().Init();
-        GameObject prefab = Child("UIGachaCharacter", PrefabParent());
+        GameObject prefab = TestWorld.Child("UIGachaCharacter", TestWorld.PrefabParent());
         prefab.AddComponent<UIGacha>();
         Resources.Provide("UIGachaCharacter", prefab);
         return SingletonBehaviour<UIManager>.Instance().LoadUI("UIGachaCharacter").GetComponent<UIGacha>();
@@ -315,13 +272,13 @@ public class UITests
     // the carousel's tube as its prefab holds it
     static GameObject TubePrefab()
     {
-        GameObject go = Child("CharCylinder", PrefabParent());
+        GameObject go = TestWorld.Child("CharCylinder", TestWorld.PrefabParent());
         UICharTube tube = go.AddComponent<UICharTube>();
-        TestWorld.SetField(tube, "m_button", Child("Button", go.transform).AddComponent<Button>());
-        TestWorld.SetField(tube, "m_cooldownText", Child("Level", go.transform).AddComponent<Text>());
-        tube.starbackground = Child("StarBG", go.transform).AddComponent<SpriteRenderer>();
+        TestWorld.SetField(tube, "m_button", TestWorld.Child("Button", go.transform).AddComponent<Button>());
+        TestWorld.SetField(tube, "m_cooldownText", TestWorld.Child("Level", go.transform).AddComponent<Text>());
+        tube.starbackground = TestWorld.Child("StarBG", go.transform).AddComponent<SpriteRenderer>();
         tube.StarBG = new Sprite[3];
-        GameObject backGlass = Child("BackGlass", go.transform);
+        GameObject backGlass = TestWorld.Child("BackGlass", go.transform);
         tube.m_backGlassNode = backGlass.transform;
         tube.m_backGlassSR = backGlass.AddComponent<SpriteRenderer>();
         FieldInfo offsets = typeof(UICharTube).GetField("m_offsetXCharacter", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -332,19 +289,19 @@ public class UITests
     static CharsScroll BuildMainRoomWithCarousel()
     {
         Resources.Provide(UICharTube.CHAR_TUBE_SRC_PATH, TubePrefab());
-        GameObject head = Child("CharacterHead", PrefabParent());
+        GameObject head = TestWorld.Child("CharacterHead", TestWorld.PrefabParent());
         head.AddComponent<tk2dSprite>();
         Resources.Provide(UICharTube.CHAR_HEAD_SRC_PATH, head);
         CharacterManager characters = Singleton<CharacterManager>.Instance();
         foreach (CharacterManager.CharacterInfo info in characters.GetUnlockCharacterList())
         {
-            Resources.Provide(characters.GetCharacterResourcePathPrefix() + info.m_prefabName, BuildCharacter(info.m_index, PrefabParent()).gameObject);
+            Resources.Provide(characters.GetCharacterResourcePathPrefix() + info.m_prefabName, TestWorld.BuildCharacter(info.m_index, TestWorld.PrefabParent()).gameObject);
         }
 
         MainRoom mainRoom = new GameObject("MainRoom").AddComponent<MainRoom>();
         TestWorld.SetField(SingletonBehaviour<RoomLoader>.Instance(), "m_mainRoom", mainRoom);
-        CharsScroll scroll = Child("CharsScroll", mainRoom.transform).AddComponent<CharsScroll>();
-        scroll.m_charStage = Child("CharStage", scroll.transform).AddComponent<CharStage>();
+        CharsScroll scroll = TestWorld.Child("CharsScroll", mainRoom.transform).AddComponent<CharsScroll>();
+        scroll.m_charStage = TestWorld.Child("CharStage", scroll.transform).AddComponent<CharStage>();
         mainRoom.m_charsScroll = scroll;
         return scroll;
     }

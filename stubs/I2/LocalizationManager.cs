@@ -10,7 +10,6 @@ namespace I2.Loc
         public static List<LanguageSource> Sources = new List<LanguageSource> { new LanguageSource() };
 
         static string s_currentLanguage;
-        static string s_currentLanguageCode;
 
         public static string CurrentLanguage
         {
@@ -29,7 +28,6 @@ namespace I2.Loc
         public static void SetLanguageAndCode(string LanguageName, string LanguageCode)
         {
             s_currentLanguage = LanguageName;
-            s_currentLanguageCode = LanguageCode;
         }
 
         public static string GetTermTranslation(string Term)

@@ -17,7 +17,6 @@ namespace Spine
 
         public string Name { get { return name; } }
         public float Duration { get { return duration; } set { duration = value; } }
-        public ExposedList<Timeline> Timelines { get { return timelines; } }
 
         // Adds to events the events keyed after lastTime up to time; a looping animation wraps both times.
         public void Apply(Skeleton skeleton, float lastTime, float time, bool loop, ExposedList<Event> events)
@@ -50,10 +49,6 @@ namespace Spine
             frames = new float[frameCount];
             events = new Event[frameCount];
         }
-
-        public int FrameCount { get { return frames.Length; } }
-        public float[] Frames { get { return frames; } }
-        public Event[] Events { get { return events; } }
 
         public void SetFrame(int frameIndex, Event e)
         {

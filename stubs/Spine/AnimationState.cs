@@ -32,7 +32,6 @@ namespace Spine
         }
 
         public AnimationStateData Data { get { return data; } }
-        public ExposedList<TrackEntry> Tracks { get { return tracks; } }
         public float TimeScale { get { return timeScale; } set { timeScale = value; } }
 
         public void Update(float delta)

@@ -11,8 +11,6 @@ namespace Spine
         float m_defaultMix;
 
         public AnimationStateData(SkeletonData skeletonData) { this.skeletonData = skeletonData; }
-
-        public SkeletonData SkeletonData { get { return skeletonData; } }
         public float DefaultMix { get { return m_defaultMix; } set { m_defaultMix = value; } }
 
         public void SetMix(string fromName, string toName, float duration)

@@ -9,7 +9,7 @@ namespace Spine
         public int index;
         public string name;
         public BoneData parent;
-        public float length, x, y, rotation, scaleX = 1, scaleY = 1;
+        public float x, y, rotation, scaleX = 1, scaleY = 1;
         public bool inheritRotation = true, inheritScale = true;
 
         public BoneData(int index, string name, BoneData parent)
@@ -21,13 +21,7 @@ namespace Spine
 
         public int Index { get { return index; } }
         public string Name { get { return name; } }
-        public BoneData Parent { get { return parent; } }
         public float X { get { return x; } set { x = value; } }
-        public float Y { get { return y; } set { y = value; } }
-        public float Rotation { get { return rotation; } set { rotation = value; } }
-        public float ScaleX { get { return scaleX; } set { scaleX = value; } }
-        public float ScaleY { get { return scaleY; } set { scaleY = value; } }
-        public bool InheritRotation { get { return inheritRotation; } set { inheritRotation = value; } }
         public bool InheritScale { get { return inheritScale; } set { inheritScale = value; } }
 
         public override string ToString() { return name; }
@@ -50,18 +44,11 @@ namespace Spine
         }
 
         public BoneData Data { get { return data; } }
-        public Skeleton Skeleton { get { return skeleton; } }
-        public Bone Parent { get { return parent; } }
         public float X { get { return x; } set { x = value; } }
-        public float Y { get { return y; } set { y = value; } }
         public float Rotation { get { return rotation; } set { rotation = value; } }
         public float ScaleX { get { return scaleX; } set { scaleX = value; } }
-        public float ScaleY { get { return scaleY; } set { scaleY = value; } }
         public float WorldX { get { return worldX; } }
         public float WorldY { get { return worldY; } }
-        public float WorldRotationX { get { return (float)(Math.Atan2(c, a) * 180 / Math.PI); } }
-        public float WorldScaleX { get { return (float)Math.Sqrt(a * a + c * c); } }
-        public float WorldScaleY { get { return (float)Math.Sqrt(b * b + d * d); } }
 
         public void SetToSetupPose()
         {

@@ -1,12 +1,9 @@
-// Stand-in for Spine.Event and Spine.EventData (Spine runtime): an event keyed in an animation, and its name and default values.
+// Stand-in for Spine.Event and Spine.EventData (Spine runtime): an event keyed in an animation, and its name.
 namespace Spine
 {
     public class EventData
     {
         public string name;
-        public int Int;
-        public float Float;
-        public string String;
 
         public EventData(string name) { this.name = name; }
 
@@ -19,20 +16,11 @@ namespace Spine
     {
         public EventData data;
         public float time;
-        public int Int;
-        public float Float;
-        public string String;
 
         public Event(float time, EventData data)
         {
             this.time = time;
             this.data = data;
-            if (data != null)
-            {
-                Int = data.Int;
-                Float = data.Float;
-                String = data.String;
-            }
         }
 
         public EventData Data { get { return data; } }

@@ -19,21 +19,12 @@ namespace Spine
             SyncBones();
             SyncSlots();
         }
-
-        public SkeletonData Data { get { return data; } }
-        public ExposedList<Bone> Bones { get { return bones; } }
-        public ExposedList<Slot> Slots { get { return slots; } }
-        public Bone RootBone { get { return bones.Count == 0 ? null : bones.Items[0]; } }
         public Skin Skin { get { return skin; } set { SetSkin(value); } }
         public float R { get { return r; } set { r = value; } }
         public float G { get { return g; } set { g = value; } }
         public float B { get { return b; } set { b = value; } }
         public float A { get { return a; } set { a = value; } }
-        public float Time { get { return time; } set { time = value; } }
         public float X { get { return x; } set { x = value; } }
-        public float Y { get { return y; } set { y = value; } }
-        public bool FlipX { get { return flipX; } set { flipX = value; } }
-        public bool FlipY { get { return flipY; } set { flipY = value; } }
 
         // Bones and slots the shared data gained since this skeleton was made.
         void SyncBones()
@@ -65,27 +56,6 @@ namespace Spine
             return bones.Items[boneData.index];
         }
 
-        public int FindBoneIndex(string boneName)
-        {
-            Bone bone = FindBone(boneName);
-            return bone == null ? -1 : bone.data.index;
-        }
-
-        public Slot FindSlot(string slotName)
-        {
-            SlotData slotData = data.FindSlot(slotName);
-            if (slotData == null) return null;
-            SyncBones();
-            SyncSlots();
-            return slots.Items[slotData.index];
-        }
-
-        public int FindSlotIndex(string slotName)
-        {
-            Slot slot = FindSlot(slotName);
-            return slot == null ? -1 : slot.data.index;
-        }
-
         public void SetSkin(string skinName)
         {
             SetSkin(data.FindSkin(skinName));
@@ -115,18 +85,6 @@ namespace Spine
                 data.defaultSkin.AddAttachment(slotIndex, attachmentName, attachment);
             }
             return attachment;
-        }
-
-        public Attachment GetAttachment(string slotName, string attachmentName)
-        {
-            return GetAttachment(data.FindSlotIndex(slotName), attachmentName);
-        }
-
-        public void SetAttachment(string slotName, string attachmentName)
-        {
-            Slot slot = FindSlot(slotName);
-            if (slot == null) return;
-            slot.attachment = attachmentName == null ? null : GetAttachment(slot.data.index, attachmentName);
         }
 
         public void SetToSetupPose()

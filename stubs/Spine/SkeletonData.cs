@@ -24,12 +24,6 @@ namespace Spine
         }
 
         public string Name { get { return name; } set { name = value; } }
-        public ExposedList<BoneData> Bones { get { return bones; } }
-        public ExposedList<SlotData> Slots { get { return slots; } }
-        public ExposedList<Skin> Skins { get { return skins; } }
-        public Skin DefaultSkin { get { return defaultSkin; } }
-        public ExposedList<EventData> Events { get { return events; } }
-        public ExposedList<Animation> Animations { get { return animations; } }
 
         public BoneData FindBone(string boneName)
         {
@@ -39,28 +33,6 @@ namespace Spine
             var bone = new BoneData(bones.Count, boneName, bones.Items[0]);
             bones.Add(bone);
             return bone;
-        }
-
-        public int FindBoneIndex(string boneName)
-        {
-            BoneData bone = FindBone(boneName);
-            return bone == null ? -1 : bone.index;
-        }
-
-        public SlotData FindSlot(string slotName)
-        {
-            if (slotName == null) return null;
-            for (int i = 0; i < slots.Count; i++)
-                if (slots.Items[i].name == slotName) return slots.Items[i];
-            var slot = new SlotData(slots.Count, slotName, bones.Items[0]);
-            slots.Add(slot);
-            return slot;
-        }
-
-        public int FindSlotIndex(string slotName)
-        {
-            SlotData slot = FindSlot(slotName);
-            return slot == null ? -1 : slot.index;
         }
 
         public Skin FindSkin(string skinName)

@@ -10,12 +10,6 @@ namespace UnityEngine
 
         public AnimationCurve() { m_keys = new Keyframe[0]; }
 
-        public AnimationCurve(params Keyframe[] keys)
-        {
-            m_keys = keys != null ? (Keyframe[])keys.Clone() : new Keyframe[0];
-            Array.Sort(m_keys, (a, b) => a.time.CompareTo(b.time));
-        }
-
         public float Evaluate(float time)
         {
             Keyframe[] keys = m_keys;

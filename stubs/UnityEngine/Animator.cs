@@ -12,7 +12,6 @@ namespace UnityEngine
         bool m_applyRootMotion;
 
         [NonSerialized] readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
-        [NonSerialized] readonly HashSet<string> m_triggers = new HashSet<string>();
         [NonSerialized] readonly Dictionary<int, AnimatorStateInfo> m_states = new Dictionary<int, AnimatorStateInfo>();
 
         public float speed { get { return m_speed; } set { m_speed = value; } }
@@ -50,8 +49,8 @@ namespace UnityEngine
             return m_bools.TryGetValue(name, out value) && value;
         }
 
-        // a trigger stays set until a transition of the controller uses it; there is no controller graph here
-        public void SetTrigger(string name) { m_triggers.Add(name); }
+        // a trigger is used by a transition of the controller; there is no controller graph here
+        public void SetTrigger(string name) { }
 
         // the engine's name hash (CRC-32 of the name)
         internal static int NameHash(string name)

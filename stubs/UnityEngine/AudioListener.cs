@@ -31,14 +31,5 @@ namespace UnityEngine
         {
             get { return (s_pause ? s_pausedSince : Time.unscaledTime) - s_pausedTotal; }
         }
-
-        // for FrameLoop.Reset: a fresh scene hears at full volume, unpaused
-        internal static void ResetStatics()
-        {
-            s_volume = 1f;
-            s_pause = false;
-            s_pausedSince = 0f;
-            s_pausedTotal = 0f;
-        }
     }
 }

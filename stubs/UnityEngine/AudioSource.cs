@@ -23,7 +23,6 @@ namespace UnityEngine
         [NonSerialized] bool m_paused;
         [NonSerialized] float m_startClock;      // AudioListener.AudioTime at which position 0 was
         [NonSerialized] float m_pausedPosition;
-        [NonSerialized] AudioClip m_lastOneShot;
 
         public AudioClip clip
         {
@@ -103,11 +102,7 @@ namespace UnityEngine
         }
 
         // a one-shot plays over the source's clip and does not change its state
-        public void PlayOneShot(AudioClip clip)
-        {
-            if (clip == null) return;
-            m_lastOneShot = clip;
-        }
+        public void PlayOneShot(AudioClip clip) { }
 
         // a source set to play on awake starts its clip when it is enabled
         void OnEnable()

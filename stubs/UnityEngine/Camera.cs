@@ -1,11 +1,9 @@
-// Stand-in for UnityEngine.Camera (and CameraClearFlags): the main camera and its screen/viewport/world conversions (orthographic, or perspective) over the Screen size; rendering does nothing.
+// Stand-in for UnityEngine.Camera: the main camera and its screen/viewport/world conversions (orthographic, or perspective) over the Screen size; rendering does nothing.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public class Camera : Behaviour
     {
         static readonly List<Camera> s_cameras = new List<Camera>();
@@ -16,16 +14,8 @@ namespace UnityEngine
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture { get; set; }
-        public bool allowHDR { get; set; }
-        public bool allowMSAA { get; set; }
 
         // ---- cameras ----
 
@@ -39,10 +29,7 @@ namespace UnityEngine
                 return null;
             }
         }
-        public static Camera current { get; private set; }
-        public static Camera[] allCameras { get { return Live().ToArray(); } }
-        public static int allCamerasCount { get { return Live().Count; } }
-        public static void SetupCurrent(Camera cur) { current = cur; }
+        public static void SetupCurrent(Camera cur) { }
 
         static List<Camera> Live()
         {
@@ -80,7 +67,6 @@ namespace UnityEngine
             }
             set { m_aspect = value; }
         }
-        public void ResetAspect() { m_aspect = -1f; }
 
         // ---- conversions ----
 

@@ -12,19 +12,13 @@ namespace UnityEngine
 
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
-        public float density { get; set; } = 1f;
-        public bool usedByEffector { get; set; }
-        public bool usedByComposite { get; set; }
         public PhysicsMaterial2D sharedMaterial { get; set; }
-        public Rigidbody2D attachedRigidbody { get { return m_gameObject != null ? m_gameObject.GetComponentInParent<Rigidbody2D>() : null; } }
 
         // the shape's box in the world
         public virtual Bounds bounds
         {
             get { return new Bounds(transform.TransformPoint(offset), Vector3.zero); }
         }
-
-        public bool OverlapPoint(Vector2 point) { return Contains(point); }
 
         internal virtual bool Contains(Vector2 p)
         {
@@ -38,13 +32,6 @@ namespace UnityEngine
             float dx = Math.Max(Math.Max(b.min.x - p.x, 0f), p.x - b.max.x);
             float dy = Math.Max(Math.Max(b.min.y - p.y, 0f), p.y - b.max.y);
             return (float)Math.Sqrt(dx * dx + dy * dy);
-        }
-
-        public bool IsTouching(Collider2D collider)
-        {
-            if (collider == null) return false;
-            Bounds a = bounds, b = collider.bounds;
-            return a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y;
         }
 
         internal static List<Collider2D> Live()
@@ -77,7 +64,6 @@ namespace UnityEngine
     {
         public Vector2 size { get; set; } = new Vector2(1f, 1f);
         public float edgeRadius { get; set; }
-        public bool autoTiling { get; set; }
 
         public override Bounds bounds
         {
@@ -116,15 +102,12 @@ namespace UnityEngine
     public class EdgeCollider2D : Collider2D
     {
         Vector2[] m_points = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
-
-        public float edgeRadius { get; set; }
         public Vector2[] points
         {
             get { return (Vector2[])m_points.Clone(); }
             set { m_points = value != null ? (Vector2[])value.Clone() : new Vector2[0]; }
         }
         public int pointCount { get { return m_points.Length; } }
-        public int edgeCount { get { return Math.Max(0, m_points.Length - 1); } }
 
         public override Bounds bounds { get { return WorldBounds(m_points); } }
     }
@@ -135,20 +118,6 @@ namespace UnityEngine
         {
             new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) }
         };
-
-        public Vector2[] points
-        {
-            get { return m_paths.Count > 0 ? (Vector2[])m_paths[0].Clone() : new Vector2[0]; }
-            set { if (m_paths.Count == 0) m_paths.Add(value); else m_paths[0] = value; }
-        }
-        public int pathCount
-        {
-            get { return m_paths.Count; }
-            set { while (m_paths.Count < value) m_paths.Add(new Vector2[0]); if (m_paths.Count > value) m_paths.RemoveRange(value, m_paths.Count - value); }
-        }
-        public int GetTotalPointCount() { int n = 0; foreach (Vector2[] p in m_paths) n += p.Length; return n; }
-        public Vector2[] GetPath(int index) { return (Vector2[])m_paths[index].Clone(); }
-        public void SetPath(int index, Vector2[] points) { pathCount = Math.Max(pathCount, index + 1); m_paths[index] = (Vector2[])points.Clone(); }
 
         public override Bounds bounds
         {
@@ -165,12 +134,9 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
     }
 }

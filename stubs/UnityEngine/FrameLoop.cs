@@ -107,18 +107,6 @@ namespace UnityEngine
             }
         }
 
-        // sends a message such as OnApplicationPause or OnApplicationQuit to every live component
-        internal static void SendToAll(string message, object arg)
-        {
-            foreach (GameObject go in GameObject.SceneObjects())
-            {
-                if (!go.IsLive) continue;
-                foreach (Component c in go.m_components.ToArray())
-                    if (c.m_awoken && !c.m_destroyed && Messages.Has(c, message))
-                        Messages.Send(c, message, arg, arg != null);
-            }
-        }
-
         // ---- Invoke ----
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)

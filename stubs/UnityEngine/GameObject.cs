@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.GameObject: name, tag, layer, active flags, components, Find by name/tag, and the SendMessage family; scene objects are the ones the frame loop drives.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -35,7 +34,6 @@ namespace UnityEngine
         public Transform transform { get { return m_transform; } }
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
-        public bool isStatic { get; set; }
 
         public string tag
         {
@@ -179,8 +177,10 @@ namespace UnityEngine
             // (a copy made by Instantiate gets the original's components instead)
             if (s_holdMessages == 0)
                 foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                    foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                        if (t != null && !t.IsAbstract && t != typeof(Collider2D) && t != typeof(Collider) && GetComponent(t) == null) AddComponent(t);
+                {
+                    Type t = req.m_Type0;
+                    if (t != null && !t.IsAbstract && t != typeof(Collider2D) && t != typeof(Collider) && GetComponent(t) == null) AddComponent(t);
+                }
             if (s_holdMessages == 0) WakeComponent(c);
             return c;
         }
@@ -207,14 +207,6 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(c) && !c.m_destroyed) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_components)
-                for (Type t = c.GetType(); t != null; t = t.BaseType)
-                    if (t.Name == type && !c.m_destroyed) return c;
-            return null;
-        }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 
         public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
         public Component[] GetComponents(Type type)
@@ -244,7 +236,6 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             var list = new List<Component>();
@@ -313,21 +304,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in s_scene)
-                if (go.m_tag == tag && go.activeInHierarchy) return go;
-            return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (GameObject go in s_scene)
-                if (go.m_tag == tag && go.activeInHierarchy) list.Add(go);
-            return list.ToArray();
-        }
-
         // ---- messages ----
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -339,10 +315,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-
-        public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
         public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
@@ -350,23 +322,6 @@ namespace UnityEngine
                 received |= t.gameObject.SendToObject(methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool received = Broadcast(methodName, parameter);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-        bool Broadcast(string methodName, object parameter)
-        {
-            bool received = SendToObject(methodName, parameter);
-            foreach (Transform child in m_transform.m_children.ToArray())
-                if (child.gameObject.m_activeSelf) received |= child.gameObject.Broadcast(methodName, parameter);
-            return received;
         }
 
         // the message goes to every behaviour of an active object that has the method (disabled ones too, as the engine does)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.LayerMask: the project's layer names and their numbers, and masks of layers.
+// Stand-in for UnityEngine.LayerMask: the project's layer names and their numbers.
 using System;
 
 namespace UnityEngine
@@ -22,25 +22,7 @@ namespace UnityEngine
             s_names[19] = "Slime";
         }
 
-        int m_Mask;
-
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
-
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-        public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
-
         public static int NameToLayer(string layerName) { return Array.IndexOf(s_names, layerName); }
         public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_names[layer] ?? "" : ""; }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0) mask |= 1 << layer;
-            }
-            return mask;
-        }
     }
 }

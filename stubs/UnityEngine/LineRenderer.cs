@@ -1,15 +1,8 @@
-// Stands in for UnityEngine.LineRenderer: a renderer of a line with colours fading from start to end.
+// Stands in for UnityEngine.LineRenderer: a renderer of a line; nothing is drawn.
 namespace UnityEngine
 {
     public class LineRenderer : Renderer
     {
-        Color m_startColor = Color.white;
-        Color m_endColor = Color.white;
-
-        public void SetColors(Color start, Color end)
-        {
-            m_startColor = start;
-            m_endColor = end;
-        }
+        public void SetColors(Color start, Color end) { }
     }
 }

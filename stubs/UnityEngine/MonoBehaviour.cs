@@ -7,10 +7,6 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; }
-
-        public static void print(object message) { Debug.Log(message); }
-
         // ---- Invoke ----
 
         public void Invoke(string methodName, float time) { FrameLoop.AddInvoke(this, methodName, time, -1f); }
@@ -21,7 +17,6 @@ namespace UnityEngine
         }
         public void CancelInvoke() { FrameLoop.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { FrameLoop.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return FrameLoop.IsInvoking(this, null); }
         public bool IsInvoking(string methodName) { return FrameLoop.IsInvoking(this, methodName); }
 
         // ---- coroutines ----
@@ -58,7 +53,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(IEnumerator routine) { FrameLoop.StopCoroutines(this, c => c.m_root == routine); }
-        public void StopCoroutine(Coroutine routine) { FrameLoop.StopCoroutines(this, c => c == routine); }
         public void StopCoroutine(string methodName) { FrameLoop.StopCoroutines(this, c => c.m_methodName == methodName); }
         public void StopAllCoroutines() { FrameLoop.StopCoroutines(this, c => true); }
     }

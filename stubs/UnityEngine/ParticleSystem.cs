@@ -14,7 +14,6 @@ namespace UnityEngine
 
         [NonSerialized] bool m_playing;
         [NonSerialized] float m_playStart;
-        [NonSerialized] int m_emitted;
 
         public float duration { get { return m_duration; } }
         public bool loop { get { return m_loop; } set { m_loop = value; } }
@@ -48,10 +47,7 @@ namespace UnityEngine
             foreach (ParticleSystem ps in Systems(withChildren)) ps.m_playing = false;
         }
 
-        public void Emit(int count)
-        {
-            m_emitted += Math.Max(0, count);
-        }
+        public void Emit(int count) { }
 
         ParticleSystem[] Systems(bool withChildren)
         {

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.PlayerPrefs: int, float and string values by key, kept in a file under Application.persistentDataPath (written on each change).
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -49,26 +48,20 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, "i", value.ToString(CultureInfo.InvariantCulture)); }
         public static void SetFloat(string key, float value) { Set(key, "f", value.ToString("R", CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, "s", value ?? ""); }
-
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue)
         {
             string v = Get(key, "i");
             return v != null ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
         }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue)
         {
             string v = Get(key, "f");
             return v != null ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
         }
-        public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue)
         {
             return Get(key, "s") ?? defaultValue;
         }
-
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
 

@@ -1,6 +1,5 @@
 // Stands in for UnityEngine.Renderer: what draws an object (enabled, sorting, material, bounds, visibility); nothing is drawn.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -13,7 +12,6 @@ namespace UnityEngine
         [NonSerialized] bool m_materialInstanced;
         bool m_hasBounds;
         Bounds m_bounds;
-        [NonSerialized] Dictionary<int, float> m_propertyBlock;
 
         public bool enabled
         {
@@ -31,12 +29,6 @@ namespace UnityEngine
         {
             get { return m_sortingOrder; }
             set { m_sortingOrder = value; }
-        }
-
-        public Material sharedMaterial
-        {
-            get { return m_sharedMaterial; }
-            set { m_sharedMaterial = value; m_materialInstanced = false; }
         }
 
         // the renderer's own copy of its material, made on first use as the engine does
@@ -90,9 +82,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetPropertyBlock(MaterialPropertyBlock properties)
-        {
-            m_propertyBlock = properties != null ? new Dictionary<int, float>(properties.m_floats) : null;
-        }
+        public void SetPropertyBlock(MaterialPropertyBlock properties) { }
     }
 }

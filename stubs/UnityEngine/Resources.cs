@@ -10,8 +10,7 @@ namespace UnityEngine
     {
         readonly byte[] m_bytes;
 
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text ?? ""); }
+        public TextAsset() : this("", new byte[0]) { }
         internal TextAsset(string name, byte[] bytes) { this.name = name; m_bytes = bytes; }
 
         public string text
@@ -23,7 +22,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(m_bytes, skip, m_bytes.Length - skip);
             }
         }
-        public byte[] bytes { get { return m_bytes; } }
         public override string ToString() { return text; }
     }
 
@@ -75,48 +73,8 @@ namespace UnityEngine
         }
 
         public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { asset = Load(path) }; }
-        public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { asset = Load(path, type) }; }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest { asset = Load<T>(path) }; }
-
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            Object[] all = LoadAll(path, typeof(T));
-            T[] result = new T[all.Length];
-            for (int i = 0; i < all.Length; i++) result[i] = (T)all[i];
-            return result;
-        }
-        // what was provided under the folder, and the text assets in it
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            string folder = Normalize(path);
-            var result = new List<Object>();
-            foreach (var pair in s_provided)
-            {
-                string dir = pair.Key.Contains("/") ? pair.Key.Substring(0, pair.Key.LastIndexOf('/')) : "";
-                if (dir == folder || folder.Length == 0)
-                {
-                    Object o = Convert(pair.Value, systemTypeInstance);
-                    if (o != null) result.Add(o);
-                }
-            }
-            if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
-            {
-                string dir = Path.Combine(Folder, folder);
-                if (Directory.Exists(dir))
-                    foreach (string file in Directory.GetFiles(dir))
-                        if (Array.IndexOf(s_textExtensions, Path.GetExtension(file).ToLowerInvariant()) >= 0)
-                        {
-                            string name = Path.GetFileNameWithoutExtension(file);
-                            if (!s_provided.ContainsKey(folder.Length == 0 ? name : folder + "/" + name))
-                                result.Add(LoadText(folder.Length == 0 ? name : folder + "/" + name));
-                        }
-            }
-            return result.ToArray();
-        }
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
-        public static void UnloadAsset(Object assetToUnload) { }
 
         internal static void ClearCache()
         {

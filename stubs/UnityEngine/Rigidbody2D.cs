@@ -6,14 +6,12 @@ namespace UnityEngine
 {
     public enum ForceMode2D { Force = 0, Impulse = 1 }
     public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
-    public enum RigidbodyInterpolation2D { None = 0, Interpolate = 1, Extrapolate = 2 }
-    public enum CollisionDetectionMode2D { None = 0, Discrete = 0, Continuous = 1 }
-    public enum RigidbodySleepMode2D { NeverSleep = 0, StartAwake = 1, StartAsleep = 2 }
+    public enum RigidbodyInterpolation2D { None = 0, Interpolate = 1 }
 
     [Flags]
     public enum RigidbodyConstraints2D
     {
-        None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7
+        None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4
     }
 
     public sealed class Rigidbody2D : Component
@@ -24,7 +22,6 @@ namespace UnityEngine
         float m_angularVelocity;
         [NonSerialized] Vector2 m_force;
         [NonSerialized] float m_torque;
-        [NonSerialized] Vector2? m_movePosition;
         [NonSerialized] float? m_moveRotation;
         [NonSerialized] bool m_sleeping;
 
@@ -49,10 +46,6 @@ namespace UnityEngine
         }
         public bool fixedAngle { get { return freezeRotation; } set { freezeRotation = value; } }
         public RigidbodyInterpolation2D interpolation { get; set; }
-        public CollisionDetectionMode2D collisionDetectionMode { get; set; }
-        public RigidbodySleepMode2D sleepMode { get; set; } = RigidbodySleepMode2D.StartAwake;
-        public PhysicsMaterial2D sharedMaterial { get; set; }
-        public bool useAutoMass { get; set; }
         public Vector2 centerOfMass { get; set; }
         public Vector2 worldCenterOfMass { get { return position + centerOfMass; } }
         public float inertia { get { return mass; } }
@@ -93,7 +86,6 @@ namespace UnityEngine
             Vector3 f = transform.rotation * new Vector3(relativeForce.x, relativeForce.y, 0f);
             AddForce(new Vector2(f.x, f.y), mode);
         }
-        public void AddForceAtPosition(Vector2 force, Vector2 position) { AddForceAtPosition(force, position, ForceMode2D.Force); }
         public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode)
         {
             AddForce(force, mode);
@@ -108,19 +100,10 @@ namespace UnityEngine
             else m_torque += torque;
             m_sleeping = false;
         }
-
-        public void MovePosition(Vector2 position) { m_movePosition = position; m_sleeping = false; }
         public void MoveRotation(float angle) { m_moveRotation = angle; m_sleeping = false; }
-        public void MoveRotation(Quaternion rotation) { MoveRotation(rotation.eulerAngles.z); }
 
         public void Sleep() { m_sleeping = true; m_velocity = Vector2.zero; m_angularVelocity = 0f; }
         public void WakeUp() { m_sleeping = false; }
-        public bool IsSleeping() { return m_sleeping; }
-        public bool IsAwake() { return !m_sleeping; }
-
-        public Vector2 GetPoint(Vector2 point) { Vector3 p = transform.InverseTransformPoint(point); return new Vector2(p.x, p.y); }
-        public Vector2 GetRelativePoint(Vector2 relativePoint) { Vector3 p = transform.TransformPoint(relativePoint); return new Vector2(p.x, p.y); }
-        public Vector2 GetPointVelocity(Vector2 point) { return m_velocity; }
 
         // one fixed step for every live body, after FixedUpdate
         internal static void Simulate(float dt)
@@ -132,7 +115,6 @@ namespace UnityEngine
 
         void Step(float dt)
         {
-            if (m_movePosition.HasValue) { position = m_movePosition.Value; m_movePosition = null; }
             if (m_moveRotation.HasValue) { rotation = m_moveRotation.Value; m_moveRotation = null; }
             if (bodyType == RigidbodyType2D.Static || m_sleeping) { m_force = Vector2.zero; m_torque = 0f; return; }
 
@@ -158,8 +140,5 @@ namespace UnityEngine
     public sealed class PhysicsMaterial2D : Object
     {
         public PhysicsMaterial2D() { }
-        public PhysicsMaterial2D(string name) { this.name = name; }
-        public float friction { get; set; } = 0.4f;
-        public float bounciness { get; set; }
     }
 }

@@ -7,16 +7,12 @@ namespace UnityEngine
     {
         readonly int m_width;
         readonly int m_height;
-        readonly TextureFormat m_format;
         readonly Color[] m_pixels;
-
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             m_width = Math.Max(0, width);
             m_height = Math.Max(0, height);
-            m_format = textureFormat;
             m_pixels = new Color[m_width * m_height];
         }
 

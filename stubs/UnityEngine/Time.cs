@@ -9,7 +9,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float fixedTime { get; internal set; }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
@@ -18,8 +17,6 @@ namespace UnityEngine
         // inside FixedUpdate deltaTime is the fixed step, as in the engine
         public static float deltaTime { get { return s_inFixedStep ? fixedDeltaTime : s_deltaTime; } }
         public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
-        public static float smoothDeltaTime { get { return s_deltaTime; } }
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
 
         internal static void Advance(float dt)
         {

@@ -9,15 +9,8 @@ public class tk2dBaseSprite : MonoBehaviour
     // No sprite collection ships: a name gets the next id the first time it is asked for.
     static readonly List<string> s_spriteNames = new List<string>();
 
-    [SerializeField] protected int _spriteId;
     [SerializeField] protected Color _color = Color.white;
     [SerializeField] protected Vector3 _scale = Vector3.one;
-
-    public int spriteId
-    {
-        get { return _spriteId; }
-        set { _spriteId = value; }
-    }
 
     public Color color
     {
@@ -44,7 +37,6 @@ public class tk2dBaseSprite : MonoBehaviour
 
     public bool SetSprite(int newSpriteId)
     {
-        _spriteId = newSpriteId;
         return true;
     }
 

@@ -21,8 +21,6 @@ namespace Spine.Unity
             }
         }
 
-        public Spine.AnimationState AnimationState { get { return state; } }
-
         // The animation on track 0; setting it plays that animation there (looping as loop says), or clears the track.
         public string AnimationName
         {

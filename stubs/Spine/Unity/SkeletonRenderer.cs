@@ -32,10 +32,6 @@ namespace Spine.Unity
             }
         }
 
-        public Skeleton Skeleton { get { return skeleton; } }
-
-        public bool valid { get { return skeleton != null; } }
-
         // A new skeleton in its setup pose, with the initial skin.
         public virtual void Reset()
         {

@@ -23,8 +23,6 @@ namespace UnityEngine.Events
             Calls.RemoveAll(c => c == call);
         }
 
-        public void RemoveAllListeners() { Calls.Clear(); }
-
         public void Invoke()
         {
             // a listener may add or remove listeners while it runs

@@ -3,14 +3,12 @@ using System;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded { get { return true; } }
-        public bool IsValid() { return name != null; }
     }
 
     public static class SceneManager
@@ -18,8 +16,6 @@ namespace UnityEngine.SceneManagement
         static Scene s_active = new Scene { name = "Main", buildIndex = 0 };
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-
-        public static int sceneCount { get { return 1; } }
         public static Scene GetActiveScene() { return s_active; }
 
         public static void LoadScene(int sceneBuildIndex) { Load(new Scene { name = sceneBuildIndex == 0 ? "Main" : "Scene" + sceneBuildIndex, buildIndex = sceneBuildIndex }); }
