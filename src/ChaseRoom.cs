@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 // 机器狗追逐: the dog wakes when the character is m_chaserDistanceX ahead of it; tap to jump.
@@ -11,40 +10,6 @@ public class ChaseRoom : RoomBase
     private GameObject m_dogFoodIcon;
 
     private bool m_isCaught = false;
-
-    // 金币腿 (DogRoomCoinContainer): pooled in the room, handed out inactive
-    [SerializeField]
-    private GameObject m_coinLegPrefab;
-    private List<GameObject> m_coinLegs = new List<GameObject>();
-
-    public GameObject GetCoinLegs()
-    {
-        for (int i = 0; i < m_coinLegs.Count; i++)
-        {
-            if (m_coinLegs[i] != null && !m_coinLegs[i].activeSelf)
-            {
-                return m_coinLegs[i];
-            }
-        }
-        GameObject leg = m_coinLegPrefab != null ? Instantiate(m_coinLegPrefab) as GameObject : new GameObject("CoinLeg");
-        leg.SetActive(false);
-        leg.transform.SetParent(transform);
-        m_coinLegs.Add(leg);
-        return leg;
-    }
-
-    public override void Reset()
-    {
-        for (int i = 0; i < m_coinLegs.Count; i++)
-        {
-            if (m_coinLegs[i] != null)
-            {
-                m_coinLegs[i].SetActive(false);
-                m_coinLegs[i].transform.SetParent(transform);
-            }
-        }
-        base.Reset();
-    }
 
     public override void OnEnterRoom()
     {

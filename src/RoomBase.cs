@@ -191,8 +191,37 @@ public class RoomBase : Room
     }
 
     // 回收: 清除障碍, 重置可重置的物体
+    // 金币腿 (DogRoomCoinContainer of the chase and bird rooms): pooled in the room, handed out inactive
+    [SerializeField]
+    private GameObject m_coinLegPrefab;
+    private List<GameObject> m_coinLegs = new List<GameObject>();
+
+    public GameObject GetCoinLegs()
+    {
+        for (int i = 0; i < m_coinLegs.Count; i++)
+        {
+            if (m_coinLegs[i] != null && !m_coinLegs[i].activeSelf)
+            {
+                return m_coinLegs[i];
+            }
+        }
+        GameObject leg = m_coinLegPrefab != null ? Instantiate(m_coinLegPrefab) as GameObject : new GameObject("CoinLeg");
+        leg.SetActive(false);
+        leg.transform.SetParent(transform);
+        m_coinLegs.Add(leg);
+        return leg;
+    }
+
     public override void Reset()
     {
+        for (int i = 0; i < m_coinLegs.Count; i++)
+        {
+            if (m_coinLegs[i] != null)
+            {
+                m_coinLegs[i].SetActive(false);
+                m_coinLegs[i].transform.SetParent(transform);
+            }
+        }
         ClearHazards();
 
         MonoBehaviour[] behaviours = GetComponentsInChildren<MonoBehaviour>(true);
