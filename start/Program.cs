@@ -19,6 +19,7 @@ public static class Program
     static int Main(string[] args)
     {
         float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : float.MaxValue;
+        Prefabs.ProvideAll();
         BuildScene();
 
         var lines = new BlockingCollection<string>();

@@ -2,14 +2,16 @@ using System;
 using System.Reflection;
 using UnityEngine;
 
-// What every test does first: an empty scene, no saved data, and the plain managers made anew so
-// that they read the cleared data again. Also the serialized fields that a scene or prefab sets,
-// and the objects that several test files build as a scene or prefab holds them.
+// What every test does first: an empty scene with the project's prefabs handed to Resources, no saved
+// data, and the plain managers made anew so that they read the cleared data again. Also the serialized
+// fields that a scene or prefab sets, and the objects that several test files build as a scene or
+// prefab holds them.
 public static class TestWorld
 {
     public static void Fresh()
     {
         FrameLoop.Reset();
+        Prefabs.ProvideAll();
         PlayerPrefs.DeleteAll();
         Time.timeScale = 1f;
         foreach (Type type in typeof(GameController).Assembly.GetTypes())
