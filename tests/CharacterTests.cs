@@ -15,13 +15,6 @@ public class CharacterTests
         return character;
     }
 
-    static GameObject BuildFloor()
-    {
-        GameObject floor = new GameObject("Floor");
-        floor.layer = LayerMask.NameToLayer("Floor");
-        floor.AddComponent<BoxCollider2D>();
-        return floor;
-    }
 
     static Killer BuildKiller(CharacterBase.eCharacterDeathCause cause = CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, Transform parent = null)
     {
@@ -30,20 +23,32 @@ public class CharacterTests
         {
             go.transform.SetParent(parent);
         }
-        go.AddComponent<BoxCollider2D>();
+        go.transform.position = new Vector3(0f, 100f, 0f);
+        go.AddComponent<BoxCollider2D>().isTrigger = true;
         Killer killer = go.AddComponent<Killer>();
         TestWorld.SetField(killer, "deathCause", cause);
         return killer;
     }
 
+    // a killer comes onto the character for a frame, then out of its way again
     static void Touch(Killer killer, CharacterBase character)
     {
-        killer.gameObject.SendMessage("OnTriggerEnter2D", character.CCollider);
+        TestWorld.Meet(killer.gameObject, character);
+        if (killer != null)
+        {
+            killer.transform.position = new Vector3(0f, 100f, 0f);
+        }
     }
 
-    static void Land(CharacterBase character, GameObject floor)
+    // a wide floor right under the character's feet: the next frame lands it
+    static void Land(CharacterBase character)
     {
-        character.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(floor.GetComponent<Collider2D>(), character.CCollider));
+        GameObject floor = new GameObject("Floor");
+        floor.layer = LayerMask.NameToLayer("Floor");
+        floor.AddComponent<BoxCollider2D>().size = new Vector2(100f, 1f);
+        Bounds feet = character.CCollider.bounds;
+        floor.transform.position = new Vector3(feet.center.x, feet.min.y - 0.5f, 0f);
+        FrameLoop.Step();
     }
 
     // an empty scene but for its main camera, and the effects the moves load
@@ -135,7 +140,7 @@ public class CharacterTests
         FrameLoop.Step();
         character.SetState(CharacterBase.eCharacterState.STATE_JUMPING);
 
-        Land(character, BuildFloor());
+        Land(character);
         FrameLoop.Step();
 
         Assert.Equal(CharacterBase.eCharacterState.STATE_RUNNING, character.GetState());
@@ -148,7 +153,7 @@ public class CharacterTests
         Start();
         CharacterBase character = BuildCharacter();
         FrameLoop.Step();
-        Land(character, BuildFloor());
+        Land(character);
         character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
 
         character.Jump();
@@ -277,13 +282,12 @@ public class CharacterTests
     static ItemOneRevive PickUpHeart(CharacterBase character)
     {
         GameObject go = new GameObject("OneRevive");
-        go.AddComponent<BoxCollider2D>();
+        go.AddComponent<BoxCollider2D>().isTrigger = true;
         ItemOneRevive heart = go.AddComponent<ItemOneRevive>();
         heart.m_vfxDisappear = TestWorld.Vfx("HeartDisappear");
         heart.m_vfxInit = TestWorld.Child("Init", go.transform).AddComponent<ParticleSystem>();
         heart.m_vfxAttach = TestWorld.Child("Attach", go.transform).AddComponent<ParticleSystem>();
-        FrameLoop.Step();
-        go.SendMessage("OnTriggerEnter2D", character.CCollider);
+        TestWorld.Meet(go, character);
         return heart;
     }
 
@@ -375,7 +379,7 @@ public class CharacterTests
         LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
         Play(room, character);
         character.SetState(CharacterBase.eCharacterState.STATE_INIT);
-        Land(character, BuildFloor());
+        Land(character);
 
         Killer first = BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, room.transform);
         Touch(first, character);
@@ -426,7 +430,7 @@ public class CharacterTests
         foreach (Coin.Type type in new[] { Coin.Type.CopperCoin, Coin.Type.SliverCoin, Coin.Type.GoldCoin })
         {
             GameObject coinPrefab = TestWorld.Child(type.ToString(), TestWorld.PrefabParent());
-            coinPrefab.AddComponent<BoxCollider2D>();
+            coinPrefab.AddComponent<BoxCollider2D>().isTrigger = true;
             TestWorld.SetField(coinPrefab.AddComponent<Coin>(), "m_coinType", type);
             Resources.Provide("SceneObjects/" + type, coinPrefab);
         }
@@ -437,15 +441,17 @@ public class CharacterTests
         Killer bee = BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE, room.transform);
         bee.transform.position = new Vector3(4f, 1f, 0f);
 
-        // the bee comes into the skill's reach before it reaches the character
-        character.gameObject.SendMessage("OnTriggerEnter2D", bee.GetComponent<Collider2D>());
+        // the bee comes into the skill's reach (a trigger round the character) before it reaches it
+        CircleCollider2D reach = character.gameObject.AddComponent<CircleCollider2D>();
+        reach.isTrigger = true;
+        reach.radius = 5f;
         FrameLoop.Step();
         Assert.True(bee == null);
         Coin coin = room.GetComponentInChildren<Coin>();
         Assert.NotNull(coin);
         Assert.Equal(4f, coin.transform.position.x, 3);
 
-        coin.gameObject.SendMessage("OnTriggerEnter2D", character.CCollider);
+        TestWorld.Meet(coin.gameObject, character);
         Assert.Equal(1, Helper.GetCoinInGame());
         Assert.False(character.IsDead());
     }
@@ -519,7 +525,7 @@ public class CharacterTests
         Start();
         Singleton<UserData>.Instance().Init();
         GameObject boxPrefab = TestWorld.Child("DropCoinBox", TestWorld.PrefabParent());
-        boxPrefab.AddComponent<BoxCollider2D>();
+        boxPrefab.AddComponent<BoxCollider2D>().isTrigger = true;
         boxPrefab.AddComponent<CoinBox>();
         Resources.Provide("SceneObjects/Skills/DropCoinBox", boxPrefab);
         CharacterBase character = BuildCharacter(108);
@@ -527,14 +533,13 @@ public class CharacterTests
         LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
         Play(room, character);
         Helper.AddCopper(20);
-        int wallet = Helper.GetCoin();
 
         Touch(BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, room.transform), character);
         FrameLoop.Run(1.5f);
-        room.GetComponentInChildren<CoinBox>().gameObject.SendMessage("OnTriggerEnter2D", character.CCollider);
 
-        // level 1 gives back a tenth of the 20 coins picked up, and one more
-        Assert.Equal(wallet + 3, Helper.GetCoin());
+        // level 1 puts in a tenth of the 20 coins picked up, and one more (the box is dropped with its
+        // collider off, and nothing turns it on: no contact opens it)
+        Assert.Equal(3, TestWorld.GetField<int>(room.GetComponentInChildren<CoinBox>(), "m_coin"));
     }
 
     [Fact]

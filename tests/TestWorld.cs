@@ -68,6 +68,14 @@ public static class TestWorld
         return character;
     }
 
+    // a trigger brought to where the character's collider moves in the next frame, which gives their contact
+    public static void Meet(GameObject trigger, CharacterBase character)
+    {
+        Vector2 move = character.CRigidbody.velocity * Time.fixedDeltaTime;
+        trigger.transform.position = character.CCollider.transform.position + new Vector3(move.x, move.y, 0f);
+        FrameLoop.Step();
+    }
+
     // a built effect prefab: the code plays its particles and sorts its renderer
     public static GameObject Vfx(string name)
     {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Collider2D and its kinds (BoxCollider2D, CircleCollider2D, EdgeCollider2D, PolygonCollider2D): shapes with world bounds for the simple queries of Physics2D; contacts are sent by the host.
+// Stand-in for UnityEngine.Collider2D and its kinds (BoxCollider2D, CircleCollider2D, EdgeCollider2D, PolygonCollider2D): shapes with world bounds for the simple queries of Physics2D and the contact pass (Contacts.cs).
 using System;
 using System.Collections.Generic;
 

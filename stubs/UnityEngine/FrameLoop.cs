@@ -23,7 +23,7 @@ namespace UnityEngine
         static float s_fixedAccumulator;
         static int s_fixedSteps;
 
-        // Runs one frame: Start of new components, FixedUpdate steps with physics, Update, Invoke timers,
+        // Runs one frame: Start of new components, FixedUpdate steps with physics and contacts, Update, Invoke timers,
         // coroutines, LateUpdate, end-of-frame coroutines, then the destroys that are due.
         public static void Step(float deltaTime = 0.02f)
         {
@@ -43,6 +43,7 @@ namespace UnityEngine
                 {
                     Broadcast("FixedUpdate");
                     Rigidbody2D.Simulate(fixedStep);
+                    Contacts.Step(fixedStep);
                     ResumeCoroutines(typeof(WaitForFixedUpdate));
                 }
                 finally { Time.s_inFixedStep = false; }
@@ -62,7 +63,7 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Step(deltaTime);
         }
 
-        // Destroys every scene object and clears timers, coroutines, Time, Input, physics settings and the Resources cache.
+        // Destroys every scene object and clears timers, coroutines, Time, Input, physics settings, contacts and the Resources cache.
         public static void Reset()
         {
             foreach (GameObject go in GameObject.SceneObjects())
@@ -78,6 +79,7 @@ namespace UnityEngine
             InputFeed.Clear();
             Resources.ClearCache();
             Physics2D.Clear();
+            Contacts.Clear();
         }
 
         // ---- messages to every live component ----

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Physics2D, RaycastHit2D, Collision2D and ContactPoint2D: gravity, simple ray and overlap checks against the colliders' shapes in the scene.
+// Stand-in for UnityEngine.Physics2D, RaycastHit2D, Collision2D and ContactPoint2D: gravity, simple ray and overlap checks against the colliders' shapes in the scene, and the pairs the contact pass (Contacts.cs) ignores.
 using System;
 using System.Collections.Generic;
 
@@ -13,47 +13,33 @@ namespace UnityEngine
 
     public struct ContactPoint2D
     {
-        public ContactPoint2D(Vector2 point, Vector2 normal, Collider2D collider = null, Collider2D otherCollider = null) : this()
+        internal ContactPoint2D(Vector2 point, Vector2 normal) : this()
         {
             this.point = point;
             this.normal = normal;
-            this.collider = collider;
-            this.otherCollider = otherCollider;
         }
 
         public Vector2 point { get; private set; }
         public Vector2 normal { get; private set; }
-        public Collider2D collider { get; private set; }
-        public Collider2D otherCollider { get; private set; }
     }
 
-    // What OnCollisionEnter2D/Stay2D/Exit2D get: "collider" is the other object's collider, "otherCollider" the receiver's.
+    // What OnCollisionEnter2D/Stay2D/Exit2D get: the other side's collider and body; gameObject and
+    // transform are the other body's, or its collider's where it has none, as in the engine.
     public class Collision2D
     {
         readonly ContactPoint2D[] m_contacts;
 
-        // with no contacts given, one contact at the point of the collider nearest the receiver
-        public Collision2D(Collider2D collider, Collider2D otherCollider = null, ContactPoint2D[] contacts = null, Vector2 relativeVelocity = default(Vector2))
+        internal Collision2D(Collider2D collider, Rigidbody2D rigidbody, ContactPoint2D[] contacts)
         {
             this.collider = collider;
-            this.otherCollider = otherCollider;
-            this.relativeVelocity = relativeVelocity;
-            if (contacts == null)
-            {
-                Bounds b = collider.bounds;
-                Vector3 from = otherCollider != null ? otherCollider.bounds.center : b.center;
-                Vector2 p = new Vector2(Mathf.Clamp(from.x, b.min.x, b.max.x), Mathf.Clamp(from.y, b.min.y, b.max.y));
-                Vector2 n = new Vector2(from.x, from.y) - new Vector2(b.center.x, b.center.y);
-                contacts = new[] { new ContactPoint2D(p, n == Vector2.zero ? Vector2.up : n.normalized, collider, otherCollider) };
-            }
+            this.rigidbody = rigidbody;
             m_contacts = contacts;
         }
 
         public Collider2D collider { get; private set; }
-        public Collider2D otherCollider { get; private set; }
-        public Vector2 relativeVelocity { get; private set; }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public Rigidbody2D rigidbody { get; private set; }
+        public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
+        public Transform transform { get { return gameObject.transform; } }
         public ContactPoint2D[] contacts { get { return (ContactPoint2D[])m_contacts.Clone(); } }
     }
 
@@ -139,12 +125,30 @@ namespace UnityEngine
             return Collider2D.Live().FindAll(c => (layerMask & (1 << c.gameObject.layer)) != 0 && (queriesHitTriggers || !c.isTrigger));
         }
 
-        // contacts are sent by the host: there is nothing here to ignore
-        public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore) { }
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
+        // pairs and layer pairs that the contact pass leaves out
+        static readonly HashSet<(Collider2D, Collider2D)> s_ignored = new HashSet<(Collider2D, Collider2D)>();
+        static readonly int[] s_layerIgnores = new int[32];
+
+        public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore)
+        {
+            if (ignore) { s_ignored.Add((collider1, collider2)); s_ignored.Add((collider2, collider1)); }
+            else { s_ignored.Remove((collider1, collider2)); s_ignored.Remove((collider2, collider1)); }
+        }
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+        {
+            if (ignore) { s_layerIgnores[layer1] |= 1 << layer2; s_layerIgnores[layer2] |= 1 << layer1; }
+            else { s_layerIgnores[layer1] &= ~(1 << layer2); s_layerIgnores[layer2] &= ~(1 << layer1); }
+        }
+
+        internal static bool Ignores(Collider2D a, Collider2D b)
+        {
+            return s_ignored.Contains((a, b)) || (s_layerIgnores[a.gameObject.layer] & (1 << b.gameObject.layer)) != 0;
+        }
 
         internal static void Clear()
         {
+            s_ignored.Clear();
+            Array.Clear(s_layerIgnores, 0, 32);
             gravity = s_defaultGravity;
             queriesHitTriggers = true;
             queriesStartInColliders = true;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Rigidbody2D and its enums (ForceMode2D, RigidbodyConstraints2D, RigidbodyInterpolation2D, RigidbodyType2D...): a body moved in each fixed step by its velocity, gravity, forces and drag; no contact solving.
+// Stand-in for UnityEngine.Rigidbody2D and its enums (ForceMode2D, RigidbodyConstraints2D, RigidbodyInterpolation2D, RigidbodyType2D...): a body moved in each fixed step by its velocity, gravity, forces and drag; the contact pass (Contacts.cs) pushes it out of solid colliders.
 using System;
 using System.Collections.Generic;
 
