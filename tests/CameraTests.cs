@@ -107,7 +107,8 @@ public class CameraTests
         GameController gc = StartRunIn(BuildRoom(-100f, 100f, true), character);
         character.CRigidbody.isKinematic = true;
         GameObject trigger = new GameObject("CameraSlope");
-        trigger.AddComponent<BoxCollider2D>();
+        trigger.transform.position = new Vector3(50f, 0f, 0f);
+        trigger.AddComponent<BoxCollider2D>().isTrigger = true;
         TriggerToCameraFixedEulerAngleZ slope = trigger.AddComponent<TriggerToCameraFixedEulerAngleZ>();
         TestWorld.SetField(slope, "m_eulerAngleZ", 45f);
         TestWorld.SetField(slope, "m_ratioX", CameraFixedRatio.zero);
@@ -115,7 +116,7 @@ public class CameraTests
         gc.SetCameraFollow();
 
         // past the trigger the camera climbs the 45 degree slope from it, whatever the character's height
-        trigger.SendMessage("OnTriggerEnter2D", character.GetComponentInChildren<BoxCollider2D>());
+        TestWorld.Meet(trigger, character);
         character.transform.position = new Vector3(4f, 0f, 0f);
         FrameLoop.Step();
         Assert.Equal(4f, camera.transform.position.x, 2);
@@ -141,11 +142,13 @@ public class CameraTests
         GalssBroken broken = glass.AddComponent<GalssBroken>();
         TestWorld.SetField(broken, "m_vfx", vfx.AddComponent<ParticleSystem>());
         TestWorld.SetField(broken, "m_audioSource", glass.AddComponent<AudioSource>());
+        glass.AddComponent<BoxCollider2D>().isTrigger = true;
+
+        // a character's body reaches the glass
         GameObject player = new GameObject("Body");
         player.tag = "Player";
-        FrameLoop.Step();
-
-        glass.SendMessage("OnTriggerEnter2D", player.AddComponent<BoxCollider2D>());
+        player.AddComponent<Rigidbody2D>().isKinematic = true;
+        player.AddComponent<BoxCollider2D>();
         float moved = 0f;
         for (int i = 0; i < 10; i++)
         {
@@ -205,11 +208,12 @@ public class CameraTests
         GameController gc = StartRunIn(BuildRoom(-10f, 10f, true), character);
 
         GameObject trigger = new GameObject("ZoomOut");
-        trigger.AddComponent<BoxCollider2D>();
+        trigger.AddComponent<BoxCollider2D>().isTrigger = true;
         trigger.AddComponent<TriggerToZoomout>();
-        FrameLoop.Step();
+        TestWorld.Meet(trigger, character);
 
-        trigger.SendMessage("OnTriggerExit2D", character.GetComponentInChildren<BoxCollider2D>());
+        // the character leaves the trigger
+        trigger.transform.position = new Vector3(0f, 100f, 0f);
         FrameLoop.Run(3f);
         Assert.Equal(4.8f, camera.orthographicSize, 2);
 

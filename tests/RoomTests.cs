@@ -67,6 +67,14 @@ public class RoomTests
         SingletonBehaviour<UIManager>.Instance().LoadUI("UIInfo");
     }
 
+    // a room's trigger: ahead of the character until a test brings it there
+    static GameObject AddTrigger(GameObject go)
+    {
+        go.AddComponent<BoxCollider2D>().isTrigger = true;
+        go.transform.position = new Vector3(50f, 0f, 0f);
+        return go;
+    }
+
     static T AddNamed<T>(Component target, string field, string name) where T : Component
     {
         T part = TestWorld.Child(name, target.transform).AddComponent<T>();
@@ -79,7 +87,7 @@ public class RoomTests
     static SpikeBallRoom BuildSpikeBallRoom()
     {
         SpikeBallRoom room = TestWorld.BuildRoom<SpikeBallRoom>(18);
-        AddNamed<TriggerToFall>(room, "m_triggerToFall", "TriggerToFall").gameObject.AddComponent<BoxCollider2D>();
+        AddTrigger(AddNamed<TriggerToFall>(room, "m_triggerToFall", "TriggerToFall").gameObject);
         AddNamed<Transform>(room, "m_cameraTarget", "CameraTarget").position = new Vector3(10f, 0f, 0f);
         AddNamed<Animator>(room, "m_spiderWebAni", "SpiderWeb");
         SpikeBallRoom.CharacterParameters parameters = new SpikeBallRoom.CharacterParameters();
@@ -87,8 +95,7 @@ public class RoomTests
         parameters.m_angleZ = 30f;
         parameters.m_offsetX = 1.5f;
         TestWorld.SetField(room, "m_characterParameters", new[] { parameters });
-        GameObject fall = TestWorld.Child("CharacterFall", room.transform);
-        fall.AddComponent<BoxCollider2D>();
+        GameObject fall = AddTrigger(TestWorld.Child("CharacterFall", room.transform));
         TestWorld.SetField(fall.AddComponent<RoomAction>(), "m_actionName", "CharacterFall");
         return room;
     }
@@ -97,8 +104,8 @@ public class RoomTests
     static void SwingInTheWeb(SpikeBallRoom room, CharacterBase character)
     {
         room.OnEnterRoomLoad();
-        room.transform.Find("TriggerToFall").gameObject.SendMessage("OnTriggerEnter2D", character.CCollider);
-        room.transform.Find("CharacterFall").gameObject.SendMessage("OnTriggerEnter2D", character.CCollider);
+        TestWorld.Meet(room.transform.Find("TriggerToFall").gameObject, character);
+        TestWorld.Meet(room.transform.Find("CharacterFall").gameObject, character);
     }
 
     static Zipline BuildZipline(Transform room, float y)
@@ -159,6 +166,7 @@ public class RoomTests
     static CoinSequence BuildCoinSequence(Transform room, int count)
     {
         GameObject go = TestWorld.Child("CoinSequence", room);
+        go.transform.position = new Vector3(50f, 0f, 0f);
         go.SetActive(false);
         CoinSequence sequence = go.AddComponent<CoinSequence>();
         sequence.CoinNumber = count;
@@ -223,13 +231,13 @@ public class RoomTests
         Resources.Provide("SceneObjects/Equipment/FlyWings", wings);
         CharacterBase character = BuildCharacter();
         RoomBase room = TestWorld.BuildRoom<RoomBase>(4);
-        GameObject trigger = TestWorld.Child("TriggerToFly", room.transform);
+        GameObject trigger = AddTrigger(TestWorld.Child("TriggerToFly", room.transform));
         trigger.AddComponent<TriggerToFly>();
         FrameLoop.Step();
         character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
         Play(room);
 
-        trigger.SendMessage("OnTriggerEnter2D", character.GetComponentInChildren<Collider2D>());
+        TestWorld.Meet(trigger, character);
         FrameLoop.Run(1f);
         Assert.True(character.CRigidbody.velocity.y < 0f);
 
@@ -290,15 +298,13 @@ public class RoomTests
         SingletonBehaviour<RoomOrderLogic>.Instance().Init();
         RoomBase room = TestWorld.BuildRoom<BeeHiveRoom>(12);
         TestWorld.BuildTransformRoom(room.transform);
-        GameObject trigger = new GameObject("TriggerEnterRoom");
-        trigger.transform.SetParent(room.transform);
-        trigger.AddComponent<BoxCollider2D>();
+        GameObject trigger = AddTrigger(TestWorld.Child("TriggerEnterRoom", room.transform));
         trigger.AddComponent<TriggerEnterRoom>();
         FrameLoop.Step();
         character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
         SingletonBehaviour<GameController>.Instance().SetGameState(GameController.eGameState.PLAYING);
 
-        trigger.SendMessage("OnTriggerEnter2D", character.CCollider);
+        TestWorld.Meet(trigger, character);
         FrameLoop.Run(1f);
 
         Assert.Same(room, SingletonBehaviour<GameController>.Instance().GetActiveRoom());
@@ -383,15 +389,14 @@ public class RoomTests
         CharacterBase character = BuildCharacter();
         character.m_vfxBloodPrefab = TestWorld.Vfx("Blood");
         SpikeBallRoom room = BuildSpikeBallRoom();
-        GameObject spikeBall = TestWorld.Child("SpikeBall", room.transform);
-        spikeBall.AddComponent<BoxCollider2D>();
+        GameObject spikeBall = AddTrigger(TestWorld.Child("SpikeBall", room.transform));
         spikeBall.AddComponent<Killer>();
         FrameLoop.Step();
         character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
         Play(room);
         SwingInTheWeb(room, character);
 
-        spikeBall.SendMessage("OnTriggerEnter2D", character.CCollider);
+        TestWorld.Meet(spikeBall, character);
 
         Assert.True(character.IsDead());
         // the web room turns the body over (its KilledTheCharacter)
@@ -449,7 +454,7 @@ public class RoomTests
         Start();
         Singleton<UserData>.Instance().Init();
         GameObject coin = TestWorld.Child("CopperCoin", TestWorld.PrefabParent());
-        coin.AddComponent<BoxCollider2D>();
+        coin.AddComponent<BoxCollider2D>().isTrigger = true;
         coin.AddComponent<Coin>();
         Resources.Provide("SceneObjects/CopperCoin", coin);
         CharacterBase character = BuildCharacter();
@@ -463,12 +468,12 @@ public class RoomTests
         Coin[] coins = group.GetComponentsInChildren<Coin>();
         Assert.Equal(2, coins.Length);
 
-        coins[0].SendMessage("OnTriggerEnter2D", character.CCollider);
+        TestWorld.Meet(coins[0].gameObject, character);
         Assert.Equal(1, Helper.GetCoinInGame());
         Assert.Equal(0, completed);
         Assert.False(coins[0].gameObject.activeSelf);
 
-        coins[1].SendMessage("OnTriggerEnter2D", character.CCollider);
+        TestWorld.Meet(coins[1].gameObject, character);
         Assert.Equal(2, Helper.GetCoinInGame());
         Assert.Equal(2, Helper.GetGoldCoinsInGame());
         Assert.Equal(1, completed);
