@@ -42,12 +42,11 @@ namespace UnityEngine
                 if (!Moves(bodies[i])) continue;
                 for (int j = 0; j < n; j++)
                 {
-                    if (j == i || (j < i && Moves(bodies[j])) || (bodies[j] != null && !bodies[j].simulated)) continue;
                     Collider2D a = live[i], b = live[j];
-                    if ((object)bodies[i] == bodies[j] || Physics2D.Ignores(a, b)) continue;
+                    if (j == i || (j < i && Moves(bodies[j])) || !Overlap(a, b, bounds[i], bounds[j])) continue;
+                    if ((object)bodies[i] == bodies[j] || (bodies[j] != null && !bodies[j].simulated) || Physics2D.Ignores(a, b)) continue;
                     var t = new Touch { a = a, b = b, ra = bodies[i], rb = bodies[j], trigger = a.isTrigger || b.isTrigger };
                     if (!t.trigger && !Dynamic(t.ra) && !Dynamic(t.rb)) continue;
-                    if (!Overlap(a, b, bounds[i], bounds[j])) continue;
                     if (!t.trigger && Solve(t, bounds[i], bounds[j], dt))
                         for (int k = 0; k < n; k++)
                             if (bodies[k] != null && (bodies[k] == t.ra || bodies[k] == t.rb)) bounds[k] = live[k].bounds;
@@ -70,8 +69,8 @@ namespace UnityEngine
 
         static bool Overlap(Collider2D a, Collider2D b, Bounds ba, Bounds bb)
         {
-            if (ba.min.x > bb.max.x + ContactOffset || bb.min.x > ba.max.x + ContactOffset) return false;
-            if (ba.min.y > bb.max.y + ContactOffset || bb.min.y > ba.max.y + ContactOffset) return false;
+            Vector3 apart = ba.center - bb.center, reach = ba.extents + bb.extents;
+            if (Math.Abs(apart.x) > reach.x + ContactOffset || Math.Abs(apart.y) > reach.y + ContactOffset) return false;
             if (a is CircleCollider2D && b.DistanceTo(ba.center) > ba.extents.x + ContactOffset) return false;
             if (b is CircleCollider2D && a.DistanceTo(bb.center) > bb.extents.x + ContactOffset) return false;
             return true;
