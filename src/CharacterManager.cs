@@ -58,9 +58,32 @@ public class CharacterManager : Singleton<CharacterManager>
         new object[] { 155, "Gifty",        3, 17, false, 0 },
         new object[] { 158, "Santa",        3, 16, false, 0 },
         new object[] { 159, "Elf",          3, 18, false, 0 },
+        new object[] { 121, "Beekeeper",    2, 27, false, 0 },
+        new object[] { 122, "Minter",       2, 28, false, 0 },
+        new object[] { 123, "Dreamer",      1, 29, false, 0 },
+        new object[] { 124, "Keyholder",    1, 30, false, 0 },
+        new object[] { 125, "Robo",         2, 31, false, 0 },
+        new object[] { 126, "Midas",        3, 32, false, 0 },
+        new object[] { 129, "Flapper",      1, 33, false, 0 },
+        new object[] { 130, "Phoenix",      2, 34, false, 0 },
+        new object[] { 131, "Bouncer",      1, 35, false, 0 },
+        new object[] { 132, "Daredevil",    1, 36, false, 0 },
+        new object[] { 133, "Static",       1, 37, false, 0 },
+        new object[] { 134, "Sparkler",     1, 38, false, 0 },
+        new object[] { 135, "Scatter",      2, 39, false, 0 },
+        new object[] { 136, "Oldtimer",     1, 40, false, 0 },
+        new object[] { 137, "Grayling",     1, 41, false, 0 },
+        new object[] { 138, "Shouter",      1, 42, false, 0 },
+        new object[] { 139, "Trickster",    3, 43, false, 0 },
+        new object[] { 140, "Sailor",       2, 44, false, 0 },
+        new object[] { 141, "Glutton",      3, 45, false, 0 },
+        new object[] { 142, "Dasher",       3, 46, false, 0 },
+        new object[] { 143, "Shrinker",     2, 47, false, 0 },
+        new object[] { 144, "Slimer",       2, 19, false, 0 },
     };
 
-    // skill id, attribute key, value at level 1..MAX_LEVEL (a skill may have several rows); its component
+    // skill id, attribute key, value at level 1..MAX_LEVEL (a skill may have several rows, or one with
+    // no attribute); its component
     static readonly object[][] SKILL_TABLE = new object[][]
     {
         new object[] { 1,  "RoomCount",        new float[] { 1f, 2f, 3f } }, // SkillShield
@@ -89,12 +112,33 @@ public class CharacterManager : Singleton<CharacterManager>
         new object[] { 19, "NumberRange",      new float[] { 2f, 3f, 4f } }, // SkillRepelSlime
         new object[] { 19, "Distance",         new float[] { 1f, 2f, 3f } }, // SkillRepelSlime
         new object[] { 20, "NumberRange",      new float[] { 1f, 2f, 3f } }, // SkillEatFire
-        new object[] { 21, "Count",            new float[] { 1f, 1f, 2f } }, // SkillBirthKid
+        new object[] { 21, "Count",            new float[] { 1f, 1f, 2f } }, // SkillBirthKid, SkillKid
         new object[] { 22, "Count",            new float[] { 1f, 1f, 2f } }, // SkillCactus
         new object[] { 23, "Ratio",            new float[] { 0.3f, 0.5f, 0.7f } }, // SkillImproveCoin
         new object[] { 24, "BonusScore",       new float[] { 1f, 2f, 3f } }, // SkillScoreMultiple
         new object[] { 25, "NumberRange",      new float[] { 3f, 4f, 5f } }, // SkillEatFish
         new object[] { 26, "NumberRange",      new float[] { 1f, 2f, 3f } }, // SkillShroom
+        new object[] { 27, "NumberRange",      new float[] { 1f, 2f, 3f } }, // SkillBefriendBee
+        new object[] { 28, null,               null }, // SkillCreateCoin with its Launcher
+        new object[] { 29, null,               null }, // SkillDreamland
+        new object[] { 30, null,               null }, // SkillDropKey
+        new object[] { 31, "NumberRange",      new float[] { 1f, 2f, 3f } }, // SkillEatRobot
+        new object[] { 32, null,               null }, // SkillEnemyChangeCoin
+        new object[] { 33, null,               null }, // SkillFlapBonus
+        new object[] { 34, null,               null }, // SkillFreeRegen
+        new object[] { 35, null,               null }, // SkillJumpBonus
+        new object[] { 36, null,               null }, // SkillNoEasy
+        new object[] { 37, null,               null }, // SkillNoiseEffect
+        new object[] { 38, null,               null }, // SkillPlayFireworks
+        new object[] { 39, null,               null }, // SkillScatterCoin
+        new object[] { 40, null,               null }, // SkillSepiaToneEffect
+        new object[] { 41, null,               null }, // SkillSetGray
+        new object[] { 42, null,               null }, // SkillShout
+        new object[] { 43, null,               null }, // Skill72ChangeFake
+        new object[] { 44, "NumberRange",      new float[] { 1f, 2f, 3f } }, // SkillBoat
+        new object[] { 45, "NumberRange",      new float[] { 1f, 2f, 3f } }, // SkillEatKiller
+        new object[] { 46, null,               null }, // SkillGodMode
+        new object[] { 47, null,               null }, // SkillScaleEnemy
     };
 
     // per rarity 1..3: bonus score percent per level, seconds of cooldown, coins to wake up
@@ -380,7 +424,7 @@ public class CharacterManager : Singleton<CharacterManager>
                 m_skills.Add(skillId, skill);
             }
             float[] values = (float[])row[2];
-            for (int i = 0; i < MAX_LEVEL; ++i)
+            for (int i = 0; values != null && i < MAX_LEVEL; ++i)
             {
                 skill.m_levels[i].m_skillAttributes[(string)row[1]] = values[i];
             }
@@ -424,6 +468,12 @@ public class CharacterManager : Singleton<CharacterManager>
     public string GetCharacterResourcePathPrefix()
     {
         return RESOURCE_PATH_PREFIX;
+    }
+
+    /// <summary>The table's characters before any saved data: the character prefabs are built from them.</summary>
+    public static List<CharacterInfo> GetTableCharacters()
+    {
+        return new List<object[]>(CHARACTER_TABLE).ConvertAll(row => new CharacterInfo((int)row[0], (string)row[1], (int)row[2], (int)row[3], (bool)row[4]));
     }
 
     public List<CharacterInfo> GetCharacterList()

@@ -21,7 +21,7 @@ public class CameraTests
     // one that no gravity pulls down
     static CharacterBase BuildCharacter()
     {
-        CharacterBase character = TestWorld.BuildCharacter(101);
+        CharacterBase character = TestWorld.Character(101);
         character.GetComponent<Rigidbody2D>().gravityScale = 0f;
         return character;
     }

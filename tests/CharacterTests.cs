@@ -1,18 +1,13 @@
 using UnityEngine;
 using Xunit;
 
-// Characters and skills on the stand-in's frame loop. The character is built as its prefab holds
-// it: CharacterBase with its Rigidbody2D, SkeletonAnimation, renderer and a child collider tagged
-// Player, plus the skill components under test.
+// Characters and skills on the stand-in's frame loop. A character is a copy of its prefab, with
+// the skill its row in the character table gives.
 public class CharacterTests
 {
-    // one that gravity pulls down twice as hard, with its blood effect
-    static CharacterBase BuildCharacter(int id = 101, Transform parent = null)
+    static CharacterBase BuildCharacter(int id = 101)
     {
-        CharacterBase character = TestWorld.BuildCharacter(id, parent);
-        character.GetComponent<Rigidbody2D>().gravityScale = 2f;
-        character.m_vfxBloodPrefab = TestWorld.Vfx("Blood");
-        return character;
+        return TestWorld.Character(id);
     }
 
     static GameObject BuildFloor()
@@ -46,20 +41,16 @@ public class CharacterTests
         character.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(floor.GetComponent<Collider2D>(), character.CCollider));
     }
 
-    // an empty scene but for its main camera, and the effects the moves load
+    // an empty scene but for its main camera
     static void Start()
     {
         TestWorld.Fresh();
         TestWorld.BuildCamera();
-        foreach (string path in new[] { "VFX/againjump", "VFX/vfx_swimdown", "VFX/SwimBubbleTrail", "VFX/jumps_out_of_water" })
-        {
-            Resources.Provide(path, TestWorld.Vfx(path));
-        }
     }
 
-    // What the boot leaves for a run: the scene's difficulty curve, the HUD, a player
-    // past the tutorial, and the character prefabs a revive makes the character anew from.
-    static GameController Boot(params CharacterBase[] prefabs)
+    // What the boot leaves for a run: the scene's difficulty curve, the HUD and a player
+    // past the tutorial.
+    static GameController Boot()
     {
         GameObject curve = new GameObject("DifficultyCurve");
         curve.SetActive(false);
@@ -67,11 +58,6 @@ public class CharacterTests
         curve.SetActive(true);
         SingletonBehaviour<TutorialManager>.Instance().SetActive(false);
         Resources.Provide("UIInfo", TestWorld.Child("UIInfo", TestWorld.PrefabParent()).AddComponent<UIInfo>().gameObject);
-        CharacterManager characters = Singleton<CharacterManager>.Instance();
-        foreach (CharacterBase prefab in prefabs)
-        {
-            Resources.Provide(characters.GetCharacterResourcePathPrefix() + characters.GetCharacterInfo(prefab.m_characterIndex).m_prefabName, prefab.gameObject);
-        }
 
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.Init();
@@ -99,16 +85,15 @@ public class CharacterTests
 
     // A run that has reached its first room: RoomLoader with the room assets Begin loads (the
     // rooms first unlocked, the door, the main room), the first room entered and the next one loaded ahead.
-    static Room PlayInFirstRoom(CharacterBase character, CharacterBase prefab)
+    static Room PlayInFirstRoom(CharacterBase character)
     {
-        GameController gc = Boot(prefab);
+        GameController gc = Boot();
         Transform prefabs = TestWorld.PrefabParent();
         Resources.Provide("Rooms/LaserRoom", TestWorld.Child("LaserRoom", prefabs).AddComponent<LaserRoom>().gameObject);
         Resources.Provide("Rooms/FishTank", TestWorld.Child("FishTank", prefabs).AddComponent<FishTank>().gameObject);
         Resources.Provide("Rooms/KitchenRoom", TestWorld.Child("KitchenRoom", prefabs).AddComponent<KitchenRoom>().gameObject);
         Resources.Provide("Rooms/TransformRoom", TestWorld.BuildTransformRoom(prefabs).gameObject);
         Resources.Provide("Rooms/MainRoom", TestWorld.Child("MainRoom", prefabs).AddComponent<MainRoom>().gameObject);
-        Resources.Provide("SceneObjects/RoomInfoBanner", TestWorld.Child("RoomInfoBanner", prefabs).AddComponent<RoomInfoBanner>().gameObject);
         UILoading loading = TestWorld.Child("UILoading", prefabs).AddComponent<UILoading>();
         TestWorld.SetField(loading, "m_loadingText", TestWorld.Child("Text", loading.transform).AddComponent<UnityEngine.UI.Text>());
         Resources.Provide("UILoading", loading.gameObject);
@@ -169,7 +154,6 @@ public class CharacterTests
     {
         Start();
         CharacterBase character = BuildCharacter();
-        character.m_vfxDropInWater = TestWorld.Vfx("Splash");
         FrameLoop.Step();
         character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
 
@@ -276,12 +260,8 @@ public class CharacterTests
     // the heart a player picks up in a room: it rides over the character's head
     static ItemOneRevive PickUpHeart(CharacterBase character)
     {
-        GameObject go = new GameObject("OneRevive");
-        go.AddComponent<BoxCollider2D>();
-        ItemOneRevive heart = go.AddComponent<ItemOneRevive>();
-        heart.m_vfxDisappear = TestWorld.Vfx("HeartDisappear");
-        heart.m_vfxInit = TestWorld.Child("Init", go.transform).AddComponent<ParticleSystem>();
-        heart.m_vfxAttach = TestWorld.Child("Attach", go.transform).AddComponent<ParticleSystem>();
+        GameObject go = (GameObject)Object.Instantiate(Resources.Load("SceneObjects/Skills/OneRevive"));
+        ItemOneRevive heart = go.GetComponent<ItemOneRevive>();
         FrameLoop.Step();
         go.SendMessage("OnTriggerEnter2D", character.CCollider);
         return heart;
@@ -292,7 +272,7 @@ public class CharacterTests
     {
         Start();
         CharacterBase character = BuildCharacter(101);
-        Room room = PlayInFirstRoom(character, BuildCharacter(101, TestWorld.PrefabParent()));
+        Room room = PlayInFirstRoom(character);
         GameController gc = Helper.GetGameController();
         ItemOneRevive heart = PickUpHeart(character);
         Assert.Same(character.transform, heart.transform.parent);
@@ -335,10 +315,7 @@ public class CharacterTests
     {
         Start();
         CharacterBase character = BuildCharacter(110);
-        character.gameObject.AddComponent<SkillRevive>();
-        CharacterBase prefab = BuildCharacter(110, TestWorld.PrefabParent());
-        prefab.gameObject.AddComponent<SkillRevive>();
-        Room room = PlayInFirstRoom(character, prefab);
+        Room room = PlayInFirstRoom(character);
         GameController gc = Helper.GetGameController();
         character.transform.position = room.transform.position + new Vector3(6f, 0f, 0f);
 
@@ -369,9 +346,6 @@ public class CharacterTests
     {
         Start();
         CharacterBase character = BuildCharacter(105);
-        SkillShield shield = character.gameObject.AddComponent<SkillShield>();
-        shield.m_prefabShield = TestWorld.Child("Shield", TestWorld.PrefabParent());
-        shield.m_vfxShieldBurst = TestWorld.Vfx("ShieldBurst");
         LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
         Play(room, character);
         character.SetState(CharacterBase.eCharacterState.STATE_INIT);
@@ -392,9 +366,8 @@ public class CharacterTests
     public void BirdNanaRouletteDecidesBetweenGodModeAndTheEnd()
     {
         Start();
-        Resources.Provide("SceneObjects/Skills/Roulette", TestWorld.Child("Roulette", TestWorld.PrefabParent()).AddComponent<Roulette>().gameObject);
         CharacterBase character = BuildCharacter(113);
-        SkillBirdNana skill = character.gameObject.AddComponent<SkillBirdNana>();
+        SkillBirdNana skill = character.GetComponent<SkillBirdNana>();
         TestWorld.SetField(skill, "m_random", true);
         MineCartRoom room = TestWorld.BuildRoom<MineCartRoom>(8);
         GameController gc = Play(room, character);
@@ -423,15 +396,7 @@ public class CharacterTests
     {
         Start();
         Singleton<UserData>.Instance().Init();
-        foreach (Coin.Type type in new[] { Coin.Type.CopperCoin, Coin.Type.SliverCoin, Coin.Type.GoldCoin })
-        {
-            GameObject coinPrefab = TestWorld.Child(type.ToString(), TestWorld.PrefabParent());
-            coinPrefab.AddComponent<BoxCollider2D>();
-            TestWorld.SetField(coinPrefab.AddComponent<Coin>(), "m_coinType", type);
-            Resources.Provide("SceneObjects/" + type, coinPrefab);
-        }
-        CharacterBase character = BuildCharacter(101);
-        character.gameObject.AddComponent<SkillEnemyChangeCoin>().m_vfxTurnToGold = TestWorld.Vfx("TurnToGold");
+        CharacterBase character = BuildCharacter(126);
         BeeHiveRoom room = TestWorld.BuildRoom<BeeHiveRoom>(3);
         Play(room, character);
         Killer bee = BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE, room.transform);
@@ -454,8 +419,7 @@ public class CharacterTests
     public void CactusSavesFromAKillerOnce()
     {
         Start();
-        CharacterBase character = BuildCharacter();
-        character.gameObject.AddComponent<SkillCactus>();
+        CharacterBase character = BuildCharacter(117);
         FrameLoop.Step();
         character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
 
@@ -471,8 +435,8 @@ public class CharacterTests
     public void HazardSkillNeutralisesKillersWhileLaunchedAndRunsOut()
     {
         Start();
-        CharacterBase character = BuildCharacter();
-        SkillEatRobot skill = character.gameObject.AddComponent<SkillEatRobot>();
+        CharacterBase character = BuildCharacter(125);
+        SkillEatRobot skill = character.GetComponent<SkillEatRobot>();
         FrameLoop.Step();
         character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
 
@@ -495,8 +459,6 @@ public class CharacterTests
         Start();
         Resources.Provide("UIScientistBottomMessageBlackBG", TestWorld.Child("UIScientistBottomMessageBlackBG", TestWorld.PrefabParent()).AddComponent<UIScientistBottomMessage>().gameObject);
         CharacterBase character = BuildCharacter(106);
-        character.gameObject.AddComponent<SkillShell>();
-        character.gameObject.AddComponent<TutorialTeachSkill>();
         LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
         GameController gc = Play(room, character);
 
@@ -518,12 +480,7 @@ public class CharacterTests
     {
         Start();
         Singleton<UserData>.Instance().Init();
-        GameObject boxPrefab = TestWorld.Child("DropCoinBox", TestWorld.PrefabParent());
-        boxPrefab.AddComponent<BoxCollider2D>();
-        boxPrefab.AddComponent<CoinBox>();
-        Resources.Provide("SceneObjects/Skills/DropCoinBox", boxPrefab);
         CharacterBase character = BuildCharacter(108);
-        character.gameObject.AddComponent<SkillDropGift>();
         LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
         Play(room, character);
         Helper.AddCopper(20);
@@ -541,8 +498,7 @@ public class CharacterTests
     public void EatKillerSkillEatsTheHazard()
     {
         Start();
-        CharacterBase character = BuildCharacter();
-        character.gameObject.AddComponent<SkillEatKiller>();
+        CharacterBase character = BuildCharacter(141);
         FrameLoop.Step();
         character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
 

@@ -222,9 +222,6 @@ public class MetaTests
         cameraObject.AddComponent<CameraFollow>();
         cameraObject.AddComponent<CameraZoom>();
 
-        CharacterManager characters = Singleton<CharacterManager>.Instance();
-        CharacterBase prefab = TestWorld.BuildCharacter(101, TestWorld.PrefabParent());
-        Resources.Provide(characters.GetCharacterResourcePathPrefix() + characters.GetCharacterInfo(101).m_prefabName, prefab.gameObject);
         GameObject info = new GameObject("UIInfo");
         info.transform.SetParent(TestWorld.PrefabParent());
         info.AddComponent<UIInfo>();
@@ -241,7 +238,7 @@ public class MetaTests
         loader.SetActiveRoom(active);
         loader.SetNextRoom(next);
         TestWorld.SetField(loader, "m_tailRoom", tail);
-        CharacterBase dead = TestWorld.BuildCharacter(101);
+        CharacterBase dead = TestWorld.Character(101);
         dead.transform.position = new Vector3(25f, 0f, 0f);
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.Init();

@@ -13,19 +13,13 @@ public class RoomTests
         TestWorld.Fresh();
 
         TestWorld.BuildCamera();
-
-        foreach (string path in new[] { "VFX/againjump", "VFX/vfx_swimdown" })
-        {
-            Resources.Provide(path, TestWorld.Vfx(path));
-        }
         SingletonBehaviour<GameController>.Instance().Init();
     }
 
-    // one that gravity pulls down twice as hard, the character of the run
+    // the character of the run
     static CharacterBase BuildCharacter(int id = 101)
     {
-        CharacterBase character = TestWorld.BuildCharacter(id);
-        character.GetComponent<Rigidbody2D>().gravityScale = 2f;
+        CharacterBase character = TestWorld.Character(id);
         SingletonBehaviour<GameController>.Instance().SetCharacter(character);
         return character;
     }
@@ -381,7 +375,6 @@ public class RoomTests
         Start();
         LoadInfoScreen();
         CharacterBase character = BuildCharacter();
-        character.m_vfxBloodPrefab = TestWorld.Vfx("Blood");
         SpikeBallRoom room = BuildSpikeBallRoom();
         GameObject spikeBall = TestWorld.Child("SpikeBall", room.transform);
         spikeBall.AddComponent<BoxCollider2D>();

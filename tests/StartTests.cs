@@ -19,7 +19,7 @@ public class StartTests
         return button;
     }
 
-    // the prefabs of the main room, its screens, the loading screen and the characters it can show
+    // the prefabs of the main room, its screens and the loading screen
     static void ProvideMainRoomPrefabs()
     {
         GameObject loading = TestWorld.Child("UILoading", TestWorld.PrefabParent());
@@ -47,13 +47,6 @@ public class StartTests
         mainRoom.m_charsScroll.m_charStage = TestWorld.Child("CharStage", mainRoom.m_charsScroll.transform).AddComponent<CharStage>();
         mainRoom.RoomGallery = TestWorld.Child("RoomGallery", room.transform).AddComponent<RoomGallery>();
         Resources.Provide("Rooms/MainRoom", room);
-
-        CharacterManager characters = Singleton<CharacterManager>.Instance();
-        foreach (CharacterManager.CharacterInfo character in characters.GetUnlockCharacterList())
-        {
-            GameObject go = TestWorld.BuildCharacter(character.m_index, TestWorld.PrefabParent()).gameObject;
-            Resources.Provide(characters.GetCharacterResourcePathPrefix() + character.m_prefabName, go);
-        }
     }
 
     [Fact]

@@ -50,31 +50,12 @@ public static class TestWorld
         return camera;
     }
 
-    // a character as its prefab holds it: the skeleton, its body and sound, and the collider
-    // "Body" tagged Player
-    public static CharacterBase BuildCharacter(int id, Transform parent = null)
+    // a character as the game makes it: a copy of its prefab
+    public static CharacterBase Character(int id)
     {
-        GameObject go = new GameObject("Proto");
-        go.transform.SetParent(parent);
-        go.AddComponent<Spine.Unity.SkeletonAnimation>();
-        go.AddComponent<Rigidbody2D>();
-        go.AddComponent<MeshRenderer>();
-        go.AddComponent<AudioSource>();
-        GameObject body = Child("Body", go.transform);
-        body.tag = "Player";
-        body.AddComponent<BoxCollider2D>();
-        CharacterBase character = go.AddComponent<CharacterBase>();
-        character.m_characterIndex = id;
-        return character;
-    }
-
-    // a built effect prefab: the code plays its particles and sorts its renderer
-    public static GameObject Vfx(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.AddComponent<ParticleSystem>();
-        go.AddComponent<MeshRenderer>();
-        return go;
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        UnityEngine.Object prefab = Resources.Load(characters.GetCharacterResourcePathPrefix() + characters.GetCharacterInfo(id).m_prefabName);
+        return ((GameObject)UnityEngine.Object.Instantiate(prefab)).GetComponent<CharacterBase>();
     }
 
     // a room of the room table, with the difficulty curve's first step

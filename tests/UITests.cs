@@ -36,7 +36,7 @@ public class UITests
     public void PlayButtonStartsTheRun()
     {
         TestWorld.Fresh();
-        CharacterBase character = TestWorld.BuildCharacter(101);
+        CharacterBase character = TestWorld.Character(101);
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.SetCharacter(character);
         gc.SetGameState(GameController.eGameState.INIT);
@@ -56,7 +56,7 @@ public class UITests
     public void PlayButtonDoesNotStartWithARestingCharacter()
     {
         TestWorld.Fresh();
-        CharacterBase character = TestWorld.BuildCharacter(101);
+        CharacterBase character = TestWorld.Character(101);
         Singleton<CharacterManager>.Instance().ColdDown(101);
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.SetCharacter(character);
@@ -292,11 +292,6 @@ public class UITests
         GameObject head = TestWorld.Child("CharacterHead", TestWorld.PrefabParent());
         head.AddComponent<tk2dSprite>();
         Resources.Provide(UICharTube.CHAR_HEAD_SRC_PATH, head);
-        CharacterManager characters = Singleton<CharacterManager>.Instance();
-        foreach (CharacterManager.CharacterInfo info in characters.GetUnlockCharacterList())
-        {
-            Resources.Provide(characters.GetCharacterResourcePathPrefix() + info.m_prefabName, TestWorld.BuildCharacter(info.m_index, TestWorld.PrefabParent()).gameObject);
-        }
 
         MainRoom mainRoom = new GameObject("MainRoom").AddComponent<MainRoom>();
         TestWorld.SetField(SingletonBehaviour<RoomLoader>.Instance(), "m_mainRoom", mainRoom);
