@@ -242,6 +242,12 @@ public class BirdPoop : MonoBehaviour {
         else if (m_state == eState.FLYING_AWAY)
         {
             StartShootCoin();
+
+            SkillHoleUp holeUpSkill = Helper.GetGameController().GetCharacter().GetComponentInParent<SkillHoleUp>();
+            if (holeUpSkill != null)
+            {
+                holeUpSkill.SubtractLock();
+            }
         }
         else if (m_state == eState.OVER)
         {

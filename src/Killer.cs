@@ -104,6 +104,13 @@ public class Killer : MonoBehaviour
 					return;
 				}
 
+				SkillHoleUp skillHoleUp = c.GetComponent<SkillHoleUp>();
+				if (skillHoleUp != null && skillHoleUp.IsEffect(this))
+				{
+					skillHoleUp.TakeEffect();
+					return;
+				}
+
 				SkillCactus skillCactus = c.GetComponent<SkillCactus>();
 				if (skillCactus && skillCactus.IsEffective(this))
 				{

@@ -22,6 +22,12 @@ public class MainRoom : Room
     private GameObject m_cake;
     [SerializeField]
     private GameObject m_missionInfo;
+    [SerializeField]
+    private MainCapsule m_capsule;
+    [SerializeField]
+    private UITVProgressPanel m_tvProgress;
+
+    private bool m_isCapsuleCooldown;
 
     // 房间画廊里选了房间
     public event System.Action onUIRoomSelectedHandler;
@@ -35,6 +41,35 @@ public class MainRoom : Room
         {
             GameController gameController = SingletonBehaviour<GameController>.Instance();
             return gameController.GetActiveRoom() == this && gameController.GetGameState() == GameController.eGameState.INIT;
+        }
+    }
+
+    // 电视: 解锁下一个房间的分数或任务进度, 每次显示主房间
+    void OnEnable()
+    {
+        if (m_tvProgress != null)
+        {
+            m_tvProgress.SetProgress();
+        }
+    }
+
+    // 胶囊玻璃: 休息中的角色变色 (as the carousel's tubes do)
+    void Update()
+    {
+        CharacterManager.CharacterInfo info = charStage != null ? charStage.CurrentCharacterInfo : null;
+        bool isCooldown = info != null && info.IsColdDown();
+        if (m_capsule == null || isCooldown == m_isCapsuleCooldown)
+        {
+            return;
+        }
+        m_isCapsuleCooldown = isCooldown;
+        if (isCooldown)
+        {
+            m_capsule.Cooldown();
+        }
+        else
+        {
+            m_capsule.ClearCooldown();
         }
     }
 

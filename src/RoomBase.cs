@@ -125,6 +125,13 @@ public class RoomBase : Room
         StartParallaxMove();
 
         base.OnEnterRoom();
+
+        // 驼鹿在冰房间里变大 (SkillMoose checks the room, now the active one)
+        SkillMoose moose = m_character != null ? m_character.GetComponent<SkillMoose>() : null;
+        if (moose != null)
+        {
+            moose.StartActive();
+        }
     }
 
     // 门打开, 角色穿过门

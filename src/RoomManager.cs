@@ -253,6 +253,8 @@ public class RoomManager : Singleton<RoomManager>
     public void Unlock(int roomID)
     {
         SetUnlocked(GetRoomInfo(roomID), true);
+        // 新解锁的房间排在下一局的房间顺序里
+        SingletonBehaviour<RoomOrderLogic>.Instance().PushBackNewUnlockedRoom(roomID);
     }
 
     public void Lock(int roomID)
