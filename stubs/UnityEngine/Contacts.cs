@@ -1,7 +1,8 @@
 // Stand-in for the contact pass of the engine's 2D physics: after the bodies move in each fixed step,
 // colliders that overlap by their world bounds (a circle by its radius) get OnTriggerEnter2D/Stay2D/Exit2D
 // when either is a trigger, else OnCollisionEnter2D/Stay2D/Exit2D, and a dynamic body is pushed out of
-// the solid collider along the shorter way and loses its velocity into it. No friction or bounce.
+// the solid collider the way it came in (else the shorter way) and loses its velocity into it. No
+// friction or bounce; an Exit comes in the step after a collider is disabled, deactivated or destroyed.
 using System;
 using System.Collections.Generic;
 
