@@ -1,12 +1,18 @@
 // The start: does the engine's part for the first scene and no more. It builds the objects the scene
-// holds, runs the frame loop, turns each line of standard input into a tap ("x y" taps that screen
-// point, an empty line the middle), prints what the game logs, and stops at the end of its input or
-// after the seconds given as its argument.
+// holds and runs the frame loop. It stands in for the screen: when what the active screens show
+// changes (looked at twice a second) it prints each screen's name, its visible texts in quotes and
+// its buttons in brackets, and it prints what the game logs. It stands in for the touch screen: each
+// line of standard input is a touch, taken once the one before has played: "x y" taps that screen
+// point, an empty line the middle, a button's name taps that button (waiting for it to be shown),
+// "hold S" holds the middle for S seconds, "back" presses the back key. It stops after the seconds
+// given as its argument, or without one once its input has ended and been played.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -15,6 +21,11 @@ using UnityEngine.UI;
 public static class Program
 {
     const float FrameTime = 0.02f;
+    const float LookTime = 0.5f;
+    const float ButtonWait = 10f;
+
+    // the scene's own screens: the consent and the splash
+    static GameObject[] s_sceneScreens = new GameObject[0];
 
     static int Main(string[] args)
     {
@@ -25,30 +36,147 @@ public static class Program
         var lines = new BlockingCollection<string>();
         new Thread(() =>
         {
-            string line;
-            while ((line = Console.ReadLine()) != null) lines.Add(line);
+            string read;
+            while ((read = Console.ReadLine()) != null) lines.Add(read);
             lines.CompleteAdding();
         }) { IsBackground = true }.Start();
 
         Stopwatch clock = Stopwatch.StartNew();
-        for (int frame = 0; frame * FrameTime < seconds && !lines.IsCompleted; frame++)
+        string line = null, shown = "";
+        float busyUntil = 0f, releaseAt = -1f, waitUntil = 0f, nextLook = 0f;
+        for (int frame = 0; frame * FrameTime < seconds; frame++)
         {
-            string line;
-            while (lines.TryTake(out line)) Tap(line);
+            float now = frame * FrameTime;
+            if (releaseAt >= 0f && now >= releaseAt)
+            {
+                InputFeed.Release();
+                releaseAt = -1f;
+            }
+            if (now >= busyUntil && line == null && lines.TryTake(out line)) waitUntil = now + ButtonWait;
+            if (line != null && now >= busyUntil)
+            {
+                float hold = Touch(line);
+                if (hold >= 0f || now >= waitUntil)
+                {
+                    if (hold < 0f) Console.WriteLine("(no button " + line + " is shown)");
+                    if (hold > 0f) releaseAt = now + hold;
+                    busyUntil = now + Math.Max(hold, 0f) + LookTime;
+                    line = null;
+                }
+            }
+            else if (line == null && now >= busyUntil && lines.IsCompleted && seconds == float.MaxValue) break;
+
             FrameLoop.Step(FrameTime);
+            if (now >= nextLook)
+            {
+                nextLook = now + LookTime;
+                string screens = Screens();
+                if (screens != shown) Console.Write("-- " + now.ToString("0.0", CultureInfo.InvariantCulture) + " s\n" + (shown = screens));
+            }
             int ahead = (int)((frame + 1) * FrameTime * 1000 - clock.ElapsedMilliseconds);
             if (ahead > 0) Thread.Sleep(ahead);
         }
         return 0;
     }
 
-    static void Tap(string line)
+    // plays a line; the seconds it holds the touch, or -1 while the button it names is not shown
+    static float Touch(string line)
     {
         string[] parts = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-        if (parts.Length >= 2)
-            InputFeed.Tap(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture));
-        else
+        float x, y;
+        if (parts.Length == 0)
             InputFeed.Tap(Screen.width / 2f, Screen.height / 2f);
+        else if (parts.Length == 2 && parts[0] == "hold" && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x))
+        {
+            InputFeed.Press(Screen.width / 2f, Screen.height / 2f);
+            return Math.Max(x, FrameTime);
+        }
+        else if (parts.Length == 2 && float.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+            && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+            InputFeed.Tap(x, y);
+        else if (line.Trim() == "back")
+            InputFeed.PressKey(KeyCode.Escape);
+        else
+        {
+            GameObject button = FindButton(line.Trim());
+            if (button == null) return -1f;
+            Vector2 centre = ScreenCentre(button);
+            InputFeed.Tap(centre.x, centre.y);
+        }
+        return 0f;
+    }
+
+    // the active screens: the scene's own, then those UIManager holds (popups last)
+    static List<GameObject> ActiveScreens()
+    {
+        var screens = new List<GameObject>();
+        foreach (GameObject go in s_sceneScreens)
+            if (go != null && go.activeInHierarchy) screens.Add(go);
+        UIManager ui = UnityEngine.Object.FindObjectOfType<UIManager>();
+        if (ui != null)
+            foreach (Transform child in ui.transform)
+                if (child.gameObject.activeInHierarchy) screens.Add(child.gameObject);
+        return screens;
+    }
+
+    static string Screens()
+    {
+        var text = new StringBuilder();
+        foreach (GameObject screen in ActiveScreens())
+        {
+            text.Append(screen.name);
+            foreach (Text t in screen.GetComponentsInChildren<Text>())
+                if (t.IsActive() && t.text != "") text.Append(" \"").Append(t.text).Append('"');
+            foreach (GameObject button in Buttons(screen)) text.Append(" [").Append(button.name).Append(']');
+            text.AppendLine();
+        }
+        return text.ToString();
+    }
+
+    // what a tap clicks: active click handlers (buttons while interactable) with a place on the screen
+    static List<GameObject> Buttons(GameObject screen)
+    {
+        var buttons = new List<GameObject>();
+        foreach (MonoBehaviour b in screen.GetComponentsInChildren<MonoBehaviour>())
+        {
+            Selectable selectable = b as Selectable;
+            if (b is IPointerClickHandler && b.isActiveAndEnabled && (selectable == null || selectable.IsInteractable())
+                && Place(b.gameObject) != null && !buttons.Contains(b.gameObject))
+                buttons.Add(b.gameObject);
+        }
+        return buttons;
+    }
+
+    static GameObject FindButton(string name)
+    {
+        List<GameObject> screens = ActiveScreens();
+        for (int i = screens.Count - 1; i >= 0; i--)
+            foreach (GameObject button in Buttons(screens[i]))
+                if (string.Equals(button.name, name, StringComparison.OrdinalIgnoreCase)) return button;
+        return null;
+    }
+
+    // the graphic a tap on the button hits: its own, else the first one under it
+    static Graphic Place(GameObject button)
+    {
+        Graphic own = button.GetComponent<Graphic>();
+        if (own != null && own.transform is RectTransform) return own;
+        foreach (Graphic g in button.GetComponentsInChildren<Graphic>())
+            if (g.raycastTarget && g.IsActive() && g.transform is RectTransform) return g;
+        return null;
+    }
+
+    // the middle of the button's box on the screen, through its canvas's camera when it has one
+    static Vector2 ScreenCentre(GameObject button)
+    {
+        Graphic g = Place(button);
+        Vector3[] corners = new Vector3[4];
+        ((RectTransform)g.transform).GetWorldCorners(corners);
+        Canvas canvas = g.GetComponentInParent<Canvas>();
+        Camera cam = canvas != null ? canvas.worldCamera : null;
+        Vector3 a = cam != null ? cam.WorldToScreenPoint(corners[0]) : corners[0];
+        Vector3 b = cam != null ? cam.WorldToScreenPoint(corners[2]) : corners[2];
+        return new Vector2((a.x + b.x) / 2f, (a.y + b.y) / 2f);
     }
 
     // What the first scene holds. Objects whose scripts read their inspector data on Awake are
@@ -103,6 +231,7 @@ public static class Program
         GameObject copyright = new GameObject("UICopyright");
         copyright.SetActive(false);
         copyright.AddComponent<UICopyright>();
+        s_sceneScreens = new[] { privacy, copyright };
 
         global::Main boot = new GameObject("Main").AddComponent<global::Main>();
         boot.m_privacy = privacy;
