@@ -80,7 +80,7 @@ public static class Program
     }
 
     // plays a line; the seconds it holds the touch, or -1 while the button it names is not shown
-    static float Touch(string line)
+    public static float Touch(string line)
     {
         string[] parts = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
         float x, y;
@@ -183,21 +183,7 @@ public static class Program
     // built inactive, filled in, then switched on, as a scene loads them.
     public static void BuildScene()
     {
-        GameObject camera = new GameObject("GameCamera");
-        camera.SetActive(false);
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>().orthographic = true;
-        camera.AddComponent<AudioListener>();
-        camera.AddComponent<AudioSource>();
-        camera.AddComponent<CameraFollow>();
-        camera.AddComponent<CameraZoom>();
-        camera.AddComponent<CameraMove>();
-        camera.AddComponent<NoiseEffect>();
-        GameCamera gameCamera = camera.AddComponent<GameCamera>();
-        gameCamera.m_screenCam = Child(camera, "ScreenCam").AddComponent<Camera>();
-        gameCamera.m_blackBG = Child(camera, "BlackBG");
-        camera.SetActive(true);
-
+        BuildCamera();
         new GameObject("EventSystem").AddComponent<EventSystem>();
         new GameObject("TutorialChecker").AddComponent<TutorialChecker>();
 
@@ -236,6 +222,26 @@ public static class Program
         global::Main boot = new GameObject("Main").AddComponent<global::Main>();
         boot.m_privacy = privacy;
         boot.m_copyright = copyright;
+    }
+
+    // the main camera with its components
+    public static GameCamera BuildCamera()
+    {
+        GameObject camera = new GameObject("GameCamera");
+        camera.SetActive(false);
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>().orthographic = true;
+        camera.AddComponent<AudioListener>();
+        camera.AddComponent<AudioSource>();
+        camera.AddComponent<CameraFollow>();
+        camera.AddComponent<CameraZoom>();
+        camera.AddComponent<CameraMove>();
+        camera.AddComponent<NoiseEffect>();
+        GameCamera gameCamera = camera.AddComponent<GameCamera>();
+        gameCamera.m_screenCam = Child(camera, "ScreenCam").AddComponent<Camera>();
+        gameCamera.m_blackBG = Child(camera, "BlackBG");
+        camera.SetActive(true);
+        return gameCamera;
     }
 
     static GameObject Child(GameObject parent, string name)

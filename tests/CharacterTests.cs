@@ -493,7 +493,6 @@ public class CharacterTests
     public void TurbitsFirstSkillLaunchTeachesTheSkill()
     {
         Start();
-        Resources.Provide("UIScientistBottomMessageBlackBG", TestWorld.Child("UIScientistBottomMessageBlackBG", TestWorld.PrefabParent()).AddComponent<UIScientistBottomMessage>().gameObject);
         CharacterBase character = BuildCharacter(106);
         character.gameObject.AddComponent<SkillShell>();
         character.gameObject.AddComponent<TutorialTeachSkill>();

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -195,25 +196,6 @@ public class MetaTests
         }
     }
 
-    static UIReviveScreen ReviveScreenPrefab()
-    {
-        GameObject go = new GameObject("UIReviveScreen");
-        go.transform.SetParent(TestWorld.PrefabParent());
-        go.AddComponent<AudioSource>();
-        UIReviveScreen screen = go.AddComponent<UIReviveScreen>();
-        TestWorld.SetField(screen, "TextCountdown", BuildText("Countdown", go.transform));
-        TestWorld.SetField(screen, "m_textReviveCoin", BuildText("ReviveCoin", go.transform));
-        TestWorld.SetField(screen, "m_textReviveTip", BuildText("ReviveTip", go.transform));
-        screen.coinBanner = new GameObject("CoinBanner");
-        screen.coinBanner.transform.SetParent(go.transform);
-        screen.adBanner = new GameObject("AdBanner");
-        screen.adBanner.transform.SetParent(go.transform);
-        screen.adBanner.AddComponent<Button>();
-        screen.tipBanner = new GameObject("TipBanner");
-        screen.tipBanner.transform.SetParent(go.transform);
-        return screen;
-    }
-
     [Fact]
     public void RewardVideoOnTheReviveScreenRevivesTheCharacter()
     {
@@ -225,11 +207,6 @@ public class MetaTests
         CharacterManager characters = Singleton<CharacterManager>.Instance();
         CharacterBase prefab = TestWorld.BuildCharacter(101, TestWorld.PrefabParent());
         Resources.Provide(characters.GetCharacterResourcePathPrefix() + characters.GetCharacterInfo(101).m_prefabName, prefab.gameObject);
-        GameObject info = new GameObject("UIInfo");
-        info.transform.SetParent(TestWorld.PrefabParent());
-        info.AddComponent<UIInfo>();
-        Resources.Provide("UIInfo", info);
-        Resources.Provide("UIReviveScreen", ReviveScreenPrefab().gameObject);
 
         // the run: the character died in the active room, the next room is loaded ahead of it
         Room tail = new GameObject("TailRoom").AddComponent<Room>();
@@ -252,7 +229,8 @@ public class MetaTests
         FrameLoop.Step();
         Assert.True(screenObject.GetComponent<UIReviveScreen>().adBanner.activeSelf);
 
-        screenObject.GetComponent<UIReviveScreen>().WatchAD();
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+        Assert.Equal(0f, Program.Touch("BtnWatchAD"));
         FrameLoop.Run(0.2f);
 
         Assert.True(gc.revivedUseCoinOrAD);

@@ -12,35 +12,9 @@ public class StartTests
         return SingletonBehaviour<UIManager>.Instance().FindUI("UIComic");
     }
 
-    static GameObject Button(string name, GameObject screen)
-    {
-        GameObject button = TestWorld.Child(name, screen.transform);
-        button.AddComponent<Button>();
-        return button;
-    }
-
-    // the prefabs of the main room, its screens, the loading screen and the characters it can show
+    // the main room and the characters it can show
     static void ProvideMainRoomPrefabs()
     {
-        GameObject loading = TestWorld.Child("UILoading", TestWorld.PrefabParent());
-        TestWorld.SetField(loading.AddComponent<UILoading>(), "m_loadingText", TestWorld.Child("Text", loading.transform).AddComponent<Text>());
-        // Begin loads it from UI/, the loading subject by its name
-        Resources.Provide("UI/UILoading", loading);
-        Resources.Provide("UILoading", loading);
-
-        GameObject main = TestWorld.Child("UIMain", TestWorld.PrefabParent());
-        UIMain uiMain = main.AddComponent<UIMain>();
-        uiMain.m_gamePlayButton = Button("BtnPlay", main);
-        uiMain.m_randomCharButton = Button("BtnRandomChar", main);
-        uiMain.m_roomGalleryButton = Button("BtnRoomGallery", main);
-        uiMain.m_selectRoomButton = Button("BtnSelectRoom", main);
-        uiMain.m_characterGachaButton = Button("BtnGacha", main);
-        TestWorld.SetField(uiMain, "m_textCoin", TestWorld.Child("Coin", main.transform).AddComponent<Text>());
-        Resources.Provide("UIMain", main);
-        GameObject info = TestWorld.Child("UIInfo", TestWorld.PrefabParent());
-        info.AddComponent<UIInfo>();
-        Resources.Provide("UIInfo", info);
-
         GameObject room = TestWorld.Child("MainRoom", TestWorld.PrefabParent());
         MainRoom mainRoom = room.AddComponent<MainRoom>();
         mainRoom.m_charsScroll = TestWorld.Child("CharsScroll", room.transform).AddComponent<CharsScroll>();
@@ -57,24 +31,33 @@ public class StartTests
     }
 
     [Fact]
-    public void AFirstStartShowsTheConsentAndAcceptingItBeginsTheGame()
+    public void AFirstStartGoesFromTheConsentThroughTheComicToTheMainScreen()
     {
         TestWorld.Fresh();
         Program.BuildScene();
-        FrameLoop.Run(3f);
-
-        Assert.NotNull(Object.FindObjectOfType<Privacy>());
-        Assert.Null(Object.FindObjectOfType<UICopyright>());
+        FrameLoop.Run(1f);
         Assert.Null(Comic());
 
-        InputFeed.Tap(Screen.width / 2f, Screen.height / 2f);
-        FrameLoop.Step();
-        FrameLoop.Step();
-
+        Assert.Equal(0f, Program.Touch("BtnAccept"));
+        FrameLoop.Run(0.1f);
         Assert.Equal(1, PlayerPrefs.GetInt("PrivacyPolicyAccept", 0));
         Assert.Null(Object.FindObjectOfType<Privacy>());
-        // the tutorial's comic comes first
-        Assert.NotNull(Comic());
+        // the tutorial's comic comes first; a tap turns each page, the last one ends it
+        foreach (string page in new[] { "Page1", "Page2", "Page3" })
+        {
+            Assert.NotNull(Comic());
+            Assert.Equal(0f, Program.Touch(page));
+            FrameLoop.Run(0.1f);
+        }
+        Assert.Null(Comic());
+        Assert.True(SingletonBehaviour<TutorialManager>.Instance().IsTutorialFinished(TutorialManager.eEventSequence.COMIC_STRIP));
+
+        FrameLoop.Run(3f);
+        UIMain main = SingletonBehaviour<UIManager>.Instance().MainUI();
+        Assert.NotNull(main);
+        // the main screen's buttons wait, hidden, for the scientist's introduction
+        Assert.False(main.m_gamePlayButton.activeSelf);
+        Assert.Equal(-1f, Program.Touch("BtnPlay"));
     }
 
     [Fact]

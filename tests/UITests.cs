@@ -1,35 +1,36 @@
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// The screens on the stand-in's frame loop: each test builds the screen object and the children its
-// fields bind, as its prefab would, hands it to Resources and lets UIManager load it; buttons are
-// wired to the screen's handlers as the prefab wires them.
+// The screens on the stand-in's frame loop, loaded by UIManager from their prefabs; a button is tapped
+// by its name as the start taps it, through the event system.
 public class UITests
 {
-    // the loading screen that room loading reports its progress on
-    static void ProvideLoadingScreen()
+    static GameObject Load(string path)
     {
-        GameObject prefab = TestWorld.Child("UILoading", TestWorld.PrefabParent());
-        UILoading loading = prefab.AddComponent<UILoading>();
-        TestWorld.SetField(loading, "m_loadingText", TestWorld.Child("Text", prefab.transform).AddComponent<Text>());
-        Resources.Provide("UILoading", prefab);
+        return SingletonBehaviour<UIManager>.Instance().LoadUI(path);
     }
 
-    // the main screen with its play button
-    static UIMain LoadMainScreen()
+    // taps a shown button through the scene's event system
+    static void Tap(string button)
     {
-        GameObject prefab = TestWorld.Child("UIMain", TestWorld.PrefabParent());
-        UIMain main = prefab.AddComponent<UIMain>();
-        main.m_gamePlayButton = TestWorld.Child("BtnPlay", prefab.transform);
-        main.m_gamePlayButton.AddComponent<Button>();
-        Resources.Provide("UIMain", prefab);
+        if (EventSystem.current == null) new GameObject("EventSystem").AddComponent<EventSystem>();
+        Assert.Equal(0f, Program.Touch(button));
+        FrameLoop.Step();
+        FrameLoop.Step();
+    }
 
-        UIMain screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIMain").GetComponent<UIMain>();
-        screen.m_gamePlayButton.GetComponent<Button>().onClick.AddListener(screen.ClickBtnPlay);
-        return screen;
+    static GameController MainRoomWith(CharacterBase character)
+    {
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        gc.SetCharacter(character);
+        gc.SetGameState(GameController.eGameState.INIT);
+        Load("UIMain");
+        FrameLoop.Step();
+        return gc;
     }
 
     [Fact]
@@ -37,14 +38,9 @@ public class UITests
     {
         TestWorld.Fresh();
         CharacterBase character = TestWorld.BuildCharacter(101);
-        GameController gc = SingletonBehaviour<GameController>.Instance();
-        gc.SetCharacter(character);
-        gc.SetGameState(GameController.eGameState.INIT);
-        UIMain main = LoadMainScreen();
-        FrameLoop.Step();
+        GameController gc = MainRoomWith(character);
 
-        main.m_gamePlayButton.GetComponent<Button>().onClick.Invoke();
-        FrameLoop.Step();
+        Tap("BtnPlay");
 
         Assert.Equal(GameController.eGameState.PLAYING, gc.GetGameState());
         Assert.True(character.GetComponent<Rigidbody2D>().velocity.x > 0f);
@@ -56,16 +52,10 @@ public class UITests
     public void PlayButtonDoesNotStartWithARestingCharacter()
     {
         TestWorld.Fresh();
-        CharacterBase character = TestWorld.BuildCharacter(101);
         Singleton<CharacterManager>.Instance().ColdDown(101);
-        GameController gc = SingletonBehaviour<GameController>.Instance();
-        gc.SetCharacter(character);
-        gc.SetGameState(GameController.eGameState.INIT);
-        UIMain main = LoadMainScreen();
-        FrameLoop.Step();
+        GameController gc = MainRoomWith(TestWorld.BuildCharacter(101));
 
-        main.m_gamePlayButton.GetComponent<Button>().onClick.Invoke();
-        FrameLoop.Step();
+        Tap("BtnPlay");
 
         Assert.Equal(GameController.eGameState.INIT, gc.GetGameState());
         Assert.NotNull(SingletonBehaviour<UIManager>.Instance().FindUI("UIMain"));
@@ -78,14 +68,7 @@ public class UITests
         Singleton<UserData>.Instance().Init();
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.Init();
-
-        GameObject prefab = TestWorld.Child("UIInfo", TestWorld.PrefabParent());
-        UIInfo info = prefab.AddComponent<UIInfo>();
-        TestWorld.SetField(info, "m_textScore", TestWorld.Child("Score", prefab.transform).AddComponent<Text>());
-        TestWorld.SetField(info, "m_textCoin", TestWorld.Child("Coin", prefab.transform).AddComponent<Text>());
-        TestWorld.SetField(info, "m_textCoinInGame", TestWorld.Child("CoinInGame", prefab.transform).AddComponent<Text>());
-        Resources.Provide("UIInfo", prefab);
-        UIInfo hud = SingletonBehaviour<UIManager>.Instance().LoadUI("UIInfo").GetComponent<UIInfo>();
+        UIInfo hud = Load("UIInfo").GetComponent<UIInfo>();
         FrameLoop.Step();
         int wallet = Helper.GetCoin();
 
@@ -97,6 +80,27 @@ public class UITests
         Assert.Equal("57", TestWorld.GetField<Text>(hud, "m_textScore").text);
         Assert.Equal("3", TestWorld.GetField<Text>(hud, "m_textCoinInGame").text);
         Assert.Equal(Helper.GetCoinToShow(wallet + 3), TestWorld.GetField<Text>(hud, "m_textCoin").text);
+    }
+
+    [Fact]
+    public void PauseButtonShowsThePauseScreenWhoseResumeButtonGoesOn()
+    {
+        TestWorld.Fresh();
+        // the pause screen is a canvas of the main camera, placed where the camera looks
+        Program.BuildCamera().transform.position = new Vector3(300f, 20f, -10f);
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        gc.SetGameState(GameController.eGameState.PLAYING);
+        Load("UIInfo");
+        FrameLoop.Step();
+
+        Tap("BtnPause");
+        Assert.Equal(GameController.eGameState.PAUSE, gc.GetGameState());
+        Assert.Equal(0f, Time.timeScale);
+
+        Tap("BtnResume");
+        Assert.Equal(GameController.eGameState.PLAYING, gc.GetGameState());
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Null(SingletonBehaviour<UIManager>.Instance().FindUI("UIPauseScreen"));
     }
 
     [Fact]
@@ -112,15 +116,7 @@ public class UITests
         Helper.ResetCoinsInGame();
         gc.AddScores(150);
         Helper.AddGold(3);
-
-        GameObject prefab = TestWorld.Child("UIGameOver", TestWorld.PrefabParent());
-        UIGameOver gameOver = prefab.AddComponent<UIGameOver>();
-        TestWorld.SetField(gameOver, "m_textScore", TestWorld.Child("Score", prefab.transform).AddComponent<Text>());
-        TestWorld.SetField(gameOver, "m_textCoin", TestWorld.Child("Coin", prefab.transform).AddComponent<Text>());
-        TestWorld.SetField(gameOver, "m_textBestScore", TestWorld.Child("Best", prefab.transform).AddComponent<Text>());
-        Resources.Provide("UIGameOver", prefab);
-        ProvideLoadingScreen();
-        GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGameOver");
+        GameObject screen = Load("UIGameOver");
         FrameLoop.Step();
 
         UIGameOver shown = screen.GetComponent<UIGameOver>();
@@ -131,7 +127,7 @@ public class UITests
         Assert.Equal(150f, PlayerPrefsX.GetFloat("HistoryScore", 0));
         Assert.Equal(150, PlayerPrefsX.GetInt("BestScore", 0));
 
-        shown.ClickBtnPlayAgain();
+        Tap("BtnPlayAgain");
         FrameLoop.Run(1f);
 
         Assert.True(screen == null);
@@ -149,11 +145,7 @@ public class UITests
         gc.Init();
         PlayerPrefsX.SetFloat("HistoryScore", next.m_unlockScore - 10);
         gc.AddScores(10);
-
-        GameObject prefab = TestWorld.Child("UIGameOver", TestWorld.PrefabParent());
-        prefab.AddComponent<UIGameOver>();
-        Resources.Provide("UIGameOver", prefab);
-        SingletonBehaviour<UIManager>.Instance().LoadUI("UIGameOver");
+        Load("UIGameOver");
         FrameLoop.Step();
 
         Assert.True(rooms.IsUnlocked(next.m_index));
@@ -170,22 +162,12 @@ public class UITests
         gc.Init();
         PlayerPrefsX.SetFloat("HistoryScore", next.m_unlockScore - 40);
         gc.AddScores(100);
-
-        GameObject prefab = TestWorld.Child("UIGameOver", TestWorld.PrefabParent());
-        GameObject panel = TestWorld.Child("ScoreToUnlockRoom", prefab.transform);
-        ScoreToUnlockRoom toUnlock = panel.AddComponent<ScoreToUnlockRoom>();
-        TestWorld.SetField(toUnlock, "m_scoreBar", TestWorld.Child("Bar", panel.transform).AddComponent<ProgressBar>());
-        TestWorld.SetField(toUnlock, "m_scoreFrom", TestWorld.Child("From", panel.transform).transform);
-        TestWorld.SetField(toUnlock, "m_scoreEffectPrefab", TestWorld.Child("ScoreEffect", TestWorld.PrefabParent()).AddComponent<UIGameOverScoreEffect>());
-        TestWorld.SetField(toUnlock, "m_newRoomBanner", TestWorld.Child("NewRoom", panel.transform));
-        TestWorld.SetField(TestWorld.Child("Banner", panel.transform).AddComponent<AnimEventScoreBanner>(), "ScriptScore", toUnlock);
-        TestWorld.SetField(prefab.AddComponent<UIGameOver>(), "m_scoreToUnlockRoom", toUnlock);
-        Resources.Provide("UIGameOver", prefab);
-        GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGameOver");
+        GameObject screen = Load("UIGameOver");
         FrameLoop.Step();
         ScoreToUnlockRoom shown = screen.GetComponentInChildren<ScoreToUnlockRoom>();
         ProgressBar bar = TestWorld.GetField<ProgressBar>(shown, "m_scoreBar");
 
+        // the banner's animation ends
         screen.GetComponentInChildren<AnimEventScoreBanner>().AnimScoreBannerDone(null);
         FrameLoop.Step();
         Assert.NotEmpty(shown.GetComponentsInChildren<UIGameOverScoreEffect>());
@@ -198,26 +180,29 @@ public class UITests
     }
 
     [Fact]
-    public void TutorialGameOverOpensTheFreeGiftFromAnUnlockedCharacter()
+    public void TutorialGameOverOpensTheFreeGiftWhichPaysAndFreesPlayAgain()
     {
         TestWorld.Fresh();
+        Singleton<UserData>.Instance().Init();
         SingletonBehaviour<GameController>.Instance().Init();
         TutorialManager.SetTutorial(TutorialManager.eEventSequence.SELECT_CHARACTER, true);
-
-        GameObject prize = TestWorld.Child("UIPrizeScreen", TestWorld.PrefabParent());
-        TestWorld.SetField(prize.AddComponent<UIPrizeScreen>(), "m_characterName", TestWorld.Child("Name", prize.transform).AddComponent<Text>());
-        Resources.Provide("UIPrizeScreen", prize);
-        GameObject prefab = TestWorld.Child("UIGameOver", TestWorld.PrefabParent());
-        TestWorld.SetField(prefab.AddComponent<UIGameOver>(), "m_btnPlayAgain", TestWorld.Child("BtnPlayAgain", prefab.transform).AddComponent<Button>());
-        Resources.Provide("UIGameOver", prefab);
-        UIGameOver gameOver = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGameOver").GetComponent<UIGameOver>();
+        UIGameOver gameOver = Load("UIGameOver").GetComponent<UIGameOver>();
         FrameLoop.Step();
 
-        UIPrizeScreen shown = SingletonBehaviour<UIManager>.Instance().LoadUI("UIPrizeScreen").GetComponent<UIPrizeScreen>();
+        UIPrizeScreen shown = SingletonBehaviour<UIManager>.Instance().FindUI("UIPrizeScreen").GetComponent<UIPrizeScreen>();
         CharacterManager characters = Singleton<CharacterManager>.Instance();
         string name = TestWorld.GetField<Text>(shown, "m_characterName").text;
         Assert.Contains(characters.GetUnlockedIndexes(), id => characters.GetCharacterInfo(id).m_name == name);
-        Assert.False(TestWorld.GetField<Button>(gameOver, "m_btnPlayAgain").interactable);
+        Assert.Equal(-1f, Program.Touch("BtnPlayAgain"));
+
+        // the first gift holds a thousand coins; its play button asks for the reminder, whose answer closes it
+        int coins = Helper.GetCoin();
+        Tap("BtnOpenGift");
+        Assert.Equal(coins + 1000, Helper.GetCoin());
+        Tap("BtnPlay");
+        Tap("BtnConfirm");
+        Assert.True(shown == null);
+        Assert.True(TestWorld.GetField<Button>(gameOver, "m_btnPlayAgain").interactable);
     }
 
     static UIGacha LoadGoldGacha()

@@ -121,6 +121,7 @@ public static class UIPrefabs
         root.AddComponent<AudioSource>();
         UIReviveScreen revive = root.AddComponent<UIReviveScreen>();
         Prefab.Set(revive, "TextCountdown", Prefab.Text(root, "Countdown"));
+        Prefab.Set(revive, "m_countdownSound", Clip("Countdown"));
         revive.coinBanner = Prefab.Button(root, "BtnPayCoin", Middle, 560f, 420f, 150f, revive.ClickBtnPayCoinInRevive).gameObject;
         Prefab.Set(revive, "m_textReviveCoin", Prefab.Text(revive.coinBanner, "ReviveCoin"));
         revive.adBanner = Prefab.Button(root, "BtnWatchAD", Middle, 760f, 420f, 150f, revive.WatchAD).gameObject;
@@ -149,6 +150,7 @@ public static class UIPrefabs
         // the bar of the score toward the next room, filled after the banner's animation
         GameObject panel = Prefab.Child(root, "ScoreToUnlockRoom");
         ScoreToUnlockRoom toUnlock = panel.AddComponent<ScoreToUnlockRoom>();
+        Prefab.Set(gameOver, "m_scoreToUnlockRoom", toUnlock);
         Prefab.Set(toUnlock, "m_scoreBar", Bar(panel, "ScoreBar"));
         Prefab.Set(toUnlock, "m_textScoreToUnlock", Prefab.Text(panel, "ScoreToUnlock"));
         GameObject newRoom = Prefab.Child(panel, "NewRoom");
@@ -183,6 +185,7 @@ public static class UIPrefabs
         Prefab.Set(prize, "m_giftVfx", Prefab.Child<ParticleSystem>(root, "GiftVfx"));
         Prefab.Set(prize, "m_robot", Prefab.Child<SkeletonAnimation>(root, "Robot"));
         Prefab.Set(prize, "m_bgmPlayer", root.AddComponent<AudioSource>());
+        Prefab.Set(prize, "m_soundCakeSplosion", Clip("CakeSplosion"));
         GameObject pop = Prefab.Child(root, "ResultPop");
         Prefab.Button(pop, "BtnConfirm", 220f, 640f, 240f, 140f, prize.ClickBtnConfirmInPrizeScreen);
         Prefab.Button(pop, "BtnCancel", 500f, 640f, 240f, 140f, prize.ClickBtnCancelInPrizeScreen);
@@ -207,12 +210,14 @@ public static class UIPrefabs
         Prefab.Set(topBar, "m_bar", bar);
         Prefab.Set(topBar, "m_textMission", Prefab.Text(bar, "Mission"));
         Prefab.Set(topBar, "m_textReward", Prefab.Text(bar, "Reward"));
+        Prefab.Set(topBar, "m_soundComplete", Clip("MissionComplete"));
         Resources.Provide("Missions/CompleteMidGameScreen", midGame);
 
         GameObject complete = WorldScreen("CompleteScreen");
         UIMissionRewardsScreen rewards = complete.AddComponent<UIMissionRewardsScreen>();
         Prefab.Set(rewards, "m_textMission", Prefab.Text(complete, "Mission"));
         Prefab.Set(rewards, "m_textReward", Prefab.Text(complete, "Reward"));
+        Prefab.Set(rewards, "m_soundReward", Clip("MissionReward"));
         Prefab.Button(complete, "BtnClaim", Middle, 400f, 300f, 150f, rewards.ClickBtnClaim);
         Resources.Provide("Missions/CompleteScreen", ToCameraSize(complete));
 
@@ -239,6 +244,7 @@ public static class UIPrefabs
         message.m_textKeySetting = KeyText(scientist, "Text");
         Prefab.Set(message, "m_text", message.m_textKeySetting.GetComponent<Text>());
         Prefab.Set(message, "m_scientist", Prefab.Child<SkeletonAnimation>(scientist, "Scientist"));
+        Prefab.Set(message, "m_scientistSounds", new[] { Clip("ScientistTalk") });
         Resources.Provide(EUIResource.UIScientistBottomMessageBlackBG.ToString(), scientist);
 
         GameObject bubble = Prefab.Root("UISpeechBubble");
@@ -254,6 +260,14 @@ public static class UIPrefabs
         Prefab.Set(teachInRoom, "m_additionalText", Prefab.Text(teach, "AdditionalText"));
         Prefab.Set(teachInRoom, "m_OKButton", Prefab.Button(teach, "BtnOK", Middle, 240f, 240f, 140f, teachInRoom.OnClickOK));
         Resources.Provide("UITeachInRoom", teach);
+    }
+
+    // a sound: a blank placeholder
+    static AudioClip Clip(string name)
+    {
+        AudioClip clip = new AudioClip();
+        clip.name = name;
+        return clip;
     }
 
     static GameObject Hidden(GameObject parent, string name)
