@@ -205,6 +205,31 @@ public class UITests
         Assert.True(TestWorld.GetField<Button>(gameOver, "m_btnPlayAgain").interactable);
     }
 
+    [Fact]
+    public void MissionRewardsAreClaimedAtTheRunsEndBeforeTheGameOver()
+    {
+        TestWorld.Fresh();
+        Program.BuildCamera();
+        Singleton<UserData>.Instance().Init();
+        // a coin mission, 3 for 150 gold, completed in the run
+        PlayerPrefsX.SetBool("Mission_Active", true);
+        PlayerPrefsX.SetString("Mission_Stage", "4,3,150,3,1");
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        gc.Init();
+        gc.SetCharacter(TestWorld.BuildCharacter(101));
+        gc.SetGameState(GameController.eGameState.GAMEOVER);
+        FrameLoop.Step();
+        UIManager ui = SingletonBehaviour<UIManager>.Instance();
+        Assert.Null(ui.GameOver());
+        int coins = Helper.GetCoin();
+
+        Tap("BtnClaim");
+
+        Assert.Equal(coins + 150, Helper.GetCoin());
+        Assert.Null(ui.FindUI("CompleteScreen"));
+        Assert.NotNull(ui.GameOver());
+    }
+
     static UIGacha LoadGoldGacha()
     {
         // the pools, read at boot as Main reads them
