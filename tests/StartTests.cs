@@ -12,7 +12,7 @@ public class StartTests
         return SingletonBehaviour<UIManager>.Instance().FindUI("UIComic");
     }
 
-    // the main room and the characters it can show
+    // the main room
     static void ProvideMainRoomPrefabs()
     {
         GameObject room = TestWorld.Child("MainRoom", TestWorld.PrefabParent());
@@ -21,13 +21,6 @@ public class StartTests
         mainRoom.m_charsScroll.m_charStage = TestWorld.Child("CharStage", mainRoom.m_charsScroll.transform).AddComponent<CharStage>();
         mainRoom.RoomGallery = TestWorld.Child("RoomGallery", room.transform).AddComponent<RoomGallery>();
         Resources.Provide("Rooms/MainRoom", room);
-
-        CharacterManager characters = Singleton<CharacterManager>.Instance();
-        foreach (CharacterManager.CharacterInfo character in characters.GetUnlockCharacterList())
-        {
-            GameObject go = TestWorld.BuildCharacter(character.m_index, TestWorld.PrefabParent()).gameObject;
-            Resources.Provide(characters.GetCharacterResourcePathPrefix() + character.m_prefabName, go);
-        }
     }
 
     [Fact]

@@ -37,7 +37,7 @@ public class UITests
     public void PlayButtonStartsTheRun()
     {
         TestWorld.Fresh();
-        CharacterBase character = TestWorld.BuildCharacter(101);
+        CharacterBase character = TestWorld.Character(101);
         GameController gc = MainRoomWith(character);
 
         Tap("BtnPlay");
@@ -53,7 +53,7 @@ public class UITests
     {
         TestWorld.Fresh();
         Singleton<CharacterManager>.Instance().ColdDown(101);
-        GameController gc = MainRoomWith(TestWorld.BuildCharacter(101));
+        GameController gc = MainRoomWith(TestWorld.Character(101));
 
         Tap("BtnPlay");
 
@@ -216,7 +216,7 @@ public class UITests
         PlayerPrefsX.SetString("Mission_Stage", "4,3,150,3,1");
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.Init();
-        gc.SetCharacter(TestWorld.BuildCharacter(101));
+        gc.SetCharacter(TestWorld.Character(101));
         gc.SetGameState(GameController.eGameState.GAMEOVER);
         FrameLoop.Step();
         UIManager ui = SingletonBehaviour<UIManager>.Instance();
@@ -302,11 +302,6 @@ public class UITests
         GameObject head = TestWorld.Child("CharacterHead", TestWorld.PrefabParent());
         head.AddComponent<tk2dSprite>();
         Resources.Provide(UICharTube.CHAR_HEAD_SRC_PATH, head);
-        CharacterManager characters = Singleton<CharacterManager>.Instance();
-        foreach (CharacterManager.CharacterInfo info in characters.GetUnlockCharacterList())
-        {
-            Resources.Provide(characters.GetCharacterResourcePathPrefix() + info.m_prefabName, TestWorld.BuildCharacter(info.m_index, TestWorld.PrefabParent()).gameObject);
-        }
 
         MainRoom mainRoom = new GameObject("MainRoom").AddComponent<MainRoom>();
         TestWorld.SetField(SingletonBehaviour<RoomLoader>.Instance(), "m_mainRoom", mainRoom);
