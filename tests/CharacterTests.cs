@@ -57,7 +57,6 @@ public class CharacterTests
         TestWorld.SetField(curve.AddComponent<DifficultyCurve>(), "m_data", new[] { new DifficultyCurve.Data() });
         curve.SetActive(true);
         SingletonBehaviour<TutorialManager>.Instance().SetActive(false);
-        Resources.Provide("UIInfo", TestWorld.Child("UIInfo", TestWorld.PrefabParent()).AddComponent<UIInfo>().gameObject);
 
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.Init();
@@ -94,9 +93,6 @@ public class CharacterTests
         Resources.Provide("Rooms/KitchenRoom", TestWorld.Child("KitchenRoom", prefabs).AddComponent<KitchenRoom>().gameObject);
         Resources.Provide("Rooms/TransformRoom", TestWorld.BuildTransformRoom(prefabs).gameObject);
         Resources.Provide("Rooms/MainRoom", TestWorld.Child("MainRoom", prefabs).AddComponent<MainRoom>().gameObject);
-        UILoading loading = TestWorld.Child("UILoading", prefabs).AddComponent<UILoading>();
-        TestWorld.SetField(loading, "m_loadingText", TestWorld.Child("Text", loading.transform).AddComponent<UnityEngine.UI.Text>());
-        Resources.Provide("UILoading", loading.gameObject);
 
         RoomLoader loader = SingletonBehaviour<RoomLoader>.Instance();
         loader.Init();

@@ -118,8 +118,6 @@ public class CoreTests
     public void LoadUIKeepsOneScreenByNameAndDestroyUIRemovesIt()
     {
         Start();
-        Resources.Provide("UI/UILoading", new GameObject("UILoadingPrefab"));
-
         GameObject loading = SingletonBehaviour<UIManager>.Instance().LoadUI("UI/UILoading");
 
         Assert.NotNull(loading);
@@ -138,10 +136,6 @@ public class CoreTests
     public void PopupMadeByNameIsRemovedByTheTutorialThatFinishes()
     {
         Start();
-        GameObject prefab = new GameObject("SpeechBubblePrefab");
-        prefab.AddComponent<UISpeechBubble>();
-        Resources.Provide(EUIResource.UISpeechBubble.ToString(), prefab);
-
         UISpeechBubble bubble = SingletonBehaviour<UIManager>.Instance().CreateUIPopup<UISpeechBubble>("UISpeechBubble");
         Assert.NotNull(bubble);
         Assert.Same(SingletonBehaviour<UIManager>.Instance().transform, bubble.transform.parent);

@@ -35,9 +35,6 @@ public class RoomTests
         Resources.Provide("Rooms/TransformRoom", TestWorld.BuildTransformRoom(prefabs).gameObject);
         Resources.Provide("Rooms/MainRoom", TestWorld.Child("MainRoom", prefabs).AddComponent<MainRoom>().gameObject);
         Resources.Provide("SceneObjects/RoomInfoBanner", TestWorld.Child("RoomInfoBanner", prefabs).AddComponent<RoomInfoBanner>().gameObject);
-        UILoading loading = TestWorld.Child("UILoading", prefabs).AddComponent<UILoading>();
-        TestWorld.SetField(loading, "m_loadingText", TestWorld.Child("Text", loading.transform).AddComponent<Text>());
-        Resources.Provide("UILoading", loading.gameObject);
 
         // the scene's difficulty curve: one step
         GameObject curve = new GameObject("DifficultyCurve");
@@ -57,7 +54,6 @@ public class RoomTests
     // the in-run HUD the room kinds show and hide the letter box of
     static void LoadInfoScreen()
     {
-        Resources.Provide("UIInfo", TestWorld.Child("UIInfo", TestWorld.PrefabParent()).AddComponent<UIInfo>().gameObject);
         SingletonBehaviour<UIManager>.Instance().LoadUI("UIInfo");
     }
 
