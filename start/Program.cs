@@ -43,10 +43,10 @@ public static class Program
 
         Stopwatch clock = Stopwatch.StartNew();
         string line = null, shown = "";
-        float busyUntil = 0f, releaseAt = -1f, waitUntil = 0f, nextLook = 0f;
+        float now = 0f, busyUntil = 0f, releaseAt = -1f, waitUntil = 0f, nextLook = 0f;
         for (int frame = 0; frame * FrameTime < seconds; frame++)
         {
-            float now = frame * FrameTime;
+            now = frame * FrameTime;
             if (releaseAt >= 0f && now >= releaseAt)
             {
                 InputFeed.Release();
@@ -70,13 +70,21 @@ public static class Program
             if (now >= nextLook)
             {
                 nextLook = now + LookTime;
-                string screens = Screens();
-                if (screens != shown) Console.Write("-- " + now.ToString("0.0", CultureInfo.InvariantCulture) + " s\n" + (shown = screens));
+                shown = Show(now, shown);
             }
             int ahead = (int)((frame + 1) * FrameTime * 1000 - clock.ElapsedMilliseconds);
             if (ahead > 0) Thread.Sleep(ahead);
         }
+        Show(now, shown);
         return 0;
+    }
+
+    // prints the screens when they show something else than what was shown
+    static string Show(float now, string shown)
+    {
+        string screens = Screens();
+        if (screens != shown) Console.Write("-- " + now.ToString("0.0", CultureInfo.InvariantCulture) + " s\n" + screens);
+        return screens;
     }
 
     // plays a line; the seconds it holds the touch, or -1 while the button it names is not shown
