@@ -2,10 +2,11 @@
 // holds and runs the frame loop. It stands in for the screen: when what the active screens show
 // changes (looked at twice a second) it prints each screen's name, its visible texts in quotes and
 // its buttons in brackets, and it prints what the game logs. It stands in for the touch screen: each
-// line of standard input is a touch, taken once the one before has played: "x y" taps that screen
-// point, an empty line the middle, a button's name taps that button (waiting for it to be shown),
-// "hold S" holds the middle for S seconds, "back" presses the back key. It stops after the seconds
-// given as its argument, or without one once its input has ended and been played.
+// line of standard input is a touch, played at a look once the touch before has played, so that
+// what it touched is printed in between: "x y" taps that screen point, an empty line the middle, a
+// button's name taps that button (waiting for it to be shown), "hold S" holds the middle for S
+// seconds, "back" presses the back key. It stops after the seconds given as its argument, or without
+// one once its input has ended and been played.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -52,26 +53,25 @@ public static class Program
                 InputFeed.Release();
                 releaseAt = -1f;
             }
-            if (now >= busyUntil && line == null && lines.TryTake(out line)) waitUntil = now + ButtonWait;
-            if (line != null && now >= busyUntil)
-            {
-                float hold = Touch(line);
-                if (hold >= 0f || now >= waitUntil)
-                {
-                    if (hold < 0f) Console.WriteLine("(no button " + line + " is shown)");
-                    if (hold > 0f) releaseAt = now + hold;
-                    busyUntil = now + Math.Max(hold, 0f) + LookTime;
-                    line = null;
-                }
-            }
-            else if (line == null && now >= busyUntil && lines.IsCompleted && seconds == float.MaxValue) break;
-
-            FrameLoop.Step(FrameTime);
+            // twice a second: the screens are printed when they changed, then the next line is played
             if (now >= nextLook)
             {
                 nextLook = now + LookTime;
                 shown = Show(now, shown);
+                if (now >= busyUntil && line == null && lines.TryTake(out line)) waitUntil = now + ButtonWait;
+                if (line != null && now >= busyUntil)
+                {
+                    float hold = Touch(line);
+                    if (hold >= 0f || now >= waitUntil)
+                    {
+                        if (hold < 0f) Console.WriteLine("(no button " + line + " is shown)");
+                        if (hold > 0f) releaseAt = busyUntil = now + hold;
+                        line = null;
+                    }
+                }
+                else if (line == null && now >= busyUntil && lines.IsCompleted && seconds == float.MaxValue) break;
             }
+            FrameLoop.Step(FrameTime);
             int ahead = (int)((frame + 1) * FrameTime * 1000 - clock.ElapsedMilliseconds);
             if (ahead > 0) Thread.Sleep(ahead);
         }

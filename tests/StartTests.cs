@@ -48,9 +48,16 @@ public class StartTests
         FrameLoop.Run(3f);
         UIMain main = SingletonBehaviour<UIManager>.Instance().MainUI();
         Assert.NotNull(main);
-        // the main screen's buttons wait, hidden, for the scientist's introduction
-        Assert.False(main.m_gamePlayButton.activeSelf);
+        // the main screen's buttons wait, hidden, for the scientist's introduction: a tap a message
         Assert.Equal(-1f, Program.Touch("BtnPlay"));
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.Equal(0f, Program.Touch("UIScientistBottomMessageBlackBG"));
+            FrameLoop.Run(0.1f);
+        }
+        Assert.True(TutorialManager.IsIntroduceScientist);
+        FrameLoop.Run(0.1f);
+        Assert.Equal(0f, Program.Touch("BtnPlay"));
     }
 
     [Fact]

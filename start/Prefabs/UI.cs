@@ -53,7 +53,9 @@ public static class UIPrefabs
     {
         GameObject root = Prefab.Root("UIMain");
         UIMain main = root.AddComponent<UIMain>();
-        main.m_gamePlayButton = Prefab.Button(root, "BtnPlay", Middle, 240f, 280f, 160f, main.ClickBtnPlay).gameObject;
+        Button play = Prefab.Button(root, "BtnPlay", Middle, 240f, 280f, 160f, main.ClickBtnPlay);
+        UnityEventTools.AddPersistentListener(play.onClick, play.gameObject.AddComponent<TutorialTapToStart>().FinishedTutorial);
+        main.m_gamePlayButton = play.gameObject;
         main.m_randomCharButton = Prefab.Button(root, "BtnRandomChar", 610f, 240f, 160f, 160f, main.ClickBtnRandomChar).gameObject;
         main.m_roomGalleryButton = Prefab.Button(root, "BtnRoomGallery", 110f, 240f, 160f, 160f, main.ClickBtnRoomGallery).gameObject;
         main.m_selectRoomButton = Prefab.Button(root, "BtnSelectRoom", 110f, 420f, 160f, 120f, main.ClickBtnSelectRoom).gameObject;
@@ -62,6 +64,13 @@ public static class UIPrefabs
         GameObject hud = Prefab.Child(root, "HUD");
         Prefab.Set(main, "m_hud", hud);
         Prefab.Set(main, "m_textCoin", Prefab.Text(hud, "Coin"));
+
+        // the tutorial's steps of the main screen: the scientist's introduction once the intro is
+        // over, and the choice of a character once a minion is made
+        TutorialIntroduceScientist introduce = root.AddComponent<TutorialIntroduceScientist>();
+        Prefab.Set(introduce, "m_delayTime", 0.5f);
+        Prefab.Set(introduce, "m_messagesKey", new[] { "TXT_TUTORIAL_INTRODUCE_SCIENTIST_1", "TXT_TUTORIAL_INTRODUCE_SCIENTIST_2" });
+        root.AddComponent<TutorialSelectCharacter>();
 
         // the tutorial's spot light, shown over a button when the tutorial asks
         SpotLightUIAnim spot = Prefab.Child<SpotLightUIAnim>(root, "SpotLight");
@@ -174,10 +183,15 @@ public static class UIPrefabs
     {
         GameObject root = Prefab.Root("UIPrizeScreen");
         UIPrizeScreen prize = root.AddComponent<UIPrizeScreen>();
+        // opening the gift ends the tutorial's free gift step
+        TutorialGettingFreeGift freeGift = root.AddComponent<TutorialGettingFreeGift>();
         Button open = Prefab.Button(root, "BtnOpenGift", Middle, 500f, 300f, 140f, prize.ClickBtnGetGift);
+        UnityEventTools.AddPersistentListener(open.onClick, freeGift.TutorialFinished);
         open.gameObject.AddComponent<Animator>();
         Prefab.Set(prize, "m_openBoxBtn", open);
-        Prefab.Set(prize, "m_openBoxBtn_cake", Prefab.Button(root, "BtnCake", Middle, 780f, 300f, 300f, prize.ClickCakeGetGift));
+        Button cake = Prefab.Button(root, "BtnCake", Middle, 780f, 300f, 300f, prize.ClickCakeGetGift);
+        UnityEventTools.AddPersistentListener(cake.onClick, freeGift.TutorialFinished);
+        Prefab.Set(prize, "m_openBoxBtn_cake", cake);
         Prefab.Set(prize, "m_playBtn", Prefab.Button(root, "BtnPlay", Middle, 300f, 300f, 140f, prize.ShowResult));
         Prefab.Set(prize, "m_coinNumber", Prefab.Text(root, "CoinNumber"));
         Prefab.Set(prize, "m_characterName", Prefab.Text(root, "CharacterName"));
