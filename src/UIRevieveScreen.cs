@@ -451,7 +451,7 @@ public class UITrialPurchaseScreen : MonoBehaviour
 
     public void OnClickBuy()
     {
-        CharacterManager.CharacterInfo charInfo = CharacterManager.Instance().GetCharacterInfo(-1);
+        CharacterManager.CharacterInfo charInfo = CharacterManager.Instance().GetCharacterInfo(Global.TRIAL_CHARID);
         PurchaseCharacter(charInfo.m_index);
 
         //tp点击购买

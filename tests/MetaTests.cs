@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -13,6 +14,16 @@ public class MetaTests
         TestWorld.Fresh();
         // as the boot does
         Singleton<UserData>.Instance().Init();
+        Singleton<GachaPoolManager>.Instance().Init();
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+    }
+
+    // a player's tap on the screen's button of that name, at its place
+    static void Tap(GameObject screen, string button)
+    {
+        Vector3 place = screen.GetComponentsInChildren<Button>().First(b => b.name == button).transform.position;
+        InputFeed.Tap(place.x, place.y);
+        FrameLoop.Run(0.06f);
     }
 
     static Text BuildText(string name, Transform parent)
@@ -162,7 +173,7 @@ public class MetaTests
     }
 
     [Fact]
-    public void CharacterPurchaseFailsUnpaidAndLeavesItLocked()
+    public void TrialCharacterPurchaseFailsUnpaidAndNextShowsTheGameOver()
     {
         Start();
         int coins = Helper.GetCoin();
@@ -170,24 +181,19 @@ public class MetaTests
         Global.TRIAL_CHARID = 158;
         try
         {
-            GameObject go = new GameObject("UITrialPurchaseScreen");
-            go.SetActive(false);
-            UITrialPurchaseScreen screen = go.AddComponent<UITrialPurchaseScreen>();
-            screen.tParent = go.transform;
-            screen.preBuyButton = new GameObject("PreBuy");
-            screen.behindBuyButton = new GameObject("BehindBuy");
-            screen.textTip = BuildText("Tip", go.transform);
-            screen.textPrice = BuildText("Price", go.transform);
-            go.SetActive(true);
-            Assert.Equal(ProductData.FindProductCharacter("character158").formattedPrice, screen.textPrice.text);
+            UIManager ui = SingletonBehaviour<UIManager>.Instance();
+            ui.LoadUI("UIInfo");
+            GameObject screen = ui.LoadUI("UITrialPurchaseScreen");
+            FrameLoop.Step();
+            Assert.Equal(ProductData.FindProductCharacter("character158").formattedPrice, screen.GetComponent<UITrialPurchaseScreen>().textPrice.text);
 
-            bool? result = null;
-            screen.PurchaseCharacter(158, paid => result = paid);
+            Tap(screen, "BtnTrialBuy");
             FrameLoop.Run(31f);
-
-            Assert.False(result);
             Assert.False(Singleton<CharacterManager>.Instance().IsUnlocked(158));
             Assert.Equal(coins, Helper.GetCoin());
+
+            Tap(screen, "BtnTrialNext");
+            Assert.True(screen == null);
         }
         finally
         {
@@ -265,5 +271,176 @@ public class MetaTests
         FrameLoop.Run(3f);
         Assert.Equal(GameController.eGameState.PLAYING, gc.GetGameState());
         Assert.Equal(CharacterBase.eCharacterState.STATE_RUNNING, gc.GetCharacter().GetState());
+    }
+
+    [Fact]
+    public void RoomSelectionUnlocksAllRoomsAndGoesBack()
+    {
+        Start();
+        RoomManager rooms = Singleton<RoomManager>.Instance();
+        GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIRooms");
+        FrameLoop.Step();
+        Assert.Equal(rooms.GetCount() + 1, screen.GetComponentsInChildren<CellRoom>(true).Length);
+
+        Tap(screen, "BtnUnlockAll");
+        Assert.True(rooms.IsAllUnlocked());
+        Assert.Contains("Rooms Unlocked: " + rooms.GetCount() + "/" + rooms.GetCount(), screen.GetComponentsInChildren<Text>().Select(t => t.text));
+
+        Tap(screen, "BtnRoomsBack");
+        Assert.True(screen == null);
+        Assert.Equal(rooms.GetCount(), rooms.GetCurRoomList().Count);
+    }
+
+    [Fact]
+    public void RoomGachaSpinSpendsCoinsOnALockedRoom()
+    {
+        Start();
+        Helper.AddCoin(1000);
+        int coins = Helper.GetCoin();
+        RoomManager rooms = Singleton<RoomManager>.Instance();
+        int unlocked = rooms.GetUnlockedCount();
+        GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIRoomGacha");
+        FrameLoop.Step();
+
+        Tap(screen, "BtnRoomGachaSpin");
+
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        Assert.Equal(coins - 1000, Helper.GetCoin());
+        Assert.True(rooms.IsUnlocked(gc.GachaRoomIndex));
+        Assert.Equal(unlocked + 1, rooms.GetUnlockedCount());
+        Assert.True(gc.IsNewGachaRoom);
+        Assert.True(screen.GetComponentInChildren<UIDropDoor>() != null);
+
+        Tap(screen, "BtnRoomGachaBack");
+        Assert.True(screen == null);
+    }
+
+    [Fact]
+    public void GoldGachaSpinUnlocksACharacterAndPlaysIt()
+    {
+        Start();
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        int unlocked = characters.GetUnlockedCount();
+        int coins = Helper.GetCoin();
+        GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGachaCharacter");
+        FrameLoop.Step();
+
+        Tap(screen, "BtnGachaSpin");
+        // the tutorial's first spin makes the monkey
+        Assert.True(characters.IsUnlocked(TutorialChecker.CHAR_ID_MONKEY));
+        Assert.Equal(unlocked + 1, characters.GetUnlockedCount());
+        Assert.Equal(coins - Global.CHARACTER_GACHA_COST, Helper.GetCoin());
+        Assert.True(TutorialManager.IsMakeMinion);
+
+        // the popup's play button comes after the photo, and plays the drawn character
+        FrameLoop.Run(1f);
+        Tap(screen, "BtnGachaPlay");
+        Assert.True(screen == null);
+        Assert.Equal(TutorialChecker.CHAR_ID_MONKEY, characters.GetSelectedCharacter());
+    }
+
+    [Fact]
+    public void GoldGachaWithoutEnoughCoinsDoesNotSpin()
+    {
+        Start();
+        Helper.AddCoin(Global.CHARACTER_GACHA_COST - 1 - Helper.GetCoin());
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        int unlocked = characters.GetUnlockedCount();
+        GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGachaCharacter");
+        FrameLoop.Step();
+
+        Tap(screen, "BtnGachaSpin");
+
+        Assert.Equal(unlocked, characters.GetUnlockedCount());
+        Assert.Equal(Global.CHARACTER_GACHA_COST - 1, Helper.GetCoin());
+        Assert.False(TutorialManager.IsMakeMinion);
+    }
+
+    [Fact]
+    public void CharacterScreensShowTheCharacterAndClose()
+    {
+        Start();
+        UIManager ui = SingletonBehaviour<UIManager>.Instance();
+        string name = Singleton<CharacterManager>.Instance().GetCharacterInfo(101).m_name;
+        GameObject info = ui.LoadUI("UICharacterInfo");
+        info.GetComponent<UICharactersInfo>().SetChaID(101);
+        GameObject unlocked = ui.LoadUI("UINewCharacterScreen");
+        unlocked.GetComponent<NewCharacterScreen>().SetChaid(101);
+        FrameLoop.Step();
+        Assert.Contains(name, info.GetComponentsInChildren<Text>().Select(t => t.text));
+        Assert.Contains(name, unlocked.GetComponentsInChildren<Text>().Select(t => t.text));
+
+        Tap(unlocked, "BtnNewCharacterOK");
+        Tap(info, "BtnInfoBack");
+        Assert.True(unlocked == null);
+        Assert.True(info == null);
+    }
+
+    static CharsScroll BuildMainRoomWithCarousel()
+    {
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        foreach (CharacterManager.CharacterInfo info in characters.GetUnlockCharacterList())
+        {
+            Resources.Provide(characters.GetCharacterResourcePathPrefix() + info.m_prefabName, TestWorld.BuildCharacter(info.m_index, TestWorld.PrefabParent()).gameObject);
+        }
+
+        MainRoom mainRoom = new GameObject("MainRoom").AddComponent<MainRoom>();
+        TestWorld.SetField(SingletonBehaviour<RoomLoader>.Instance(), "m_mainRoom", mainRoom);
+        CharsScroll scroll = TestWorld.Child("CharsScroll", mainRoom.transform).AddComponent<CharsScroll>();
+        scroll.m_charStage = TestWorld.Child("CharStage", scroll.transform).AddComponent<CharStage>();
+        mainRoom.m_charsScroll = scroll;
+        return scroll;
+    }
+
+    static UICharTube Tube(CharsScroll scroll, int charId)
+    {
+        return scroll.GetComponentsInChildren<UICharTube>().First(t => t.GetCharID() == charId);
+    }
+
+    [Fact]
+    public void SelectingACharacterInTheCarouselLoadsItInTheMainRoom()
+    {
+        TestWorld.Fresh();
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        int first = characters.GetUnlockCharacterList()[0].m_index;
+        int other = characters.GetUnlockCharacterList()[1].m_index;
+        characters.SetSelectedCharacter(first);
+        CharsScroll scroll = BuildMainRoomWithCarousel();
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        gc.SetGameState(GameController.eGameState.INIT);
+        FrameLoop.Step();
+        gc.LoadCharacterInMainRoom(false, first);
+        FrameLoop.Run(0.2f);
+        Assert.True(scroll.IsAllCharLoaded);
+
+        Tube(scroll, other).GetComponentInChildren<Button>().onClick.Invoke();
+        FrameLoop.Run(2f);
+
+        Assert.Equal(other, gc.GetCharacter().GetCharacterID());
+        Assert.Equal(other, characters.GetSelectedCharacter());
+        Assert.Equal(other, scroll.m_charStage.CurrentCharacterInfo.m_index);
+    }
+
+    [Fact]
+    public void ALockedCharacterInTheCarouselIsShownButNotPlayed()
+    {
+        TestWorld.Fresh();
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        int first = characters.GetUnlockCharacterList()[0].m_index;
+        int locked = characters.GetCharacterList().First(c => !c.m_isUnlocked).m_index;
+        characters.SetSelectedCharacter(first);
+        CharsScroll scroll = BuildMainRoomWithCarousel();
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        gc.SetGameState(GameController.eGameState.INIT);
+        FrameLoop.Step();
+        gc.LoadCharacterInMainRoom(false, first);
+        FrameLoop.Run(0.2f);
+
+        Tube(scroll, locked).GetComponentInChildren<Button>().onClick.Invoke();
+        FrameLoop.Run(2f);
+
+        Assert.Equal(locked, scroll.m_charStage.CurrentCharacterInfo.m_index);
+        Assert.Equal(first, gc.GetCharacter().GetCharacterID());
+        Assert.Equal(first, characters.GetSelectedCharacter());
     }
 }

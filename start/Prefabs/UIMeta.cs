@@ -1,9 +1,171 @@
 // The prefabs of the meta screens and popups: rooms, gacha, characters, shop, notices.
+using System;
+using UnityEditor.Events;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class UIMetaPrefabs
 {
     public static void Provide()
     {
+        Resources.Provide("UIRooms", Rooms());
+        Resources.Provide("UIRoomGacha", RoomGacha());
+        Resources.Provide("UIGachaCharacter", GachaCharacter());
+        Resources.Provide("UICharacterInfo", CharacterInfo());
+        Resources.Provide("UINewCharacterScreen", NewCharacter());
+        Resources.Provide("UITrialPurchaseScreen", TrialPurchase());
+        Resources.Provide(UICharTube.CHAR_TUBE_SRC_PATH, CharCylinder());
+        GameObject head = Prefab.Root("CharacterHead");
+        head.AddComponent<tk2dSprite>();
+        Resources.Provide(UICharTube.CHAR_HEAD_SRC_PATH, head);
+    }
+
+    // 选房间: one cell a room (made from the grid's first child), the selected room's name, level and
+    // controls, the cheat lock/unlock of the selected room or of all, and back to the main room
+    static GameObject Rooms()
+    {
+        GameObject root = Prefab.Root("UIRooms");
+        UIRooms rooms = root.AddComponent<UIRooms>();
+        GameObject grid = Prefab.Child(Prefab.Child(Prefab.Child(root, "ItemsView"), "ScrollView"), "ItemsGrid");
+        GameObject cell = Prefab.Child(grid, "Cell");
+        Prefab.Place(cell, 360f, 760f, 160f, 160f);
+        cell.AddComponent<Image>();
+        CellRoom cellRoom = cell.AddComponent<CellRoom>();
+        Prefab.Set(cellRoom, "m_uiRooms", rooms);
+        UnityEventTools.AddPersistentListener(cell.AddComponent<Button>().onClick, cellRoom.Click);
+
+        Texts(rooms, root, "m_textKeyCount", "m_textCoinCount", "m_textInfo", "m_textItemName", "m_textItemLevel", "m_textItemControls");
+        Button cheat = Prefab.Button(root, "BtnCheatUnlock", 560f, 300f, 240f, 100f, rooms.ClickCheatUnlock);
+        Prefab.Text(cheat.gameObject, "Text");
+        Prefab.Set(rooms, "m_btnCheatUnlock", cheat.gameObject);
+        Prefab.Button(root, "BtnUnlockAll", 160f, 300f, 240f, 100f, rooms.UnlockAll);
+        Prefab.Button(root, "BtnRoomsBack", 80f, 1200f, 120f, 100f, rooms.ClickBtnBack);
+        return root;
+    }
+
+    // 房间扭蛋: the spin (its animator flashed by the banner's animation) and the door that drops on
+    // the floor when a room is drawn
+    static GameObject RoomGacha()
+    {
+        GameObject root = Prefab.Root("UIRoomGacha");
+        UIRoomGacha gacha = root.AddComponent<UIRoomGacha>();
+        Texts(gacha, root, "m_textCost", "m_textCoin", "m_textRoomName");
+        Button spin = Prefab.Button(root, "BtnRoomGachaSpin", 360f, 240f, 300f, 140f, gacha.ClickBtnSpin);
+        Prefab.Button(root, "BtnRoomGachaBack", 80f, 1200f, 120f, 100f, gacha.ClickBtnBack);
+
+        UIBannerRoomGacha banner = Prefab.Child<UIBannerRoomGacha>(root, "BannerRoomGacha");
+        banner.fxFirework = Prefab.Child<ParticleSystem>(banner.gameObject, "Firework");
+        banner.animButton = spin.gameObject.AddComponent<Animator>();
+        banner.audioSource = banner.gameObject.AddComponent<AudioSource>();
+
+        GameObject door = Prefab.Child(root, "DropDoor", 360f, 700f);
+        door.AddComponent<Rigidbody2D>();
+        door.AddComponent<BoxCollider2D>();
+        UIDropDoor dropDoor = door.AddComponent<UIDropDoor>();
+        dropDoor.m_host = gacha;
+        Prefab.Set(gacha, "m_dropDoor", dropDoor);
+        Prefab.Child(root, "Floor", 360f, 600f).AddComponent<BoxCollider2D>().size = new Vector2(720f, 1f);
+        return root;
+    }
+
+    // 角色扭蛋 (the gold gacha): the spin, the drawn character's popup with its photo and its play
+    // and spin-again buttons, and the ten-spin result popup
+    static GameObject GachaCharacter()
+    {
+        GameObject root = Prefab.Root("UIGachaCharacter");
+        UIGacha gacha = root.AddComponent<UIGacha>();
+        Texts(gacha, root, "m_textCost", "m_textCurrency", "m_textResultName");
+        Prefab.Button(root, "BtnGachaSpin", 360f, 240f, 300f, 140f, gacha.ClickBtnSpin);
+        Prefab.Button(root, "BtnGachaBack", 80f, 1200f, 120f, 100f, gacha.ClickBtnBack);
+
+        UIPopupGachaChar popup = Prefab.Child<UIPopupGachaChar>(root, "PopupGachaChar");
+        popup.photoObj = Prefab.Child(popup.gameObject, "Photo");
+        Prefab.Set(gacha, "m_photo", popup.photoObj.AddComponent<Image>());
+        Prefab.Set(gacha, "m_popupChar", popup);
+        popup.btnPlay = Prefab.Button(popup.gameObject, "BtnGachaPlay", 360f, 400f, 300f, 140f, gacha.ClickBtnPlay).gameObject;
+        popup.btnSpin = Prefab.Button(popup.gameObject, "BtnGachaSpinAgain", 360f, 240f, 300f, 140f, gacha.ClickBtnSpin).gameObject;
+        popup.btnSpin.AddComponent<Animator>();
+        popup.btnShare = Prefab.Child(popup.gameObject, "Share");
+        popup.btnShare.AddComponent<Animator>();
+
+        UIPopupGachaChars chars = Prefab.Child<UIPopupGachaChars>(root, "PopupGachaChars");
+        chars.charsGOList = new GameObject[10];
+        for (int i = 0; i < chars.charsGOList.Length; i++)
+        {
+            chars.charsGOList[i] = Prefab.Child(chars.gameObject, "Char" + i);
+            chars.charsGOList[i].AddComponent<tk2dSprite>();
+            Prefab.Text(chars.charsGOList[i], "Name");
+        }
+        Prefab.Set(chars, "m_btnConfirm", Prefab.Button(chars.gameObject, "BtnGachaCharsOK", 360f, 160f, 300f, 120f, chars.OnClickButtonConfirm));
+        Prefab.Set(gacha, "m_popupChars", chars);
+        return root;
+    }
+
+    // 角色信息 (UICharacters' info button)
+    static GameObject CharacterInfo()
+    {
+        GameObject root = Prefab.Root("UICharacterInfo");
+        UICharactersInfo info = root.AddComponent<UICharactersInfo>();
+        Texts(info, root, "m_textName", "m_textLevel", "m_textBonus", "m_textColdDown", "m_textReviveCost");
+        Prefab.Set(info, "m_imageCharacter", Prefab.Child<Image>(root, "Character"));
+        Prefab.Button(root, "BtnInfoBack", 80f, 1200f, 120f, 100f, info.ClickBtnBack);
+        return root;
+    }
+
+    // 新角色 (UICharacters' cheat unlock)
+    static GameObject NewCharacter()
+    {
+        GameObject root = Prefab.Root("UINewCharacterScreen");
+        NewCharacterScreen screen = root.AddComponent<NewCharacterScreen>();
+        Texts(screen, root, "m_textName");
+        Prefab.Set(screen, "m_imageCharacter", Prefab.Child<Image>(root, "Character"));
+        Prefab.Button(root, "BtnNewCharacterOK", 360f, 240f, 300f, 140f, screen.ClickBtnOK);
+        return root;
+    }
+
+    // 试用角色的购买: the trial character runs on its stand; buy it, or go on to the game over
+    static GameObject TrialPurchase()
+    {
+        GameObject root = Prefab.Root("UITrialPurchaseScreen");
+        UITrialPurchaseScreen screen = root.AddComponent<UITrialPurchaseScreen>();
+        screen.tParent = Prefab.Child(root, "Character", 360f, 700f).transform;
+        screen.textTip = Prefab.Text(root, "Tip");
+        screen.textPrice = Prefab.Text(root, "Price");
+        screen.preBuyButton = Prefab.Button(root, "BtnTrialBuy", 360f, 400f, 300f, 140f, screen.OnClickBuy).gameObject;
+        screen.behindBuyButton = Prefab.Child(root, "Bought");
+        Prefab.Button(root, "BtnTrialNext", 360f, 200f, 300f, 120f, screen.OnClickBtnNext);
+        return root;
+    }
+
+    // the characters' scroll tube (CharsScroll, CharStage): the glass, the cover and star background
+    // by rarity, the level or cooldown text, the character's place, and its button
+    static GameObject CharCylinder()
+    {
+        GameObject root = Prefab.Root("CharCylinder");
+        UICharTube tube = root.AddComponent<UICharTube>();
+        tube.m_collider = root.AddComponent<BoxCollider>();
+        Prefab.Set(tube, "m_button", Prefab.Button(root, "BtnTube", 0f, 1f, 2f, 3f, tube.OnButtonClick));
+        Prefab.Set(tube, "m_cooldownText", Prefab.Text(root, "Level"));
+        tube.starbackground = Prefab.Child<SpriteRenderer>(root, "StarBG");
+        tube.StarBG = new Sprite[3]; // rarity 1..3
+        Prefab.Set(tube, "m_cylinderCoverRenderer", Prefab.Child<SpriteRenderer>(root, "Cover"));
+        Prefab.Set(tube, "m_cylinderCoverByRarity", new Sprite[3]);
+        tube.m_backGlassNode = Prefab.Child(root, "BackGlassNode").transform;
+        tube.m_backGlassSR = Prefab.Child<SpriteRenderer>(tube.m_backGlassNode.gameObject, "BackGlass");
+        tube.m_frontGlassSR = Prefab.Child<SpriteRenderer>(root, "FrontGlass");
+        Prefab.Set(tube, "m_vfxSparks", Prefab.Child<ParticleSystem>(root, "VfxSparks"));
+        Type offsets = typeof(UICharTube).GetField("m_offsetXCharacter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).FieldType;
+        Prefab.Set(tube, "m_offsetXCharacter", Array.CreateInstance(offsets.GetElementType(), 0));
+        Prefab.Child(root, "CharPos", -0.2f, 0.6f);
+        return root;
+    }
+
+    // a Text child for each named Text field of the script
+    static void Texts(Component script, GameObject root, params string[] fields)
+    {
+        foreach (string field in fields)
+        {
+            Prefab.Set(script, field, Prefab.Text(root, field.Substring(2)));
+        }
     }
 }
