@@ -274,21 +274,22 @@ public class MetaTests
     }
 
     [Fact]
-    public void RoomSelectionUnlocksAllRoomsAndGoesBack()
+    public void RoomSelectionUnlocksTheTappedRoomAndTakesItIntoTheRuns()
     {
         Start();
         RoomManager rooms = Singleton<RoomManager>.Instance();
+        RoomManager.RoomInfo locked = rooms.GetRoomList().First(r => !r.m_isUnlocked);
         GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIRooms");
         FrameLoop.Step();
-        Assert.Equal(rooms.GetCount() + 1, screen.GetComponentsInChildren<CellRoom>(true).Length);
 
-        Tap(screen, "BtnUnlockAll");
-        Assert.True(rooms.IsAllUnlocked());
-        Assert.Contains("Rooms Unlocked: " + rooms.GetCount() + "/" + rooms.GetCount(), screen.GetComponentsInChildren<Text>().Select(t => t.text));
+        Tap(screen, "Cell" + locked.m_name.Replace(" ", ""));
+        Assert.Contains(locked.m_name, screen.GetComponentsInChildren<Text>().Select(t => t.text));
+        Tap(screen, "BtnCheatUnlock");
+        Assert.True(rooms.IsUnlocked(locked.m_index));
 
         Tap(screen, "BtnRoomsBack");
         Assert.True(screen == null);
-        Assert.Equal(rooms.GetCount(), rooms.GetCurRoomList().Count);
+        Assert.Contains(locked, rooms.GetCurRoomList());
     }
 
     [Fact]

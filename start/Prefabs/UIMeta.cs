@@ -27,8 +27,10 @@ public static class UIMetaPrefabs
         GameObject root = Prefab.Root("UIRooms");
         UIRooms rooms = root.AddComponent<UIRooms>();
         GameObject grid = Prefab.Child(Prefab.Child(Prefab.Child(root, "ItemsView"), "ScrollView"), "ItemsGrid");
+        Prefab.Place(grid, 360f, 760f, 720f, 680f);
+        grid.AddComponent<GridLayoutGroup>().cellSize = new Vector2(140f, 140f);
         GameObject cell = Prefab.Child(grid, "Cell");
-        Prefab.Place(cell, 360f, 760f, 160f, 160f);
+        Prefab.Place(cell, 360f, 760f, 140f, 140f);
         cell.AddComponent<Image>();
         CellRoom cellRoom = cell.AddComponent<CellRoom>();
         Prefab.Set(cellRoom, "m_uiRooms", rooms);

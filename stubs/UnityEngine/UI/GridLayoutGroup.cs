@@ -1,4 +1,5 @@
-// Stands in for UnityEngine.UI.GridLayoutGroup: the cell size and spacing of a grid of UI children (no layout is computed).
+// Stands in for UnityEngine.UI.GridLayoutGroup: lays its active UI children out in a grid of cells of its cell
+// size, row by row from the top left of its rectangle, as many to a row as its width holds (the engine's defaults).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -18,6 +19,24 @@ namespace UnityEngine.UI
         {
             get { return m_Spacing; }
             set { m_Spacing = value; }
+        }
+
+        void LateUpdate()
+        {
+            RectTransform rt = transform as RectTransform;
+            if (rt == null) return;
+            Rect r = rt.rect;
+            Vector2 step = m_CellSize + m_Spacing;
+            int columns = Mathf.Max(1, Mathf.FloorToInt((r.width + m_Spacing.x) / step.x));
+            int i = 0;
+            foreach (Transform child in transform)
+            {
+                if (!child.gameObject.activeSelf) continue;
+                RectTransform cell = child as RectTransform;
+                if (cell != null) cell.sizeDelta = m_CellSize;
+                child.localPosition = new Vector3(r.xMin + (i % columns) * step.x + m_CellSize.x / 2f, r.yMax - (i / columns) * step.y - m_CellSize.y / 2f, child.localPosition.z);
+                i++;
+            }
         }
     }
 }
