@@ -9,5 +9,6 @@ public static class Prefabs
         SceneObjectPrefabs.Provide();
         CharacterPrefabs.Provide();
         RoomPrefabs.Provide();
+        UIMetaPrefabs.ProvideDoorsScreen();
     }
 }

@@ -45,6 +45,62 @@ public static class UIMetaPrefabs
         return root;
     }
 
+    // the doors of the room gallery, put into the main room's gallery once the rooms are provided
+    public static void ProvideDoorsScreen()
+    {
+        GameObject mainRoom = Resources.Load("Rooms/MainRoom") as GameObject;
+        RoomGallery gallery = mainRoom != null ? mainRoom.GetComponentInChildren<RoomGallery>(true) : null;
+        if (gallery != null)
+        {
+            // built while the room is inactive and handed over again, so its scripts wake only in copies
+            mainRoom.SetActive(false);
+            DoorsScreen(gallery.gameObject);
+            Resources.Provide("Rooms/MainRoom", mainRoom);
+            mainRoom.SetActive(true);
+        }
+    }
+
+    // 种子门 (csDoorsScreen, in world units): one door a room in a scroll, four blank ones at each end;
+    // the door in the stage's rectangle is staged, grown and shown with its room's info
+    static void DoorsScreen(GameObject gallery)
+    {
+        GameObject door = Prefab.Root("ScrollDoor");
+        Prefab.Place(door, 0f, 0f, 2f, 3f);
+        csScrollDoor scrollDoor = door.AddComponent<csScrollDoor>();
+        Prefab.Set(scrollDoor, "ImageDoor", door.AddComponent<Image>());
+        Prefab.Set(scrollDoor, "ImageClaw", Prefab.Child<Image>(door, "Claw"));
+
+        GameObject screen = Prefab.Child(gallery, "DoorsScreen");
+        csDoorsScreen doors = screen.AddComponent<csDoorsScreen>();
+        Prefab.Set(doors, "ScrollDoor", door);
+        Prefab.Set(doors, "VFXGachaNew", Prefab.Child<ParticleSystem>(screen, "VFXGachaNew"));
+        Prefab.Set(doors, "VFXGachaUpgrade", Prefab.Child<ParticleSystem>(screen, "VFXGachaUpgrade"));
+        GameObject view = Prefab.Child(screen, "ScrollView");
+        Prefab.Place(view, gallery.transform.position.x, gallery.transform.position.y, 12f, 4f);
+        ScrollRect scroll = view.AddComponent<ScrollRect>();
+        GameObject content = Prefab.Child(view, "Content");
+        scroll.content = Prefab.Place(content, view.transform.position.x, view.transform.position.y, 100f, 3f);
+        GridLayoutGroup grid = content.AddComponent<GridLayoutGroup>();
+        grid.cellSize = new Vector2(2f, 3f);
+        grid.spacing = new Vector2(0.5f, 0f);
+        // where the scroll brings the door it goes to
+        GameObject stageRect = Prefab.Child(view, "StageRect");
+        Prefab.Set(doors, "StageRect", Prefab.Place(stageRect, view.transform.position.x + 1f, view.transform.position.y, 2.8f, 4f));
+
+        csDoorStage stage = Prefab.Child<csDoorStage>(stageRect, "Stage");
+        stage.gameObject.AddComponent<AudioSource>();
+        Prefab.Set(stage, "ScrollDoor", door);
+        csDoorInfo info = Prefab.Child<csDoorInfo>(screen, "DoorInfo");
+        Texts(info, info.gameObject, "TextRoomName", "TextRoomDesc", "TextActionType", "TextLevelNumber", "TextLevelDesc");
+        Image[] levels = new Image[RoomManager.MAX_ROOM_LEVEL];
+        for (int i = 0; i < levels.Length; i++)
+        {
+            levels[i] = Prefab.Child<Image>(info.gameObject, "Level" + (i + 1));
+        }
+        Prefab.Set(info, "ImageLevelIcons", levels);
+        Prefab.Set(stage, "ScriptDoorInfo", info);
+    }
+
     // 房间扭蛋: the spin (its animator flashed by the banner's animation) and the door that drops on
     // the floor when a room is drawn
     static GameObject RoomGacha()
@@ -167,7 +223,7 @@ public static class UIMetaPrefabs
     {
         foreach (string field in fields)
         {
-            Prefab.Set(script, field, Prefab.Text(root, field.Substring(2)));
+            Prefab.Set(script, field, Prefab.Text(root, field.StartsWith("m_") ? field.Substring(2) : field));
         }
     }
 }
