@@ -228,9 +228,6 @@ public class MetaTests
         cameraObject.AddComponent<CameraFollow>();
         cameraObject.AddComponent<CameraZoom>();
 
-        CharacterManager characters = Singleton<CharacterManager>.Instance();
-        CharacterBase prefab = TestWorld.BuildCharacter(101, TestWorld.PrefabParent());
-        Resources.Provide(characters.GetCharacterResourcePathPrefix() + characters.GetCharacterInfo(101).m_prefabName, prefab.gameObject);
         GameObject info = new GameObject("UIInfo");
         info.transform.SetParent(TestWorld.PrefabParent());
         info.AddComponent<UIInfo>();
@@ -247,7 +244,7 @@ public class MetaTests
         loader.SetActiveRoom(active);
         loader.SetNextRoom(next);
         TestWorld.SetField(loader, "m_tailRoom", tail);
-        CharacterBase dead = TestWorld.BuildCharacter(101);
+        CharacterBase dead = TestWorld.Character(101);
         dead.transform.position = new Vector3(25f, 0f, 0f);
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.Init();
@@ -379,12 +376,6 @@ public class MetaTests
 
     static CharsScroll BuildMainRoomWithCarousel()
     {
-        CharacterManager characters = Singleton<CharacterManager>.Instance();
-        foreach (CharacterManager.CharacterInfo info in characters.GetUnlockCharacterList())
-        {
-            Resources.Provide(characters.GetCharacterResourcePathPrefix() + info.m_prefabName, TestWorld.BuildCharacter(info.m_index, TestWorld.PrefabParent()).gameObject);
-        }
-
         MainRoom mainRoom = new GameObject("MainRoom").AddComponent<MainRoom>();
         TestWorld.SetField(SingletonBehaviour<RoomLoader>.Instance(), "m_mainRoom", mainRoom);
         CharsScroll scroll = TestWorld.Child("CharsScroll", mainRoom.transform).AddComponent<CharsScroll>();

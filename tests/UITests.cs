@@ -35,7 +35,7 @@ public class UITests
     public void PlayButtonStartsTheRun()
     {
         TestWorld.Fresh();
-        CharacterBase character = TestWorld.BuildCharacter(101);
+        CharacterBase character = TestWorld.Character(101);
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.SetCharacter(character);
         gc.SetGameState(GameController.eGameState.INIT);
@@ -55,7 +55,7 @@ public class UITests
     public void PlayButtonDoesNotStartWithARestingCharacter()
     {
         TestWorld.Fresh();
-        CharacterBase character = TestWorld.BuildCharacter(101);
+        CharacterBase character = TestWorld.Character(101);
         Singleton<CharacterManager>.Instance().ColdDown(101);
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.SetCharacter(character);
