@@ -108,6 +108,7 @@ public static class UIMetaPrefabs
         GameObject root = Prefab.Root("UIRoomGacha");
         UIRoomGacha gacha = root.AddComponent<UIRoomGacha>();
         Texts(gacha, root, "m_textCost", "m_textCoin", "m_textRoomName");
+        Prefab.Set(gacha, "m_soundSpin", new AudioClip { name = "Spin" });
         Button spin = Prefab.Button(root, "BtnRoomGachaSpin", 360f, 240f, 300f, 140f, gacha.ClickBtnSpin);
         Prefab.Button(root, "BtnRoomGachaBack", 80f, 1200f, 120f, 100f, gacha.ClickBtnBack);
 
@@ -133,6 +134,7 @@ public static class UIMetaPrefabs
         GameObject root = Prefab.Root("UIGachaCharacter");
         UIGacha gacha = root.AddComponent<UIGacha>();
         Texts(gacha, root, "m_textCost", "m_textCurrency", "m_textResultName");
+        Prefab.Set(gacha, "m_soundSpin", new AudioClip { name = "Spin" });
         Prefab.Button(root, "BtnGachaSpin", 360f, 240f, 300f, 140f, gacha.ClickBtnSpin);
         Prefab.Button(root, "BtnGachaBack", 80f, 1200f, 120f, 100f, gacha.ClickBtnBack);
 
