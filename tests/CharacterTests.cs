@@ -113,6 +113,27 @@ public class CharacterTests
     }
 
     [Fact]
+    public void TheSelectedCharacterIsMadeFromItsPrefabInTheMainRoom()
+    {
+        TestWorld.Fresh();
+        PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
+        SingletonBehaviour<TutorialManager>.Instance().SetTutorialFinished(TutorialManager.eEventSequence.COMIC_STRIP, true);
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        characters.Unlock(105);
+        characters.SetSelectedCharacter(105);
+        StartTests.ProvideMainRoomPrefabs();
+        Program.BuildScene();
+        FrameLoop.Run(3f);
+
+        CharacterBase character = SingletonBehaviour<GameController>.Instance().GetCharacter();
+        Assert.Equal(105, character.GetCharacterID());
+        Assert.Equal("Guardian(Clone)", character.name);
+        Assert.NotNull(character.GetComponent<SkillShield>());
+        Assert.Same(character.CCollider, character.transform.Find("Body").GetComponent<Collider2D>());
+        Assert.Equal(SingletonBehaviour<RoomLoader>.Instance().GetMainRoom().GetCharacterSpawnPosition().x, character.transform.position.x, 3);
+    }
+
+    [Fact]
     public void LandsOnTheFloorAndRuns()
     {
         Start();

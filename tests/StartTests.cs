@@ -20,7 +20,7 @@ public class StartTests
     }
 
     // the prefabs of the main room, its screens and the loading screen
-    static void ProvideMainRoomPrefabs()
+    internal static void ProvideMainRoomPrefabs()
     {
         GameObject loading = TestWorld.Child("UILoading", TestWorld.PrefabParent());
         TestWorld.SetField(loading.AddComponent<UILoading>(), "m_loadingText", TestWorld.Child("Text", loading.transform).AddComponent<Text>());

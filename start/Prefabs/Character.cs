@@ -119,7 +119,7 @@ public static class CharacterPrefabs
                 moose.m_vfxEatFish = Vfx("VFXEatFish");
                 break;
             case 16:
-                SkillEnemyChangePresent present = go.AddComponent<SkillEnemyChangePresent>();
+                SkillEnemyChangePresent present = SkillChild(go, "SkillEnemyChangePresent").AddComponent<SkillEnemyChangePresent>();
                 present.m_vfxTurnToGold = Vfx("VFXTurnToPresent");
                 Prefab.Set(present, "m_presentPrefab", PresentPrefab());
                 break;
@@ -196,7 +196,9 @@ public static class CharacterPrefabs
     static GameObject SkillChild(GameObject go, string name)
     {
         GameObject child = Prefab.Child(go, name);
-        child.AddComponent<CircleCollider2D>().isTrigger = true;
+        CircleCollider2D reach = child.AddComponent<CircleCollider2D>();
+        reach.radius = 2f;
+        reach.isTrigger = true;
         child.AddComponent<AudioSource>();
         return child;
     }
