@@ -202,9 +202,7 @@ public class CharacterTests
     {
         Start();
         CharacterBase character = BuildCharacter();
-        GameObject wingsObject = new GameObject("Equip_wings");
-        wingsObject.AddComponent<Rigidbody2D>();
-        FlyWithWings wings = wingsObject.AddComponent<FlyWithWings>();
+        FlyWithWings wings = ((GameObject)Object.Instantiate(Resources.Load("SceneObjects/Equipment/FlyWings"))).GetComponent<FlyWithWings>();
         FrameLoop.Step();
 
         wings.Setup(character.transform);

@@ -194,9 +194,6 @@ public class CoreTests
     public void StoredCoinIsHandedOutAgainBeforeANewOneIsMade()
     {
         Start();
-        GameObject prefab = new GameObject("CopperCoinPrefab");
-        prefab.AddComponent<Coin>();
-        Resources.Provide("SceneObjects/CopperCoin", prefab);
         Transform room = new GameObject("Room").transform;
 
         Coin first = SingletonBehaviour<PoolManager>.Instance().NewCoin("CopperCoin");

@@ -24,7 +24,7 @@ public class RoomTests
         return character;
     }
 
-    // what Begin hands RoomLoader: the prefabs of the rooms first unlocked, the door, the banner,
+    // what Begin hands RoomLoader: the prefabs of the rooms first unlocked, the door,
     // the main room and the loading screen (shown while loading); the room assets are loaded and the main room is active
     static RoomLoader LoadMainRoom()
     {
@@ -34,7 +34,6 @@ public class RoomTests
         Resources.Provide("Rooms/FishTank", TestWorld.Child("FishTank", prefabs).AddComponent<FishTank>().gameObject);
         Resources.Provide("Rooms/TransformRoom", TestWorld.BuildTransformRoom(prefabs).gameObject);
         Resources.Provide("Rooms/MainRoom", TestWorld.Child("MainRoom", prefabs).AddComponent<MainRoom>().gameObject);
-        Resources.Provide("SceneObjects/RoomInfoBanner", TestWorld.Child("RoomInfoBanner", prefabs).AddComponent<RoomInfoBanner>().gameObject);
         UILoading loading = TestWorld.Child("UILoading", prefabs).AddComponent<UILoading>();
         TestWorld.SetField(loading, "m_loadingText", TestWorld.Child("Text", loading.transform).AddComponent<Text>());
         Resources.Provide("UILoading", loading.gameObject);
@@ -211,10 +210,6 @@ public class RoomTests
     {
         Start();
         LoadInfoScreen();
-        GameObject wings = TestWorld.Child("FlyWings", TestWorld.PrefabParent());
-        wings.AddComponent<Rigidbody2D>();
-        wings.AddComponent<FlyWithWings>();
-        Resources.Provide("SceneObjects/Equipment/FlyWings", wings);
         CharacterBase character = BuildCharacter();
         RoomBase room = TestWorld.BuildRoom<RoomBase>(4);
         GameObject trigger = TestWorld.Child("TriggerToFly", room.transform);
@@ -441,10 +436,6 @@ public class RoomTests
     {
         Start();
         Singleton<UserData>.Instance().Init();
-        GameObject coin = TestWorld.Child("CopperCoin", TestWorld.PrefabParent());
-        coin.AddComponent<BoxCollider2D>();
-        coin.AddComponent<Coin>();
-        Resources.Provide("SceneObjects/CopperCoin", coin);
         CharacterBase character = BuildCharacter();
         KitchenRoom room = TestWorld.BuildRoom<KitchenRoom>(12);
         CoinSequence group = BuildCoinSequence(room.transform, 2);
