@@ -145,7 +145,8 @@ public static class SceneObjectPrefabs
     {
         GameObject go = Prefab.Root("Umbrella");
         go.AddComponent<Spine.Unity.SkeletonAnimation>();
-        go.AddComponent<Rigidbody2D>().isKinematic = true;
+        // it swings on the character's hat by its torque
+        go.AddComponent<Rigidbody2D>().gravityScale = 0f;
         EquipmentVfx(go);
         go.AddComponent<Umbrella>();
         return go;
@@ -163,8 +164,10 @@ public static class SceneObjectPrefabs
 
     static GameObject VacuumPrefab()
     {
+        // its suction, which the ghosts know by the tag
         GameObject go = Prefab.Root("Vacuum");
-        go.AddComponent<BoxCollider2D>();
+        go.tag = "Vacuum";
+        go.AddComponent<BoxCollider2D>().isTrigger = true;
         EquipmentVfx(go);
         Vacuum vacuum = go.AddComponent<Vacuum>();
         Prefab.Set(vacuum, "m_vacuumSkeleton", Prefab.Child<Spine.Unity.SkeletonAnimation>(go, "Skeleton"));
@@ -172,7 +175,11 @@ public static class SceneObjectPrefabs
         Prefab.Child<ParticleSystem>(active, "Suction");
         Prefab.Set(vacuum, "m_vfxActive", active);
         Prefab.Set(vacuum, "m_vfxEatPrefab", Vfx("VFXVacuumEat"));
-        Prefab.Set(vacuum, "m_colliderSelf", Prefab.Child(go, "ColliderSelf"));
+        // the body it lies on the floor with once dropped
+        GameObject self = Prefab.Child(go, "ColliderSelf");
+        self.AddComponent<BoxCollider2D>();
+        self.SetActive(false);
+        Prefab.Set(vacuum, "m_colliderSelf", self);
         return go;
     }
 
