@@ -13,7 +13,7 @@ public class StartTests
     }
 
     // the main room
-    static void ProvideMainRoomPrefabs()
+    internal static void ProvideMainRoomPrefabs()
     {
         GameObject room = TestWorld.Child("MainRoom", TestWorld.PrefabParent());
         MainRoom mainRoom = room.AddComponent<MainRoom>();
