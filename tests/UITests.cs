@@ -198,6 +198,7 @@ public class UITests
         int coins = Helper.GetCoin();
         Tap("BtnOpenGift");
         Assert.Equal(coins + 1000, Helper.GetCoin());
+        Assert.True(TutorialManager.IsGetFreeGift);
         Tap("BtnPlay");
         Tap("BtnConfirm");
         Assert.True(shown == null);
