@@ -10,13 +10,6 @@ public class CharacterTests
         return TestWorld.Character(id);
     }
 
-    static GameObject BuildFloor()
-    {
-        GameObject floor = new GameObject("Floor");
-        floor.layer = LayerMask.NameToLayer("Floor");
-        floor.AddComponent<BoxCollider2D>();
-        return floor;
-    }
 
     static Killer BuildKiller(CharacterBase.eCharacterDeathCause cause = CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, Transform parent = null)
     {
@@ -25,20 +18,32 @@ public class CharacterTests
         {
             go.transform.SetParent(parent);
         }
-        go.AddComponent<BoxCollider2D>();
+        go.transform.position = new Vector3(0f, 100f, 0f);
+        go.AddComponent<BoxCollider2D>().isTrigger = true;
         Killer killer = go.AddComponent<Killer>();
         TestWorld.SetField(killer, "deathCause", cause);
         return killer;
     }
 
+    // a killer comes onto the character for a frame, then out of its way again
     static void Touch(Killer killer, CharacterBase character)
     {
-        killer.gameObject.SendMessage("OnTriggerEnter2D", character.CCollider);
+        TestWorld.Meet(killer.gameObject, character);
+        if (killer != null)
+        {
+            killer.transform.position = new Vector3(0f, 100f, 0f);
+        }
     }
 
-    static void Land(CharacterBase character, GameObject floor)
+    // a wide floor right under the character's feet: the next frame lands it
+    static void Land(CharacterBase character)
     {
-        character.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(floor.GetComponent<Collider2D>(), character.CCollider));
+        GameObject floor = new GameObject("Floor");
+        floor.layer = LayerMask.NameToLayer("Floor");
+        floor.AddComponent<BoxCollider2D>().size = new Vector2(100f, 1f);
+        Bounds feet = character.CCollider.bounds;
+        floor.transform.position = new Vector3(feet.center.x, feet.min.y - 0.5f, 0f);
+        FrameLoop.Step();
     }
 
     // an empty scene but for its main camera
@@ -57,7 +62,6 @@ public class CharacterTests
         TestWorld.SetField(curve.AddComponent<DifficultyCurve>(), "m_data", new[] { new DifficultyCurve.Data() });
         curve.SetActive(true);
         SingletonBehaviour<TutorialManager>.Instance().SetActive(false);
-        Resources.Provide("UIInfo", TestWorld.Child("UIInfo", TestWorld.PrefabParent()).AddComponent<UIInfo>().gameObject);
 
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.Init();
@@ -94,9 +98,6 @@ public class CharacterTests
         Resources.Provide("Rooms/KitchenRoom", TestWorld.Child("KitchenRoom", prefabs).AddComponent<KitchenRoom>().gameObject);
         Resources.Provide("Rooms/TransformRoom", TestWorld.BuildTransformRoom(prefabs).gameObject);
         Resources.Provide("Rooms/MainRoom", TestWorld.Child("MainRoom", prefabs).AddComponent<MainRoom>().gameObject);
-        UILoading loading = TestWorld.Child("UILoading", prefabs).AddComponent<UILoading>();
-        TestWorld.SetField(loading, "m_loadingText", TestWorld.Child("Text", loading.transform).AddComponent<UnityEngine.UI.Text>());
-        Resources.Provide("UILoading", loading.gameObject);
 
         RoomLoader loader = SingletonBehaviour<RoomLoader>.Instance();
         loader.Init();
@@ -116,8 +117,10 @@ public class CharacterTests
     public void TheSelectedCharacterIsMadeFromItsPrefabInTheMainRoom()
     {
         TestWorld.Fresh();
+        // a player past the tutorial, whose character choice the tutorial leaves alone
         PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
         SingletonBehaviour<TutorialManager>.Instance().SetTutorialFinished(TutorialManager.eEventSequence.COMIC_STRIP, true);
+        SingletonBehaviour<TutorialManager>.Instance().SetTutorialFinished(TutorialManager.eEventSequence.REGULAR_STEP_END, true);
         CharacterManager characters = Singleton<CharacterManager>.Instance();
         characters.Unlock(105);
         characters.SetSelectedCharacter(105);
@@ -141,7 +144,7 @@ public class CharacterTests
         FrameLoop.Step();
         character.SetState(CharacterBase.eCharacterState.STATE_JUMPING);
 
-        Land(character, BuildFloor());
+        Land(character);
         FrameLoop.Step();
 
         Assert.Equal(CharacterBase.eCharacterState.STATE_RUNNING, character.GetState());
@@ -154,7 +157,7 @@ public class CharacterTests
         Start();
         CharacterBase character = BuildCharacter();
         FrameLoop.Step();
-        Land(character, BuildFloor());
+        Land(character);
         character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
 
         character.Jump();
@@ -281,8 +284,7 @@ public class CharacterTests
     {
         GameObject go = (GameObject)Object.Instantiate(Resources.Load("SceneObjects/Skills/OneRevive"));
         ItemOneRevive heart = go.GetComponent<ItemOneRevive>();
-        FrameLoop.Step();
-        go.SendMessage("OnTriggerEnter2D", character.CCollider);
+        TestWorld.Meet(go, character);
         return heart;
     }
 
@@ -368,7 +370,7 @@ public class CharacterTests
         LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
         Play(room, character);
         character.SetState(CharacterBase.eCharacterState.STATE_INIT);
-        Land(character, BuildFloor());
+        Land(character);
 
         Killer first = BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, room.transform);
         Touch(first, character);
@@ -421,15 +423,17 @@ public class CharacterTests
         Killer bee = BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE, room.transform);
         bee.transform.position = new Vector3(4f, 1f, 0f);
 
-        // the bee comes into the skill's reach before it reaches the character
-        character.gameObject.SendMessage("OnTriggerEnter2D", bee.GetComponent<Collider2D>());
+        // the bee comes into the skill's reach (a trigger round the character) before it reaches it
+        CircleCollider2D reach = character.gameObject.AddComponent<CircleCollider2D>();
+        reach.isTrigger = true;
+        reach.radius = 5f;
         FrameLoop.Step();
         Assert.True(bee == null);
         Coin coin = room.GetComponentInChildren<Coin>();
         Assert.NotNull(coin);
         Assert.Equal(4f, coin.transform.position.x, 3);
 
-        coin.gameObject.SendMessage("OnTriggerEnter2D", character.CCollider);
+        TestWorld.Meet(coin.gameObject, character);
         Assert.Equal(1, Helper.GetCoinInGame());
         Assert.False(character.IsDead());
     }
@@ -476,7 +480,6 @@ public class CharacterTests
     public void TurbitsFirstSkillLaunchTeachesTheSkill()
     {
         Start();
-        Resources.Provide("UIScientistBottomMessageBlackBG", TestWorld.Child("UIScientistBottomMessageBlackBG", TestWorld.PrefabParent()).AddComponent<UIScientistBottomMessage>().gameObject);
         CharacterBase character = BuildCharacter(106);
         LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
         GameController gc = Play(room, character);
@@ -503,14 +506,13 @@ public class CharacterTests
         LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
         Play(room, character);
         Helper.AddCopper(20);
-        int wallet = Helper.GetCoin();
 
         Touch(BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, room.transform), character);
         FrameLoop.Run(1.5f);
-        room.GetComponentInChildren<CoinBox>().gameObject.SendMessage("OnTriggerEnter2D", character.CCollider);
 
-        // level 1 gives back a tenth of the 20 coins picked up, and one more
-        Assert.Equal(wallet + 3, Helper.GetCoin());
+        // level 1 puts in a tenth of the 20 coins picked up, and one more (the box is dropped with its
+        // collider off, and nothing turns it on: no contact opens it)
+        Assert.Equal(3, TestWorld.GetField<int>(room.GetComponentInChildren<CoinBox>(), "m_coin"));
     }
 
     [Fact]

@@ -58,6 +58,14 @@ public static class TestWorld
         return ((GameObject)UnityEngine.Object.Instantiate(prefab)).GetComponent<CharacterBase>();
     }
 
+    // a trigger brought to where the character's collider moves in the next frame, which gives their contact
+    public static void Meet(GameObject trigger, CharacterBase character)
+    {
+        Vector2 move = character.CRigidbody.velocity * Time.fixedDeltaTime;
+        trigger.transform.position = character.CCollider.transform.position + new Vector3(move.x, move.y, 0f);
+        FrameLoop.Step();
+    }
+
     // a room of the room table, with the difficulty curve's first step
     public static T BuildRoom<T>(int roomID) where T : RoomBase
     {
