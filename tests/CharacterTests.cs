@@ -117,8 +117,10 @@ public class CharacterTests
     public void TheSelectedCharacterIsMadeFromItsPrefabInTheMainRoom()
     {
         TestWorld.Fresh();
+        // a player past the tutorial, whose character choice the tutorial leaves alone
         PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
-        SingletonBehaviour<TutorialManager>.Instance().Reset(true);
+        SingletonBehaviour<TutorialManager>.Instance().SetTutorialFinished(TutorialManager.eEventSequence.COMIC_STRIP, true);
+        SingletonBehaviour<TutorialManager>.Instance().SetTutorialFinished(TutorialManager.eEventSequence.REGULAR_STEP_END, true);
         CharacterManager characters = Singleton<CharacterManager>.Instance();
         characters.Unlock(105);
         characters.SetSelectedCharacter(105);
