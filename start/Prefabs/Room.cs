@@ -1,9 +1,979 @@
-// The prefabs of the rooms.
+// The prefabs of the rooms: the main room, the door between rooms, the transition and reward rooms,
+// and a room for each row of RoomManager's table. A room's floor is on the layer Floor with its top at
+// y 0 and runs from the room's origin (where RoomLoader puts the door) to its m_nextRoomPosition; the
+// run's triggers stand across it, the dead line below it.
+using Spine.Unity;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class RoomPrefabs
 {
+    const int kFloorLayer = 8;
+
     public static void Provide()
     {
+        Provide(MainRoom());
+        Provide(Door().gameObject);
+        Provide(TransitionRoom());
+        Provide(RewardRoom());
+        Provide(LaserRoom());
+        Provide(KitchenRoom());
+        Provide(BeeHiveRoom());
+        Provide(SlimeRoom());
+        Provide(ChaseRoom());
+        Provide(BirdPoopRoom());
+        Provide(BarrelRoom());
+        Provide(GhostRoom());
+        Provide(IceRoom());
+        Provide(SneezeRoom());
+        Provide(GravityRoom());
+        Provide(GiantRoom());
+        Provide(UmbrellaRoom());
+        Provide(SpikeBallRoom());
+        Provide(FishTank());
+        Provide(UnderwaterCave());
+        Provide(BasementArtCollection());
+        Provide(BoxingRing());
+        Provide(CircusRoom());
+        Provide(ZiplineTourRoom());
+        Provide(MineCartRoom());
+        Provide(HolidayHut());
+    }
+
+    // the rooms of the run are kept inactive until RoomLoader places them: their scripts wake with
+    // the run's character there
+    static void Provide(GameObject room)
+    {
+        if (room.name != "MainRoom")
+        {
+            room.SetActive(false);
+        }
+        Resources.Provide("Rooms/" + room.name, room);
+    }
+
+    // ---- shared builders ----
+
+    // a child with a box collider; (x, y) its centre
+    static GameObject Box(GameObject parent, string name, float x, float y, float width, float height, bool trigger)
+    {
+        GameObject go = Prefab.Child(parent, name, x, y);
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(width, height);
+        box.isTrigger = trigger;
+        return go;
+    }
+
+    // a floor to run on: its top at y, from x to x + length
+    static GameObject Floor(GameObject parent, float x, float length, float y = 0f, string name = "Floor")
+    {
+        GameObject floor = Box(parent, name, x + length / 2f, y - 0.5f, length, 1f, false);
+        floor.layer = kFloorLayer;
+        return floor;
+    }
+
+    // a trigger standing across the room at x
+    static T Gate<T>(GameObject room, float x) where T : Component
+    {
+        return Box(room, typeof(T).Name, x, 5f, 0.5f, 20f, true).AddComponent<T>();
+    }
+
+    // a hazard or prop: a trigger box with its component
+    static T Part<T>(GameObject parent, string name, float x, float y, float width = 1f, float height = 1f) where T : Component
+    {
+        return Box(parent, name, x, y, width, height, true).AddComponent<T>();
+    }
+
+    static T Killer<T>(GameObject parent, string name, float x, float y, float width, float height, CharacterBase.eCharacterDeathCause cause) where T : Killer
+    {
+        T killer = Part<T>(parent, name, x, y, width, height);
+        Prefab.Set(killer, "deathCause", cause);
+        return killer;
+    }
+
+    // a part a room copies (a laser, a bird, a fist...), kept out of the scene
+    static GameObject Piece(string name)
+    {
+        return Prefab.Root(name);
+    }
+
+    // a part a room copies that kills on contact
+    static T Hazard<T>(string name, float width, float height, CharacterBase.eCharacterDeathCause cause) where T : Killer
+    {
+        GameObject go = Piece(name);
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(width, height);
+        box.isTrigger = true;
+        T killer = go.AddComponent<T>();
+        Prefab.Set(killer, "deathCause", cause);
+        return killer;
+    }
+
+    static GameObject Vfx(string name)
+    {
+        GameObject vfx = Piece(name);
+        vfx.AddComponent<ParticleSystem>();
+        vfx.AddComponent<MeshRenderer>();
+        return vfx;
+    }
+
+    // a child for each named field: the field's object, transform or component
+    static void Children(Component target, params string[] fields)
+    {
+        foreach (string field in fields)
+        {
+            System.Type type = null;
+            for (System.Type t = target.GetType(); type == null && t != null; t = t.BaseType)
+            {
+                System.Reflection.FieldInfo info = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                type = info != null ? info.FieldType : null;
+            }
+            GameObject child = Prefab.Child(target.gameObject, field);
+            Prefab.Set(target, field, type == typeof(GameObject) ? child : type == typeof(Transform) ? (object)child.transform : child.AddComponent(type));
+        }
+    }
+
+    // an inspector array of structs, each given as field, value pairs
+    static T[] Structs<T>(params object[][] items) where T : struct
+    {
+        T[] array = new T[items.Length];
+        for (int i = 0; i < items.Length; i++)
+        {
+            object boxed = array[i];
+            for (int j = 0; j < items[i].Length; j += 2)
+            {
+                Prefab.Set(boxed, (string)items[i][j], items[i][j + 1]);
+            }
+            array[i] = (T)boxed;
+        }
+        return array;
+    }
+
+    static T Named<T>(GameObject parent, string name, float x = 0f, float y = 0f) where T : Component
+    {
+        return Prefab.Child(parent, name, x, y).AddComponent<T>();
+    }
+
+    // a room of the run: its script, the floor, the run's triggers, the next room's start, camera
+    // bounds and coins on the way; the action zone is between x 6 and length - 6
+    static T Room<T>(string name, float length = 30f) where T : Room
+    {
+        GameObject go = Prefab.Root(name);
+        go.AddComponent<AudioSource>();
+        T room = go.AddComponent<T>();
+        Floor(go, 0f, length);
+        Gate<TriggerEnterRoom>(go, 1.5f);
+        Transform zoneIn = Gate<TriggerEnterActionZone>(go, 6f).transform;
+        Transform zoneEnd = Gate<TriggerExitActionZone>(go, length - 6f).transform;
+        Gate<TriggerExitRoom>(go, length - 1f);
+        Gate<TriggerToLoadNextRoom>(go, length - 3f);
+        Box(go, "DeadLine", length / 2f, -10f, length + 20f, 1f, true).AddComponent<DeadLineTrigger>();
+        Layout(room, length);
+        if (room is RoomBase)
+        {
+            Prefab.Set(room, "m_colliderActionZoneIn", zoneIn);
+            Prefab.Set(room, "m_colliderActionZoneEnd", zoneEnd);
+        }
+        return room;
+    }
+
+    static void Layout(Room room, float length)
+    {
+        Prefab.Set(room, "m_nextRoomPosition", Prefab.Child(room.gameObject, "NextRoomPosition", length, 0f).transform);
+        Prefab.Set(room, "m_cameraMinPosition", Prefab.Child(room.gameObject, "CameraMin", 0f, -2f).transform);
+        Prefab.Set(room, "m_cameraMaxPosition", Prefab.Child(room.gameObject, "CameraMax", length, 8f).transform);
+    }
+
+    // a group of coins in a row
+    static CoinSequence Coins(GameObject room, float x, float y, int count = 3)
+    {
+        GameObject go = Prefab.Child(room, "CoinSequence", x, y);
+        CoinSequence sequence = go.AddComponent<CoinSequence>();
+        sequence.CoinNumber = count;
+        for (int i = 0; i < count; i++)
+        {
+            Named<CoinInstantiate>(go, "Coin" + i, i, 0f);
+        }
+        return sequence;
+    }
+
+    // ---- the main room, the door, the transition and reward rooms ----
+
+    // the main room: the character waits in the capsule on its bottom (not a floor, so it does not
+    // run) until the play button throws it out onto the floor
+    static GameObject MainRoom()
+    {
+        GameObject go = Prefab.Root("MainRoom");
+        MainRoom room = go.AddComponent<MainRoom>();
+        Floor(go, -10f, 30f);
+        Layout(room, 20f);
+        Box(go, "DeadLine", 5f, -10f, 40f, 1f, true).AddComponent<DeadLineTrigger>();
+        Prefab.Set(room, "m_characterSpawnPosition", Prefab.Child(go, "SpawnPoint", 0f, 2f).transform);
+        Prefab.Set(room, "m_suckPoint", Prefab.Child(go, "SuckPoint", 0f, 0.5f).transform);
+        Prefab.Set(room, "m_roomGalleryPosition", Prefab.Child(go, "RoomGalleryPosition", -30f, 3f).transform);
+        Prefab.Set(room, "m_scientist", Named<SkeletonAnimation>(go, "Scientist", -4f, 0f));
+        Prefab.Set(room, "m_cake", Prefab.Child(go, "Cake", 3f, 0f));
+        Prefab.Set(room, "m_missionInfo", Prefab.Child(go, "MissionInfo", -6f, 4f));
+        go.transform.Find("Cake").gameObject.SetActive(false);
+        go.transform.Find("MissionInfo").gameObject.SetActive(false);
+
+        GameObject capsule = Named<MainCapsule>(go, "MainCapsule").gameObject;
+        Named<SpriteRenderer>(capsule, "cylinder_glass1");
+        Named<SpriteRenderer>(capsule, "cylinder_glass2");
+        Box(capsule, "CapsuleBottom", 0f, 0.8f, 2f, 0.4f, false).AddComponent<SkeletonAnimation>();
+
+        CharStage stage = Named<CharStage>(go, "CharStage", 0f, 2f);
+        GameObject stageTube = Object.Instantiate(Resources.Load(UICharTube.CHAR_TUBE_SRC_PATH)) as GameObject;
+        if (stageTube != null && stageTube.GetComponent<UICharTube>() != null)
+        {
+            stageTube.name = "StageTube";
+            stageTube.transform.SetParent(stage.transform, false);
+            Prefab.Set(stage, "m_stageTube", stageTube.GetComponent<UICharTube>());
+        }
+        CharsScroll scroll = Named<CharsScroll>(go, "CharsScroll", 0f, 6f);
+        scroll.m_charStage = stage;
+        Prefab.Set(scroll, "m_content", Prefab.Child(scroll.gameObject, "Content").transform);
+        room.m_charsScroll = scroll;
+        room.charStage = stage;
+
+        CharInfo info = Named<CharInfo>(go, "CharInfo");
+        info.m_switchButton = Prefab.Button(info.gameObject, "BtnSwitch", 640f, 900f, 100f, 80f, null).gameObject;
+        info.m_spotLight = SpotLight(info.gameObject);
+        info.m_missionSpotLight = SpotLight(info.gameObject, "MissionSpotLight");
+        GameObject cooldown = Prefab.Child(info.gameObject, "CooldownInfo");
+        cooldown.SetActive(false);
+        info.m_cooldownInfo = cooldown.AddComponent<CooldownInfo>();
+        info.m_cooldownInfo.m_Button = Prefab.Button(cooldown, "BtnWakeup", 360f, 800f, 200f, 80f, null);
+        info.m_cooldownInfo.m_spotLight = SpotLight(cooldown);
+        cooldown.SetActive(true);
+        room.m_charInfoPanel = info;
+
+        room.RoomGallery = Named<RoomGallery>(go, "RoomGallery", -30f, 3f);
+
+        UITVProgressPanel tv = Named<UITVProgressPanel>(go, "UITVProgressPanel", 6f, 5f);
+        tv.listContents = new[] { Prefab.Child(tv.gameObject, "Score"), Prefab.Child(tv.gameObject, "Mission") };
+        tv.txtInfo = Prefab.Text(tv.listContents[0], "TxtInfo");
+        tv.progress = Bar(tv.listContents[0], "Progress");
+        tv.txtMissionInfo = Prefab.Text(tv.listContents[1], "TxtMissionInfo");
+        tv.txtMissionGold = Prefab.Text(tv.listContents[1], "TxtMissionGold");
+        tv.txtMissionProgress = Bar(tv.listContents[1], "MissionProgress");
+        return go;
+    }
+
+    // the tutorial's spot light, shown when it points at a button
+    static SpotLightUIAnim SpotLight(GameObject parent, string name = "SpotLight")
+    {
+        SpotLightUIAnim light = Named<SpotLightUIAnim>(parent, name);
+        light.sprite = light.gameObject.AddComponent<tk2dSlicedSprite>();
+        light.gameObject.SetActive(false);
+        return light;
+    }
+
+    static ProgressBar Bar(GameObject parent, string name)
+    {
+        ProgressBar bar = Named<ProgressBar>(parent, name);
+        Prefab.Set(bar, "m_fill", Prefab.Child(bar.gameObject, "Fill").transform);
+        return bar;
+    }
+
+    // the door RoomLoader puts at the start of each room: shut while the room loads, open to go on
+    static TransformRoom Door(GameObject parent = null)
+    {
+        GameObject go = parent == null ? Prefab.Root("TransformRoom") : Prefab.Child(parent, "TransformRoom");
+        go.SetActive(parent == null);
+        TransformRoom door = go.AddComponent<TransformRoom>();
+        door.door = Named<Animator>(go, "door");
+        door.doorBack = Named<Animator>(go, "doorBack", -1f, 0f);
+        door.markLight = Named<tk2dSprite>(go, "markLight", 0f, 3f);
+        door.lightBottom = Named<tk2dSprite>(go, "lightBottom");
+        door.lightSide = Named<tk2dSprite>(go, "lightSide");
+        door.reviveAnim = Named<Animator>(go, "reviveAnim");
+        door.reviveVFX = Named<ParticleSystem>(go, "reviveVFX");
+        door.blackBG = Named<SpriteRenderer>(go, "blackBG");
+        door.textToShow = Prefab.Text(go, "Text");
+        // the back door opens as the character comes near
+        Gate<TriggerEnterRoom>(go, -3f);
+        go.SetActive(true);
+        return door;
+    }
+
+    // the speed-up room: a jump onto the treadmill, which holds the character while the TV's
+    // pointer climbs, then throws it on into the faster room
+    static GameObject TransitionRoom()
+    {
+        TransitionRoom room = Room<TransitionRoom>("TransitionRoom", 30f);
+        GameObject go = room.gameObject;
+        Door(go);
+        Prefab.Set(Part<RoomAction>(go, "Jump", 9f, 1f, 0.5f, 3f), "m_actionName", "Jump");
+        Prefab.Set(Part<RoomAction>(go, "JumpInto", 12f, 2f, 0.5f, 4f), "m_actionName", "JumpInto");
+        room.m_coinSpawn = Prefab.Child(go, "CoinSpawn", 14f, 4f);
+        Prefab.Set(room, "m_tvAnimator", Named<Animator>(go, "TV", 14f, 6f));
+        Prefab.Set(room, "m_tvBroken", Prefab.Child(go, "TVBroken", 14f, 6f));
+        Prefab.Set(room, "m_tvPointerAnimator", Named<Animator>(go, "TVPointer", 14f, 6f));
+        Prefab.Set(room, "m_tvVFXAnimator", Named<Animator>(go, "TVVfx", 14f, 6f));
+        Prefab.Set(room, "m_tvBannerShadows", new[] { Prefab.Child(go, "Shadow0"), Prefab.Child(go, "Shadow1"), Prefab.Child(go, "Shadow2"), Prefab.Child(go, "Shadow3") });
+        Prefab.Set(room, "m_tvText_1", Prefab.Child(go, "TVText1"));
+        Prefab.Set(room, "m_tvText_2", Prefab.Child(go, "TVText2"));
+        Prefab.Set(room, "m_scientistAnimation", Named<SkeletonAnimation>(go, "Scientist", 18f, 0f));
+        Prefab.Set(room, "m_transformDoor", Named<SkeletonAnimation>(go, "TransformDoor", 24f, 0f));
+        Prefab.Set(room, "m_treadmillSmokeVFX", Named<ParticleSystem>(go, "TreadmillSmoke", 14f, 0f));
+        Prefab.Set(room, "m_treadmillFireVFX", Named<ParticleSystem>(go, "TreadmillFire", 14f, 0f));
+        Prefab.Set(room, "m_soundTreadmillPlayer", Named<AudioSource>(go, "TreadmillSound"));
+        Prefab.Set(room, "m_soundTreadmillEnd", new AudioClip[3]);
+        Prefab.Set(room, "jumpFX", Named<ParticleSystem>(go, "JumpFX"));
+        Prefab.Set(room, "explodeFX", Named<ParticleSystem>(go, "ExplodeFX", 14f, 6f));
+        Named<MoveBaseCharacter>(go, "Monster", 20f, 0.5f);
+        Coins(go, 20f, 1f);
+        return go;
+    }
+
+    // after a speed-up: coins and nothing else
+    static GameObject RewardRoom()
+    {
+        GameObject go = Room<RewardRoom>("RewardRoom").gameObject;
+        Coins(go, 8f, 0.5f, 5);
+        Coins(go, 16f, 2f, 5);
+        return go;
+    }
+
+    // ---- the rooms of the table ----
+
+    // the tutorial's room: the tap jumps once TriggerStartJump is passed, over lasers at the feet
+    static GameObject LaserRoom()
+    {
+        GameObject go = Room<LaserRoom>("LaserRoom").gameObject;
+        Part<TriggerStartJump>(go, "TriggerStartJump", 5f, 5f, 0.5f, 20f);
+        GameObject laser = Hazard<KillerLaser>("Laser", 0.3f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_LASER).gameObject;
+        laser.AddComponent<Animator>();
+        LaserSingleStatic single = Named<LaserSingleStatic>(go, "LaserSingleStatic", 12f, 0f);
+        single.m_laser = laser;
+        Prefab.Set(single, "m_heightPresetInfo", Structs<LaserSingleStatic.HeightPresetInfo>(new object[] { "m_ratio", 1, "m_height", 0.5f }));
+        Coins(go, 11f, 3f);
+        return go;
+    }
+
+    // tap to jump over the robots the hazard creator puts in the kitchen
+    static GameObject KitchenRoom()
+    {
+        KitchenRoom room = Room<KitchenRoom>("KitchenRoom");
+        GameObject go = room.gameObject;
+        GameObject robot = Hazard<Killer>("Robot", 1f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_DEFAULT).gameObject;
+        Prefab.Set(room, "m_easyDifficulty", Hazards<HazardCreaterSingle>(go, 14f, robot));
+        Named<TriggerToPlayAniCommon>(go, "Signboard", 10f, 3f);
+        Coins(go, 13f, 3f);
+        return go;
+    }
+
+    // a difficulty whose hazard creator (a copy the room makes) picks among the given parts
+    static Difficulty Hazards<T>(GameObject room, float x, params GameObject[] parts) where T : HazardCreater
+    {
+        GameObject creater = Prefab.Child(room, "HazardCreater", x, 0f);
+        creater.SetActive(false);
+        creater.AddComponent<T>();
+        RatioGameObject[] ratios = new RatioGameObject[parts.Length];
+        for (int i = 0; i < parts.Length; i++)
+        {
+            object ratio = ratios[i];
+            Prefab.Set(ratio, "m_ratio", 1);
+            Prefab.Set(ratio, "m_target", parts[i]);
+            ratios[i] = (RatioGameObject)ratio;
+        }
+        creater.AddComponent<RatioGameObjects>().Ratios = ratios;
+        Difficulty difficulty = new Difficulty();
+        difficulty.HazardCreater = creater;
+        difficulty.m_distance = new MinMax(4f, 6f);
+        return difficulty;
+    }
+
+    // tap to jump over the bees
+    static GameObject BeeHiveRoom()
+    {
+        GameObject go = Room<BeeHiveRoom>("BeeHiveRoom").gameObject;
+        Bee bee = Killer<Killer>(go, "Bee", 12f, 0.5f, 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE).gameObject.AddComponent<Bee>();
+        Prefab.Set(bee, "m_left", Named<SkeletonAnimation>(bee.gameObject, "Left"));
+        Prefab.Set(bee, "m_right", Named<SkeletonAnimation>(bee.gameObject, "Right"));
+        Prefab.Set(bee, "m_warning", Prefab.Child(bee.gameObject, "Warning"));
+        BeeSettings settings = Named<BeeSettings>(go, "BeeSettings", 18f, 0.5f);
+        Moving2D moving = Killer<Killer>(settings.gameObject, "Bee", 0f, 0f, 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE).gameObject.AddComponent<Moving2D>();
+        Prefab.Set(settings, "m_moving", moving);
+        Coins(go, 11f, 3f);
+        return go;
+    }
+
+    // a flying room: TriggerToFly gives the wings, a tap flaps between the slime pillars
+    static GameObject SlimeRoom()
+    {
+        GameObject go = Room<RoomBase>("SlimeRoom").gameObject;
+        Part<TriggerToFly>(go, "TriggerToFly", 4f, 5f, 0.5f, 20f);
+        Part<TriggerToStopFly>(go, "TriggerToStopFly", 24f, 5f, 0.5f, 20f);
+        Floor(go, 0f, 30f, 9f, "Ceiling");
+        SlimePillar low = Killer<Killer>(go, "SlimePillar", 12f, 0.5f, 1f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SLIME).gameObject.AddComponent<SlimePillar>();
+        low.gameObject.layer = 19;
+        SlimePillarDripper dripper = Killer<Killer>(go, "SlimePillarDripper", 18f, 7.5f, 1f, 3f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SLIME).gameObject.AddComponent<SlimePillarDripper>();
+        GameObject drip = Hazard<Killer>("SlimeDrip", 0.4f, 0.4f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SLIME).gameObject;
+        drip.AddComponent<SlimeDrip>();
+        Prefab.Set(dripper, "m_dripPrefab", drip);
+        Prefab.Set(dripper, "m_dripPosition", Prefab.Child(dripper.gameObject, "DripPosition", 0f, -1.5f).transform);
+        Named<SlimeEye>(go, "SlimeEye", 15f, 6f);
+        Coins(go, 14f, 4f);
+        return go;
+    }
+
+    // tap to jump; the robot dog wakes behind the character and runs after it to its food
+    static GameObject ChaseRoom()
+    {
+        ChaseRoom room = Room<ChaseRoom>("ChaseRoom", 40f);
+        GameObject go = room.gameObject;
+        GameObject food = Named<DogFood>(go, "DogFood", 36f, 0.5f).gameObject;
+        GameObject icon = Prefab.Child(go, "DogFoodIcon", 36f, 3f);
+        Prefab.Set(room, "m_dogFoodIcon", icon);
+        GameObject dog = Prefab.Child(go, "Chaser", 13.34f, 0.3f);
+        dog.AddComponent<BoxCollider2D>().size = new Vector2(2f, 1f);
+        dog.AddComponent<Rigidbody2D>().gravityScale = 0f;
+        dog.AddComponent<SkeletonAnimation>();
+        Chaser chaser = dog.AddComponent<Chaser>();
+        Prefab.Set(chaser, "deathCause", CharacterBase.eCharacterDeathCause.DEATH_CAUSE_CHASER);
+        chaser.m_degreeList = new System.Collections.Generic.List<Chaser.ChaserDegree>();
+        for (int i = 0; i < 3; i++)
+        {
+            Chaser.ChaserDegree degree = new Chaser.ChaserDegree();
+            degree.speed = 9 + i;
+            degree.m_minInterval = 2f;
+            degree.m_maxInterval = 4f;
+            degree.m_acceleration = 1f;
+            degree.m_maxSpeed = 12f + i;
+            degree.m_holdTime = 1f;
+            chaser.m_degreeList.Add(degree);
+        }
+        Prefab.Set(chaser, "m_dogFood", food);
+        Prefab.Set(chaser, "m_mediumBooster", Named<MeshRenderer>(dog, "MediumBooster").gameObject);
+        Prefab.Set(chaser, "m_hardBooster", Named<MeshRenderer>(dog, "HardBooster").gameObject);
+        foreach (string vfx in new[] { "m_mediumVFXSmoke", "m_hardVFXSmoke", "m_mediumVFXBoost", "m_hardVFXBoost", "m_appearSmoke" })
+        {
+            Prefab.Set(chaser, vfx, Named<ParticleSystem>(dog, vfx));
+        }
+        ChaseRoomBox box = Part<ChaseRoomBox>(go, "ChaseRoomBox", 37f, 1f, 1f, 2f);
+        box.dogFoodIcon = icon;
+        box.vfxSmash = Named<ParticleSystem>(box.gameObject, "VfxSmash");
+        FoundCharacter found = Named<FoundCharacter>(go, "FoundCharacter", 30f, 1f);
+        found.m_eye = Prefab.Child(found.gameObject, "Eye");
+        found.m_eye.SetActive(false);
+        Coins(go, 20f, 3f);
+        return go;
+    }
+
+    // tap to jump aside from the birds' poop
+    static GameObject BirdPoopRoom()
+    {
+        GameObject go = Room<BirdPoopRoom>("BirdPoopRoom").gameObject;
+        GameObject poop = Hazard<Killer>("Poop", 0.4f, 0.4f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_POO).gameObject;
+        poop.AddComponent<Poop>();
+        GameObject bird = Piece("BirdPoop");
+        BirdPoop birdPoop = bird.AddComponent<BirdPoop>();
+        Prefab.Set(birdPoop, "m_bird", Named<SkeletonAnimation>(bird, "Bird"));
+        Prefab.Set(birdPoop, "m_poopSpawn", Prefab.Child(bird, "PoopSpawn", 0f, -0.5f).transform);
+        Prefab.Set(birdPoop, "m_poopPrefab", poop.transform);
+        Prefab.Set(birdPoop, "m_warning", Prefab.Child(bird, "Warning"));
+        Prefab.Set(birdPoop, "m_sight", Named<Animator>(bird, "Sight").transform);
+        Prefab.Set(birdPoop, "m_sightVFX", Prefab.Child(bird, "SightVFX").transform);
+        Prefab.Set(birdPoop, "m_speedMoving", 6f);
+        Prefab.Set(birdPoop, "m_offsetHover", new Vector2(0f, 6f));
+        Prefab.Set(Named<BirdPoopSettings>(go, "BirdPoopSettings", 14f, 6f), "m_birdPoopPrefab", bird.transform);
+        Coins(go, 11f, 3f);
+        return go;
+    }
+
+    // the character drops into the barrel, a tap blasts it over the crocodile's pit
+    static GameObject BarrelRoom()
+    {
+        BarrelRoom room = Room<BarrelRoom>("BarrelRoom");
+        GameObject go = room.gameObject;
+        Object.DestroyImmediate(go.transform.Find("Floor").gameObject);
+        Floor(go, 0f, 12f);
+        Floor(go, 20f, 10f);
+        Prefab.Set(room, "m_crocodile", Killer<Killer>(go, "Crocodile", 16f, -3f, 8f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_CROCODILE).gameObject);
+        GameObject barrelObject = Box(go, "Barrel", 10f, 1f, 1f, 2f, true);
+        barrelObject.transform.localEulerAngles = new Vector3(0f, 0f, -45f);
+        Named<Transform>(barrelObject, "Sprite");
+        Barrel barrel = barrelObject.AddComponent<Barrel>();
+        Prefab.Set(barrel, "m_launchPositin", Prefab.Child(barrelObject, "LaunchPosition", 0f, 1.5f));
+        Prefab.Set(barrel, "m_stayPosition", Prefab.Child(barrelObject, "StayPosition"));
+        Prefab.Set(barrel, "m_enterPosition", Prefab.Child(barrelObject, "EnterPosition", 0f, 1f));
+        Prefab.Set(barrel, "prefabLaunchVFX", Vfx("BarrelLaunchVFX"));
+        Prefab.Set(barrel, "prefabJumpVFX", Vfx("BarrelJumpVFX"));
+        Prefab.Set(barrel, "enterVFX", Vfx("BarrelEnterVFX"));
+        Prefab.Set(barrel, "m_warning", Prefab.Child(barrelObject, "Warning"));
+        Coins(go, 15f, 5f);
+        return go;
+    }
+
+    // a flying room: the ghosts chase the character, the vacuum sucks them in
+    static GameObject GhostRoom()
+    {
+        GameObject go = Room<RoomBase>("GhostRoom").gameObject;
+        Part<TriggerToFly>(go, "TriggerToFly", 4f, 5f, 0.5f, 20f);
+        Part<TriggerToStopFly>(go, "TriggerToStopFly", 24f, 5f, 0.5f, 20f);
+        Floor(go, 0f, 30f, 9f, "Ceiling");
+        Named<AttachVacuum>(go, "AttachVacuum", 3f, 0f);
+        KillerGhost ghost = Killer<KillerGhost>(go, "KillerGhost", 15f, 2f, 1f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_GHOST);
+        CharacterManager.CharacterInfo info = Singleton<CharacterManager>.Instance().GetCharacterList()[0];
+        GameObject body = Object.Instantiate(Resources.Load(CharacterPath(info))) as GameObject;
+        if (body != null && body.GetComponent<CharacterBase>() != null)
+        {
+            body.transform.SetParent(ghost.transform, false);
+        }
+        else
+        {
+            Object.DestroyImmediate(body);
+        }
+        Coins(go, 14f, 4f);
+        return go;
+    }
+
+    static string CharacterPath(CharacterManager.CharacterInfo info)
+    {
+        return Singleton<CharacterManager>.Instance().GetCharacterResourcePathPrefix() + info.m_prefabName;
+    }
+
+    // tap to jump over the cracked ice: the hole opens under a character that steps on it
+    static GameObject IceRoom()
+    {
+        GameObject go = Room<BeeHiveRoom>("IceRoom").gameObject;
+        Part<TriggerStartJump>(go, "TriggerStartJump", 5f, 5f, 0.5f, 20f);
+        IceHole hole = Killer<Killer>(go, "IceHole", 12f, 0.1f, 1.5f, 0.2f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_ICE_CRACK).gameObject.AddComponent<IceHole>();
+        Prefab.Set(hole, "m_hole", Prefab.Child(hole.gameObject, "Hole").transform);
+        Prefab.Set(hole, "m_posCharacter", Prefab.Child(hole.gameObject, "PosCharacter", 0f, -0.5f).transform);
+        Prefab.Set(hole, "m_skipThroughFeedback", Prefab.Child(hole.gameObject, "SkipThroughFeedback"));
+        Named<JellyFloor>(go, "JellyFloor", 20f, 0f);
+        Coins(go, 11f, 3f);
+        return go;
+    }
+
+    // tap to jump over the sneezed mucus
+    static GameObject SneezeRoom()
+    {
+        GameObject go = Room<BeeHiveRoom>("SneezeRoom").gameObject;
+        GameObject mucus = Killer<Killer>(go, "Mucus", 14f, 0.4f, 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_MUCUS).gameObject;
+        mucus.AddComponent<Rigidbody2D>().isKinematic = true;
+        Prefab.Set(mucus.AddComponent<Mucus>(), "m_mainArt", Named<ParticleSystem>(mucus, "Art"));
+        Coins(go, 13f, 3f);
+        return go;
+    }
+
+    // the prop drops past TriggerToDropProp; from then on a tap flips gravity between the floor
+    // and the ceiling, past the spikes on each
+    static GameObject GravityRoom()
+    {
+        GravityRoom room = Room<GravityRoom>("GravityRoom");
+        GameObject go = room.gameObject;
+        Floor(go, 0f, 30f, 9f, "Ceiling");
+        Part<TriggerToDropProp>(go, "TriggerToDropProp", 5f, 5f, 0.5f, 20f);
+        Rigidbody2D prop = Named<Rigidbody2D>(go, "Prop", 5f, 7f);
+        prop.isKinematic = true;
+        Prefab.Set(room, "m_prop", prop);
+        Killer<KillerSpikes>(go, "SpikesFloor", 12f, 0.3f, 2f, 0.6f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE);
+        Killer<KillerSpikes>(go, "SpikesCeiling", 18f, 7.7f, 2f, 0.6f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE);
+        Coins(go, 15f, 4f);
+        return go;
+    }
+
+    // tap to jump; the giant head sucks in a character that touches it
+    static GameObject GiantRoom()
+    {
+        GameObject go = Room<BeeHiveRoom>("GiantRoom").gameObject;
+        GameObject head = Box(go, "Giant", 15f, 0.75f, 1.5f, 1.5f, false);
+        head.AddComponent<SkeletonAnimation>();
+        head.AddComponent<Giant>();
+        Part<GiantMouth>(head, "GiantMouth", 0f, 0f, 0.5f, 0.5f);
+        Coins(go, 14f, 3.5f);
+        return go;
+    }
+
+    // a falling room: the floor ends at x 8 over a shaft whose bottom, depth below, runs on to the
+    // room's end; the action zone is the shaft
+    static void Shaft(Room room, float depth)
+    {
+        GameObject go = room.gameObject;
+        Object.DestroyImmediate(go.transform.Find("Floor").gameObject);
+        Floor(go, 0f, 8f);
+        Floor(go, 8f, 22f, -depth);
+        Across(go, "TriggerEnterActionZone", -3f);
+        Across(go, "TriggerExitActionZone", 4f - depth);
+        go.transform.Find("TriggerExitRoom").localPosition = new Vector3(28f, 5f - depth, 0f);
+        go.transform.Find("TriggerToLoadNextRoom").localPosition = new Vector3(26f, 5f - depth, 0f);
+        go.transform.Find("DeadLine").localPosition = new Vector3(15f, -10f - depth, 0f);
+        go.transform.Find("NextRoomPosition").localPosition = new Vector3(30f, -depth, 0f);
+        go.transform.Find("CameraMin").localPosition = new Vector3(0f, -4f - depth, 0f);
+        Prefab.Set(room, "m_scrollY", true);
+    }
+
+    // a room's trigger laid across the shaft at y
+    static GameObject Across(GameObject room, string name, float y)
+    {
+        Transform gate = room.transform.Find(name);
+        gate.localPosition = new Vector3(11f, y, 0f);
+        gate.GetComponent<BoxCollider2D>().size = new Vector2(6f, 0.5f);
+        return gate.gameObject;
+    }
+
+    static Difficulty With(Difficulty difficulty, params string[] attributes)
+    {
+        for (int i = 0; i < attributes.Length; i += 2)
+        {
+            Difficulty.Attribute attribute = new Difficulty.Attribute();
+            attribute.m_key = attributes[i];
+            attribute.m_value = attributes[i + 1];
+            difficulty.m_attributes.Add(attribute);
+        }
+        return difficulty;
+    }
+
+    // coins and hazards are laid out by the room with this policy
+    static void Policy(GameObject room)
+    {
+        PolicyCreateHazardsWithCoins policy = room.AddComponent<PolicyCreateHazardsWithCoins>();
+        Prefab.Set(policy, "m_coinCountRange", new MinMax(0f, 0f));
+        Prefab.Set(policy, "m_coinGenerateRandom", new MinMax(100f, 100f));
+    }
+
+    // the umbrella opens over the shaft; hold to fall fast past the flowers' cannon balls, release to
+    // float
+    static GameObject UmbrellaRoom()
+    {
+        UmbrellaRoom room = Room<UmbrellaRoom>("UmbrellaRoom");
+        GameObject go = room.gameObject;
+        Shaft(room, 30f);
+        Part<TriggerToAttackUmbrella>(go, "TriggerToAttackUmbrella", 6f, 5f, 0.5f, 20f);
+        TriggerToFall fall = Part<TriggerToFall>(go, "TriggerToFall", 11f, -1f, 6f, 0.5f);
+        Prefab.Set(room, "m_triggerToFall", fall);
+        Prefab.Set(Part<TriggerToStopFall>(go, "TriggerToStopFall", 11f, 2f - 30f, 6f, 0.5f), "m_triggerToFall", fall);
+        Prefab.Set(room, "m_laneLeft", new MinMax(9f, 10f));
+        Prefab.Set(room, "m_laneMidd", new MinMax(10f, 12f));
+        Prefab.Set(room, "m_laneRigh", new MinMax(12f, 13f));
+        Prefab.Set(room, "m_ratioSpeedFall", 2f);
+        GameObject ball = Hazard<Killer>("CannonBall", 0.4f, 0.4f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_DEFAULT).gameObject;
+        Projectile projectile = ball.AddComponent<Projectile>();
+        Prefab.Set(projectile, "m_vfxPathAndName", "VFX/FireBall_boom");
+        Prefab.Set(projectile, "m_vfxPostion", Prefab.Child(ball, "Vfx").transform);
+        GameObject flower = Piece("Cannon");
+        flower.AddComponent<AudioSource>();
+        Cannon cannon = flower.AddComponent<Cannon>();
+        Prefab.Set(cannon, "m_cannonBallSpawn", Prefab.Child(flower, "Spawn", 0.5f, 0f).transform);
+        Prefab.Set(cannon, "m_cannonBall", ball.transform);
+        Prefab.Set(cannon, "m_flower", Named<SkeletonAnimation>(flower, "Flower"));
+        Prefab.Set(cannon, "m_directionFire", Direction.RIGHT);
+        Prefab.Set(cannon, "m_amountContinuous", 1);
+        Prefab.Set(cannon, "m_warningAnim", Prefab.Child(flower, "Warning"));
+        Difficulty easy = Hazards<HazardCreaterSingle>(go, 11f, flower);
+        easy.m_distance = new MinMax(8f, 10f);
+        Prefab.Set(room, "m_easyDifficulty", With(easy, "FallSpeed", "3", "CannonFierIntervalTime", "3", "CannonBallSpeedX", "4"));
+        Policy(go);
+        Coins(go, 11f, -12f, 1);
+        return go;
+    }
+
+    // the web room: the character swings down the web; a tap switches it to the other side of the
+    // falling spike balls
+    static GameObject SpikeBallRoom()
+    {
+        SpikeBallRoom room = Room<SpikeBallRoom>("SpikeBallRoom");
+        GameObject go = room.gameObject;
+        Shaft(room, 30f);
+        TriggerToFall fall = Part<TriggerToFall>(go, "TriggerToFall", 11f, -1f, 6f, 0.5f);
+        Prefab.Set(room, "m_triggerToFall", fall);
+        Prefab.Set(Part<TriggerToStopFall>(go, "TriggerToStopFall", 11f, 2f - 30f, 6f, 0.5f), "m_triggerToFall", fall);
+        Prefab.Set(Part<RoomAction>(go, "CharacterFall", 11f, -2f, 6f, 0.5f), "m_actionName", "CharacterFall");
+        Prefab.Set(Part<RoomAction>(go, "LineEnd", 11f, 3f - 30f, 6f, 0.5f), "m_actionName", "LineEnd");
+        Prefab.Set(room, "m_cameraTarget", Prefab.Child(go, "CameraTarget", 11f, -2f).transform);
+        Prefab.Set(room, "m_spiderWebAni", Named<Animator>(go, "SpiderWeb", 11f, 0f));
+        Prefab.Set(room, "m_web", Named<Follower>(go, "Web", 11f, 0f));
+        Prefab.Set(room, "m_vfx", Named<ParticleSystem>(go, "Vfx"));
+        Prefab.Set(room, "m_cocoon", Prefab.Child(go, "Cocoon", 11f, -28f).transform);
+        SpikeBallRoom.CharacterParameters parameters = new SpikeBallRoom.CharacterParameters();
+        parameters.m_angleZ = 30f;
+        parameters.m_offsetX = 1.5f;
+        Prefab.Set(room, "m_characterParameters", new[] { parameters });
+        GameObject ball = Hazard<Killer>("SpikeBall", 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE).gameObject;
+        Prefab.Set(ball.AddComponent<SpikeBall>(), "m_skeletonAnimation", ball.AddComponent<SkeletonAnimation>());
+        Difficulty easy = Hazards<HazardCreaterSingle>(go, 11f, ball);
+        easy.m_distance = new MinMax(8f, 10f);
+        Prefab.Set(room, "m_easyDifficulty", With(easy, "FallSpeed", "3", "SpikeBallFallSpeed", "2"));
+        Named<SpiderMoveToCharacter>(go, "Spider", 11f, -29f);
+        Coins(go, 11f, -14f, 1);
+        return go;
+    }
+
+    // the tank of water: the character swims at the surface, holds to dive under the fish
+    static GameObject FishTank()
+    {
+        FishTank room = Room<FishTank>("FishTank");
+        Water(room, 6f, 24f);
+        GameObject go = room.gameObject;
+        GameObject piranha = Hazard<Killer>("Piranha", 1f, 0.6f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_CROCODILE).gameObject;
+        GameObject jelly = Hazard<Killer>("JellyFish", 0.6f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_DEFAULT).gameObject;
+        jelly.AddComponent<JellyFish>();
+        Prefab.Set(room, "m_easyDifficulty", Hazards<HazardCreaterSingle>(go, 8f, piranha, jelly));
+        Prefab.Set(room, "m_waterHeight", Prefab.Child(go, "WaterHeight", 6f, -1f).transform);
+        Prefab.Set(room, "m_posLaneTop", Prefab.Child(go, "LaneTop", 6f, -2f).transform);
+        Prefab.Set(room, "m_posLaneMedium", Prefab.Child(go, "LaneMedium", 6f, -3.5f).transform);
+        Prefab.Set(room, "m_posLaneBottom", Prefab.Child(go, "LaneBottom", 6f, -5f).transform);
+        Prefab.Set(room, "m_offsetX", new MinMax(0f, 1f));
+        Prefab.Set(room, "m_ratioLanes", new Ratio());
+        Policy(go);
+        Coins(go, 12f, -1f);
+        return go;
+    }
+
+    // a tank from x to end: the floor drops to y -6 under water whose surface is at y -1; the swim
+    // trigger fills it, the way out lifts the character back onto the floor
+    static void Water(Room room, float x, float end)
+    {
+        GameObject go = room.gameObject;
+        Object.DestroyImmediate(go.transform.Find("Floor").gameObject);
+        Floor(go, 0f, x);
+        Floor(go, x, end - x, -6f, "TankFloor");
+        Floor(go, end, 30f - end);
+        TriggerToSwim swim = Part<TriggerToSwim>(go, "TriggerToSwim", (x + end) / 2f, -1f, end - x, 5f);
+        swim.GetComponent<BoxCollider2D>().offset = new Vector2(0f, -2.5f);
+        Part<TriggerToRun>(go, "TriggerToRun", end - 1.5f, -3f, 0.5f, 6f);
+        Part<TriggerToExitTank>(go, "TriggerToExitTank", end - 0.5f, -3f, 0.5f, 6f);
+        Box(go, "ColliderNoSwim", end, -3f, 0.2f, 6f, false).AddComponent<ColliderNoSwim>();
+    }
+
+    // the sea cave: swim and dive past the piranhas, the jellyfish and the whale
+    static GameObject UnderwaterCave()
+    {
+        UnderwaterCave room = Room<UnderwaterCave>("UnderwaterCave");
+        Water(room, 6f, 24f);
+        GameObject go = room.gameObject;
+        GameObject piranha = Hazard<Killer>("Piranha", 1f, 0.6f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_CROCODILE).gameObject;
+        piranha.AddComponent<SceneObjectInfo>();
+        Prefab.Set(room, "m_easyDifficulty", With(Hazards<HazardCreaterSingle>(go, 8f, piranha), "AllowedSameHazardTypeAmount", "2", "ScaleHazrd", "1"));
+        Prefab.Set(room, "m_positionHazardUpRef", Prefab.Child(go, "HazardUpRef", 6f, -4.5f).transform);
+        Policy(go);
+        Whale whale = Killer<Killer>(go, "Whale", 2f, -4f, 2f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_DEFAULT).gameObject.AddComponent<Whale>();
+        Prefab.Set(whale, "m_animator", whale.gameObject.AddComponent<Animator>());
+        Part<WhaleTrigger>(go, "WhaleTrigger", 8f, -3f, 0.5f, 6f).Whale = whale.transform;
+        Named<WhaleColliderPosFixed>(whale.gameObject, "ColliderPosFixed");
+        JellyFish jelly = Killer<Killer>(go, "JellyFish", 18f, -2f, 0.6f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_DEFAULT).gameObject.AddComponent<JellyFish>();
+        Prefab.Set(jelly, "m_moveMin", -5f);
+        Prefab.Set(jelly, "m_moveMax", -1.5f);
+        Part<JellyFishMissionTrigger>(jelly.gameObject, "MissionTrigger", 0f, 0f, 0.5f, 6f);
+        Part<Eel>(go, "Eel", 14f, -5f, 1f, 0.5f);
+        Part<PlayerEventBetweenEels>(go, "BetweenEels", 14f, -3f, 0.5f, 4f);
+        Coins(go, 12f, -1f);
+        return go;
+    }
+
+    // the art collection: past TriggerStartJump a tap jumps away from the flying painting
+    static GameObject BasementArtCollection()
+    {
+        BasementArtCollection room = Room<BasementArtCollection>("BasementArtCollection");
+        GameObject go = room.gameObject;
+        Part<TriggerStartJump>(go, "TriggerStartJump", 5f, 5f, 0.5f, 20f);
+        GameObject painting = Hazard<Killer>("FlyPainting", 1.5f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_PAINTING).gameObject;
+        FlyPainting fly = painting.AddComponent<FlyPainting>();
+        Prefab.Set(fly, "m_arts", new[] { Named<ActionRotation>(fly.gameObject, "Art") });
+        Prefab.Set(fly, "m_follower", fly.gameObject.AddComponent<Follower>());
+        Prefab.Set(room, "m_easyDifficulty", With(Hazards<HazardCreaterSingle>(go, 10f, painting), "MinIntervalCycleToChangeSpeed", "1", "MaxIntervalCycleToChangeSpeed", "2", "Cycles", "3"));
+        Prefab.Set(room, "m_easySpeeds", new System.Collections.Generic.List<Vector3> { new Vector3(0f, 0f, 90f) });
+        Prefab.Set(Part<RoomAction>(go, "PaintingRevive", 20f, 5f, 0.5f, 20f), "m_actionName", "PaintingRevive");
+        Named<Painting>(go, "Painting", 16f, 4f);
+        Coins(go, 12f, 3f);
+        return go;
+    }
+
+    // the boxing ring: the fists come down in turn; run under them between the smashes
+    static GameObject BoxingRing()
+    {
+        BoxingRing room = Room<BoxingRing>("BoxingRing");
+        GameObject go = room.gameObject;
+        GameObject fist = Hazard<Killer>("BoxingFist", 2f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SMASH).gameObject;
+        BoxingFist boxingFist = fist.AddComponent<BoxingFist>();
+        Prefab.Set(boxingFist, "m_posBottom", Prefab.Child(boxingFist.gameObject, "PosBottom", 0f, -0.5f).transform);
+        Prefab.Set(boxingFist, "m_animator", boxingFist.gameObject.AddComponent<Animator>());
+        GameObject piano = Hazard<Killer>("BoxingPianoFist", 2f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SMASH).gameObject;
+        BoxingFist pianoFist = piano.AddComponent<BoxingFist>();
+        Prefab.Set(pianoFist, "m_posBottom", Prefab.Child(pianoFist.gameObject, "PosBottom", 0f, -0.5f).transform);
+        Prefab.Set(pianoFist, "m_fistType", Smasher.eFistType.NOWARNING);
+        Prefab.Set(pianoFist.gameObject.AddComponent<BoxingPianoFist>(), "m_animator", pianoFist.gameObject.AddComponent<Animator>());
+        Prefab.Set(room, "m_fistPrefabsEasy", new[] { fist });
+        Prefab.Set(room, "m_fistPrefabsMedium", new[] { fist, piano });
+        Prefab.Set(room, "m_easyDifficulty", new Difficulty());
+        Smash(room, 12f);
+        Smash(room, 18f);
+        Coins(go, 14f, 0.5f);
+        return go;
+    }
+
+    static void Smash(BoxingRing room, float x)
+    {
+        GameObject go = Box(room.gameObject, "Smasher", x, 8f, 2f, 1f, true);
+        Smasher smasher = go.AddComponent<Smasher>();
+        Prefab.Set(smasher, "m_room", room);
+        Prefab.Set(smasher, "m_smash", Prefab.Child(go, "Smash").transform);
+        Prefab.Set(smasher, "m_smashScale", Prefab.Child(go, "SmashScale").transform);
+        Prefab.Set(smasher, "m_smashDown", Prefab.Child(go, "SmashDown").transform);
+        Prefab.Set(smasher, "m_posBottom", Prefab.Child(go, "PosBottom", 0f, -7f).transform);
+        Prefab.Set(smasher, "m_targetPosBottom", Prefab.Child(go, "TargetPosBottom", 0f, -7.5f).transform);
+        Prefab.Set(smasher, "m_fistParent", Prefab.Child(go, "FistParent"));
+        Prefab.Set(smasher, "m_periodMove", new MinMax(1f, 2f));
+        Prefab.Set(smasher, "m_speedSmash", 20f);
+        Prefab.Set(smasher, "m_speedRetract", 6f);
+        foreach (string part in new[] { "m_warning", "m_shadow", "m_leftWall", "m_rightWall", "m_eyeCry", "m_hardVFXDown", "m_hardVFXUp", "m_fistL1" })
+        {
+            Prefab.Set(smasher, part, Prefab.Child(go, part));
+        }
+        foreach (string part in new[] { "m_shaking", "m_shakingArm", "m_jaw", "m_eyeAngry" })
+        {
+            Prefab.Set(smasher, part, Named<Animator>(go, part));
+        }
+        Prefab.Set(smasher, "m_leftSmasher", new GameObject[0]);
+        Prefab.Set(smasher, "m_rightSmasher", new GameObject[0]);
+        Prefab.Set(smasher, "m_scientist", Named<SkeletonAnimation>(go, "Scientist"));
+    }
+
+    // the circus: from the raised start the character drops onto the ball that rides the path; a
+    // tap winds the ball back; the ground kills a character that falls from high or lingers
+    static GameObject CircusRoom()
+    {
+        GameObject go = Room<CircusRoom>("CircusRoom").gameObject;
+        Object.DestroyImmediate(go.transform.Find("Floor").gameObject);
+        Floor(go, 0f, 6f, 2f);
+        Floor(go, 24f, 6f, 2f);
+        Box(go, "CircusRoomGround", 15f, -0.5f, 18f, 1f, false).AddComponent<CircusRoomGround>();
+        GameObject ballObject = Prefab.Child(go, "CircusBall", 7.5f, 0.5f);
+        ballObject.AddComponent<CircleCollider2D>();
+        ballObject.AddComponent<SkeletonAnimation>();
+        CircusBall ball = ballObject.AddComponent<CircusBall>();
+        Children(ball, "m_innerCircle");
+        GameObject path = Prefab.Child(go, "Path");
+        for (int i = 0; i < 4; i++)
+        {
+            Named<CircusBallPathNode>(path, "Node" + i, 9f + 4f * i, 0.5f);
+        }
+        CircusTrampoline trampoline = Box(go, "CircusTrampoline", 21f, 0.2f, 2f, 0.4f, false).AddComponent<CircusTrampoline>();
+        trampoline.gameObject.AddComponent<SkeletonAnimation>();
+        Children(trampoline, "m_cover");
+        Prefab.Set(trampoline, "m_bouncinessForce", new Vector2(4f, 12f));
+        Named<CircusAudience>(go, "CircusAudience", 15f, -2f);
+        Killer<Killer>(go, "CircusRope", 15f, 4f, 18f, 0.2f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_ROPE).gameObject.AddComponent<CircusRope>();
+        Coins(go, 12f, 2.5f);
+        return go;
+    }
+
+    // the zipline tour: TriggerToJump throws the character up so the hook ZiplineHookTrigger gives
+    // it catches the upper line; a tap drops it to the line below, away from the hooks ahead
+    static GameObject ZiplineTourRoom()
+    {
+        ZiplineTourRoom room = Room<ZiplineTourRoom>("ZiplineTourRoom", 40f);
+        GameObject go = room.gameObject;
+        GameObject hook = Hazard<ZiplineHook>("ZiplineHook", 0.5f, 0.5f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_ZIPLINE).gameObject;
+        hook.AddComponent<Rigidbody2D>().isKinematic = true;
+        hook.AddComponent<SpriteRenderer>();
+        ZiplineHook zipHook = hook.GetComponent<ZiplineHook>();
+        Children(zipHook, "m_head", "m_tail", "m_soundOnZipLinePlayer", "m_indicatorAnim");
+        zipHook.m_vfx = Named<ParticleSystem>(hook, "Vfx");
+        zipHook.m_boostVfx = Named<ParticleSystem>(hook, "BoostVfx");
+        Prefab.Set(Part<ZiplineHookTrigger>(go, "ZiplineHookTrigger", 3f, 5f, 0.5f, 20f), "prefabHook", hook);
+        Prefab.Set(room, "prefabHook", hook);
+        TriggerToJump jump = Part<TriggerToJump>(go, "TriggerToJump", 5f, 5f, 0.5f, 20f);
+        Prefab.Set(room, "m_triggerToJump", jump);
+        Difficulty easy = With(new Difficulty(), "CameraOffset", "0.125");
+        easy.HazardCreater = Prefab.Child(go, "HazardCreater");
+        easy.HazardCreater.AddComponent<HazardCreater>();
+        easy.HazardCreater.SetActive(false);
+        easy.m_distance = new MinMax(6f, 8f);
+        Prefab.Set(room, "m_easyDifficulty", easy);
+        Prefab.Set(room, "m_tutorialDifficulty", easy.HazardCreater);
+        Prefab.Set(room, "m_cloudAnimators", new Animator[0]);
+        GameObject bird = Piece("ZiplineBird");
+        Prefab.Set(bird.AddComponent<ZiplineBird>(), "m_skeletonAnim", bird.AddComponent<SkeletonAnimation>());
+        Prefab.Set(room, "m_ziplineBirdPrefab", bird);
+        Prefab.Set(room, "m_ziplineBirdPotentialPositions", new System.Collections.Generic.List<Transform> { Prefab.Child(go, "Perch", 20f, 8f).transform });
+        Line(go, 7f);
+        Line(go, 4f);
+        Part<ZiplineBoost>(go, "ZiplineBoost", 20f, 4f).gameObject.AddComponent<Animator>();
+        Coins(go, 14f, 6f);
+        return go;
+    }
+
+    static void Line(GameObject room, float y)
+    {
+        Zipline zipline = Box(room, "Zipline", 20f, y, 30f, 0.2f, true).AddComponent<Zipline>();
+        Prefab.Set(zipline, "m_head", Prefab.Child(room, "Head", 5f, y).transform);
+        Prefab.Set(zipline, "m_tail", Prefab.Child(room, "Tail", 35f, y).transform);
+    }
+
+    // the mine: the character boards the cart, which rides the rails; a tap jumps the cart over the
+    // lava between them
+    static GameObject MineCartRoom()
+    {
+        GameObject go = Room<MineCartRoom>("MineCartRoom").gameObject;
+        Object.DestroyImmediate(go.transform.Find("Floor").gameObject);
+        Floor(go, 0f, 8f);
+        Floor(go, 26f, 4f);
+        GameObject cartObject = Box(go, "MineCart", 7f, 0.6f, 1.5f, 1f, true);
+        cartObject.AddComponent<Rigidbody2D>().isKinematic = true;
+        cartObject.AddComponent<SkeletonAnimation>();
+        MineCart cart = cartObject.AddComponent<MineCart>();
+        Prefab.Set(cart, "m_coverSkeletonAnimation", Named<SkeletonAnimation>(cartObject, "Cover"));
+        Children(cart, "kBackWheelOnFlatVFXTransform", "kFrontWheelOnFlatVFXTransform", "kBackWheelOnUpSlopeVFXTransform", "kFrontWheelOnUpSlopeVFXTransform", "kBackWheelOnDownSlopeVFXTransform", "kFrontWheelOnDownSlopeVFXTransform");
+        Prefab.Set(cart, "kPrefabWheelVFX", Vfx("WheelVFX"));
+        Prefab.Set(cart, "kPrefabCrashVFX", Vfx("CrashVFX"));
+        Prefab.Set(cart, "kPrefabShadowNormal", Piece("ShadowNormal"));
+        Prefab.Set(cart, "kPrefabShadowOnDownSlope", Piece("ShadowOnDownSlope"));
+        Rail(go, 8f, 8f);
+        Rail(go, 19f, 7f);
+        Named<MineTrack>(go, "MineTrack", 8f, 0f);
+        MineCartLava lava = Killer<MineCartLava>(go, "MineCartLava", 17.5f, -3f, 3f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_LAVA);
+        Prefab.Set(lava, "m_lavaBGCoverRoot", new GameObject[0]);
+        Part<MineCartHazard>(go, "MineCartHazard", 12f, 0.5f);
+        Part<TriggerForMineCartToMoveEnd>(go, "TriggerForMineCartToMoveEnd", 25.5f, 1f, 0.5f, 3f);
+        Coins(go, 16f, 3f);
+        return go;
+    }
+
+    // a rail the cart follows: an edge from x, length long, at the floor's height
+    static void Rail(GameObject room, float x, float length)
+    {
+        GameObject rail = Prefab.Child(room, "MinePath", x, 0f);
+        rail.layer = kFloorLayer;
+        rail.AddComponent<EdgeCollider2D>().points = new[] { Vector2.zero, new Vector2(length, 0f) };
+        rail.AddComponent<MinePath>();
+    }
+
+    // the holiday hut (an activity room): Santa sends presents and bubbles down the chimney onto the
+    // belt; a tap turns the belt
+    static GameObject HolidayHut()
+    {
+        HolidayHut room = Room<HolidayHut>("HolidayHut");
+        GameObject go = room.gameObject;
+        Children(room, "m_cameraTarget", "m_platform", "m_ceiling", "m_floorRight", "m_directionTag", "m_conveyorBelt", "m_doorLeft", "m_doorRight", "m_chimneyAudioSource", "m_clockNeedle", "m_posReleaseLoot", "m_chimneyAnimator", "m_vfxChimneySuckBack", "m_gameplayCameraMinPos", "m_gameplayCameraMaxPos", "m_roomCharacter", "m_roomCharacterLeftMostPos", "m_roomCharacterRightMostPos");
+        Prefab.Set(room, "m_cloudAnimators", new Animator[0]);
+        Prefab.Set(room, "m_speedCharacter", 1f);
+        Prefab.Set(room, "m_platformRiseSpeed", 1f);
+        GameObject present = Piece("Present");
+        present.AddComponent<BoxCollider2D>().isTrigger = true;
+        present.AddComponent<Present>();
+        present.AddComponent<BouncyBubble>();
+        Prefab.Set(room, "m_prefabLoot", present);
+        GameObject gold = Piece("GoldPresent");
+        gold.AddComponent<BoxCollider2D>().isTrigger = true;
+        gold.AddComponent<GoldPresent>();
+        gold.AddComponent<BouncyBubble>();
+        Prefab.Set(room, "m_prefabPremiumLoot", gold);
+        GameObject bubble = Hazard<Killer>("BouncyBubble", 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_DEFAULT).gameObject;
+        bubble.AddComponent<Rigidbody2D>();
+        bubble.AddComponent<BouncyBubble>();
+        Prefab.Set(room, "m_prefabHazard", bubble);
+        Prefab.Set(room, "m_easyDifficulty", With(Hazards<HazardCreaterSingle>(go, 15f, bubble), "TotalNumConfigs", "1", "ConfigPresentMinMaxDelayIntervalSuckback1", "2,3,1,1,0", "ConfigHazardMinMaxDelayIntervalSuckback1", "1,2,2,2,0", "PresentFirst1", "1"));
+        Prefab.Set(Named<Chimney>(go, "Chimney", 15f, 8f), "m_room", room);
+        string[] actions = { "RisePlatform", "CanChangeDirection", "ChangeDirectionR", "ChangeDirectionL", "ResetRun" };
+        for (int i = 0; i < actions.Length; i++)
+        {
+            Prefab.Set(Part<RoomAction>(go, actions[i], 8f + 3f * i, 1f, 0.5f, 2f), "m_actionName", actions[i]);
+        }
+        Coins(go, 10f, 3f);
+        return go;
     }
 }
