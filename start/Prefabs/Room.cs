@@ -256,6 +256,8 @@ public static class RoomPrefabs
         tv.txtMissionInfo = Prefab.Text(tv.listContents[1], "TxtMissionInfo");
         tv.txtMissionGold = Prefab.Text(tv.listContents[1], "TxtMissionGold");
         tv.txtMissionProgress = Bar(tv.listContents[1], "MissionProgress");
+        Named<SkeletonAnimation>(go, "HalloweenBlackSpider", -8f, 6f).gameObject.AddComponent<HalloweenBlackSpider>();
+        Named<ChangeArtStyle>(go, "ChangeArtStyle");
         return go;
     }
 
@@ -292,6 +294,8 @@ public static class RoomPrefabs
         door.textToShow = Prefab.Text(go, "Text");
         // the back door opens as the character comes near
         Gate<TriggerEnterRoom>(go, -3f);
+        ReviveFloor floor = Named<ReviveFloor>(go, "ReviveFloor");
+        Children(floor, "m_plier", "m_characterPosition");
         go.SetActive(true);
         return door;
     }
@@ -323,6 +327,11 @@ public static class RoomPrefabs
         Prefab.Set(room, "explodeFX", Named<ParticleSystem>(go, "ExplodeFX", 14f, 6f));
         Named<MoveBaseCharacter>(go, "Monster", 20f, 0.5f);
         Coins(go, 20f, 1f);
+        Part<TriggerToCameraMotionSimple>(go, "TriggerToCameraMotionSimple", 11f, 5f, 0.5f, 20f);
+        Prefab.Set(Named<AniPlayerBaseDistance>(go, "AniPlayerBaseDistance", 18f, 0f), "m_animationName", "scientist_crazy_idle");
+        Prefab.Set(Part<PlayerEvent>(go, "PlayerEvent", 25f, 5f, 0.5f, 20f), "pe", RoDPlayerEvent.PE_SPEEDUPGAME);
+        Named<VFXFireworks>(go, "VFXFireworks", 20f, 6f);
+        Named<SpriteRenderer>(go, "Dark", 14f, 4f).gameObject.AddComponent<FadeInOut>();
         return go;
     }
 
@@ -340,7 +349,8 @@ public static class RoomPrefabs
     // the tutorial's room: the tap jumps once TriggerStartJump is passed, over lasers at the feet
     static GameObject LaserRoom()
     {
-        GameObject go = Room<LaserRoom>("LaserRoom").gameObject;
+        LaserRoom room = Room<LaserRoom>("LaserRoom");
+        GameObject go = room.gameObject;
         Part<TriggerStartJump>(go, "TriggerStartJump", 5f, 5f, 0.5f, 20f);
         GameObject laser = Hazard<KillerLaser>("Laser", 0.3f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_LASER).gameObject;
         laser.AddComponent<Animator>();
@@ -348,7 +358,35 @@ public static class RoomPrefabs
         single.m_laser = laser;
         Prefab.Set(single, "m_heightPresetInfo", Structs<LaserSingleStatic.HeightPresetInfo>(new object[] { "m_ratio", 1, "m_height", 0.5f }));
         Coins(go, 11f, 3f);
+
+        // the harder lasers: one of them in the middle of the room
+        LaserSingleStatic2 static2 = Laser<LaserSingleStatic2>(laser);
+        Prefab.Set(static2, "m_presetInfo", Structs<LaserSingleStatic2.PresetInfo>(new object[] { "m_ratio", 1, "m_height", 0.5f, "m_count", 1, "m_activeOnStart", "y" }));
+        LaserSingleMoving moving = Laser<LaserSingleMoving>(laser);
+        Prefab.Set(moving, "m_presetInfo", Structs<LaserSingleMoving.MovePresetInfo>(new object[] { "m_ratio", 1, "m_height", 0.5f, "m_distance", 1f, "m_speed", 1f }));
+        LaserDualMoving dual = Laser<LaserDualMoving>(laser);
+        Prefab.Set(dual, "m_presetInfo", Structs<LaserDualMoving.MovePresetInfo>(new object[] { "m_ratio", 1, "m_offsetY", 0.5f, "m_interval", 3f, "m_distance", 1f, "m_speed", 1f }));
+        LaserDualMoving2 dual2 = Laser<LaserDualMoving2>(laser);
+        Prefab.Set(dual2, "m_presetInfo", Structs<LaserDualMoving2.PresetInfo>(new object[] { "m_ratio", 1, "m_height", 0.5f, "m_count1", 1, "m_interval", 3f, "m_count2", 1, "m_offsetY2", 4f, "m_distance", 1f, "m_speed", 1f }));
+        LaserDualStaticWide wide = Laser<LaserDualStaticWide>(laser);
+        Prefab.Set(wide, "m_gapPresetInfo", Structs<LaserDualStaticWide.GapPresetInfo>(new object[] { "m_ratio", 1, "m_height", 0.5f, "m_interval", 4f }));
+        LaserRowOfStatic row = Laser<LaserRowOfStatic>(laser);
+        Prefab.Set(row, "m_presetInfo", Structs<LaserRowOfStatic.PresetInfo>(new object[] { "m_ratio", 1, "m_height", 0.5f, "m_count1", 1, "m_interval", 3f, "m_count2", 0 }));
+        GameObject vehicle = Piece("LaserVehicle");
+        vehicle.AddComponent<BoxCollider2D>().size = new Vector2(2f, 0.4f);
+        vehicle.AddComponent<Rigidbody2D>().isKinematic = true;
+        Prefab.Set(vehicle.AddComponent<LaserVehicle>(), "m_laser", Prefab.Child(vehicle, "Laser", 0f, 3f).transform);
+        Prefab.Set(room, "m_mediumDifficulty", Hazards<HazardCreaterSingle>(go, 16f, static2.gameObject, moving.gameObject, dual.gameObject));
+        Prefab.Set(room, "m_hardDifficulty", Hazards<HazardCreaterAll>(go, 16f, dual2.gameObject, wide.gameObject, row.gameObject, vehicle));
         return go;
+    }
+
+    // a laser fixture the room copies, firing the given beam
+    static T Laser<T>(GameObject beam) where T : Component
+    {
+        T fixture = Piece(typeof(T).Name).AddComponent<T>();
+        Prefab.Set(fixture, "m_laser", beam);
+        return fixture;
     }
 
     // tap to jump over the robots the hazard creator puts in the kitchen
@@ -358,8 +396,33 @@ public static class RoomPrefabs
         GameObject go = room.gameObject;
         GameObject robot = Hazard<Killer>("Robot", 1f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_DEFAULT).gameObject;
         Prefab.Set(room, "m_easyDifficulty", Hazards<HazardCreaterSingle>(go, 14f, robot));
-        Named<TriggerToPlayAniCommon>(go, "Signboard", 10f, 3f);
+        Prefab.Set(room, "m_mediumDifficulty", Hazards<HazardCreaterMultiReproducible>(go, 14f, robot));
+        Prefab.Set(room, "m_hardDifficulty", Hazards<HazardCreaterSingleNest>(go, 14f, robot));
+        Prefab.Set(Part<TriggerToPlayAniCommon>(go, "Signboard", 10f, 3f), "m_animator", Named<Animator>(go, "SignboardArt", 10f, 3f));
         Coins(go, 13f, 3f);
+        go.AddComponent<DefaultRatioParameters>();
+        Prefab.Set(go.AddComponent<PolicyCreateHazardRepeatCount>(), "m_targetDifficulties", new eDifficulty[0]);
+        Prefab.Set(go.AddComponent<PolicyCreateHazardIndexNoHazard>(), "m_targetDifficulties", new eDifficulty[0]);
+        Named<RandomCreateCoinBetweenHazard>(go, "RandomCreateCoinBetweenHazard");
+        Prefab.Set(Named<DynamicGenerator>(go, "DynamicGenerator", 20f, 3f), "m_prefab", Piece("Steam"));
+        Prefab.Set(Named<DelayInstantiatePrefab>(go, "DelayInstantiatePrefab", 22f, 3f), "m_prefabs", new[] { Piece("Pan") });
+        InstantiateInterval interval = Named<InstantiateInterval>(go, "InstantiateInterval", 24f, 4f);
+        Prefab.Set(interval, "m_thingsPrefab", new[] { Piece("Plate") });
+        Prefab.Set(interval, "m_intervalTime", new MinMax(2f, 3f));
+        RandomDeactivate deactivate = Named<RandomDeactivate>(go, "RandomDeactivate", 18f, 4f);
+        deactivate.obj1 = Prefab.Child(deactivate.gameObject, "Cup");
+        deactivate.obj2 = Prefab.Child(deactivate.gameObject, "Bowl");
+        Animator oven = Named<Animator>(go, "Oven", 20f, 1f);
+        Prefab.Set(Part<TriggerToPlayAnimationDelayTime>(go, "TriggerToPlayAnimationDelayTime", 18f, 5f, 0.5f, 20f), "m_animator", oven);
+        Prefab.Set(go.transform.Find("TriggerToPlayAnimationDelayTime").GetComponent<TriggerToPlayAnimationDelayTime>(), "m_timeDelay", new MinMax(0.1f, 0.5f));
+        Part<TriggerToPlayAni>(oven.gameObject, "TriggerToPlayAni", 0f, 0f);
+        Part<TriggerToPlaySkeletonAni>(go, "TriggerToPlaySkeletonAni", 22f, 1f).gameObject.AddComponent<SkeletonAnimation>();
+        TriggerToToggleActive toggle = Part<TriggerToToggleActive>(go, "TriggerToToggleActive", 24f, 5f, 0.5f, 20f);
+        Prefab.Set(toggle, "m_target", Prefab.Child(go, "Light", 24f, 6f));
+        Prefab.Set(toggle, "m_animator", oven);
+        AudioSource radio = Named<AudioSource>(go, "Radio", 16f, 3f);
+        Part<TriggerToPlayAudio>(radio.gameObject, "TriggerToPlayAudio", 0f, 0f);
+        Prefab.Set(Part<TriggerToStopAudio>(go, "TriggerToStopAudio", 23f, 5f, 0.5f, 20f), "m_stopAudioTarget", radio);
         return go;
     }
 
@@ -396,6 +459,20 @@ public static class RoomPrefabs
         Moving2D moving = Killer<Killer>(settings.gameObject, "Bee", 0f, 0f, 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE).gameObject.AddComponent<Moving2D>();
         Prefab.Set(settings, "m_moving", moving);
         Coins(go, 11f, 3f);
+        BeeQueen queen = Killer<Killer>(settings.gameObject, "BeeQueen", 0f, 1f, 1f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE).gameObject.AddComponent<BeeQueen>();
+        Children(queen, "m_artLeft", "m_artRight", "m_warning");
+        Named<UpdateFaceDirection>(settings.gameObject, "FaceDirection");
+        DeathEffectBee burst = Named<DeathEffectBee>(go, "DeathEffectBee", 18f, 0.5f);
+        Prefab.Set(burst, "m_vfxPrefab", Vfx("BeeBurst"));
+        Prefab.Set(Named<VerticalVehicle>(go, "VerticalVehicle", 22f, 0f), "m_room", go.GetComponent<BeeHiveRoom>());
+        TweenPositionArc arc = Named<TweenPositionArc>(go, "TweenPositionArc", 18f, 3f);
+        Prefab.Set(arc, "m_source", settings.transform);
+        Prefab.Set(arc, "m_target", Prefab.Child(go, "ArcTarget", 24f, 3f).transform);
+        Prefab.Set(Part<TriggerToAddVFX>(go, "TriggerToAddVFX", 8f, 5f, 0.5f, 20f), "m_vfxPathAndName", "VFX/againjump");
+        Prefab.Set(Part<TriggerToAddVFXR>(go, "TriggerToAddVFXR", 9f, 5f, 0.5f, 20f), "m_vfxPathAndName", "VFX/againjump");
+        Part<TriggerToAddVFXToPosition>(go, "TriggerToAddVFXToPosition", 10f, 5f, 0.5f, 20f);
+        Part<TriggerToAddVFXToTarget>(go, "TriggerToAddVFXToTarget", 11f, 5f, 0.5f, 20f);
+        Prefab.Set(Part<TriggerToPlayVFX>(go, "TriggerToPlayVFX", 20f, 5f, 0.5f, 20f), "m_vfx", Vfx("Pollen"));
         return go;
     }
 
@@ -413,8 +490,23 @@ public static class RoomPrefabs
         drip.AddComponent<SlimeDrip>();
         Prefab.Set(dripper, "m_dripPrefab", drip);
         Prefab.Set(dripper, "m_dripPosition", Prefab.Child(dripper.gameObject, "DripPosition", 0f, -1.5f).transform);
-        Named<SlimeEye>(go, "SlimeEye", 15f, 6f);
+        SlimeEye eye = Named<SlimeEye>(go, "SlimeEye", 15f, 6f);
+        Children(eye, "m_retina");
+        Prefab.Set(eye, "m_boundaries", eye.gameObject.AddComponent<BoxCollider2D>());
         Coins(go, 14f, 4f);
+        SlimePillarBubbles bubbles = Killer<Killer>(go, "SlimePillarBubbles", 21f, 0.5f, 1f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SLIME).gameObject.AddComponent<SlimePillarBubbles>();
+        Prefab.Set(bubbles, "m_bubbles", new[] { Prefab.Child(bubbles.gameObject, "Bubble") });
+        SlimePillarMove pillarMove = Named<SlimePillarMove>(go, "SlimePillarMove", 9f, 0f);
+        Children(pillarMove, "m_topObject", "m_bottomObject", "m_up", "m_down");
+        SlimePillarMoveByTrigger byTrigger = Part<SlimePillarMoveByTrigger>(go, "SlimePillarMoveByTrigger", 24f, 8f, 1f, 1f);
+        Children(byTrigger, "m_topEye", "m_bottomEye");
+        SlimeSpit spit = Killer<Killer>(go, "SlimeSpit", 26f, 4f, 0.4f, 0.4f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SLIME).gameObject.AddComponent<SlimeSpit>();
+        spit.enabled = false;
+        Named<SpriteRenderer>(go, "Parallax", 15f, 4f).gameObject.AddComponent<SetRoomParallaxSortingLayer>();
+        Named<SpriteRenderer>(go, "Goo", 12f, 2f).gameObject.AddComponent<SetSortingLayer>();
+        Named<SpriteRenderer>(go, "Drops", 18f, 6f).gameObject.AddComponent<SortingLayer>();
+        Prefab.Set(Named<SpriteRenderer>(go, "Puddle", 20f, 0f).gameObject.AddComponent<SortingLayerUpdateAccordingToCharacterPos>(), "m_refPos", go.transform.Find("Puddle"));
+        Prefab.Set(Named<SpriteRenderer>(go, "Glow", 22f, 4f).gameObject.AddComponent<SetTargetShader>(), "m_targetShader", "Sprites/Default");
         return go;
     }
 
@@ -458,6 +550,18 @@ public static class RoomPrefabs
         found.m_eye = Prefab.Child(found.gameObject, "Eye");
         found.m_eye.SetActive(false);
         Coins(go, 20f, 3f);
+        DogRoomCoinContainer container = Named<DogRoomCoinContainer>(go, "DogRoomCoinContainer", 26f, 1f);
+        GameObject leg = Piece("CoinLeg");
+        leg.AddComponent<DogRoomCoinMovement>();
+        Prefab.Set(container, "m_coinLegPrefab", leg);
+        Prefab.Set(container, "m_coinGroupInhabitants", Coins(container.gameObject, 0f, 1f).gameObject);
+        Prefab.Set(container, "m_room", room);
+        Children(container, "m_vfxCoinOut");
+        Named<MoveWhenPlayerNear>(go, "MoveWhenPlayerNear", 30f, 6f);
+        Prefab.Set(Named<MovingPlayerBaseDistance>(go, "MovingPlayerBaseDistance", 32f, 6f), "m_move", go.transform.Find("MovingPlayerBaseDistance").gameObject.AddComponent<ActionRotation>());
+        Prefab.Set(Named<MovingWhenInView>(go, "MovingWhenInView", 34f, 6f), "m_move", go.transform.Find("MovingWhenInView").gameObject.AddComponent<ActionRotation>());
+        Named<MoveToPointThenStop>(go, "MoveToPointThenStop", 28f, 6f);
+        Named<MovePingPongLRSin>(go, "MovePingPongLRSin", 24f, 6f);
         return go;
     }
 
@@ -479,6 +583,8 @@ public static class RoomPrefabs
         Prefab.Set(birdPoop, "m_offsetHover", new Vector2(0f, 6f));
         Prefab.Set(Named<BirdPoopSettings>(go, "BirdPoopSettings", 14f, 6f), "m_birdPoopPrefab", bird.transform);
         Coins(go, 11f, 3f);
+        Prefab.Set(Named<BirdPoopRoomCoinMovement>(go, "BirdPoopRoomCoinMovement", 20f, 6f), "finalDest", Prefab.Child(go, "CoinDest", 20f, 1f).transform);
+        bird.AddComponent<CreateCoin>();
         return go;
     }
 
@@ -491,18 +597,33 @@ public static class RoomPrefabs
         Floor(go, 0f, 12f);
         Floor(go, 20f, 10f);
         Prefab.Set(room, "m_crocodile", Killer<Killer>(go, "Crocodile", 16f, -3f, 8f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_CROCODILE).gameObject);
-        GameObject barrelObject = Box(go, "Barrel", 10f, 1f, 1f, 2f, true);
-        barrelObject.transform.localEulerAngles = new Vector3(0f, 0f, -45f);
-        Named<Transform>(barrelObject, "Sprite");
-        Barrel barrel = barrelObject.AddComponent<Barrel>();
-        Prefab.Set(barrel, "m_launchPositin", Prefab.Child(barrelObject, "LaunchPosition", 0f, 1.5f));
-        Prefab.Set(barrel, "m_stayPosition", Prefab.Child(barrelObject, "StayPosition"));
-        Prefab.Set(barrel, "m_enterPosition", Prefab.Child(barrelObject, "EnterPosition", 0f, 1f));
+        Barrel<Barrel>(Box(go, "Barrel", 10f, 1f, 1f, 2f, true));
+        go.AddComponent<BarrelTuningParameters>();
+        Prefab.Set(room, "m_mediumDifficulty", Hazards<HazardCreaterSingle>(go, 24f, Barrel<RotateWhenEnterBarrel>(Piece("RotateWhenEnterBarrel")), Barrel<MoveWhenEnterBarrel>(Piece("MoveWhenEnterBarrel"))));
+        Prefab.Set(room, "m_hardDifficulty", Hazards<HazardCreaterSingle>(go, 24f, Barrel<RotateMoveWhenEnterBarrel>(Piece("RotateMoveWhenEnterBarrel")), Barrel<BrokenBarrel>(Piece("BrokenBarrel"))));
+        Coins(go, 15f, 5f);
+        return go;
+    }
+
+    // a barrel pointing up and on: the character that drops in waits for the tap that blasts it out
+    static GameObject Barrel<T>(GameObject go) where T : Barrel
+    {
+        if (go.GetComponent<BoxCollider2D>() == null)
+        {
+            BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+            box.size = new Vector2(1f, 2f);
+            box.isTrigger = true;
+        }
+        go.transform.localEulerAngles = new Vector3(0f, 0f, -45f);
+        Prefab.Child(go, "Sprite");
+        T barrel = go.AddComponent<T>();
+        Prefab.Set(barrel, "m_launchPositin", Prefab.Child(go, "LaunchPosition", 0f, 1.5f));
+        Prefab.Set(barrel, "m_stayPosition", Prefab.Child(go, "StayPosition"));
+        Prefab.Set(barrel, "m_enterPosition", Prefab.Child(go, "EnterPosition", 0f, 1f));
         Prefab.Set(barrel, "prefabLaunchVFX", Vfx("BarrelLaunchVFX"));
         Prefab.Set(barrel, "prefabJumpVFX", Vfx("BarrelJumpVFX"));
         Prefab.Set(barrel, "enterVFX", Vfx("BarrelEnterVFX"));
-        Prefab.Set(barrel, "m_warning", Prefab.Child(barrelObject, "Warning"));
-        Coins(go, 15f, 5f);
+        Prefab.Set(barrel, "m_warning", Prefab.Child(go, "Warning"));
         return go;
     }
 
@@ -526,6 +647,26 @@ public static class RoomPrefabs
             Object.DestroyImmediate(body);
         }
         Coins(go, 14f, 4f);
+        go.AddComponent<GhostRoomRatioParameters>();
+        Part<Flag>(go, "Flag", 22f, 1f, 0.5f, 2f).gameObject.AddComponent<SpriteRenderer>();
+        Named<MovePingPongUD>(ghost.gameObject, "PingPong");
+        Prefab.Set(Named<ForwardDetection>(go, "ForwardDetection", 12f, 4f), "m_currentTarget", ghost.transform);
+        Named<SetTargetImageProcess>(ghost.gameObject, "ImageProcess");
+        Prefab.Set(Part<TriggerToDestroy>(go, "TriggerToDestroy", 26f, 5f, 0.5f, 20f), "m_targetTags", new[] { "Enemy" });
+        Part<TriggerToDestroyOther>(go, "TriggerToDestroyOther", 27f, 5f, 0.5f, 20f);
+        Prefab.Set(Part<TriggerToDestroySelf>(go, "TriggerToDestroySelf", 28f, 5f, 0.5f, 20f), "m_targetTags", new[] { "Player" });
+        Prefab.Set(Part<TriggerTargetTags>(go, "TriggerTargetTags", 25f, 5f, 0.5f, 20f), "m_targetTags", new[] { "Player" });
+        Prefab.Set(Part<TriggerTargetTagsAndVFXs>(go, "TriggerTargetTagsAndVFXs", 25.5f, 5f, 0.5f, 20f), "m_targetTagsAndVFXs", new ValuePair[0]);
+        Prefab.Set(Part<TriggerToDestroyExceptMrMatchstick>(go, "TriggerToDestroyExceptMrMatchstick", 29f, 5f, 0.5f, 20f), "m_targetTags", new[] { "Enemy" });
+        TriggerToStopParticleSystem stopFire = Named<ParticleSystem>(go, "GhostFire", 20f, 4f).gameObject.AddComponent<TriggerToStopParticleSystem>();
+        Prefab.Set(stopFire, "m_targetTags", new[] { "Player" });
+        TriggerToCallTargetCallee callee = Part<TriggerToCallTargetCallee>(go, "TriggerToCallTargetCallee", 23f, 5f, 0.5f, 20f);
+        Prefab.Set(callee, "m_targetTags", new[] { "Player" });
+        Prefab.Set(callee, "m_targetCallee", ghost.gameObject);
+        TriggerToDoAlls all = Part<TriggerToDoAlls>(go, "TriggerToDoAlls", 24f, 5f, 0.5f, 20f);
+        Prefab.Set(all, "m_targetTags", new[] { "Player" });
+        Prefab.Set(all, "m_allTargets", new TriggerToDo[] { stopFire });
+        Named<SceneObject>(ghost.gameObject, "SceneObject");
         return go;
     }
 
@@ -545,6 +686,21 @@ public static class RoomPrefabs
         Prefab.Set(hole, "m_skipThroughFeedback", Prefab.Child(hole.gameObject, "SkipThroughFeedback"));
         Named<JellyFloor>(go, "JellyFloor", 20f, 0f);
         Coins(go, 11f, 3f);
+        JellyCubeStatic cube = Killer<Killer>(go, "JellyCubeStatic", 17f, 0.4f, 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_ICE_CRACK).gameObject.AddComponent<JellyCubeStatic>();
+        Children(cube, "m_up", "m_down");
+        GalssBroken glass = Part<GalssBroken>(go, "GalssBroken", 23f, 2f, 0.5f, 4f);
+        Children(glass, "m_vfx", "m_audioSource");
+        Part<SpeedBoostTile>(go, "SpeedBoostTile", 8f, 0.1f, 2f, 0.2f);
+        TriggerToOpenTheDoor openDoor = Part<TriggerToOpenTheDoor>(go, "TriggerToOpenTheDoor", 26f, 5f, 0.5f, 20f);
+        openDoor.gameObject.AddComponent<MeshRenderer>();
+        openDoor.gameObject.AddComponent<SkeletonAnimation>();
+        Prefab.Set(openDoor, "m_animationName", "break");
+        Prefab.Set(openDoor, "m_vfx", Vfx("DoorBreak"));
+        Named<ActionRotation>(Part<TriggerActionsBaseDistance>(go, "TriggerActionsBaseDistance", 9f, 5f, 0.5f, 20f).gameObject, "Snowflake");
+        TriggerActionsBasePositionY byY = Part<TriggerActionsBasePositionY>(go, "TriggerActionsBasePositionY", 10f, 5f, 0.5f, 20f);
+        Named<VMoving>(byY.gameObject, "Icicle");
+        Prefab.Set(byY, "m_target", byY.transform);
+        Named<VMoving>(Part<TriggerActionsBasePositionX>(go, "TriggerActionsBasePositionX", 11f, 5f, 0.5f, 20f).gameObject, "Icicle");
         return go;
     }
 
@@ -556,6 +712,16 @@ public static class RoomPrefabs
         mucus.AddComponent<Rigidbody2D>().isKinematic = true;
         Prefab.Set(mucus.AddComponent<Mucus>(), "m_mainArt", Named<ParticleSystem>(mucus, "Art"));
         Coins(go, 13f, 3f);
+        Part<PlayerEventBumpHead>(go, "PlayerEventBumpHead", 16f, 4f, 2f, 0.5f);
+        Meteor meteor = Named<Meteor>(go, "Meteor", 20f, 8f);
+        Children(meteor, "m_head", "m_tail", "m_vfx", "m_sprite", "m_warning");
+        meteor.enabled = false;
+        GameObject disc = Named<LineRenderer>(go, "Trondisc", 24f, 8f).gameObject;
+        disc.AddComponent<SpriteRenderer>();
+        disc.AddComponent<Rigidbody2D>().isKinematic = true;
+        Trondisc trondisc = disc.AddComponent<Trondisc>();
+        Children(trondisc, "m_head", "m_tail", "m_vfx");
+        trondisc.enabled = false;
         return go;
     }
 
@@ -573,6 +739,11 @@ public static class RoomPrefabs
         Killer<KillerSpikes>(go, "SpikesFloor", 12f, 0.3f, 2f, 0.6f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE);
         Killer<KillerSpikes>(go, "SpikesCeiling", 18f, 7.7f, 2f, 0.6f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE);
         Coins(go, 15f, 4f);
+        Part<TriggerToCameraFixedEulerAngleZ>(go, "TriggerToCameraFixedEulerAngleZ", 7f, 5f, 0.5f, 20f);
+        Part<TriggerToZoomout>(go, "TriggerToZoomout", 6.5f, 5f, 0.5f, 20f);
+        Part<TriggerToZoomin>(go, "TriggerToZoomin", 25f, 5f, 0.5f, 20f);
+        Part<TriggerZoomSetting>(go, "TriggerZoomSetting", 27f, 5f, 0.5f, 20f);
+        Prefab.Set(Part<TriggerToCameraOffset>(go, "TriggerToCameraOffset", 26f, 5f, 0.5f, 20f), "m_fixedY", true);
         return go;
     }
 
@@ -585,6 +756,7 @@ public static class RoomPrefabs
         head.AddComponent<Giant>();
         Part<GiantMouth>(head, "GiantMouth", 0f, 0f, 0.5f, 0.5f);
         Coins(go, 14f, 3.5f);
+        Prefab.Set(Named<PupilPosition>(head, "Pupil", 0.3f, 0.3f), "m_lookAtTarget", head.transform);
         return go;
     }
 
@@ -668,6 +840,10 @@ public static class RoomPrefabs
         Prefab.Set(room, "m_easyDifficulty", With(easy, "FallSpeed", "3", "CannonFierIntervalTime", "3", "CannonBallSpeedX", "4"));
         Policy(go);
         Coins(go, 11f, -12f, 1);
+        Named<CharacterPositionMinY>(go, "CharacterPositionMinY", 11f, -29f);
+        Named<SpriteRenderer>(go, "Backdrop", 11f, -15f).gameObject.AddComponent<FixedToCameraSize>();
+        Named<SpriteRenderer>(go, "Cloud", 9f, -10f).gameObject.AddComponent<SortingLayerYStart>();
+        Named<SpriteRenderer>(go, "Bird", 13f, -20f).gameObject.AddComponent<SortingLayerYUpdate>();
         return go;
     }
 
@@ -720,6 +896,17 @@ public static class RoomPrefabs
         Prefab.Set(room, "m_ratioLanes", new Ratio());
         Policy(go);
         Coins(go, 12f, -1f);
+        Octopus octopus = Killer<Killer>(go, "Octopus", 20f, -5f, 1.5f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_OCTOPUS).gameObject.AddComponent<Octopus>();
+        Children(octopus, "m_octopusSkeletonAnimation", "m_posTarget", "m_attackUp");
+        Prefab.Set(octopus, "m_occluders", new[] { Prefab.Child(octopus.gameObject, "Occluder").transform });
+        SkeletonAnimation octopusArt = octopus.transform.Find("m_octopusSkeletonAnimation").GetComponent<SkeletonAnimation>();
+        octopusArt.loop = true;
+        Prefab.Set(octopusArt, "_animationName", "idle");
+        Prefab.Set(octopus, "m_animationNameKill", "kill");
+        Prefab.Set(octopus, "m_animationNameReady", "ready");
+        Prefab.Set(octopus, "m_animationNameGrab", "grab");
+        Prefab.Set(octopus, "m_radiusToReady", 3f);
+        octopus.gameObject.AddComponent<OctopusSettings>();
         return go;
     }
 
@@ -761,6 +948,7 @@ public static class RoomPrefabs
         Part<Eel>(go, "Eel", 14f, -5f, 1f, 0.5f);
         Part<PlayerEventBetweenEels>(go, "BetweenEels", 14f, -3f, 0.5f, 4f);
         Coins(go, 12f, -1f);
+        Prefab.Set(go.AddComponent<PolicyCreateHazardRepeatCountBaseLocationType>(), "m_targetDifficulties", new eDifficulty[0]);
         return go;
     }
 
@@ -775,10 +963,24 @@ public static class RoomPrefabs
         Prefab.Set(fly, "m_arts", new[] { Named<ActionRotation>(fly.gameObject, "Art") });
         Prefab.Set(fly, "m_follower", fly.gameObject.AddComponent<Follower>());
         Prefab.Set(room, "m_easyDifficulty", With(Hazards<HazardCreaterSingle>(go, 10f, painting), "MinIntervalCycleToChangeSpeed", "1", "MaxIntervalCycleToChangeSpeed", "2", "Cycles", "3"));
-        Prefab.Set(room, "m_easySpeeds", new System.Collections.Generic.List<Vector3> { new Vector3(0f, 0f, 90f) });
+        foreach (string speeds in new[] { "m_easySpeeds", "m_mediumSpeeds", "m_hardSpeeds" })
+        {
+            Prefab.Set(room, speeds, new System.Collections.Generic.List<Vector3> { new Vector3(0f, 0f, 90f) });
+        }
         Prefab.Set(Part<RoomAction>(go, "PaintingRevive", 20f, 5f, 0.5f, 20f), "m_actionName", "PaintingRevive");
         Named<Painting>(go, "Painting", 16f, 4f);
         Coins(go, 12f, 3f);
+        ActionCycleZ cycle = Named<ActionCycleZ>(go, "ActionCycleZ", 16f, 4f);
+        Prefab.Set(Named<ShadowEllipsePath>(go, "ShadowEllipsePath", 16f, 0f), "m_shadows", new System.Collections.Generic.List<GameObject> { Prefab.Child(go, "Shadow", 16f, 0f) });
+        Prefab.Set(Named<ActionMovingViaTarget>(go, "ActionMovingViaTarget", 14f, 5f), "m_target", cycle.transform);
+        Named<PupilPosition>(go, "PupilPosition", 16f, 4f);
+        Prefab.Set(Named<StarBlink>(go, "StarBlink", 8f, 6f), "m_animator", go.transform.Find("StarBlink").gameObject.AddComponent<Animator>());
+        Prefab.Set(Named<StarShimmer>(go, "StarShimmer", 10f, 6f), "m_sprite", go.transform.Find("StarShimmer").gameObject.AddComponent<tk2dTiledSprite>());
+        ColorChange colors = Named<ParticleSystem>(go, "ColorChange", 12f, 6f).gameObject.AddComponent<ColorChange>();
+        Prefab.Set(colors, "m_colorList", new System.Collections.Generic.List<Color> { Color.white, Color.yellow });
+        Follower follower = Named<Follower>(go, "Spotlight", 12f, 5f);
+        Prefab.Set(Named<SetFollowerTarget>(go, "SetFollowerTarget", 12f, 5f), "m_follower", follower);
+        Named<SetFollowerTargetCamera>(follower.gameObject, "SetFollowerTargetCamera");
         return go;
     }
 
@@ -858,6 +1060,11 @@ public static class RoomPrefabs
         Named<CircusAudience>(go, "CircusAudience", 15f, -2f);
         Killer<Killer>(go, "CircusRope", 15f, 4f, 18f, 0.2f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_ROPE).gameObject.AddComponent<CircusRope>();
         Coins(go, 12f, 2.5f);
+        SpineAniViaDifficulty clown = Named<SkeletonAnimation>(go, "Clown", 26f, 2f).gameObject.AddComponent<SpineAniViaDifficulty>();
+        Prefab.Set(clown, "m_aniNameEasy", "easy");
+        Prefab.Set(clown, "m_aniNameMedium", "medium");
+        Prefab.Set(clown, "m_aniNameHard", "hard");
+        Children(Named<ShowDifficultyGameObject>(go, "Banners", 15f, 6f), "m_easy", "m_medium", "m_hard");
         return go;
     }
 
@@ -894,6 +1101,16 @@ public static class RoomPrefabs
         Line(go, 4f);
         Part<ZiplineBoost>(go, "ZiplineBoost", 20f, 4f).gameObject.AddComponent<Animator>();
         Coins(go, 14f, 6f);
+        go.AddComponent<ZiplineTuningParameters>();
+        ZiplineEnemySwitchLane switchLane = Named<ZiplineEnemySwitchLane>(go, "ZiplineEnemySwitchLane", 30f, 7f);
+        Children(switchLane, "m_skelAnim", "m_soundChangeDirection");
+        switchLane.enabled = false;
+        VFXBySpineEvent spineVfx = Named<SkeletonAnimation>(go, "Bell", 36f, 6f).gameObject.AddComponent<VFXBySpineEvent>();
+        Prefab.Set(spineVfx, "m_presetInfo", Structs<VFXBySpineEvent.PresetInfo>(new object[] { "m_vfxPrefab", Vfx("Ring"), "m_animationName", "ring", "m_eventName", "ring", "m_duration", 1f }));
+        Prefab.Set(Named<VFXInstantiate>(go, "VFXInstantiate", 36f, 6f), "m_target", Vfx("Sparkle"));
+        Line line = Named<LineRenderer>(go, "Line", 20f, 5.5f).gameObject.AddComponent<Line>();
+        Prefab.Set(line, "m_from", go.transform.Find("Head"));
+        Prefab.Set(line, "m_to", go.transform.Find("Tail"));
         return go;
     }
 
@@ -930,6 +1147,10 @@ public static class RoomPrefabs
         Part<MineCartHazard>(go, "MineCartHazard", 12f, 0.5f);
         Part<TriggerForMineCartToMoveEnd>(go, "TriggerForMineCartToMoveEnd", 25.5f, 1f, 0.5f, 3f);
         Coins(go, 16f, 3f);
+        go.AddComponent<MineCartTuningParameters>();
+        TriggerToSetCameraClampY clamp = Part<TriggerToSetCameraClampY>(go, "TriggerToSetCameraClampY", 8f, 5f, 0.5f, 20f);
+        Prefab.Set(clamp, "minTransform", Prefab.Child(go, "ClampMin", 8f, -4f).transform);
+        Prefab.Set(clamp, "maxTransform", Prefab.Child(go, "ClampMax", 8f, 8f).transform);
         return go;
     }
 
@@ -974,6 +1195,13 @@ public static class RoomPrefabs
             Prefab.Set(Part<RoomAction>(go, actions[i], 8f + 3f * i, 1f, 0.5f, 2f), "m_actionName", actions[i]);
         }
         Coins(go, 10f, 3f);
+        GameObject poop = Hazard<Killer>("Poop", 0.4f, 0.4f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_POO).gameObject;
+        poop.AddComponent<Poop>();
+        PoopingBirdHolidayHut bird = Named<PoopingBirdHolidayHut>(go, "PoopingBird", 15f, 7f);
+        Children(bird, "m_bird", "m_poopSpawn", "m_warning", "m_sight", "m_sightVFX", "leftEdge", "rightEdge");
+        Prefab.Set(bird, "m_poopPrefab", poop.transform);
+        Prefab.Set(bird, "m_room", room);
+        Prefab.Set(Part<RoomActionExit>(go, "RoomActionExit", 22f, 1f, 0.5f, 2f), "m_actionName", "ChangeDirection");
         return go;
     }
 }
