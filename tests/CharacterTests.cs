@@ -1,27 +1,15 @@
 using UnityEngine;
 using Xunit;
 
-// Characters and skills on the stand-in's frame loop. The character is built as its prefab holds
-// it: CharacterBase with its Rigidbody2D, SkeletonAnimation, renderer and a child collider tagged
-// Player, plus the skill components under test.
+// Characters and skills on the stand-in's frame loop. A character is a copy of its prefab, with
+// the skill its row in the character table gives.
 public class CharacterTests
 {
-    // one that gravity pulls down twice as hard, with its blood effect
-    static CharacterBase BuildCharacter(int id = 101, Transform parent = null)
+    static CharacterBase BuildCharacter(int id = 101)
     {
-        CharacterBase character = TestWorld.BuildCharacter(id, parent);
-        character.GetComponent<Rigidbody2D>().gravityScale = 2f;
-        character.m_vfxBloodPrefab = TestWorld.Vfx("Blood");
-        return character;
+        return TestWorld.Character(id);
     }
 
-    static GameObject BuildFloor()
-    {
-        GameObject floor = new GameObject("Floor");
-        floor.layer = LayerMask.NameToLayer("Floor");
-        floor.AddComponent<BoxCollider2D>();
-        return floor;
-    }
 
     static Killer BuildKiller(CharacterBase.eCharacterDeathCause cause = CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, Transform parent = null)
     {
@@ -30,48 +18,50 @@ public class CharacterTests
         {
             go.transform.SetParent(parent);
         }
-        go.AddComponent<BoxCollider2D>();
+        go.transform.position = new Vector3(0f, 100f, 0f);
+        go.AddComponent<BoxCollider2D>().isTrigger = true;
         Killer killer = go.AddComponent<Killer>();
         TestWorld.SetField(killer, "deathCause", cause);
         return killer;
     }
 
+    // a killer comes onto the character for a frame, then out of its way again
     static void Touch(Killer killer, CharacterBase character)
     {
-        killer.gameObject.SendMessage("OnTriggerEnter2D", character.CCollider);
+        TestWorld.Meet(killer.gameObject, character);
+        if (killer != null)
+        {
+            killer.transform.position = new Vector3(0f, 100f, 0f);
+        }
     }
 
-    static void Land(CharacterBase character, GameObject floor)
+    // a wide floor right under the character's feet: the next frame lands it
+    static void Land(CharacterBase character)
     {
-        character.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(floor.GetComponent<Collider2D>(), character.CCollider));
+        GameObject floor = new GameObject("Floor");
+        floor.layer = LayerMask.NameToLayer("Floor");
+        floor.AddComponent<BoxCollider2D>().size = new Vector2(100f, 1f);
+        Bounds feet = character.CCollider.bounds;
+        floor.transform.position = new Vector3(feet.center.x, feet.min.y - 0.5f, 0f);
+        FrameLoop.Step();
     }
 
-    // an empty scene but for its main camera, and the effects the moves load
+    // an empty scene but for its main camera
     static void Start()
     {
         TestWorld.Fresh();
         TestWorld.BuildCamera();
-        foreach (string path in new[] { "VFX/againjump", "VFX/vfx_swimdown", "VFX/SwimBubbleTrail", "VFX/jumps_out_of_water" })
-        {
-            Resources.Provide(path, TestWorld.Vfx(path));
-        }
     }
 
-    // What the boot leaves for a run: the scene's difficulty curve, the HUD, a player
-    // past the tutorial, and the character prefabs a revive makes the character anew from.
-    static GameController Boot(params CharacterBase[] prefabs)
+    // What the boot leaves for a run: the scene's difficulty curve, the HUD and a player
+    // past the tutorial.
+    static GameController Boot()
     {
         GameObject curve = new GameObject("DifficultyCurve");
         curve.SetActive(false);
         TestWorld.SetField(curve.AddComponent<DifficultyCurve>(), "m_data", new[] { new DifficultyCurve.Data() });
         curve.SetActive(true);
         SingletonBehaviour<TutorialManager>.Instance().SetActive(false);
-        Resources.Provide("UIInfo", TestWorld.Child("UIInfo", TestWorld.PrefabParent()).AddComponent<UIInfo>().gameObject);
-        CharacterManager characters = Singleton<CharacterManager>.Instance();
-        foreach (CharacterBase prefab in prefabs)
-        {
-            Resources.Provide(characters.GetCharacterResourcePathPrefix() + characters.GetCharacterInfo(prefab.m_characterIndex).m_prefabName, prefab.gameObject);
-        }
 
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.Init();
@@ -99,19 +89,15 @@ public class CharacterTests
 
     // A run that has reached its first room: RoomLoader with the room assets Begin loads (the
     // rooms first unlocked, the door, the main room), the first room entered and the next one loaded ahead.
-    static Room PlayInFirstRoom(CharacterBase character, CharacterBase prefab)
+    static Room PlayInFirstRoom(CharacterBase character)
     {
-        GameController gc = Boot(prefab);
+        GameController gc = Boot();
         Transform prefabs = TestWorld.PrefabParent();
         Resources.Provide("Rooms/LaserRoom", TestWorld.Child("LaserRoom", prefabs).AddComponent<LaserRoom>().gameObject);
         Resources.Provide("Rooms/FishTank", TestWorld.Child("FishTank", prefabs).AddComponent<FishTank>().gameObject);
         Resources.Provide("Rooms/KitchenRoom", TestWorld.Child("KitchenRoom", prefabs).AddComponent<KitchenRoom>().gameObject);
         Resources.Provide("Rooms/TransformRoom", TestWorld.BuildTransformRoom(prefabs).gameObject);
         Resources.Provide("Rooms/MainRoom", TestWorld.Child("MainRoom", prefabs).AddComponent<MainRoom>().gameObject);
-        Resources.Provide("SceneObjects/RoomInfoBanner", TestWorld.Child("RoomInfoBanner", prefabs).AddComponent<RoomInfoBanner>().gameObject);
-        UILoading loading = TestWorld.Child("UILoading", prefabs).AddComponent<UILoading>();
-        TestWorld.SetField(loading, "m_loadingText", TestWorld.Child("Text", loading.transform).AddComponent<UnityEngine.UI.Text>());
-        Resources.Provide("UILoading", loading.gameObject);
 
         RoomLoader loader = SingletonBehaviour<RoomLoader>.Instance();
         loader.Init();
@@ -128,6 +114,27 @@ public class CharacterTests
     }
 
     [Fact]
+    public void TheSelectedCharacterIsMadeFromItsPrefabInTheMainRoom()
+    {
+        TestWorld.Fresh();
+        PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
+        SingletonBehaviour<TutorialManager>.Instance().Reset(true);
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        characters.Unlock(105);
+        characters.SetSelectedCharacter(105);
+        StartTests.ProvideMainRoomPrefabs();
+        Program.BuildScene();
+        FrameLoop.Run(3f);
+
+        CharacterBase character = SingletonBehaviour<GameController>.Instance().GetCharacter();
+        Assert.Equal(105, character.GetCharacterID());
+        Assert.Equal("Guardian(Clone)", character.name);
+        Assert.NotNull(character.GetComponent<SkillShield>());
+        Assert.Same(character.CCollider, character.transform.Find("Body").GetComponent<Collider2D>());
+        Assert.Equal(SingletonBehaviour<RoomLoader>.Instance().GetMainRoom().GetCharacterSpawnPosition().x, character.transform.position.x, 3);
+    }
+
+    [Fact]
     public void LandsOnTheFloorAndRuns()
     {
         Start();
@@ -135,7 +142,7 @@ public class CharacterTests
         FrameLoop.Step();
         character.SetState(CharacterBase.eCharacterState.STATE_JUMPING);
 
-        Land(character, BuildFloor());
+        Land(character);
         FrameLoop.Step();
 
         Assert.Equal(CharacterBase.eCharacterState.STATE_RUNNING, character.GetState());
@@ -148,7 +155,7 @@ public class CharacterTests
         Start();
         CharacterBase character = BuildCharacter();
         FrameLoop.Step();
-        Land(character, BuildFloor());
+        Land(character);
         character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
 
         character.Jump();
@@ -169,7 +176,6 @@ public class CharacterTests
     {
         Start();
         CharacterBase character = BuildCharacter();
-        character.m_vfxDropInWater = TestWorld.Vfx("Splash");
         FrameLoop.Step();
         character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
 
@@ -197,9 +203,7 @@ public class CharacterTests
     {
         Start();
         CharacterBase character = BuildCharacter();
-        GameObject wingsObject = new GameObject("Equip_wings");
-        wingsObject.AddComponent<Rigidbody2D>();
-        FlyWithWings wings = wingsObject.AddComponent<FlyWithWings>();
+        FlyWithWings wings = ((GameObject)Object.Instantiate(Resources.Load("SceneObjects/Equipment/FlyWings"))).GetComponent<FlyWithWings>();
         FrameLoop.Step();
 
         wings.Setup(character.transform);
@@ -276,14 +280,9 @@ public class CharacterTests
     // the heart a player picks up in a room: it rides over the character's head
     static ItemOneRevive PickUpHeart(CharacterBase character)
     {
-        GameObject go = new GameObject("OneRevive");
-        go.AddComponent<BoxCollider2D>();
-        ItemOneRevive heart = go.AddComponent<ItemOneRevive>();
-        heart.m_vfxDisappear = TestWorld.Vfx("HeartDisappear");
-        heart.m_vfxInit = TestWorld.Child("Init", go.transform).AddComponent<ParticleSystem>();
-        heart.m_vfxAttach = TestWorld.Child("Attach", go.transform).AddComponent<ParticleSystem>();
-        FrameLoop.Step();
-        go.SendMessage("OnTriggerEnter2D", character.CCollider);
+        GameObject go = (GameObject)Object.Instantiate(Resources.Load("SceneObjects/Skills/OneRevive"));
+        ItemOneRevive heart = go.GetComponent<ItemOneRevive>();
+        TestWorld.Meet(go, character);
         return heart;
     }
 
@@ -292,7 +291,7 @@ public class CharacterTests
     {
         Start();
         CharacterBase character = BuildCharacter(101);
-        Room room = PlayInFirstRoom(character, BuildCharacter(101, TestWorld.PrefabParent()));
+        Room room = PlayInFirstRoom(character);
         GameController gc = Helper.GetGameController();
         ItemOneRevive heart = PickUpHeart(character);
         Assert.Same(character.transform, heart.transform.parent);
@@ -335,10 +334,7 @@ public class CharacterTests
     {
         Start();
         CharacterBase character = BuildCharacter(110);
-        character.gameObject.AddComponent<SkillRevive>();
-        CharacterBase prefab = BuildCharacter(110, TestWorld.PrefabParent());
-        prefab.gameObject.AddComponent<SkillRevive>();
-        Room room = PlayInFirstRoom(character, prefab);
+        Room room = PlayInFirstRoom(character);
         GameController gc = Helper.GetGameController();
         character.transform.position = room.transform.position + new Vector3(6f, 0f, 0f);
 
@@ -369,13 +365,10 @@ public class CharacterTests
     {
         Start();
         CharacterBase character = BuildCharacter(105);
-        SkillShield shield = character.gameObject.AddComponent<SkillShield>();
-        shield.m_prefabShield = TestWorld.Child("Shield", TestWorld.PrefabParent());
-        shield.m_vfxShieldBurst = TestWorld.Vfx("ShieldBurst");
         LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
         Play(room, character);
         character.SetState(CharacterBase.eCharacterState.STATE_INIT);
-        Land(character, BuildFloor());
+        Land(character);
 
         Killer first = BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, room.transform);
         Touch(first, character);
@@ -392,9 +385,8 @@ public class CharacterTests
     public void BirdNanaRouletteDecidesBetweenGodModeAndTheEnd()
     {
         Start();
-        Resources.Provide("SceneObjects/Skills/Roulette", TestWorld.Child("Roulette", TestWorld.PrefabParent()).AddComponent<Roulette>().gameObject);
         CharacterBase character = BuildCharacter(113);
-        SkillBirdNana skill = character.gameObject.AddComponent<SkillBirdNana>();
+        SkillBirdNana skill = character.GetComponent<SkillBirdNana>();
         TestWorld.SetField(skill, "m_random", true);
         MineCartRoom room = TestWorld.BuildRoom<MineCartRoom>(8);
         GameController gc = Play(room, character);
@@ -423,29 +415,23 @@ public class CharacterTests
     {
         Start();
         Singleton<UserData>.Instance().Init();
-        foreach (Coin.Type type in new[] { Coin.Type.CopperCoin, Coin.Type.SliverCoin, Coin.Type.GoldCoin })
-        {
-            GameObject coinPrefab = TestWorld.Child(type.ToString(), TestWorld.PrefabParent());
-            coinPrefab.AddComponent<BoxCollider2D>();
-            TestWorld.SetField(coinPrefab.AddComponent<Coin>(), "m_coinType", type);
-            Resources.Provide("SceneObjects/" + type, coinPrefab);
-        }
-        CharacterBase character = BuildCharacter(101);
-        character.gameObject.AddComponent<SkillEnemyChangeCoin>().m_vfxTurnToGold = TestWorld.Vfx("TurnToGold");
+        CharacterBase character = BuildCharacter(126);
         BeeHiveRoom room = TestWorld.BuildRoom<BeeHiveRoom>(3);
         Play(room, character);
         Killer bee = BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE, room.transform);
         bee.transform.position = new Vector3(4f, 1f, 0f);
 
-        // the bee comes into the skill's reach before it reaches the character
-        character.gameObject.SendMessage("OnTriggerEnter2D", bee.GetComponent<Collider2D>());
+        // the bee comes into the skill's reach (a trigger round the character) before it reaches it
+        CircleCollider2D reach = character.gameObject.AddComponent<CircleCollider2D>();
+        reach.isTrigger = true;
+        reach.radius = 5f;
         FrameLoop.Step();
         Assert.True(bee == null);
         Coin coin = room.GetComponentInChildren<Coin>();
         Assert.NotNull(coin);
         Assert.Equal(4f, coin.transform.position.x, 3);
 
-        coin.gameObject.SendMessage("OnTriggerEnter2D", character.CCollider);
+        TestWorld.Meet(coin.gameObject, character);
         Assert.Equal(1, Helper.GetCoinInGame());
         Assert.False(character.IsDead());
     }
@@ -454,8 +440,7 @@ public class CharacterTests
     public void CactusSavesFromAKillerOnce()
     {
         Start();
-        CharacterBase character = BuildCharacter();
-        character.gameObject.AddComponent<SkillCactus>();
+        CharacterBase character = BuildCharacter(117);
         FrameLoop.Step();
         character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
 
@@ -471,8 +456,8 @@ public class CharacterTests
     public void HazardSkillNeutralisesKillersWhileLaunchedAndRunsOut()
     {
         Start();
-        CharacterBase character = BuildCharacter();
-        SkillEatRobot skill = character.gameObject.AddComponent<SkillEatRobot>();
+        CharacterBase character = BuildCharacter(125);
+        SkillEatRobot skill = character.GetComponent<SkillEatRobot>();
         FrameLoop.Step();
         character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
 
@@ -493,10 +478,7 @@ public class CharacterTests
     public void TurbitsFirstSkillLaunchTeachesTheSkill()
     {
         Start();
-        Resources.Provide("UIScientistBottomMessageBlackBG", TestWorld.Child("UIScientistBottomMessageBlackBG", TestWorld.PrefabParent()).AddComponent<UIScientistBottomMessage>().gameObject);
         CharacterBase character = BuildCharacter(106);
-        character.gameObject.AddComponent<SkillShell>();
-        character.gameObject.AddComponent<TutorialTeachSkill>();
         LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
         GameController gc = Play(room, character);
 
@@ -518,31 +500,24 @@ public class CharacterTests
     {
         Start();
         Singleton<UserData>.Instance().Init();
-        GameObject boxPrefab = TestWorld.Child("DropCoinBox", TestWorld.PrefabParent());
-        boxPrefab.AddComponent<BoxCollider2D>();
-        boxPrefab.AddComponent<CoinBox>();
-        Resources.Provide("SceneObjects/Skills/DropCoinBox", boxPrefab);
         CharacterBase character = BuildCharacter(108);
-        character.gameObject.AddComponent<SkillDropGift>();
         LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
         Play(room, character);
         Helper.AddCopper(20);
-        int wallet = Helper.GetCoin();
 
         Touch(BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, room.transform), character);
         FrameLoop.Run(1.5f);
-        room.GetComponentInChildren<CoinBox>().gameObject.SendMessage("OnTriggerEnter2D", character.CCollider);
 
-        // level 1 gives back a tenth of the 20 coins picked up, and one more
-        Assert.Equal(wallet + 3, Helper.GetCoin());
+        // level 1 puts in a tenth of the 20 coins picked up, and one more (the box is dropped with its
+        // collider off, and nothing turns it on: no contact opens it)
+        Assert.Equal(3, TestWorld.GetField<int>(room.GetComponentInChildren<CoinBox>(), "m_coin"));
     }
 
     [Fact]
     public void EatKillerSkillEatsTheHazard()
     {
         Start();
-        CharacterBase character = BuildCharacter();
-        character.gameObject.AddComponent<SkillEatKiller>();
+        CharacterBase character = BuildCharacter(141);
         FrameLoop.Step();
         character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -13,6 +14,16 @@ public class MetaTests
         TestWorld.Fresh();
         // as the boot does
         Singleton<UserData>.Instance().Init();
+        Singleton<GachaPoolManager>.Instance().Init();
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+    }
+
+    // a player's tap on the screen's button of that name, at its place
+    static void Tap(GameObject screen, string button)
+    {
+        Vector3 place = screen.GetComponentsInChildren<Button>().First(b => b.name == button).transform.position;
+        InputFeed.Tap(place.x, place.y);
+        FrameLoop.Run(0.06f);
     }
 
     static Text BuildText(string name, Transform parent)
@@ -162,7 +173,7 @@ public class MetaTests
     }
 
     [Fact]
-    public void CharacterPurchaseFailsUnpaidAndLeavesItLocked()
+    public void TrialCharacterPurchaseFailsUnpaidAndNextShowsTheGameOver()
     {
         Start();
         int coins = Helper.GetCoin();
@@ -170,48 +181,24 @@ public class MetaTests
         Global.TRIAL_CHARID = 158;
         try
         {
-            GameObject go = new GameObject("UITrialPurchaseScreen");
-            go.SetActive(false);
-            UITrialPurchaseScreen screen = go.AddComponent<UITrialPurchaseScreen>();
-            screen.tParent = go.transform;
-            screen.preBuyButton = new GameObject("PreBuy");
-            screen.behindBuyButton = new GameObject("BehindBuy");
-            screen.textTip = BuildText("Tip", go.transform);
-            screen.textPrice = BuildText("Price", go.transform);
-            go.SetActive(true);
-            Assert.Equal(ProductData.FindProductCharacter("character158").formattedPrice, screen.textPrice.text);
+            UIManager ui = SingletonBehaviour<UIManager>.Instance();
+            ui.LoadUI("UIInfo");
+            GameObject screen = ui.LoadUI("UITrialPurchaseScreen");
+            FrameLoop.Step();
+            Assert.Equal(ProductData.FindProductCharacter("character158").formattedPrice, screen.GetComponent<UITrialPurchaseScreen>().textPrice.text);
 
-            bool? result = null;
-            screen.PurchaseCharacter(158, paid => result = paid);
+            Tap(screen, "BtnTrialBuy");
             FrameLoop.Run(31f);
-
-            Assert.False(result);
             Assert.False(Singleton<CharacterManager>.Instance().IsUnlocked(158));
             Assert.Equal(coins, Helper.GetCoin());
+
+            Tap(screen, "BtnTrialNext");
+            Assert.True(screen == null);
         }
         finally
         {
             Global.TRIAL_CHARID = 0;
         }
-    }
-
-    static UIReviveScreen ReviveScreenPrefab()
-    {
-        GameObject go = new GameObject("UIReviveScreen");
-        go.transform.SetParent(TestWorld.PrefabParent());
-        go.AddComponent<AudioSource>();
-        UIReviveScreen screen = go.AddComponent<UIReviveScreen>();
-        TestWorld.SetField(screen, "TextCountdown", BuildText("Countdown", go.transform));
-        TestWorld.SetField(screen, "m_textReviveCoin", BuildText("ReviveCoin", go.transform));
-        TestWorld.SetField(screen, "m_textReviveTip", BuildText("ReviveTip", go.transform));
-        screen.coinBanner = new GameObject("CoinBanner");
-        screen.coinBanner.transform.SetParent(go.transform);
-        screen.adBanner = new GameObject("AdBanner");
-        screen.adBanner.transform.SetParent(go.transform);
-        screen.adBanner.AddComponent<Button>();
-        screen.tipBanner = new GameObject("TipBanner");
-        screen.tipBanner.transform.SetParent(go.transform);
-        return screen;
     }
 
     [Fact]
@@ -221,15 +208,6 @@ public class MetaTests
         GameObject cameraObject = TestWorld.BuildCamera().gameObject;
         cameraObject.AddComponent<CameraFollow>();
         cameraObject.AddComponent<CameraZoom>();
-
-        CharacterManager characters = Singleton<CharacterManager>.Instance();
-        CharacterBase prefab = TestWorld.BuildCharacter(101, TestWorld.PrefabParent());
-        Resources.Provide(characters.GetCharacterResourcePathPrefix() + characters.GetCharacterInfo(101).m_prefabName, prefab.gameObject);
-        GameObject info = new GameObject("UIInfo");
-        info.transform.SetParent(TestWorld.PrefabParent());
-        info.AddComponent<UIInfo>();
-        Resources.Provide("UIInfo", info);
-        Resources.Provide("UIReviveScreen", ReviveScreenPrefab().gameObject);
 
         // the run: the character died in the active room, the next room is loaded ahead of it
         Room tail = new GameObject("TailRoom").AddComponent<Room>();
@@ -241,7 +219,7 @@ public class MetaTests
         loader.SetActiveRoom(active);
         loader.SetNextRoom(next);
         TestWorld.SetField(loader, "m_tailRoom", tail);
-        CharacterBase dead = TestWorld.BuildCharacter(101);
+        CharacterBase dead = TestWorld.Character(101);
         dead.transform.position = new Vector3(25f, 0f, 0f);
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.Init();
@@ -252,7 +230,8 @@ public class MetaTests
         FrameLoop.Step();
         Assert.True(screenObject.GetComponent<UIReviveScreen>().adBanner.activeSelf);
 
-        screenObject.GetComponent<UIReviveScreen>().WatchAD();
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+        Assert.Equal(0f, Program.Touch("BtnWatchAD"));
         FrameLoop.Run(0.2f);
 
         Assert.True(gc.revivedUseCoinOrAD);
@@ -265,5 +244,171 @@ public class MetaTests
         FrameLoop.Run(3f);
         Assert.Equal(GameController.eGameState.PLAYING, gc.GetGameState());
         Assert.Equal(CharacterBase.eCharacterState.STATE_RUNNING, gc.GetCharacter().GetState());
+    }
+
+    [Fact]
+    public void RoomSelectionUnlocksTheTappedRoomAndTakesItIntoTheRuns()
+    {
+        Start();
+        RoomManager rooms = Singleton<RoomManager>.Instance();
+        RoomManager.RoomInfo locked = rooms.GetRoomList().First(r => !r.m_isUnlocked);
+        GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIRooms");
+        FrameLoop.Step();
+
+        Tap(screen, "Cell" + locked.m_name.Replace(" ", ""));
+        Assert.Contains(locked.m_name, screen.GetComponentsInChildren<Text>().Select(t => t.text));
+        Tap(screen, "BtnCheatUnlock");
+        Assert.True(rooms.IsUnlocked(locked.m_index));
+
+        Tap(screen, "BtnRoomsBack");
+        Assert.True(screen == null);
+        Assert.Contains(locked, rooms.GetCurRoomList());
+    }
+
+    [Fact]
+    public void RoomGachaSpinSpendsCoinsOnALockedRoom()
+    {
+        Start();
+        Helper.AddCoin(1000);
+        int coins = Helper.GetCoin();
+        RoomManager rooms = Singleton<RoomManager>.Instance();
+        int unlocked = rooms.GetUnlockedCount();
+        GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIRoomGacha");
+        FrameLoop.Step();
+
+        Tap(screen, "BtnRoomGachaSpin");
+
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        Assert.Equal(coins - 1000, Helper.GetCoin());
+        Assert.True(rooms.IsUnlocked(gc.GachaRoomIndex));
+        Assert.Equal(unlocked + 1, rooms.GetUnlockedCount());
+        Assert.True(gc.IsNewGachaRoom);
+        Assert.True(screen.GetComponentInChildren<UIDropDoor>() != null);
+
+        Tap(screen, "BtnRoomGachaBack");
+        Assert.True(screen == null);
+    }
+
+    [Fact]
+    public void GoldGachaSpinUnlocksACharacterAndPlaysIt()
+    {
+        Start();
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        int unlocked = characters.GetUnlockedCount();
+        int coins = Helper.GetCoin();
+        GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGachaCharacter");
+        FrameLoop.Step();
+
+        Tap(screen, "BtnGachaSpin");
+        // the tutorial's first spin makes the monkey
+        Assert.True(characters.IsUnlocked(TutorialChecker.CHAR_ID_MONKEY));
+        Assert.Equal(unlocked + 1, characters.GetUnlockedCount());
+        Assert.Equal(coins - Global.CHARACTER_GACHA_COST, Helper.GetCoin());
+        Assert.True(TutorialManager.IsMakeMinion);
+
+        // the popup's play button comes after the photo, and plays the drawn character
+        FrameLoop.Run(1f);
+        Tap(screen, "BtnGachaPlay");
+        Assert.True(screen == null);
+        Assert.Equal(TutorialChecker.CHAR_ID_MONKEY, characters.GetSelectedCharacter());
+    }
+
+    [Fact]
+    public void GoldGachaWithoutEnoughCoinsDoesNotSpin()
+    {
+        Start();
+        Helper.AddCoin(Global.CHARACTER_GACHA_COST - 1 - Helper.GetCoin());
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        int unlocked = characters.GetUnlockedCount();
+        GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGachaCharacter");
+        FrameLoop.Step();
+
+        Tap(screen, "BtnGachaSpin");
+
+        Assert.Equal(unlocked, characters.GetUnlockedCount());
+        Assert.Equal(Global.CHARACTER_GACHA_COST - 1, Helper.GetCoin());
+        Assert.False(TutorialManager.IsMakeMinion);
+    }
+
+    [Fact]
+    public void CharacterScreensShowTheCharacterAndClose()
+    {
+        Start();
+        UIManager ui = SingletonBehaviour<UIManager>.Instance();
+        string name = Singleton<CharacterManager>.Instance().GetCharacterInfo(101).m_name;
+        GameObject info = ui.LoadUI("UICharacterInfo");
+        info.GetComponent<UICharactersInfo>().SetChaID(101);
+        GameObject unlocked = ui.LoadUI("UINewCharacterScreen");
+        unlocked.GetComponent<NewCharacterScreen>().SetChaid(101);
+        FrameLoop.Step();
+        Assert.Contains(name, info.GetComponentsInChildren<Text>().Select(t => t.text));
+        Assert.Contains(name, unlocked.GetComponentsInChildren<Text>().Select(t => t.text));
+
+        Tap(unlocked, "BtnNewCharacterOK");
+        Tap(info, "BtnInfoBack");
+        Assert.True(unlocked == null);
+        Assert.True(info == null);
+    }
+
+    static CharsScroll BuildMainRoomWithCarousel()
+    {
+        MainRoom mainRoom = new GameObject("MainRoom").AddComponent<MainRoom>();
+        TestWorld.SetField(SingletonBehaviour<RoomLoader>.Instance(), "m_mainRoom", mainRoom);
+        CharsScroll scroll = TestWorld.Child("CharsScroll", mainRoom.transform).AddComponent<CharsScroll>();
+        scroll.m_charStage = TestWorld.Child("CharStage", scroll.transform).AddComponent<CharStage>();
+        mainRoom.m_charsScroll = scroll;
+        return scroll;
+    }
+
+    static UICharTube Tube(CharsScroll scroll, int charId)
+    {
+        return scroll.GetComponentsInChildren<UICharTube>().First(t => t.GetCharID() == charId);
+    }
+
+    [Fact]
+    public void SelectingACharacterInTheCarouselLoadsItInTheMainRoom()
+    {
+        TestWorld.Fresh();
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        int first = characters.GetUnlockCharacterList()[0].m_index;
+        int other = characters.GetUnlockCharacterList()[1].m_index;
+        characters.SetSelectedCharacter(first);
+        CharsScroll scroll = BuildMainRoomWithCarousel();
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        gc.SetGameState(GameController.eGameState.INIT);
+        FrameLoop.Step();
+        gc.LoadCharacterInMainRoom(false, first);
+        FrameLoop.Run(0.2f);
+        Assert.True(scroll.IsAllCharLoaded);
+
+        Tube(scroll, other).GetComponentInChildren<Button>().onClick.Invoke();
+        FrameLoop.Run(2f);
+
+        Assert.Equal(other, gc.GetCharacter().GetCharacterID());
+        Assert.Equal(other, characters.GetSelectedCharacter());
+        Assert.Equal(other, scroll.m_charStage.CurrentCharacterInfo.m_index);
+    }
+
+    [Fact]
+    public void ALockedCharacterInTheCarouselIsShownButNotPlayed()
+    {
+        TestWorld.Fresh();
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        int first = characters.GetUnlockCharacterList()[0].m_index;
+        int locked = characters.GetCharacterList().First(c => !c.m_isUnlocked).m_index;
+        characters.SetSelectedCharacter(first);
+        CharsScroll scroll = BuildMainRoomWithCarousel();
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        gc.SetGameState(GameController.eGameState.INIT);
+        FrameLoop.Step();
+        gc.LoadCharacterInMainRoom(false, first);
+        FrameLoop.Run(0.2f);
+
+        Tube(scroll, locked).GetComponentInChildren<Button>().onClick.Invoke();
+        FrameLoop.Run(2f);
+
+        Assert.Equal(locked, scroll.m_charStage.CurrentCharacterInfo.m_index);
+        Assert.Equal(first, gc.GetCharacter().GetCharacterID());
+        Assert.Equal(first, characters.GetSelectedCharacter());
     }
 }

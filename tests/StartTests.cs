@@ -12,69 +12,52 @@ public class StartTests
         return SingletonBehaviour<UIManager>.Instance().FindUI("UIComic");
     }
 
-    static GameObject Button(string name, GameObject screen)
+    // the main room
+    internal static void ProvideMainRoomPrefabs()
     {
-        GameObject button = TestWorld.Child(name, screen.transform);
-        button.AddComponent<Button>();
-        return button;
-    }
-
-    // the prefabs of the main room, its screens, the loading screen and the characters it can show
-    static void ProvideMainRoomPrefabs()
-    {
-        GameObject loading = TestWorld.Child("UILoading", TestWorld.PrefabParent());
-        TestWorld.SetField(loading.AddComponent<UILoading>(), "m_loadingText", TestWorld.Child("Text", loading.transform).AddComponent<Text>());
-        // Begin loads it from UI/, the loading subject by its name
-        Resources.Provide("UI/UILoading", loading);
-        Resources.Provide("UILoading", loading);
-
-        GameObject main = TestWorld.Child("UIMain", TestWorld.PrefabParent());
-        UIMain uiMain = main.AddComponent<UIMain>();
-        uiMain.m_gamePlayButton = Button("BtnPlay", main);
-        uiMain.m_randomCharButton = Button("BtnRandomChar", main);
-        uiMain.m_roomGalleryButton = Button("BtnRoomGallery", main);
-        uiMain.m_selectRoomButton = Button("BtnSelectRoom", main);
-        uiMain.m_characterGachaButton = Button("BtnGacha", main);
-        TestWorld.SetField(uiMain, "m_textCoin", TestWorld.Child("Coin", main.transform).AddComponent<Text>());
-        Resources.Provide("UIMain", main);
-        GameObject info = TestWorld.Child("UIInfo", TestWorld.PrefabParent());
-        info.AddComponent<UIInfo>();
-        Resources.Provide("UIInfo", info);
-
         GameObject room = TestWorld.Child("MainRoom", TestWorld.PrefabParent());
         MainRoom mainRoom = room.AddComponent<MainRoom>();
         mainRoom.m_charsScroll = TestWorld.Child("CharsScroll", room.transform).AddComponent<CharsScroll>();
         mainRoom.m_charsScroll.m_charStage = TestWorld.Child("CharStage", mainRoom.m_charsScroll.transform).AddComponent<CharStage>();
         mainRoom.RoomGallery = TestWorld.Child("RoomGallery", room.transform).AddComponent<RoomGallery>();
         Resources.Provide("Rooms/MainRoom", room);
-
-        CharacterManager characters = Singleton<CharacterManager>.Instance();
-        foreach (CharacterManager.CharacterInfo character in characters.GetUnlockCharacterList())
-        {
-            GameObject go = TestWorld.BuildCharacter(character.m_index, TestWorld.PrefabParent()).gameObject;
-            Resources.Provide(characters.GetCharacterResourcePathPrefix() + character.m_prefabName, go);
-        }
     }
 
     [Fact]
-    public void AFirstStartShowsTheConsentAndAcceptingItBeginsTheGame()
+    public void AFirstStartGoesFromTheConsentThroughTheComicToTheMainScreen()
     {
         TestWorld.Fresh();
         Program.BuildScene();
-        FrameLoop.Run(3f);
-
-        Assert.NotNull(Object.FindObjectOfType<Privacy>());
-        Assert.Null(Object.FindObjectOfType<UICopyright>());
+        FrameLoop.Run(1f);
         Assert.Null(Comic());
 
-        InputFeed.Tap(Screen.width / 2f, Screen.height / 2f);
-        FrameLoop.Step();
-        FrameLoop.Step();
-
+        Assert.Equal(0f, Program.Touch("BtnAccept"));
+        FrameLoop.Run(0.1f);
         Assert.Equal(1, PlayerPrefs.GetInt("PrivacyPolicyAccept", 0));
         Assert.Null(Object.FindObjectOfType<Privacy>());
-        // the tutorial's comic comes first
-        Assert.NotNull(Comic());
+        // the tutorial's comic comes first; a tap turns each page, the last one ends it
+        foreach (string page in new[] { "Page1", "Page2", "Page3" })
+        {
+            Assert.NotNull(Comic());
+            Assert.Equal(0f, Program.Touch(page));
+            FrameLoop.Run(0.1f);
+        }
+        Assert.Null(Comic());
+        Assert.True(SingletonBehaviour<TutorialManager>.Instance().IsTutorialFinished(TutorialManager.eEventSequence.COMIC_STRIP));
+
+        FrameLoop.Run(3f);
+        UIMain main = SingletonBehaviour<UIManager>.Instance().MainUI();
+        Assert.NotNull(main);
+        // the main screen's buttons wait, hidden, for the scientist's introduction: a tap a message
+        Assert.Equal(-1f, Program.Touch("BtnPlay"));
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.Equal(0f, Program.Touch("UIScientistBottomMessageBlackBG"));
+            FrameLoop.Run(0.1f);
+        }
+        Assert.True(TutorialManager.IsIntroduceScientist);
+        FrameLoop.Run(0.1f);
+        Assert.Equal(0f, Program.Touch("BtnPlay"));
     }
 
     [Fact]

@@ -50,31 +50,20 @@ public static class TestWorld
         return camera;
     }
 
-    // a character as its prefab holds it: the skeleton, its body and sound, and the collider
-    // "Body" tagged Player
-    public static CharacterBase BuildCharacter(int id, Transform parent = null)
+    // a character as the game makes it: a copy of its prefab
+    public static CharacterBase Character(int id)
     {
-        GameObject go = new GameObject("Proto");
-        go.transform.SetParent(parent);
-        go.AddComponent<Spine.Unity.SkeletonAnimation>();
-        go.AddComponent<Rigidbody2D>();
-        go.AddComponent<MeshRenderer>();
-        go.AddComponent<AudioSource>();
-        GameObject body = Child("Body", go.transform);
-        body.tag = "Player";
-        body.AddComponent<BoxCollider2D>();
-        CharacterBase character = go.AddComponent<CharacterBase>();
-        character.m_characterIndex = id;
-        return character;
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        UnityEngine.Object prefab = Resources.Load(characters.GetCharacterResourcePathPrefix() + characters.GetCharacterInfo(id).m_prefabName);
+        return ((GameObject)UnityEngine.Object.Instantiate(prefab)).GetComponent<CharacterBase>();
     }
 
-    // a built effect prefab: the code plays its particles and sorts its renderer
-    public static GameObject Vfx(string name)
+    // a trigger brought to where the character's collider moves in the next frame, which gives their contact
+    public static void Meet(GameObject trigger, CharacterBase character)
     {
-        GameObject go = new GameObject(name);
-        go.AddComponent<ParticleSystem>();
-        go.AddComponent<MeshRenderer>();
-        return go;
+        Vector2 move = character.CRigidbody.velocity * Time.fixedDeltaTime;
+        trigger.transform.position = character.CCollider.transform.position + new Vector3(move.x, move.y, 0f);
+        FrameLoop.Step();
     }
 
     // a room of the room table, with the difficulty curve's first step
