@@ -92,13 +92,6 @@ public class CharacterTests
     static Room PlayInFirstRoom(CharacterBase character)
     {
         GameController gc = Boot();
-        Transform prefabs = TestWorld.PrefabParent();
-        Resources.Provide("Rooms/LaserRoom", TestWorld.Child("LaserRoom", prefabs).AddComponent<LaserRoom>().gameObject);
-        Resources.Provide("Rooms/FishTank", TestWorld.Child("FishTank", prefabs).AddComponent<FishTank>().gameObject);
-        Resources.Provide("Rooms/KitchenRoom", TestWorld.Child("KitchenRoom", prefabs).AddComponent<KitchenRoom>().gameObject);
-        Resources.Provide("Rooms/TransformRoom", TestWorld.BuildTransformRoom(prefabs).gameObject);
-        Resources.Provide("Rooms/MainRoom", TestWorld.Child("MainRoom", prefabs).AddComponent<MainRoom>().gameObject);
-
         RoomLoader loader = SingletonBehaviour<RoomLoader>.Instance();
         loader.Init();
         loader.LoadRoomAssets(null);
@@ -122,7 +115,6 @@ public class CharacterTests
         CharacterManager characters = Singleton<CharacterManager>.Instance();
         characters.Unlock(105);
         characters.SetSelectedCharacter(105);
-        StartTests.ProvideMainRoomPrefabs();
         Program.BuildScene();
         FrameLoop.Run(3f);
 
@@ -295,6 +287,7 @@ public class CharacterTests
         GameController gc = Helper.GetGameController();
         ItemOneRevive heart = PickUpHeart(character);
         Assert.Same(character.transform, heart.transform.parent);
+        float next = gc.GetNextRoom().transform.position.x;
 
         // a crocodile is too much for the heart, so the character dies with it on
         Touch(BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_CROCODILE, room.transform), character);
@@ -307,7 +300,7 @@ public class CharacterTests
         CharacterBase revived = gc.GetCharacter();
         Assert.Equal(GameController.eGameState.PLAYING, gc.GetGameState());
         Assert.Equal(CharacterBase.eCharacterState.STATE_RUNNING, revived.GetState());
-        Assert.True(revived.transform.position.x >= gc.GetNextRoom().transform.position.x);
+        Assert.True(revived.transform.position.x >= next);
         Assert.False(Singleton<CharacterManager>.Instance().GetCharacterInfo(101).IsColdDown());
     }
 

@@ -12,17 +12,6 @@ public class StartTests
         return SingletonBehaviour<UIManager>.Instance().FindUI("UIComic");
     }
 
-    // the main room
-    internal static void ProvideMainRoomPrefabs()
-    {
-        GameObject room = TestWorld.Child("MainRoom", TestWorld.PrefabParent());
-        MainRoom mainRoom = room.AddComponent<MainRoom>();
-        mainRoom.m_charsScroll = TestWorld.Child("CharsScroll", room.transform).AddComponent<CharsScroll>();
-        mainRoom.m_charsScroll.m_charStage = TestWorld.Child("CharStage", mainRoom.m_charsScroll.transform).AddComponent<CharStage>();
-        mainRoom.RoomGallery = TestWorld.Child("RoomGallery", room.transform).AddComponent<RoomGallery>();
-        Resources.Provide("Rooms/MainRoom", room);
-    }
-
     [Fact]
     public void AFirstStartGoesFromTheConsentThroughTheComicToTheMainScreen()
     {
@@ -85,7 +74,6 @@ public class StartTests
         PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
         SingletonBehaviour<TutorialManager>.Instance().SetTutorialFinished(TutorialManager.eEventSequence.COMIC_STRIP, true);
         PlayerPrefsX.SetInt(UserData.COINS_KEY, 4321);
-        ProvideMainRoomPrefabs();
         Program.BuildScene();
         FrameLoop.Run(3f);
 

@@ -222,13 +222,9 @@ public static class RoomPrefabs
         Box(capsule, "CapsuleBottom", 0f, 0.8f, 2f, 0.4f, false).AddComponent<SkeletonAnimation>();
 
         CharStage stage = Named<CharStage>(go, "CharStage", 0f, 2f);
-        GameObject stageTube = Object.Instantiate(Resources.Load(UICharTube.CHAR_TUBE_SRC_PATH)) as GameObject;
-        if (stageTube != null && stageTube.GetComponent<UICharTube>() != null)
-        {
-            stageTube.name = "StageTube";
-            stageTube.transform.SetParent(stage.transform, false);
-            Prefab.Set(stage, "m_stageTube", stageTube.GetComponent<UICharTube>());
-        }
+        GameObject stageTube = Object.Instantiate(Resources.Load(UICharTube.CHAR_TUBE_SRC_PATH), stage.transform) as GameObject;
+        stageTube.name = "StageTube";
+        Prefab.Set(stage, "m_stageTube", stageTube.GetComponent<UICharTube>());
         CharsScroll scroll = Named<CharsScroll>(go, "CharsScroll", 0f, 6f);
         scroll.m_charStage = stage;
         Prefab.Set(scroll, "m_content", Prefab.Child(scroll.gameObject, "Content").transform);
@@ -636,16 +632,9 @@ public static class RoomPrefabs
         Floor(go, 0f, 30f, 9f, "Ceiling");
         Named<AttachVacuum>(go, "AttachVacuum", 3f, 0f);
         KillerGhost ghost = Killer<KillerGhost>(go, "KillerGhost", 15f, 2f, 1f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_GHOST);
-        CharacterManager.CharacterInfo info = Singleton<CharacterManager>.Instance().GetCharacterList()[0];
-        GameObject body = Object.Instantiate(Resources.Load(CharacterPath(info))) as GameObject;
-        if (body != null && body.GetComponent<CharacterBase>() != null)
-        {
-            body.transform.SetParent(ghost.transform, false);
-        }
-        else
-        {
-            Object.DestroyImmediate(body);
-        }
+        // the ghost is a character's body
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        Object.Instantiate(Resources.Load(characters.GetCharacterResourcePathPrefix() + characters.GetCharacterList()[0].m_prefabName), ghost.transform);
         Coins(go, 14f, 4f);
         go.AddComponent<GhostRoomRatioParameters>();
         Part<Flag>(go, "Flag", 22f, 1f, 0.5f, 2f).gameObject.AddComponent<SpriteRenderer>();
@@ -668,11 +657,6 @@ public static class RoomPrefabs
         Prefab.Set(all, "m_allTargets", new TriggerToDo[] { stopFire });
         Named<SceneObject>(ghost.gameObject, "SceneObject");
         return go;
-    }
-
-    static string CharacterPath(CharacterManager.CharacterInfo info)
-    {
-        return Singleton<CharacterManager>.Instance().GetCharacterResourcePathPrefix() + info.m_prefabName;
     }
 
     // tap to jump over the cracked ice: the hole opens under a character that steps on it
