@@ -18,19 +18,20 @@ public class MetaTests
         new GameObject("EventSystem").AddComponent<EventSystem>();
     }
 
-    // a player's tap on the screen's button of that name, at its place
-    static void Tap(GameObject screen, string button)
+    // a player's tap on the shown button of that name, as the start taps it
+    static void Tap(string button)
     {
-        Vector3 place = screen.GetComponentsInChildren<Button>().First(b => b.name == button).transform.position;
-        InputFeed.Tap(place.x, place.y);
+        Assert.Equal(0f, Program.Touch(button));
         FrameLoop.Run(0.06f);
     }
 
-    static Text BuildText(string name, Transform parent)
+    // the screen that a button of the main screen opens
+    static GameObject Open(string mainButton, string screen)
     {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent);
-        return go.AddComponent<Text>();
+        SingletonBehaviour<UIManager>.Instance().LoadUI("UIMain");
+        FrameLoop.Step();
+        Tap(mainButton);
+        return SingletonBehaviour<UIManager>.Instance().FindUI(screen);
     }
 
     // A player from an earlier session: missions active, and on stage the mission that the saved
@@ -187,13 +188,14 @@ public class MetaTests
             FrameLoop.Step();
             Assert.Equal(ProductData.FindProductCharacter("character158").formattedPrice, screen.GetComponent<UITrialPurchaseScreen>().textPrice.text);
 
-            Tap(screen, "BtnTrialBuy");
+            Tap("BtnTrialBuy");
             FrameLoop.Run(31f);
             Assert.False(Singleton<CharacterManager>.Instance().IsUnlocked(158));
             Assert.Equal(coins, Helper.GetCoin());
 
-            Tap(screen, "BtnTrialNext");
+            Tap("BtnTrialNext");
             Assert.True(screen == null);
+            Assert.NotNull(ui.FindUI("UIGameOver"));
         }
         finally
         {
@@ -230,8 +232,7 @@ public class MetaTests
         FrameLoop.Step();
         Assert.True(screenObject.GetComponent<UIReviveScreen>().adBanner.activeSelf);
 
-        new GameObject("EventSystem").AddComponent<EventSystem>();
-        Assert.Equal(0f, Program.Touch("BtnWatchAD"));
+        Tap("BtnWatchAD");
         FrameLoop.Run(0.2f);
 
         Assert.True(gc.revivedUseCoinOrAD);
@@ -252,15 +253,14 @@ public class MetaTests
         Start();
         RoomManager rooms = Singleton<RoomManager>.Instance();
         RoomManager.RoomInfo locked = rooms.GetRoomList().First(r => !r.m_isUnlocked);
-        GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIRooms");
-        FrameLoop.Step();
+        GameObject screen = Open("BtnSelectRoom", "UIRooms");
 
-        Tap(screen, "Cell" + locked.m_name.Replace(" ", ""));
+        Tap("Cell" + locked.m_name.Replace(" ", ""));
         Assert.Contains(locked.m_name, screen.GetComponentsInChildren<Text>().Select(t => t.text));
-        Tap(screen, "BtnCheatUnlock");
+        Tap("BtnCheatUnlock");
         Assert.True(rooms.IsUnlocked(locked.m_index));
 
-        Tap(screen, "BtnRoomsBack");
+        Tap("BtnRoomsBack");
         Assert.True(screen == null);
         Assert.Contains(locked, rooms.GetCurRoomList());
     }
@@ -273,10 +273,11 @@ public class MetaTests
         int coins = Helper.GetCoin();
         RoomManager rooms = Singleton<RoomManager>.Instance();
         int unlocked = rooms.GetUnlockedCount();
-        GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIRoomGacha");
-        FrameLoop.Step();
+        // the room gacha's button shows once the tutorial's regular steps are done
+        TutorialManager.SetTutorial(TutorialManager.eEventSequence.REGULAR_STEP_END, true);
+        GameObject screen = Open("BtnRoomGacha", "UIRoomGacha");
 
-        Tap(screen, "BtnRoomGachaSpin");
+        Tap("BtnRoomGachaSpin");
 
         GameController gc = SingletonBehaviour<GameController>.Instance();
         Assert.Equal(coins - 1000, Helper.GetCoin());
@@ -285,7 +286,7 @@ public class MetaTests
         Assert.True(gc.IsNewGachaRoom);
         Assert.True(screen.GetComponentInChildren<UIDropDoor>() != null);
 
-        Tap(screen, "BtnRoomGachaBack");
+        Tap("BtnRoomGachaBack");
         Assert.True(screen == null);
     }
 
@@ -296,10 +297,9 @@ public class MetaTests
         CharacterManager characters = Singleton<CharacterManager>.Instance();
         int unlocked = characters.GetUnlockedCount();
         int coins = Helper.GetCoin();
-        GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGachaCharacter");
-        FrameLoop.Step();
+        GameObject screen = Open("BtnGacha", "UIGachaCharacter");
 
-        Tap(screen, "BtnGachaSpin");
+        Tap("BtnGachaSpin");
         // the tutorial's first spin makes the monkey
         Assert.True(characters.IsUnlocked(TutorialChecker.CHAR_ID_MONKEY));
         Assert.Equal(unlocked + 1, characters.GetUnlockedCount());
@@ -308,7 +308,7 @@ public class MetaTests
 
         // the popup's play button comes after the photo, and plays the drawn character
         FrameLoop.Run(1f);
-        Tap(screen, "BtnGachaPlay");
+        Tap("BtnGachaPlay");
         Assert.True(screen == null);
         Assert.Equal(TutorialChecker.CHAR_ID_MONKEY, characters.GetSelectedCharacter());
     }
@@ -320,10 +320,9 @@ public class MetaTests
         Helper.AddCoin(Global.CHARACTER_GACHA_COST - 1 - Helper.GetCoin());
         CharacterManager characters = Singleton<CharacterManager>.Instance();
         int unlocked = characters.GetUnlockedCount();
-        GameObject screen = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGachaCharacter");
-        FrameLoop.Step();
+        GameObject screen = Open("BtnGacha", "UIGachaCharacter");
 
-        Tap(screen, "BtnGachaSpin");
+        Tap("BtnGachaSpin");
 
         Assert.Equal(unlocked, characters.GetUnlockedCount());
         Assert.Equal(Global.CHARACTER_GACHA_COST - 1, Helper.GetCoin());
@@ -344,8 +343,8 @@ public class MetaTests
         Assert.Contains(name, info.GetComponentsInChildren<Text>().Select(t => t.text));
         Assert.Contains(name, unlocked.GetComponentsInChildren<Text>().Select(t => t.text));
 
-        Tap(unlocked, "BtnNewCharacterOK");
-        Tap(info, "BtnInfoBack");
+        Tap("BtnNewCharacterOK");
+        Tap("BtnInfoBack");
         Assert.True(unlocked == null);
         Assert.True(info == null);
     }
