@@ -14,6 +14,8 @@ public static class TestWorld
         Prefabs.ProvideAll();
         PlayerPrefs.DeleteAll();
         Time.timeScale = 1f;
+        // no intro screen has been shown yet in a new process
+        UIIntroScreen.IsOver = false;
         foreach (Type type in typeof(GameController).Assembly.GetTypes())
         {
             Type baseType = type.BaseType;
