@@ -25,9 +25,10 @@ public class MetaTests
         FrameLoop.Run(0.06f);
     }
 
-    // the screen that a button of the main screen opens
+    // the screen that a button of the main screen opens, for a player past the scientist's greeting
     static GameObject Open(string mainButton, string screen)
     {
+        TutorialManager.SetTutorial(TutorialManager.eEventSequence.INTRODUCE_SCIENTIST, true);
         SingletonBehaviour<UIManager>.Instance().LoadUI("UIMain");
         FrameLoop.Step();
         Tap(mainButton);
@@ -110,29 +111,14 @@ public class MetaTests
         Assert.All(stage, m => Assert.Equal(MISSION_STATE.MISSION_STATE_START, m.GetState()));
     }
 
-    static TutorialMakeAMinion BuildMakeAMinion(out GameObject hidden, out Transform playButton)
-    {
-        GameObject go = new GameObject("UIMain");
-        go.SetActive(false);
-        hidden = new GameObject("GachaButton");
-        playButton = new GameObject("PlayNewCharacter").transform;
-        playButton.localPosition = new Vector3(40f, 0f, 0f);
-        TutorialMakeAMinion lesson = go.AddComponent<TutorialMakeAMinion>();
-        TestWorld.SetField(lesson, "m_hiddenGameObjects", new[] { hidden });
-        TestWorld.SetField(lesson, "m_buttonPlayNewCharacter", playButton);
-        go.SetActive(true);
-        return lesson;
-    }
-
     [Fact]
     public void FinishedTutorialStepIsKeptAndTheNextCheckSeesIt()
     {
         Start();
-        GameObject hidden;
-        Transform playButton;
-        BuildMakeAMinion(out hidden, out playButton);
-        Assert.False(hidden.activeSelf);
-        Assert.Equal(0f, playButton.localPosition.x);
+        // the tutorial's first spin: no way back, the play button in the middle
+        GameObject gacha = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGachaCharacter");
+        Assert.False(gacha.transform.Find("BtnGachaBack").gameObject.activeSelf);
+        Assert.Equal(0f, gacha.GetComponentInChildren<UIPopupGachaChar>(true).btnPlay.transform.localPosition.x);
 
         List<TutorialManager.eEventSequence> reported = new List<TutorialManager.eEventSequence>();
         SingletonBehaviour<TutorialManager>.Instance().onTutorialFinished = (step, isFinished) => reported.Add(step);
@@ -141,10 +127,11 @@ public class MetaTests
 
         // the next session
         FrameLoop.Reset();
-        BuildMakeAMinion(out hidden, out playButton);
+        Prefabs.ProvideAll();
+        gacha = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGachaCharacter");
         Assert.True(TutorialManager.IsMakeMinion);
-        Assert.True(hidden.activeSelf);
-        Assert.Equal(150f, playButton.localPosition.x);
+        Assert.True(gacha.transform.Find("BtnGachaBack").gameObject.activeSelf);
+        Assert.Equal(150f, gacha.GetComponentInChildren<UIPopupGachaChar>(true).btnPlay.transform.localPosition.x);
         Assert.False(TutorialManager.IsSelectCharacter);
     }
 
@@ -273,6 +260,8 @@ public class MetaTests
         int coins = Helper.GetCoin();
         RoomManager rooms = Singleton<RoomManager>.Instance();
         int unlocked = rooms.GetUnlockedCount();
+        // the rooms built so far are at the top level: a spin draws a room still locked
+        rooms.GetUnlockedRooms().ForEach(r => r.RoomLevel = RoomManager.MAX_ROOM_LEVEL);
         // the room gacha's button shows once the tutorial's regular steps are done
         TutorialManager.SetTutorial(TutorialManager.eEventSequence.REGULAR_STEP_END, true);
         GameObject screen = Open("BtnRoomGacha", "UIRoomGacha");

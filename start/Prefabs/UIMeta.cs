@@ -128,7 +128,7 @@ public static class UIMetaPrefabs
     }
 
     // 角色扭蛋 (the gold gacha): the spin, the drawn character's popup with its photo and its play
-    // and spin-again buttons, and the ten-spin result popup
+    // and spin-again buttons, the ten-spin result popup, and the tutorial's first spin
     static GameObject GachaCharacter()
     {
         GameObject root = Prefab.Root("UIGachaCharacter");
@@ -136,9 +136,10 @@ public static class UIMetaPrefabs
         Texts(gacha, root, "m_textCost", "m_textCurrency", "m_textResultName");
         Prefab.Set(gacha, "m_soundSpin", new AudioClip { name = "Spin" });
         Prefab.Button(root, "BtnGachaSpin", 360f, 240f, 300f, 140f, gacha.ClickBtnSpin);
-        Prefab.Button(root, "BtnGachaBack", 80f, 1200f, 120f, 100f, gacha.ClickBtnBack);
+        Button back = Prefab.Button(root, "BtnGachaBack", 80f, 1200f, 120f, 100f, gacha.ClickBtnBack);
 
         UIPopupGachaChar popup = Prefab.Child<UIPopupGachaChar>(root, "PopupGachaChar");
+        Prefab.Place(popup.gameObject, 360f, 640f, 720f, 1280f);
         popup.photoObj = Prefab.Child(popup.gameObject, "Photo");
         Prefab.Set(gacha, "m_photo", popup.photoObj.AddComponent<Image>());
         Prefab.Set(gacha, "m_popupChar", popup);
@@ -158,6 +159,11 @@ public static class UIMetaPrefabs
         }
         Prefab.Set(chars, "m_btnConfirm", Prefab.Button(chars.gameObject, "BtnGachaCharsOK", 360f, 160f, 300f, 120f, chars.OnClickButtonConfirm));
         Prefab.Set(gacha, "m_popupChars", chars);
+
+        // the tutorial's first spin (make a minion): no way back, and the play button in the middle
+        TutorialMakeAMinion lesson = root.AddComponent<TutorialMakeAMinion>();
+        Prefab.Set(lesson, "m_hiddenGameObjects", new[] { back.gameObject });
+        Prefab.Set(lesson, "m_buttonPlayNewCharacter", popup.btnPlay.transform);
         return root;
     }
 
