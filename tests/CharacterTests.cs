@@ -92,13 +92,6 @@ public class CharacterTests
     static Room PlayInFirstRoom(CharacterBase character)
     {
         GameController gc = Boot();
-        Transform prefabs = TestWorld.PrefabParent();
-        Resources.Provide("Rooms/LaserRoom", TestWorld.Child("LaserRoom", prefabs).AddComponent<LaserRoom>().gameObject);
-        Resources.Provide("Rooms/FishTank", TestWorld.Child("FishTank", prefabs).AddComponent<FishTank>().gameObject);
-        Resources.Provide("Rooms/KitchenRoom", TestWorld.Child("KitchenRoom", prefabs).AddComponent<KitchenRoom>().gameObject);
-        Resources.Provide("Rooms/TransformRoom", TestWorld.BuildTransformRoom(prefabs).gameObject);
-        Resources.Provide("Rooms/MainRoom", TestWorld.Child("MainRoom", prefabs).AddComponent<MainRoom>().gameObject);
-
         RoomLoader loader = SingletonBehaviour<RoomLoader>.Instance();
         loader.Init();
         loader.LoadRoomAssets(null);
@@ -111,6 +104,28 @@ public class CharacterTests
         FrameLoop.Step();
         Run(gc, first, character);
         return first;
+    }
+
+    [Fact]
+    public void TheSelectedCharacterIsMadeFromItsPrefabInTheMainRoom()
+    {
+        TestWorld.Fresh();
+        // a player past the tutorial, whose character choice the tutorial leaves alone
+        PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
+        SingletonBehaviour<TutorialManager>.Instance().SetTutorialFinished(TutorialManager.eEventSequence.COMIC_STRIP, true);
+        SingletonBehaviour<TutorialManager>.Instance().SetTutorialFinished(TutorialManager.eEventSequence.REGULAR_STEP_END, true);
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        characters.Unlock(105);
+        characters.SetSelectedCharacter(105);
+        Program.BuildScene();
+        FrameLoop.Run(3f);
+
+        CharacterBase character = SingletonBehaviour<GameController>.Instance().GetCharacter();
+        Assert.Equal(105, character.GetCharacterID());
+        Assert.Equal("Guardian(Clone)", character.name);
+        Assert.NotNull(character.GetComponent<SkillShield>());
+        Assert.Same(character.CCollider, character.transform.Find("Body").GetComponent<Collider2D>());
+        Assert.Equal(SingletonBehaviour<RoomLoader>.Instance().GetMainRoom().GetCharacterSpawnPosition().x, character.transform.position.x, 3);
     }
 
     [Fact]
@@ -182,9 +197,7 @@ public class CharacterTests
     {
         Start();
         CharacterBase character = BuildCharacter();
-        GameObject wingsObject = new GameObject("Equip_wings");
-        wingsObject.AddComponent<Rigidbody2D>();
-        FlyWithWings wings = wingsObject.AddComponent<FlyWithWings>();
+        FlyWithWings wings = ((GameObject)Object.Instantiate(Resources.Load("SceneObjects/Equipment/FlyWings"))).GetComponent<FlyWithWings>();
         FrameLoop.Step();
 
         wings.Setup(character.transform);
@@ -276,6 +289,7 @@ public class CharacterTests
         GameController gc = Helper.GetGameController();
         ItemOneRevive heart = PickUpHeart(character);
         Assert.Same(character.transform, heart.transform.parent);
+        float next = gc.GetNextRoom().transform.position.x;
 
         // a crocodile is too much for the heart, so the character dies with it on
         Touch(BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_CROCODILE, room.transform), character);
@@ -288,7 +302,7 @@ public class CharacterTests
         CharacterBase revived = gc.GetCharacter();
         Assert.Equal(GameController.eGameState.PLAYING, gc.GetGameState());
         Assert.Equal(CharacterBase.eCharacterState.STATE_RUNNING, revived.GetState());
-        Assert.True(revived.transform.position.x >= gc.GetNextRoom().transform.position.x);
+        Assert.True(revived.transform.position.x >= next);
         Assert.False(Singleton<CharacterManager>.Instance().GetCharacterInfo(101).IsColdDown());
     }
 
