@@ -338,14 +338,15 @@ public class MetaTests
         Assert.True(info == null);
     }
 
-    static CharsScroll BuildMainRoomWithCarousel()
+    // the start's scene for a player past the tutorial, booted into the main room
+    static CharsScroll BootIntoTheMainRoom()
     {
-        MainRoom mainRoom = new GameObject("MainRoom").AddComponent<MainRoom>();
-        TestWorld.SetField(SingletonBehaviour<RoomLoader>.Instance(), "m_mainRoom", mainRoom);
-        CharsScroll scroll = TestWorld.Child("CharsScroll", mainRoom.transform).AddComponent<CharsScroll>();
-        scroll.m_charStage = TestWorld.Child("CharStage", scroll.transform).AddComponent<CharStage>();
-        mainRoom.m_charsScroll = scroll;
-        return scroll;
+        TestWorld.Fresh();
+        PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
+        SingletonBehaviour<TutorialManager>.Instance().Reset(true);
+        Program.BuildScene();
+        FrameLoop.Run(3f);
+        return SingletonBehaviour<RoomLoader>.Instance().GetMainRoom().m_charsScroll;
     }
 
     static UICharTube Tube(CharsScroll scroll, int charId)
@@ -356,19 +357,13 @@ public class MetaTests
     [Fact]
     public void SelectingACharacterInTheCarouselLoadsItInTheMainRoom()
     {
-        TestWorld.Fresh();
+        CharsScroll scroll = BootIntoTheMainRoom();
         CharacterManager characters = Singleton<CharacterManager>.Instance();
-        int first = characters.GetUnlockCharacterList()[0].m_index;
-        int other = characters.GetUnlockCharacterList()[1].m_index;
-        characters.SetSelectedCharacter(first);
-        CharsScroll scroll = BuildMainRoomWithCarousel();
         GameController gc = SingletonBehaviour<GameController>.Instance();
-        gc.SetGameState(GameController.eGameState.INIT);
-        FrameLoop.Step();
-        gc.LoadCharacterInMainRoom(false, first);
-        FrameLoop.Run(0.2f);
+        int other = characters.GetUnlockCharacterList().First(c => c.m_index != gc.GetCharacter().GetCharacterID()).m_index;
         Assert.True(scroll.IsAllCharLoaded);
 
+        // the tube's button (in the world, under the main camera)
         Tube(scroll, other).GetComponentInChildren<Button>().onClick.Invoke();
         FrameLoop.Run(2f);
 
@@ -380,17 +375,11 @@ public class MetaTests
     [Fact]
     public void ALockedCharacterInTheCarouselIsShownButNotPlayed()
     {
-        TestWorld.Fresh();
+        CharsScroll scroll = BootIntoTheMainRoom();
         CharacterManager characters = Singleton<CharacterManager>.Instance();
-        int first = characters.GetUnlockCharacterList()[0].m_index;
-        int locked = characters.GetCharacterList().First(c => !c.m_isUnlocked).m_index;
-        characters.SetSelectedCharacter(first);
-        CharsScroll scroll = BuildMainRoomWithCarousel();
         GameController gc = SingletonBehaviour<GameController>.Instance();
-        gc.SetGameState(GameController.eGameState.INIT);
-        FrameLoop.Step();
-        gc.LoadCharacterInMainRoom(false, first);
-        FrameLoop.Run(0.2f);
+        int first = gc.GetCharacter().GetCharacterID();
+        int locked = characters.GetCharacterList().First(c => !c.m_isUnlocked).m_index;
 
         Tube(scroll, locked).GetComponentInChildren<Button>().onClick.Invoke();
         FrameLoop.Run(2f);
@@ -398,5 +387,27 @@ public class MetaTests
         Assert.Equal(locked, scroll.m_charStage.CurrentCharacterInfo.m_index);
         Assert.Equal(first, gc.GetCharacter().GetCharacterID());
         Assert.Equal(first, characters.GetSelectedCharacter());
+    }
+
+    [Fact]
+    public void TheRoomGalleryStagesTheDoorOfTheRoomTheGachaDrew()
+    {
+        BootIntoTheMainRoom();
+        Helper.AddCoin(1000);
+        RoomManager rooms = Singleton<RoomManager>.Instance();
+        rooms.GetUnlockedRooms().ForEach(r => r.RoomLevel = RoomManager.MAX_ROOM_LEVEL);
+        Tap("BtnRoomGacha");
+        Tap("BtnRoomGachaSpin");
+        RoomManager.RoomInfo drawn = rooms.GetRoomInfo(SingletonBehaviour<GameController>.Instance().GachaRoomIndex);
+        Tap("BtnRoomGachaBack");
+        FrameLoop.Run(2f);
+        Assert.True(GameCamera.Instance.Mover.IsAtRoomGallery());
+
+        // the rooms are loaded again as the room selection closes, and the gallery scrolls to the door
+        Tap("BtnSelectRoom");
+        Tap("BtnRoomsBack");
+        FrameLoop.Run(3f);
+        csDoorInfo info = SingletonBehaviour<RoomLoader>.Instance().GetMainRoom().GetComponentInChildren<csDoorInfo>();
+        Assert.Equal(drawn.m_name, TestWorld.GetField<Text>(info, "TextRoomName").text);
     }
 }
