@@ -1,4 +1,5 @@
-// The prefabs of the meta screens and popups: rooms, gacha, characters, shop, notices.
+// The prefabs of the meta screens and popups: room selection and gacha, the room gallery's doors, the
+// character gacha, the character screens, the trial offer, and the tube and head of the characters' scroll.
 using System;
 using UnityEditor.Events;
 using UnityEngine;
