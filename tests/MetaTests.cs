@@ -25,9 +25,10 @@ public class MetaTests
         FrameLoop.Run(0.06f);
     }
 
-    // the screen that a button of the main screen opens
+    // the screen that a button of the main screen opens, for a player past the scientist's greeting
     static GameObject Open(string mainButton, string screen)
     {
+        TutorialManager.SetTutorial(TutorialManager.eEventSequence.INTRODUCE_SCIENTIST, true);
         SingletonBehaviour<UIManager>.Instance().LoadUI("UIMain");
         FrameLoop.Step();
         Tap(mainButton);
@@ -110,29 +111,14 @@ public class MetaTests
         Assert.All(stage, m => Assert.Equal(MISSION_STATE.MISSION_STATE_START, m.GetState()));
     }
 
-    static TutorialMakeAMinion BuildMakeAMinion(out GameObject hidden, out Transform playButton)
-    {
-        GameObject go = new GameObject("UIMain");
-        go.SetActive(false);
-        hidden = new GameObject("GachaButton");
-        playButton = new GameObject("PlayNewCharacter").transform;
-        playButton.localPosition = new Vector3(40f, 0f, 0f);
-        TutorialMakeAMinion lesson = go.AddComponent<TutorialMakeAMinion>();
-        TestWorld.SetField(lesson, "m_hiddenGameObjects", new[] { hidden });
-        TestWorld.SetField(lesson, "m_buttonPlayNewCharacter", playButton);
-        go.SetActive(true);
-        return lesson;
-    }
-
     [Fact]
     public void FinishedTutorialStepIsKeptAndTheNextCheckSeesIt()
     {
         Start();
-        GameObject hidden;
-        Transform playButton;
-        BuildMakeAMinion(out hidden, out playButton);
-        Assert.False(hidden.activeSelf);
-        Assert.Equal(0f, playButton.localPosition.x);
+        // the tutorial's first spin: no way back, the play button in the middle
+        GameObject gacha = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGachaCharacter");
+        Assert.False(gacha.transform.Find("BtnGachaBack").gameObject.activeSelf);
+        Assert.Equal(0f, gacha.GetComponentInChildren<UIPopupGachaChar>(true).btnPlay.transform.localPosition.x);
 
         List<TutorialManager.eEventSequence> reported = new List<TutorialManager.eEventSequence>();
         SingletonBehaviour<TutorialManager>.Instance().onTutorialFinished = (step, isFinished) => reported.Add(step);
@@ -141,10 +127,11 @@ public class MetaTests
 
         // the next session
         FrameLoop.Reset();
-        BuildMakeAMinion(out hidden, out playButton);
+        Prefabs.ProvideAll();
+        gacha = SingletonBehaviour<UIManager>.Instance().LoadUI("UIGachaCharacter");
         Assert.True(TutorialManager.IsMakeMinion);
-        Assert.True(hidden.activeSelf);
-        Assert.Equal(150f, playButton.localPosition.x);
+        Assert.True(gacha.transform.Find("BtnGachaBack").gameObject.activeSelf);
+        Assert.Equal(150f, gacha.GetComponentInChildren<UIPopupGachaChar>(true).btnPlay.transform.localPosition.x);
         Assert.False(TutorialManager.IsSelectCharacter);
     }
 
@@ -273,6 +260,8 @@ public class MetaTests
         int coins = Helper.GetCoin();
         RoomManager rooms = Singleton<RoomManager>.Instance();
         int unlocked = rooms.GetUnlockedCount();
+        // the rooms built so far are at the top level: a spin draws a room still locked
+        rooms.GetUnlockedRooms().ForEach(r => r.RoomLevel = RoomManager.MAX_ROOM_LEVEL);
         // the room gacha's button shows once the tutorial's regular steps are done
         TutorialManager.SetTutorial(TutorialManager.eEventSequence.REGULAR_STEP_END, true);
         GameObject screen = Open("BtnRoomGacha", "UIRoomGacha");
@@ -349,14 +338,15 @@ public class MetaTests
         Assert.True(info == null);
     }
 
-    static CharsScroll BuildMainRoomWithCarousel()
+    // the start's scene for a player past the tutorial, booted into the main room
+    static CharsScroll BootIntoTheMainRoom()
     {
-        MainRoom mainRoom = new GameObject("MainRoom").AddComponent<MainRoom>();
-        TestWorld.SetField(SingletonBehaviour<RoomLoader>.Instance(), "m_mainRoom", mainRoom);
-        CharsScroll scroll = TestWorld.Child("CharsScroll", mainRoom.transform).AddComponent<CharsScroll>();
-        scroll.m_charStage = TestWorld.Child("CharStage", scroll.transform).AddComponent<CharStage>();
-        mainRoom.m_charsScroll = scroll;
-        return scroll;
+        TestWorld.Fresh();
+        PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
+        SingletonBehaviour<TutorialManager>.Instance().Reset(true);
+        Program.BuildScene();
+        FrameLoop.Run(3f);
+        return SingletonBehaviour<RoomLoader>.Instance().GetMainRoom().m_charsScroll;
     }
 
     static UICharTube Tube(CharsScroll scroll, int charId)
@@ -367,19 +357,13 @@ public class MetaTests
     [Fact]
     public void SelectingACharacterInTheCarouselLoadsItInTheMainRoom()
     {
-        TestWorld.Fresh();
+        CharsScroll scroll = BootIntoTheMainRoom();
         CharacterManager characters = Singleton<CharacterManager>.Instance();
-        int first = characters.GetUnlockCharacterList()[0].m_index;
-        int other = characters.GetUnlockCharacterList()[1].m_index;
-        characters.SetSelectedCharacter(first);
-        CharsScroll scroll = BuildMainRoomWithCarousel();
         GameController gc = SingletonBehaviour<GameController>.Instance();
-        gc.SetGameState(GameController.eGameState.INIT);
-        FrameLoop.Step();
-        gc.LoadCharacterInMainRoom(false, first);
-        FrameLoop.Run(0.2f);
+        int other = characters.GetUnlockCharacterList().First(c => c.m_index != gc.GetCharacter().GetCharacterID()).m_index;
         Assert.True(scroll.IsAllCharLoaded);
 
+        // the tube's button (in the world, under the main camera)
         Tube(scroll, other).GetComponentInChildren<Button>().onClick.Invoke();
         FrameLoop.Run(2f);
 
@@ -391,17 +375,11 @@ public class MetaTests
     [Fact]
     public void ALockedCharacterInTheCarouselIsShownButNotPlayed()
     {
-        TestWorld.Fresh();
+        CharsScroll scroll = BootIntoTheMainRoom();
         CharacterManager characters = Singleton<CharacterManager>.Instance();
-        int first = characters.GetUnlockCharacterList()[0].m_index;
-        int locked = characters.GetCharacterList().First(c => !c.m_isUnlocked).m_index;
-        characters.SetSelectedCharacter(first);
-        CharsScroll scroll = BuildMainRoomWithCarousel();
         GameController gc = SingletonBehaviour<GameController>.Instance();
-        gc.SetGameState(GameController.eGameState.INIT);
-        FrameLoop.Step();
-        gc.LoadCharacterInMainRoom(false, first);
-        FrameLoop.Run(0.2f);
+        int first = gc.GetCharacter().GetCharacterID();
+        int locked = characters.GetCharacterList().First(c => !c.m_isUnlocked).m_index;
 
         Tube(scroll, locked).GetComponentInChildren<Button>().onClick.Invoke();
         FrameLoop.Run(2f);
@@ -409,5 +387,27 @@ public class MetaTests
         Assert.Equal(locked, scroll.m_charStage.CurrentCharacterInfo.m_index);
         Assert.Equal(first, gc.GetCharacter().GetCharacterID());
         Assert.Equal(first, characters.GetSelectedCharacter());
+    }
+
+    [Fact]
+    public void TheRoomGalleryStagesTheDoorOfTheRoomTheGachaDrew()
+    {
+        BootIntoTheMainRoom();
+        Helper.AddCoin(1000);
+        RoomManager rooms = Singleton<RoomManager>.Instance();
+        rooms.GetUnlockedRooms().ForEach(r => r.RoomLevel = RoomManager.MAX_ROOM_LEVEL);
+        Tap("BtnRoomGacha");
+        Tap("BtnRoomGachaSpin");
+        RoomManager.RoomInfo drawn = rooms.GetRoomInfo(SingletonBehaviour<GameController>.Instance().GachaRoomIndex);
+        Tap("BtnRoomGachaBack");
+        FrameLoop.Run(2f);
+        Assert.True(GameCamera.Instance.Mover.IsAtRoomGallery());
+
+        // the rooms are loaded again as the room selection closes, and the gallery scrolls to the door
+        Tap("BtnSelectRoom");
+        Tap("BtnRoomsBack");
+        FrameLoop.Run(3f);
+        csDoorInfo info = SingletonBehaviour<RoomLoader>.Instance().GetMainRoom().GetComponentInChildren<csDoorInfo>();
+        Assert.Equal(drawn.m_name, TestWorld.GetField<Text>(info, "TextRoomName").text);
     }
 }
