@@ -119,8 +119,7 @@ public class CharacterTests
         TestWorld.Fresh();
         // a player past the tutorial, whose character choice the tutorial leaves alone
         PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
-        SingletonBehaviour<TutorialManager>.Instance().SetTutorialFinished(TutorialManager.eEventSequence.COMIC_STRIP, true);
-        SingletonBehaviour<TutorialManager>.Instance().SetTutorialFinished(TutorialManager.eEventSequence.REGULAR_STEP_END, true);
+        SingletonBehaviour<TutorialManager>.Instance().Reset(true);
         CharacterManager characters = Singleton<CharacterManager>.Instance();
         characters.Unlock(105);
         characters.SetSelectedCharacter(105);
