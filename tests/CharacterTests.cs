@@ -415,7 +415,7 @@ public class CharacterTests
         bee.transform.position = new Vector3(4f, 1f, 0f);
 
         // the bee comes into the skill's reach (a trigger round the character) before it reaches it
-        CircleCollider2D reach = character.gameObject.AddComponent<CircleCollider2D>();
+        CircleCollider2D reach = TestWorld.Child("Reach", character.transform).AddComponent<CircleCollider2D>();
         reach.isTrigger = true;
         reach.radius = 5f;
         FrameLoop.Step();

@@ -168,6 +168,7 @@ public static class RoomPrefabs
         Gate<TriggerToLoadNextRoom>(go, length - 3f);
         Box(go, "DeadLine", length / 2f, -10f, length + 20f, 1f, true).AddComponent<DeadLineTrigger>();
         Layout(room, length);
+        Coins(go, 3f, 1f);
         if (room is RoomBase)
         {
             Prefab.Set(room, "m_colliderActionZoneIn", zoneIn);
@@ -347,13 +348,13 @@ public static class RoomPrefabs
     {
         LaserRoom room = Room<LaserRoom>("LaserRoom");
         GameObject go = room.gameObject;
-        Part<TriggerStartJump>(go, "TriggerStartJump", 5f, 5f, 0.5f, 20f);
+        Part<TriggerStartJump>(go, "TriggerStartJump", 2f, 5f, 0.5f, 20f);
         GameObject laser = Hazard<KillerLaser>("Laser", 0.3f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_LASER).gameObject;
         laser.AddComponent<Animator>();
-        LaserSingleStatic single = Named<LaserSingleStatic>(go, "LaserSingleStatic", 12f, 0f);
+        LaserSingleStatic single = Named<LaserSingleStatic>(go, "LaserSingleStatic", 16f, 0f);
         single.m_laser = laser;
         Prefab.Set(single, "m_heightPresetInfo", Structs<LaserSingleStatic.HeightPresetInfo>(new object[] { "m_ratio", 1, "m_height", 0.5f }));
-        Coins(go, 11f, 3f);
+        Coins(go, 15f, 3f);
 
         // the harder lasers: one of them in the middle of the room
         LaserSingleStatic2 static2 = Laser<LaserSingleStatic2>(laser);
@@ -391,7 +392,7 @@ public static class RoomPrefabs
         KitchenRoom room = Room<KitchenRoom>("KitchenRoom");
         GameObject go = room.gameObject;
         GameObject robot = Hazard<Killer>("Robot", 1f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_DEFAULT).gameObject;
-        Prefab.Set(room, "m_easyDifficulty", Hazards<HazardCreaterSingle>(go, 14f, robot));
+        Prefab.Set(room, "m_easyDifficulty", Hazards<HazardCreaterSingle>(go, 16f, robot));
         Prefab.Set(room, "m_mediumDifficulty", Hazards<HazardCreaterMultiReproducible>(go, 14f, robot));
         Prefab.Set(room, "m_hardDifficulty", Hazards<HazardCreaterSingleNest>(go, 14f, robot));
         Prefab.Set(Part<TriggerToPlayAniCommon>(go, "Signboard", 10f, 3f), "m_animator", Named<Animator>(go, "SignboardArt", 10f, 3f));
@@ -447,11 +448,11 @@ public static class RoomPrefabs
     static GameObject BeeHiveRoom()
     {
         GameObject go = Room<BeeHiveRoom>("BeeHiveRoom").gameObject;
-        Bee bee = Killer<Killer>(go, "Bee", 12f, 0.5f, 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE).gameObject.AddComponent<Bee>();
+        Bee bee = Killer<Killer>(go, "Bee", 16f, 0.5f, 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE).gameObject.AddComponent<Bee>();
         Prefab.Set(bee, "m_left", Named<SkeletonAnimation>(bee.gameObject, "Left"));
         Prefab.Set(bee, "m_right", Named<SkeletonAnimation>(bee.gameObject, "Right"));
         Prefab.Set(bee, "m_warning", Prefab.Child(bee.gameObject, "Warning"));
-        BeeSettings settings = Named<BeeSettings>(go, "BeeSettings", 18f, 0.5f);
+        BeeSettings settings = Named<BeeSettings>(go, "BeeSettings", 22f, 0.5f);
         Moving2D moving = Killer<Killer>(settings.gameObject, "Bee", 0f, 0f, 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE).gameObject.AddComponent<Moving2D>();
         Prefab.Set(settings, "m_moving", moving);
         Coins(go, 11f, 3f);
@@ -539,6 +540,8 @@ public static class RoomPrefabs
         {
             Prefab.Set(chaser, vfx, Named<ParticleSystem>(dog, vfx));
         }
+        // a crate to jump while the dog closes in
+        Box(go, "Crate", 24f, 0.5f, 1f, 1f, false);
         ChaseRoomBox box = Part<ChaseRoomBox>(go, "ChaseRoomBox", 37f, 1f, 1f, 2f);
         box.dogFoodIcon = icon;
         box.vfxSmash = Named<ParticleSystem>(box.gameObject, "VfxSmash");
@@ -663,8 +666,8 @@ public static class RoomPrefabs
     static GameObject IceRoom()
     {
         GameObject go = Room<BeeHiveRoom>("IceRoom").gameObject;
-        Part<TriggerStartJump>(go, "TriggerStartJump", 5f, 5f, 0.5f, 20f);
-        IceHole hole = Killer<Killer>(go, "IceHole", 12f, 0.1f, 1.5f, 0.2f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_ICE_CRACK).gameObject.AddComponent<IceHole>();
+        Part<TriggerStartJump>(go, "TriggerStartJump", 2f, 5f, 0.5f, 20f);
+        IceHole hole = Killer<Killer>(go, "IceHole", 16f, 0.1f, 1.5f, 0.2f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_ICE_CRACK).gameObject.AddComponent<IceHole>();
         Prefab.Set(hole, "m_hole", Prefab.Child(hole.gameObject, "Hole").transform);
         Prefab.Set(hole, "m_posCharacter", Prefab.Child(hole.gameObject, "PosCharacter", 0f, -0.5f).transform);
         Prefab.Set(hole, "m_skipThroughFeedback", Prefab.Child(hole.gameObject, "SkipThroughFeedback"));
@@ -692,7 +695,7 @@ public static class RoomPrefabs
     static GameObject SneezeRoom()
     {
         GameObject go = Room<BeeHiveRoom>("SneezeRoom").gameObject;
-        GameObject mucus = Killer<Killer>(go, "Mucus", 14f, 0.4f, 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_MUCUS).gameObject;
+        GameObject mucus = Killer<Killer>(go, "Mucus", 16f, 0.4f, 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_MUCUS).gameObject;
         mucus.AddComponent<Rigidbody2D>().isKinematic = true;
         Prefab.Set(mucus.AddComponent<Mucus>(), "m_mainArt", Named<ParticleSystem>(mucus, "Art"));
         Coins(go, 13f, 3f);
@@ -735,11 +738,15 @@ public static class RoomPrefabs
     static GameObject GiantRoom()
     {
         GameObject go = Room<BeeHiveRoom>("GiantRoom").gameObject;
-        GameObject head = Box(go, "Giant", 15f, 0.75f, 1.5f, 1.5f, false);
+        // the head floats just above the floor: a character that runs into it is sucked in under it
+        GameObject head = Prefab.Child(go, "Giant", 16f, 1.75f);
+        head.transform.localScale = new Vector3(1.5f, 2.5f, 1f);
+        head.AddComponent<PolygonCollider2D>();
+        head.AddComponent<AudioSource>();
         head.AddComponent<SkeletonAnimation>();
-        head.AddComponent<Giant>();
-        Part<GiantMouth>(head, "GiantMouth", 0f, 0f, 0.5f, 0.5f);
-        Coins(go, 14f, 3.5f);
+        Prefab.Set(head.AddComponent<Giant>(), "m_giantSounds", new AudioClip[0]);
+        Part<GiantMouth>(head, "mouth", 0.2f, 0f, 0.2f, 0.2f);
+        Coins(go, 15f, 4f);
         Prefab.Set(Named<PupilPosition>(head, "Pupil", 0.3f, 0.3f), "m_lookAtTarget", head.transform);
         return go;
     }
@@ -941,7 +948,7 @@ public static class RoomPrefabs
     {
         BasementArtCollection room = Room<BasementArtCollection>("BasementArtCollection");
         GameObject go = room.gameObject;
-        Part<TriggerStartJump>(go, "TriggerStartJump", 5f, 5f, 0.5f, 20f);
+        Part<TriggerStartJump>(go, "TriggerStartJump", 2f, 5f, 0.5f, 20f);
         GameObject painting = Hazard<Killer>("FlyPainting", 1.5f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_PAINTING).gameObject;
         FlyPainting fly = painting.AddComponent<FlyPainting>();
         Prefab.Set(fly, "m_arts", new[] { Named<ActionRotation>(fly.gameObject, "Art") });
