@@ -125,6 +125,10 @@ public class CharacterTests
         Assert.NotNull(character.GetComponent<SkillShield>());
         Assert.Same(character.CCollider, character.transform.Find("Body").GetComponent<Collider2D>());
         Assert.Equal(SingletonBehaviour<RoomLoader>.Instance().GetMainRoom().GetCharacterSpawnPosition().x, character.transform.position.x, 3);
+        // it stands in the main room
+        float y = character.transform.position.y;
+        FrameLoop.Run(1f);
+        Assert.Equal(y, character.transform.position.y, 3);
     }
 
     [Fact]

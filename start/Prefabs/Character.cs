@@ -30,8 +30,8 @@ public static class CharacterPrefabs
     }
 
     // the skeleton, its body falling as the run is tuned for (tagged Player, as a collision names the
-    // body's object), the collider "Body" tagged Player,
-    // the ground shadow, sound, CharacterBase and the row's skill
+    // body's object), the collider "Body" tagged Player, the ground shadow, sound, CharacterBase and
+    // the row's skill
     static GameObject Build(CharacterManager.CharacterInfo info)
     {
         GameObject go = Prefab.Root(info.m_prefabName);
