@@ -11,18 +11,16 @@ public static class CharacterPrefabs
     const string PATH_PREFIX = "Characters/";
     const int PLAYER_LAYER = 9;
 
-    // the effects and bullets the characters share, as prefab references do
+    // the effects the characters share, as prefab references do
     static GameObject s_blood;
     static GameObject s_dropInWater;
     static GameObject s_cut;
-    static GameObject s_coinBullet;
 
     public static void Provide()
     {
         s_blood = SceneObjectPrefabs.Vfx("VFXBlood");
         s_dropInWater = SceneObjectPrefabs.Vfx("VFXDropInWater");
         s_cut = SceneObjectPrefabs.Vfx("VFXCut");
-        s_coinBullet = CoinBullet();
         foreach (CharacterManager.CharacterInfo info in CharacterManager.GetTableCharacters())
         {
             Resources.Provide(PATH_PREFIX + info.m_prefabName, Build(info));
@@ -165,7 +163,7 @@ public static class CharacterPrefabs
                 Prefab.Set(go.AddComponent<SkillBefriendBee>(), "m_killerTypes", new List<CharacterBase.eCharacterDeathCause> { CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE });
                 break;
             case 28:
-                go.AddComponent<Launcher>().m_prefabBullet = s_coinBullet;
+                go.AddComponent<Launcher>();
                 go.AddComponent<SkillCreateCoin>();
                 break;
             case 29: go.AddComponent<SkillDreamland>().m_dreamland = Prefab.Root("CameraEffectsClouds"); break;
@@ -178,7 +176,7 @@ public static class CharacterPrefabs
             case 36: go.AddComponent<SkillNoEasy>(); break;
             case 37: go.AddComponent<SkillNoiseEffect>(); break;
             case 38: go.AddComponent<SkillPlayFireworks>().m_fireworks = Vfx("VFXFireworks"); break;
-            case 39: go.AddComponent<SkillScatterCoin>().m_prefabBullet = s_coinBullet; break;
+            case 39: go.AddComponent<SkillScatterCoin>(); break;
             case 40: go.AddComponent<SkillSepiaToneEffect>().m_prefabShader = Shader.Find("Hidden/Sepiatone Effect"); break;
             case 41: go.AddComponent<SkillSetGray>().m_prefabShader = Shader.Find("Hidden/Grayscale Effect"); break;
             case 42: go.AddComponent<SkillShout>().m_audios = new[] { new AudioClip(), new AudioClip() }; break;
@@ -228,17 +226,6 @@ public static class CharacterPrefabs
         go.AddComponent<CircleCollider2D>().isTrigger = true;
         go.AddComponent<Rigidbody2D>();
         go.AddComponent<Present>();
-        return go;
-    }
-
-    // a coin a launcher throws: it flies, bounces on the floor and is picked up
-    static GameObject CoinBullet()
-    {
-        GameObject go = Prefab.Root("BulletCoin");
-        go.AddComponent<CircleCollider2D>().isTrigger = true;
-        go.AddComponent<Rigidbody2D>();
-        go.AddComponent<CoinFollow>();
-        go.AddComponent<BulletCoin>();
         return go;
     }
 }

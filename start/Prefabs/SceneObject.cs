@@ -24,7 +24,12 @@ public static class SceneObjectPrefabs
             Resources.Provide("SceneObjects/" + type, CoinPrefab(type));
         }
         Resources.Provide("SceneObjects/RoomInfoBanner", BannerPrefab());
-        Resources.Provide("SceneObjects/Bullet", Trigger(Prefab.Root("Bullet"), 0.3f).AddComponent<Bullet>().gameObject);
+        // what every launcher of the code shoots: a coin that flies, bounces on the floor and is picked up
+        GameObject bullet = Trigger(Prefab.Root("Bullet"), 0.3f);
+        bullet.AddComponent<Rigidbody2D>();
+        bullet.AddComponent<CoinFollow>();
+        bullet.AddComponent<BulletCoin>();
+        Resources.Provide("SceneObjects/Bullet", bullet);
 
         Resources.Provide("SceneObjects/Skills/SkillBg", Fader(Prefab.Root("SkillBg")).gameObject);
         Resources.Provide("SceneObjects/Skills/CharacterEmotion", Emotion("CharacterEmotion"));
