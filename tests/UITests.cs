@@ -61,6 +61,29 @@ public class UITests
     }
 
     [Fact]
+    public void ARoomOfTheTutorialTeachesItsControlsUntilItsOKButton()
+    {
+        TestWorld.Fresh();
+        PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
+        TutorialManager.SetTutorial(TutorialManager.eEventSequence.COMIC_STRIP, true);
+        TutorialManager.SetTutorial(TutorialManager.eEventSequence.INTRODUCE_SCIENTIST, true);
+        Program.BuildScene();
+        FrameLoop.Run(4f);
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+
+        Tap("BtnPlay");
+        for (int i = 0; i < 1000 && Program.Touch("BtnOK") < 0f; i++)
+        {
+            FrameLoop.Step();
+        }
+        Assert.Equal(GameController.eGameState.COMMON_PAUSE, gc.GetGameState());
+        FrameLoop.Run(0.1f);
+
+        Assert.Equal(GameController.eGameState.PLAYING, gc.GetGameState());
+        Assert.Null(Object.FindObjectOfType<UITeachInRoom>());
+    }
+
+    [Fact]
     public void HudShowsTheScoreAndCoinsAsTheyChange()
     {
         TestWorld.Fresh();
