@@ -112,8 +112,7 @@ public class CharacterTests
         TestWorld.Fresh();
         // a player past the tutorial, whose character choice the tutorial leaves alone
         PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
-        SingletonBehaviour<TutorialManager>.Instance().SetTutorialFinished(TutorialManager.eEventSequence.COMIC_STRIP, true);
-        SingletonBehaviour<TutorialManager>.Instance().SetTutorialFinished(TutorialManager.eEventSequence.REGULAR_STEP_END, true);
+        SingletonBehaviour<TutorialManager>.Instance().Reset(true);
         CharacterManager characters = Singleton<CharacterManager>.Instance();
         characters.Unlock(105);
         characters.SetSelectedCharacter(105);
@@ -417,7 +416,7 @@ public class CharacterTests
         bee.transform.position = new Vector3(4f, 1f, 0f);
 
         // the bee comes into the skill's reach (a trigger round the character) before it reaches it
-        CircleCollider2D reach = character.gameObject.AddComponent<CircleCollider2D>();
+        CircleCollider2D reach = TestWorld.Child("Reach", character.transform).AddComponent<CircleCollider2D>();
         reach.isTrigger = true;
         reach.radius = 5f;
         FrameLoop.Step();
