@@ -251,7 +251,7 @@ public class CharacterTests
         CharacterManager manager = Singleton<CharacterManager>.Instance();
         manager.SetSelectedCharacter(101);
         CharacterBase character = BuildCharacter(101);
-        LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
+        LaserRoom room = TestWorld.Room<LaserRoom>(16);
         GameController gc = Play(room, character);
         SlowMotionOnDeath(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE);
 
@@ -309,7 +309,7 @@ public class CharacterTests
     {
         Start();
         CharacterBase character = BuildCharacter(101);
-        LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
+        LaserRoom room = TestWorld.Room<LaserRoom>(16);
         Play(room, character);
         ItemOneRevive heart = PickUpHeart(character);
         Killer killer = BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, room.transform);
@@ -358,7 +358,7 @@ public class CharacterTests
     {
         Start();
         CharacterBase character = BuildCharacter(105);
-        LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
+        LaserRoom room = TestWorld.Room<LaserRoom>(16);
         Play(room, character);
         character.SetState(CharacterBase.eCharacterState.STATE_INIT);
         Land(character);
@@ -381,7 +381,7 @@ public class CharacterTests
         CharacterBase character = BuildCharacter(113);
         SkillBirdNana skill = character.GetComponent<SkillBirdNana>();
         TestWorld.SetField(skill, "m_random", true);
-        MineCartRoom room = TestWorld.BuildRoom<MineCartRoom>(8);
+        MineCartRoom room = TestWorld.Room<MineCartRoom>(8);
         GameController gc = Play(room, character);
 
         Touch(BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE, room.transform), character);
@@ -409,7 +409,7 @@ public class CharacterTests
         Start();
         Singleton<UserData>.Instance().Init();
         CharacterBase character = BuildCharacter(126);
-        BeeHiveRoom room = TestWorld.BuildRoom<BeeHiveRoom>(3);
+        BeeHiveRoom room = TestWorld.Room<BeeHiveRoom>(3);
         Play(room, character);
         Killer bee = BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE, room.transform);
         bee.transform.position = new Vector3(4f, 1f, 0f);
@@ -472,7 +472,7 @@ public class CharacterTests
     {
         Start();
         CharacterBase character = BuildCharacter(106);
-        LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
+        LaserRoom room = TestWorld.Room<LaserRoom>(16);
         GameController gc = Play(room, character);
 
         Touch(BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, room.transform), character);
@@ -494,7 +494,7 @@ public class CharacterTests
         Start();
         Singleton<UserData>.Instance().Init();
         CharacterBase character = BuildCharacter(108);
-        LaserRoom room = TestWorld.BuildRoom<LaserRoom>(16);
+        LaserRoom room = TestWorld.Room<LaserRoom>(16);
         Play(room, character);
         Helper.AddCopper(20);
 

@@ -169,8 +169,7 @@ public class CoreTests
     public void LoadAsyncHandsTheAssetToTheCallbackAfterItsInterval()
     {
         Start();
-        GameObject room = new GameObject("KitchenRoomPrefab");
-        Resources.Provide("Rooms/KitchenRoom", room);
+        Object room = Resources.Load("Rooms/KitchenRoom");
         List<string> loaded = new List<string>();
         Object asset = null;
 

@@ -85,6 +85,34 @@ public class RoomTests
         Assert.True(gc.GetDistance() > 0);
     }
 
+    [Fact]
+    public void ADeathAfterALongRunOffersARevivalAndAfterTheNextOnePlayAgainStartsANewRun()
+    {
+        GameController gc = Boot("KitchenRoom");
+        CharacterBase character = Play(gc);
+        Room room = gc.GetActiveRoom();
+        // a long run so far
+        gc.AddScores(150);
+        Until(() => character.IsDead(), 3f);
+        Until(() => Program.Touch("BtnWatchAD") == 0f, 4f);
+        FrameLoop.Run(0.5f);
+
+        CharacterBase revived = gc.GetCharacter();
+        Until(() => gc.GetGameState() == GameController.eGameState.PLAYING && revived.GetState() == CharacterBase.eCharacterState.STATE_RUNNING, 6f);
+        // on from the next room's door
+        Assert.True(revived.transform.position.x > room.transform.position.x + 20f);
+
+        Until(() => revived.IsDead(), 15f);
+        Until(() => Program.Touch("BtnPlayAgain") == 0f, 6f);
+        FrameLoop.Run(1f);
+        Assert.Same(SingletonBehaviour<RoomLoader>.Instance().GetMainRoom(), gc.GetActiveRoom());
+        Assert.Equal(GameController.eGameState.INIT, gc.GetGameState());
+        Assert.Equal(0, gc.GetDistance());
+        Assert.Equal(CharacterBase.eCharacterState.STATE_INIT, gc.GetCharacter().GetState());
+        Play(gc);
+        Assert.Equal(1, gc.GetEnteredRoom());
+    }
+
     // a tap jumps; a character that does not jump runs into the room's hazard
     [Theory]
     [InlineData("LaserRoom", 16f)]
@@ -109,6 +137,46 @@ public class RoomTests
         Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_RUNNING, 3f);
 
         Until(() => character.IsDead(), 6f);
+        Assert.InRange(X(character, active), hazard - 3f, hazard + 1f);
+    }
+
+    // a hold dives; a character that swims on at the surface meets the leaping piranha
+    [Theory]
+    [InlineData("FishTank")]
+    [InlineData("UnderwaterCave")]
+    public void TankRoomsDiveWhileHeldAndThePiranhaKills(string room)
+    {
+        GameController gc = Boot(room);
+        CharacterBase character = Play(gc);
+        Room active = gc.GetActiveRoom();
+        Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_SWIMMING, 3f);
+
+        InputFeed.Press(360f, 640f);
+        FrameLoop.Run(0.1f);
+        Assert.True(character.CRigidbody.velocity.y < 0f);
+        InputFeed.Release();
+
+        Until(() => character.IsDead(), 3f);
+        Assert.InRange(X(character, active), 14f, 17f);
+    }
+
+    // past TriggerToFly a tap flaps the wings; a character that stops flapping comes down to the hazard
+    [Theory]
+    [InlineData("SlimeRoom", 12f)]
+    [InlineData("GhostRoom", 15f)]
+    public void FlyingRoomsFlapOnATapAndTheirHazardKills(string room, float hazard)
+    {
+        GameController gc = Boot(room);
+        CharacterBase character = Play(gc);
+        Room active = gc.GetActiveRoom();
+        Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_FLAPPING && character.CRigidbody.velocity.y < 0f, 3f);
+
+        InputFeed.Tap(360f, 640f);
+        FrameLoop.Step();
+        FrameLoop.Step();
+        Assert.True(character.CRigidbody.velocity.y > 0f);
+
+        Until(() => character.IsDead(), 4f);
         Assert.InRange(X(character, active), hazard - 3f, hazard + 1f);
     }
 

@@ -66,32 +66,18 @@ public static class TestWorld
         FrameLoop.Step();
     }
 
-    // a room of the room table, with the difficulty curve's first step
-    public static T BuildRoom<T>(int roomID) where T : RoomBase
+    // a room of the room table as RoomLoader places it: a copy of its prefab at the origin, with the
+    // difficulty curve's first step
+    public static T Room<T>(int roomID) where T : RoomBase
     {
-        GameObject go = new GameObject(typeof(T).Name);
-        T room = go.AddComponent<T>();
+        RoomManager.RoomInfo info = Singleton<RoomManager>.Instance().GetRoomInfo(roomID);
+        GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Rooms/" + info.m_prefabName));
+        go.SetActive(true);
+        T room = go.GetComponent<T>();
+        room.SetRoomInfo(info);
         room.SetRoomID(roomID);
-        room.SetRoomInfo(Singleton<RoomManager>.Instance().GetRoomInfo(roomID));
         room.SetDifficultyCurveData(new DifficultyCurve.Data());
         return room;
-    }
-
-    // the door every room holds as its child "TransformRoom"
-    public static TransformRoom BuildTransformRoom(Transform parent)
-    {
-        GameObject go = new GameObject("TransformRoom");
-        go.SetActive(false);
-        go.transform.SetParent(parent);
-        TransformRoom door = go.AddComponent<TransformRoom>();
-        door.door = Child("door", go.transform).AddComponent<Animator>();
-        door.doorBack = Child("doorBack", go.transform).AddComponent<Animator>();
-        door.markLight = Child("markLight", go.transform).AddComponent<tk2dSprite>();
-        door.lightBottom = Child("lightBottom", go.transform).AddComponent<tk2dSprite>();
-        door.lightSide = Child("lightSide", go.transform).AddComponent<tk2dSprite>();
-        door.reviveAnim = Child("reviveAnim", go.transform).AddComponent<Animator>();
-        go.SetActive(true);
-        return door;
     }
 
     public static void SetField(object target, string name, object value)

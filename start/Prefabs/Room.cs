@@ -878,7 +878,8 @@ public static class RoomPrefabs
         GameObject piranha = Hazard<Killer>("Piranha", 1f, 0.6f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_CROCODILE).gameObject;
         GameObject jelly = Hazard<Killer>("JellyFish", 0.6f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_DEFAULT).gameObject;
         jelly.AddComponent<JellyFish>();
-        Prefab.Set(room, "m_easyDifficulty", Hazards<HazardCreaterSingle>(go, 8f, piranha, jelly));
+        Prefab.Set(room, "m_easyDifficulty", Hazards<HazardCreaterSingle>(go, 8f, piranha));
+        Prefab.Set(room, "m_mediumDifficulty", Hazards<HazardCreaterSingle>(go, 8f, piranha, jelly));
         Prefab.Set(room, "m_waterHeight", Prefab.Child(go, "WaterHeight", 6f, -1f).transform);
         Prefab.Set(room, "m_posLaneTop", Prefab.Child(go, "LaneTop", 6f, -2f).transform);
         Prefab.Set(room, "m_posLaneMedium", Prefab.Child(go, "LaneMedium", 6f, -3.5f).transform);
@@ -915,6 +916,8 @@ public static class RoomPrefabs
         Part<TriggerToRun>(go, "TriggerToRun", end - 1.5f, -3f, 0.5f, 6f);
         Part<TriggerToExitTank>(go, "TriggerToExitTank", end - 0.5f, -3f, 0.5f, 6f);
         Box(go, "ColliderNoSwim", end, -3f, 0.2f, 6f, false).AddComponent<ColliderNoSwim>();
+        // a piranha that leaps at the surface: dive under it
+        Killer<Killer>(go, "Piranha", 16f, 0.1f, 1f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_CROCODILE);
     }
 
     // the sea cave: swim and dive past the piranhas, the jellyfish and the whale
