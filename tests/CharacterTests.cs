@@ -110,6 +110,7 @@ public class CharacterTests
     public void TheSelectedCharacterIsMadeFromItsPrefabInTheMainRoom()
     {
         TestWorld.Fresh();
+        // a player past the tutorial, whose character choice the tutorial leaves alone
         PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
         SingletonBehaviour<TutorialManager>.Instance().Reset(true);
         CharacterManager characters = Singleton<CharacterManager>.Instance();
