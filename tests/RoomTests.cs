@@ -181,6 +181,71 @@ public class RoomTests
     }
 
     [Fact]
+    public void SpikeBallRoomTapSwitchesToTheWebsOtherSideWhereTheSpikeBallKills()
+    {
+        GameController gc = Boot("SpikeBallRoom");
+        CharacterBase character = Play(gc);
+        // on the web past the room's CharacterFall action
+        Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_FALL && character.transform.position.y < -2.2f, 3f);
+        float side = character.transform.position.x;
+
+        InputFeed.Tap(360f, 640f);
+        FrameLoop.Step();
+        Assert.Equal(side - 3f, character.transform.position.x, 2);
+
+        Until(() => character.IsDead(), 4f);
+    }
+
+    [Fact]
+    public void GravityRoomTapFlipsTheCharacterOntoTheCeilingWhereTheSpikesKill()
+    {
+        GameController gc = Boot("GravityRoom");
+        CharacterBase character = Play(gc);
+        Room room = gc.GetActiveRoom();
+        Until(() => X(character, room) > 6f, 2f);
+
+        InputFeed.Tap(360f, 640f);
+        FrameLoop.Run(0.4f);
+        Assert.True(character.transform.position.y > 2f);
+
+        Until(() => character.IsDead(), 3f);
+        Assert.True(character.transform.position.y > 6f);
+    }
+
+    [Fact]
+    public void MineCartRoomTapJumpsTheCartAndTheLavaKills()
+    {
+        GameController gc = Boot("MineCartRoom");
+        CharacterBase character = Play(gc);
+        Until(() => character.transform.parent != null, 2f);
+        Transform cart = character.transform.parent;
+        FrameLoop.Run(0.2f);
+        float rail = cart.position.y;
+
+        InputFeed.Tap(360f, 640f);
+        FrameLoop.Run(0.1f);
+        Assert.True(cart.position.y > rail);
+
+        Until(() => character.IsDead(), 3f);
+        Assert.Equal(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_LAVA, TestWorld.GetField<CharacterBase.eCharacterDeathCause>(character, "m_deathCause"));
+    }
+
+    [Fact]
+    public void BarrelRoomTapBlastsTheCharacterOverTheCrocodilesPit()
+    {
+        GameController gc = Boot("BarrelRoom");
+        CharacterBase character = Play(gc);
+        Room room = gc.GetActiveRoom();
+        Until(() => character.transform.parent != null, 2f);
+        FrameLoop.Run(0.5f);
+        Assert.Equal(CharacterBase.eCharacterState.STATE_IDLE, character.GetState());
+
+        InputFeed.Tap(360f, 640f);
+        Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_RUNNING, 3f);
+        Assert.True(X(character, room) > 20f);
+    }
+
+    [Fact]
     public void UnlockedRoomsComeFromTheCloudRestoreKeys()
     {
         TestWorld.Fresh();

@@ -726,7 +726,7 @@ public static class RoomPrefabs
         Killer<KillerSpikes>(go, "SpikesFloor", 12f, 0.3f, 2f, 0.6f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE);
         Killer<KillerSpikes>(go, "SpikesCeiling", 18f, 7.7f, 2f, 0.6f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE);
         Coins(go, 15f, 4f);
-        Part<TriggerToCameraFixedEulerAngleZ>(go, "TriggerToCameraFixedEulerAngleZ", 7f, 5f, 0.5f, 20f);
+        Prefab.Set(Part<TriggerToCameraFixedEulerAngleZ>(go, "TriggerToCameraFixedEulerAngleZ", 7f, 5f, 0.5f, 20f), "m_ratioX", new CameraFixedRatio(0.125f));
         Part<TriggerToZoomout>(go, "TriggerToZoomout", 6.5f, 5f, 0.5f, 20f);
         Part<TriggerToZoomin>(go, "TriggerToZoomin", 25f, 5f, 0.5f, 20f);
         Part<TriggerZoomSetting>(go, "TriggerZoomSetting", 27f, 5f, 0.5f, 20f);
@@ -759,7 +759,7 @@ public static class RoomPrefabs
         Object.DestroyImmediate(go.transform.Find("Floor").gameObject);
         Floor(go, 0f, 8f);
         Floor(go, 8f, 22f, -depth);
-        Across(go, "TriggerEnterActionZone", -3f);
+        Across(go, "TriggerEnterActionZone", -8f);
         Across(go, "TriggerExitActionZone", 4f - depth);
         go.transform.Find("TriggerExitRoom").localPosition = new Vector3(28f, 5f - depth, 0f);
         go.transform.Find("TriggerToLoadNextRoom").localPosition = new Vector3(26f, 5f - depth, 0f);
@@ -860,7 +860,11 @@ public static class RoomPrefabs
         parameters.m_offsetX = 1.5f;
         Prefab.Set(room, "m_characterParameters", new[] { parameters });
         GameObject ball = Hazard<Killer>("SpikeBall", 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE).gameObject;
-        Prefab.Set(ball.AddComponent<SpikeBall>(), "m_skeletonAnimation", ball.AddComponent<SkeletonAnimation>());
+        SpikeBall spikeBall = ball.AddComponent<SpikeBall>();
+        Prefab.Set(spikeBall, "m_skeletonAnimation", ball.AddComponent<SkeletonAnimation>());
+        // on the web's left, where a tap takes the character
+        Prefab.Set(spikeBall, "m_left", -1.5f);
+        Prefab.Set(spikeBall, "m_right", 1.5f);
         Difficulty easy = Hazards<HazardCreaterSingle>(go, 11f, ball);
         easy.m_distance = new MinMax(8f, 10f);
         Prefab.Set(room, "m_easyDifficulty", With(easy, "FallSpeed", "3", "SpikeBallFallSpeed", "2"));
@@ -1121,10 +1125,13 @@ public static class RoomPrefabs
     {
         GameObject go = Room<MineCartRoom>("MineCartRoom").gameObject;
         Object.DestroyImmediate(go.transform.Find("Floor").gameObject);
-        Floor(go, 0f, 8f);
+        Floor(go, 0f, 7.5f);
         Floor(go, 26f, 4f);
-        GameObject cartObject = Box(go, "MineCart", 7f, 0.6f, 1.5f, 1f, true);
-        cartObject.AddComponent<Rigidbody2D>().isKinematic = true;
+        GameObject cartObject = Box(go, "MineCart", 8.5f, 0.8f, 1.5f, 1f, true);
+        Rigidbody2D cartBody = cartObject.AddComponent<Rigidbody2D>();
+        cartBody.isKinematic = true;
+        // heavy, as the cart's jump and path-end impulses are tuned for
+        cartBody.mass = 60f;
         cartObject.AddComponent<SkeletonAnimation>();
         MineCart cart = cartObject.AddComponent<MineCart>();
         Prefab.Set(cart, "m_coverSkeletonAnimation", Named<SkeletonAnimation>(cartObject, "Cover"));
@@ -1153,7 +1160,9 @@ public static class RoomPrefabs
     {
         GameObject rail = Prefab.Child(room, "MinePath", x, 0f);
         rail.layer = kFloorLayer;
-        rail.AddComponent<EdgeCollider2D>().points = new[] { Vector2.zero, new Vector2(length, 0f) };
+        EdgeCollider2D edge = rail.AddComponent<EdgeCollider2D>();
+        edge.points = new[] { Vector2.zero, new Vector2(length, 0f) };
+        edge.isTrigger = true;
         rail.AddComponent<MinePath>();
     }
 
