@@ -220,6 +220,7 @@ public static class RoomPrefabs
         Named<SpriteRenderer>(capsule, "cylinder_glass1");
         Named<SpriteRenderer>(capsule, "cylinder_glass2");
         Box(capsule, "CapsuleBottom", 0f, 0.8f, 2f, 0.4f, false).AddComponent<SkeletonAnimation>();
+        Prefab.Set(room, "m_capsule", capsule.GetComponent<MainCapsule>());
 
         CharStage stage = Named<CharStage>(go, "CharStage", 0f, 2f);
         GameObject stageTube = Object.Instantiate(Resources.Load(UICharTube.CHAR_TUBE_SRC_PATH), stage.transform) as GameObject;
@@ -252,6 +253,7 @@ public static class RoomPrefabs
         tv.txtMissionInfo = Prefab.Text(tv.listContents[1], "TxtMissionInfo");
         tv.txtMissionGold = Prefab.Text(tv.listContents[1], "TxtMissionGold");
         tv.txtMissionProgress = Bar(tv.listContents[1], "MissionProgress");
+        Prefab.Set(room, "m_tvProgress", tv);
         Named<SkeletonAnimation>(go, "HalloweenBlackSpider", -8f, 6f).gameObject.AddComponent<HalloweenBlackSpider>();
         Named<ChangeArtStyle>(go, "ChangeArtStyle");
         return go;
@@ -566,6 +568,7 @@ public static class RoomPrefabs
     {
         GameObject go = Room<BirdPoopRoom>("BirdPoopRoom").gameObject;
         GameObject poop = Hazard<Killer>("Poop", 0.4f, 0.4f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_POO).gameObject;
+        poop.tag = "Poop";
         poop.AddComponent<Poop>();
         GameObject bird = Piece("BirdPoop");
         BirdPoop birdPoop = bird.AddComponent<BirdPoop>();

@@ -1,0 +1,74 @@
+using UnityEngine;
+using Xunit;
+
+// The main room between runs, from the start's scene: the capsule's glass for a resting character,
+// the TV's progress toward the next room, and the place a newly unlocked room takes in the run.
+public class MainRoomTests
+{
+    // the start's scene, past the consent and the tutorial, once the main room is shown
+    static MainRoom Boot()
+    {
+        PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
+        SingletonBehaviour<TutorialManager>.Instance().Reset(true);
+        Program.BuildScene();
+        FrameLoop.Run(3f);
+        return SingletonBehaviour<RoomLoader>.Instance().GetMainRoom();
+    }
+
+    static Color Glass(MainRoom room)
+    {
+        return room.transform.Find("MainCapsule/cylinder_glass1").GetComponent<SpriteRenderer>().color;
+    }
+
+    [Fact]
+    public void TheCapsuleTurnsForARestingCharacterUntilItIsWoken()
+    {
+        TestWorld.Fresh();
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        characters.ColdDown(101);
+        MainRoom room = Boot();
+
+        // the carousel turned to the resting character
+        room.m_charsScroll.GoToTube(101, true);
+        FrameLoop.Run(2.5f);
+        Assert.Equal(Color.magenta, Glass(room));
+
+        room.m_charInfoPanel.m_cooldownInfo.m_Button.onClick.Invoke();
+        FrameLoop.Step();
+        Assert.Equal(Color.white, Glass(room));
+    }
+
+    [Fact]
+    public void TheTVShowsTheScoreGatheredTowardTheNextRoom()
+    {
+        TestWorld.Fresh();
+        PlayerPrefsX.SetFloat("HistoryScore", 120f);
+        // past the first mission, whose progress the TV showed
+        PlayerPrefsX.SetBool("FirstMission", true);
+        MainRoom room = Boot();
+
+        UITVProgressPanel tv = room.GetComponentInChildren<UITVProgressPanel>();
+        Assert.True(tv.listContents[0].activeSelf);
+        Assert.False(tv.listContents[1].activeSelf);
+        Assert.Equal(120f, tv.progress.value);
+        Assert.Equal(Singleton<RoomManager>.Instance().GetScoreUnlockNextRoom(), tv.progress.maxValue);
+    }
+
+    [Fact]
+    public void ARoomUnlockedInTheRoomSelectionComesNext()
+    {
+        TestWorld.Fresh();
+        Boot();
+        RoomManager rooms = Singleton<RoomManager>.Instance();
+        RoomManager.RoomInfo locked = rooms.GetRoomList().Find(r => !r.m_isUnlocked && r.m_unlockScore > 0);
+
+        foreach (string button in new[] { "BtnSelectRoom", "Cell" + locked.m_name.Replace(" ", ""), "BtnCheatUnlock", "BtnRoomsBack" })
+        {
+            Assert.Equal(0f, Program.Touch(button));
+            FrameLoop.Run(0.1f);
+        }
+        FrameLoop.Run(2f);
+
+        Assert.Equal(locked.m_index, SingletonBehaviour<RoomLoader>.Instance().GetNextRoom().GetRoomID());
+    }
+}
