@@ -70,4 +70,21 @@ public class SkillTests
         Assert.Equal(1, TestWorld.GetField<int>(holeUp, "m_count"));
         Assert.Equal(0, TestWorld.GetField<int>(holeUp, "m_lockCount"));
     }
+
+    // the guardian's shield comes up as the run starts and takes the first sting for it
+    [Fact]
+    public void TheShieldTakesTheFirstHit()
+    {
+        CharacterBase guardian = Run(105, 3);
+        SkillShield shield = guardian.GetComponent<SkillShield>();
+        RunTo(3);
+        Assert.True(shield.IsEffective(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE));
+
+        for (int i = 0; i < 500 && shield.IsEffective(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE); i++)
+        {
+            FrameLoop.Step();
+        }
+        Assert.False(shield.IsEffective(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE));
+        Assert.False(guardian.IsDead());
+    }
 }
