@@ -8,6 +8,7 @@
 // seconds, "back" presses the back key. It stops after the seconds given as its argument, or without
 // one once its input has ended and been played.
 using System;
+using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -210,6 +211,18 @@ public static class Program
         }
         SetField(curve, "m_data", data);
         curveObject.SetActive(true);
+
+        // the configs: a sound preset (a blank clip) for each sound id
+        cfgSounds sounds = new GameObject("ConfigsCenter").AddComponent<cfgSounds>();
+        IList presets = (IList)typeof(cfgSounds).GetField("m_audioClipPresets", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sounds);
+        Type presetType = presets.GetType().GetGenericArguments()[0];
+        foreach (cfgSounds.SoundID id in Enum.GetValues(typeof(cfgSounds.SoundID)))
+        {
+            object preset = Activator.CreateInstance(presetType);
+            presetType.GetField("m_soundID").SetValue(preset, id);
+            presetType.GetField("m_audioClip").SetValue(preset, new AudioClip { name = id.ToString() });
+            presets.Add(preset);
+        }
 
         // the consent (its accept button fills the screen) and the splash wait inactive
         GameObject privacy = new GameObject("Privacy");
