@@ -85,6 +85,34 @@ public class RoomTests
         Assert.True(gc.GetDistance() > 0);
     }
 
+    [Fact]
+    public void ADeathAfterALongRunOffersARevivalAndAfterTheNextOnePlayAgainStartsANewRun()
+    {
+        GameController gc = Boot("KitchenRoom");
+        CharacterBase character = Play(gc);
+        Room room = gc.GetActiveRoom();
+        // a long run so far
+        gc.AddScores(150);
+        Until(() => character.IsDead(), 3f);
+        Until(() => Program.Touch("BtnWatchAD") == 0f, 4f);
+        FrameLoop.Run(0.5f);
+
+        CharacterBase revived = gc.GetCharacter();
+        Until(() => gc.GetGameState() == GameController.eGameState.PLAYING && revived.GetState() == CharacterBase.eCharacterState.STATE_RUNNING, 6f);
+        // on from the next room's door
+        Assert.True(revived.transform.position.x > room.transform.position.x + 20f);
+
+        Until(() => revived.IsDead(), 15f);
+        Until(() => Program.Touch("BtnPlayAgain") == 0f, 6f);
+        FrameLoop.Run(1f);
+        Assert.Same(SingletonBehaviour<RoomLoader>.Instance().GetMainRoom(), gc.GetActiveRoom());
+        Assert.Equal(GameController.eGameState.INIT, gc.GetGameState());
+        Assert.Equal(0, gc.GetDistance());
+        Assert.Equal(CharacterBase.eCharacterState.STATE_INIT, gc.GetCharacter().GetState());
+        Play(gc);
+        Assert.Equal(1, gc.GetEnteredRoom());
+    }
+
     // a tap jumps; a character that does not jump runs into the room's hazard
     [Theory]
     [InlineData("LaserRoom", 16f)]
@@ -110,6 +138,111 @@ public class RoomTests
 
         Until(() => character.IsDead(), 6f);
         Assert.InRange(X(character, active), hazard - 3f, hazard + 1f);
+    }
+
+    // a hold dives; a character that swims on at the surface meets the leaping piranha
+    [Theory]
+    [InlineData("FishTank")]
+    [InlineData("UnderwaterCave")]
+    public void TankRoomsDiveWhileHeldAndThePiranhaKills(string room)
+    {
+        GameController gc = Boot(room);
+        CharacterBase character = Play(gc);
+        Room active = gc.GetActiveRoom();
+        Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_SWIMMING, 3f);
+
+        InputFeed.Press(360f, 640f);
+        FrameLoop.Run(0.1f);
+        Assert.True(character.CRigidbody.velocity.y < 0f);
+        InputFeed.Release();
+
+        Until(() => character.IsDead(), 3f);
+        Assert.InRange(X(character, active), 14f, 17f);
+    }
+
+    // past TriggerToFly a tap flaps the wings; a character that stops flapping comes down to the hazard
+    [Theory]
+    [InlineData("SlimeRoom", 12f)]
+    [InlineData("GhostRoom", 15f)]
+    public void FlyingRoomsFlapOnATapAndTheirHazardKills(string room, float hazard)
+    {
+        GameController gc = Boot(room);
+        CharacterBase character = Play(gc);
+        Room active = gc.GetActiveRoom();
+        Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_FLAPPING && character.CRigidbody.velocity.y < 0f, 3f);
+
+        InputFeed.Tap(360f, 640f);
+        FrameLoop.Step();
+        FrameLoop.Step();
+        Assert.True(character.CRigidbody.velocity.y > 0f);
+
+        Until(() => character.IsDead(), 4f);
+        Assert.InRange(X(character, active), hazard - 3f, hazard + 1f);
+    }
+
+    [Fact]
+    public void SpikeBallRoomTapSwitchesToTheWebsOtherSideWhereTheSpikeBallKills()
+    {
+        GameController gc = Boot("SpikeBallRoom");
+        CharacterBase character = Play(gc);
+        // on the web past the room's CharacterFall action
+        Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_FALL && character.transform.position.y < -2.2f, 3f);
+        float side = character.transform.position.x;
+
+        InputFeed.Tap(360f, 640f);
+        FrameLoop.Step();
+        Assert.Equal(side - 3f, character.transform.position.x, 2);
+
+        Until(() => character.IsDead(), 4f);
+    }
+
+    [Fact]
+    public void GravityRoomTapFlipsTheCharacterOntoTheCeilingWhereTheSpikesKill()
+    {
+        GameController gc = Boot("GravityRoom");
+        CharacterBase character = Play(gc);
+        Room room = gc.GetActiveRoom();
+        Until(() => X(character, room) > 6f, 2f);
+
+        InputFeed.Tap(360f, 640f);
+        FrameLoop.Run(0.4f);
+        Assert.True(character.transform.position.y > 2f);
+
+        Until(() => character.IsDead(), 3f);
+        Assert.True(character.transform.position.y > 6f);
+    }
+
+    [Fact]
+    public void MineCartRoomTapJumpsTheCartAndTheLavaKills()
+    {
+        GameController gc = Boot("MineCartRoom");
+        CharacterBase character = Play(gc);
+        Until(() => character.transform.parent != null, 2f);
+        Transform cart = character.transform.parent;
+        FrameLoop.Run(0.2f);
+        float rail = cart.position.y;
+
+        InputFeed.Tap(360f, 640f);
+        FrameLoop.Run(0.1f);
+        Assert.True(cart.position.y > rail);
+
+        Until(() => character.IsDead(), 3f);
+        Assert.Equal(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_LAVA, TestWorld.GetField<CharacterBase.eCharacterDeathCause>(character, "m_deathCause"));
+    }
+
+    [Fact]
+    public void BarrelRoomTapBlastsTheCharacterOverTheCrocodilesPit()
+    {
+        GameController gc = Boot("BarrelRoom");
+        CharacterBase character = Play(gc);
+        Room room = gc.GetActiveRoom();
+        Until(() => character.transform.parent != null, 2f);
+        FrameLoop.Run(0.5f);
+        Assert.Equal(CharacterBase.eCharacterState.STATE_IDLE, character.GetState());
+
+        InputFeed.Tap(360f, 640f);
+        Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_RUNNING, 3f);
+        Assert.True(X(character, room) > 20f);
     }
 
     [Fact]
