@@ -3,7 +3,7 @@ using Xunit;
 
 // The main camera's components on the stand-in's frame loop. The camera object is built as the
 // first scene holds it (Camera tagged MainCamera with its AudioListener and AudioSource), the
-// character as its prefab holds it, and a room with the camera limits its prefab children give.
+// character and the room from their prefabs.
 public class CameraTests
 {
     const float kSize = 3.2f;
@@ -26,22 +26,10 @@ public class CameraTests
         return character;
     }
 
-    // a room whose camera area runs from minY to maxY
-    static Room BuildRoom(float minY, float maxY, bool scrollY)
-    {
-        GameObject go = new GameObject("Room");
-        Room room = go.AddComponent<Room>();
-        Transform min = new GameObject("CameraMin").transform;
-        min.SetParent(go.transform);
-        min.position = new Vector3(0f, minY, 0f);
-        Transform max = new GameObject("CameraMax").transform;
-        max.SetParent(go.transform);
-        max.position = new Vector3(100f, maxY, 0f);
-        TestWorld.SetField(room, "m_cameraMinPosition", min);
-        TestWorld.SetField(room, "m_cameraMaxPosition", max);
-        TestWorld.SetField(room, "m_scrollY", scrollY);
-        return room;
-    }
+    // the umbrella room: a falling room, whose camera follows the character down; and the kitchen,
+    // which does not scroll
+    const int kFallingRoom = 1;
+    const int kRoom = 12;
 
     static GameController StartRunIn(Room room, CharacterBase character)
     {
@@ -57,7 +45,9 @@ public class CameraTests
         TestWorld.Fresh();
         Camera camera = BuildCamera();
         CharacterBase character = BuildCharacter();
-        GameController gc = StartRunIn(BuildRoom(-2f, 6.4f, true), character);
+        Room room = TestWorld.Room<RoomBase>(kFallingRoom);
+        float top = room.GetCameraMaxPosition().y;
+        GameController gc = StartRunIn(room, character);
         FrameLoop.Step();
 
         gc.SetCameraFollow();
@@ -72,12 +62,12 @@ public class CameraTests
             int step = Mathf.Min(i, 150);
             character.transform.position = start + new Vector3(0.1f * step, 0.1f * step, 0f);
             FrameLoop.Step();
-            Assert.True(camera.transform.position.y <= 6.4f - kSize + 0.001f);
+            Assert.True(camera.transform.position.y <= top - kSize + 0.001f);
         }
 
         Vector3 position = camera.transform.position;
         Assert.Equal(character.transform.position.x + 0.125f * kSize * kAspect, position.x, 1);
-        Assert.Equal(6.4f - kSize, position.y, 2);
+        Assert.Equal(top - kSize, position.y, 2);
         Assert.Equal(-10f, position.z, 3);
     }
 
@@ -87,7 +77,8 @@ public class CameraTests
         TestWorld.Fresh();
         Camera camera = BuildCamera();
         CharacterBase character = BuildCharacter();
-        GameController gc = StartRunIn(BuildRoom(-2f, 10f, false), character);
+        Room room = TestWorld.Room<RoomBase>(kRoom);
+        GameController gc = StartRunIn(room, character);
         FrameLoop.Step();
         gc.SetCameraFollow();
 
@@ -95,7 +86,7 @@ public class CameraTests
         FrameLoop.Run(2f);
 
         // inside the limits the camera keeps its height; below them it is brought up to them
-        Assert.Equal(-2f + kSize, camera.transform.position.y, 2);
+        Assert.Equal(room.GetCameraMinPosition().y + kSize, camera.transform.position.y, 2);
     }
 
     [Fact]
@@ -104,7 +95,7 @@ public class CameraTests
         TestWorld.Fresh();
         Camera camera = BuildCamera();
         CharacterBase character = BuildCharacter();
-        GameController gc = StartRunIn(BuildRoom(-100f, 100f, true), character);
+        GameController gc = StartRunIn(TestWorld.Room<RoomBase>(kFallingRoom), character);
         character.CRigidbody.isKinematic = true;
         GameObject trigger = new GameObject("CameraSlope");
         trigger.transform.position = new Vector3(50f, 0f, 0f);
@@ -170,7 +161,7 @@ public class CameraTests
         camera.gameObject.AddComponent<CameraZoom>();
         CharacterBase character = BuildCharacter();
         character.transform.position = new Vector3(3f, 1f, 0f);
-        GameController gc = StartRunIn(BuildRoom(-10f, 10f, true), character);
+        GameController gc = StartRunIn(TestWorld.Room<RoomBase>(kFallingRoom), character);
 
         GameObject configs = Singleton<GameManager>.Instance().GetConfigsCenter();
         cfgDeathEffects effects = configs.GetComponent<cfgDeathEffects>() ?? configs.AddComponent<cfgDeathEffects>();
@@ -205,7 +196,7 @@ public class CameraTests
         Camera camera = BuildCamera();
         camera.gameObject.AddComponent<CameraFollow>();
         CharacterBase character = BuildCharacter();
-        GameController gc = StartRunIn(BuildRoom(-10f, 10f, true), character);
+        GameController gc = StartRunIn(TestWorld.Room<RoomBase>(kFallingRoom), character);
 
         GameObject trigger = new GameObject("ZoomOut");
         trigger.AddComponent<BoxCollider2D>().isTrigger = true;

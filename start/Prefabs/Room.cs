@@ -1032,16 +1032,17 @@ public static class RoomPrefabs
         Prefab.Set(smasher, "m_scientist", Named<SkeletonAnimation>(go, "Scientist"));
     }
 
-    // the circus: from the raised start the character drops onto the ball that rides the path; a
-    // tap winds the ball back; the ground kills a character that falls from high or lingers
+    // the circus: from the start the character drops onto the ball in the ring below, which rides
+    // the path; a tap winds the ball back; the ring's ground kills a character that falls from high
+    // or lingers
     static GameObject CircusRoom()
     {
         GameObject go = Room<CircusRoom>("CircusRoom").gameObject;
         Object.DestroyImmediate(go.transform.Find("Floor").gameObject);
-        Floor(go, 0f, 6f, 2f);
-        Floor(go, 24f, 6f, 2f);
-        Box(go, "CircusRoomGround", 15f, -0.5f, 18f, 1f, false).AddComponent<CircusRoomGround>();
-        GameObject ballObject = Prefab.Child(go, "CircusBall", 7.5f, 0.5f);
+        Floor(go, 0f, 6f);
+        Floor(go, 24f, 6f);
+        Box(go, "CircusRoomGround", 15f, -2.5f, 18f, 1f, false).AddComponent<CircusRoomGround>();
+        GameObject ballObject = Prefab.Child(go, "CircusBall", 9.5f, -1.5f);
         ballObject.AddComponent<CircleCollider2D>();
         ballObject.AddComponent<SkeletonAnimation>();
         CircusBall ball = ballObject.AddComponent<CircusBall>();
@@ -1049,9 +1050,9 @@ public static class RoomPrefabs
         GameObject path = Prefab.Child(go, "Path");
         for (int i = 0; i < 4; i++)
         {
-            Named<CircusBallPathNode>(path, "Node" + i, 9f + 4f * i, 0.5f);
+            Named<CircusBallPathNode>(path, "Node" + i, 9f + 4f * i, -1.5f);
         }
-        CircusTrampoline trampoline = Box(go, "CircusTrampoline", 21f, 0.2f, 2f, 0.4f, false).AddComponent<CircusTrampoline>();
+        CircusTrampoline trampoline = Box(go, "CircusTrampoline", 21f, -1.8f, 2f, 0.4f, false).AddComponent<CircusTrampoline>();
         trampoline.gameObject.AddComponent<SkeletonAnimation>();
         Children(trampoline, "m_cover");
         Prefab.Set(trampoline, "m_bouncinessForce", new Vector2(4f, 12f));
