@@ -245,6 +245,34 @@ public class RoomTests
         Assert.True(X(character, room) > 20f);
     }
 
+    // a tap drops the rider to the lower line, under the robot that a rider of the upper one meets
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void ZiplineTourRoomTapSwitchesLinesAndTheRobotKills(bool tap)
+    {
+        GameController gc = Boot("ZiplineTourRoom");
+        CharacterBase character = Play(gc);
+        Room room = gc.GetActiveRoom();
+        Until(() => character.GetZiplineHook() != null && character.GetZiplineHook().IsLockedToZipline(), 2f);
+        float upper = character.transform.position.y;
+        if (!tap)
+        {
+            Until(() => character.IsDead(), 4f);
+            Assert.Equal(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_ZIPLINE, TestWorld.GetField<CharacterBase.eCharacterDeathCause>(character, "m_deathCause"));
+            return;
+        }
+
+        InputFeed.Tap(360f, 640f);
+        FrameLoop.Step();
+        FrameLoop.Step();
+        Assert.Equal(CharacterBase.eCharacterState.STATE_FALL, character.GetState());
+        Until(() => character.GetZiplineHook().IsLockedToZipline(), 3f);
+        Assert.True(character.transform.position.y < upper - 1f);
+        Until(() => gc.GetActiveRoom() != room, 4f);
+        Assert.False(character.IsDead());
+    }
+
     [Fact]
     public void UnlockedRoomsComeFromTheCloudRestoreKeys()
     {

@@ -1074,7 +1074,8 @@ public static class RoomPrefabs
         ZiplineTourRoom room = Room<ZiplineTourRoom>("ZiplineTourRoom", 40f);
         GameObject go = room.gameObject;
         GameObject hook = Hazard<ZiplineHook>("ZiplineHook", 0.5f, 0.5f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_ZIPLINE).gameObject;
-        hook.AddComponent<Rigidbody2D>().isKinematic = true;
+        // its body (the hook requires one) moves with the character
+        hook.GetComponent<Rigidbody2D>().isKinematic = true;
         hook.AddComponent<SpriteRenderer>();
         ZiplineHook zipHook = hook.GetComponent<ZiplineHook>();
         Children(zipHook, "m_head", "m_tail", "m_soundOnZipLinePlayer", "m_indicatorAnim");
@@ -1096,10 +1097,17 @@ public static class RoomPrefabs
         Prefab.Set(bird.AddComponent<ZiplineBird>(), "m_skeletonAnim", bird.AddComponent<SkeletonAnimation>());
         Prefab.Set(room, "m_ziplineBirdPrefab", bird);
         Prefab.Set(room, "m_ziplineBirdPotentialPositions", new System.Collections.Generic.List<Transform> { Prefab.Child(go, "Perch", 20f, 8f).transform });
-        Line(go, 7f);
-        Line(go, 4f);
-        Part<ZiplineBoost>(go, "ZiplineBoost", 20f, 4f).gameObject.AddComponent<Animator>();
-        Coins(go, 14f, 6f);
+        // the lines run over a drop from the start's floor to the end's, 4 lower
+        Object.DestroyImmediate(go.transform.Find("Floor").gameObject);
+        Floor(go, 0f, 6f);
+        Floor(go, 34f, 6f, -4f);
+        go.transform.Find("NextRoomPosition").localPosition = new Vector3(40f, -4f, 0f);
+        Line(go, 1.2f);
+        Line(go, -0.8f);
+        // a robot on the upper line, in the way of a character that rides it
+        Killer<Killer>(go, "Robot", 30f, 2.5f, 0.5f, 0.5f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_ZIPLINE);
+        Part<ZiplineBoost>(go, "ZiplineBoost", 14f, -2f).gameObject.AddComponent<Animator>();
+        Coins(go, 14f, -3f);
         go.AddComponent<ZiplineTuningParameters>();
         ZiplineEnemySwitchLane switchLane = Named<ZiplineEnemySwitchLane>(go, "ZiplineEnemySwitchLane", 30f, 7f);
         Children(switchLane, "m_skelAnim", "m_soundChangeDirection");
@@ -1118,6 +1126,7 @@ public static class RoomPrefabs
         Zipline zipline = Box(room, "Zipline", 20f, y, 30f, 0.2f, true).AddComponent<Zipline>();
         Prefab.Set(zipline, "m_head", Prefab.Child(room, "Head", 5f, y).transform);
         Prefab.Set(zipline, "m_tail", Prefab.Child(room, "Tail", 35f, y).transform);
+        Prefab.Set(zipline, "m_speedX", 8f);
     }
 
     // the mine: the character boards the cart, which rides the rails; a tap jumps the cart over the
