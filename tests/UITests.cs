@@ -148,6 +148,12 @@ public class UITests
         // the run's score is kept toward the next room and as the best score
         Assert.Equal(150f, PlayerPrefsX.GetFloat("HistoryScore", 0));
         Assert.Equal(150, PlayerPrefsX.GetInt("BestScore", 0));
+        // after the score text's animation the run's coins fly into the wallet's count
+        Text wallet = TestWorld.GetField<Text>(shown, "m_textTotalCoin");
+        string before = wallet.text;
+        FrameLoop.Run(3f);
+        Assert.NotEqual(before, wallet.text);
+        Assert.Equal(Helper.GetCoinToShow(Helper.GetCoin()), wallet.text);
 
         Tap("BtnPlayAgain");
         FrameLoop.Run(1f);
@@ -190,8 +196,7 @@ public class UITests
         ProgressBar bar = TestWorld.GetField<ProgressBar>(shown, "m_scoreBar");
 
         // the banner's animation ends
-        screen.GetComponentInChildren<AnimEventScoreBanner>().AnimScoreBannerDone(null);
-        FrameLoop.Step();
+        FrameLoop.Run(1.04f);
         Assert.NotEmpty(shown.GetComponentsInChildren<UIGameOverScoreEffect>());
         Assert.Equal(next.m_unlockScore - 40, bar.value);
 

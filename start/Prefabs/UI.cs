@@ -150,7 +150,9 @@ public static class UIPrefabs
         Prefab.Set(gameOver, "m_textTotalCoin", Prefab.Text(root, "TotalCoin", ""));
         Prefab.Set(gameOver, "m_btnPlayAgain", Prefab.Button(root, "BtnPlayAgain", Middle, 240f, 320f, 160f, gameOver.ClickBtnPlayAgain));
         // the coins fly from the run's coins to the wallet after the score text's animation
-        Prefab.Set(Prefab.Child<AnimEventScoreText>(root, "ScoreAnim"), "uiGameOver", gameOver);
+        AnimEventScoreText scoreAnim = Prefab.Child<AnimEventScoreText>(root, "ScoreAnim");
+        Prefab.Set(scoreAnim, "uiGameOver", gameOver);
+        Prefab.ClipWithEndEvent(scoreAnim.gameObject, "ScoreText", 1f, "AnimScoreTextDone");
         GameObject coinEffect = Prefab.Root("UIGameOverCoinEffect");
         Prefab.Set(gameOver, "m_coinEffectPrefab", coinEffect.AddComponent<UIGameOverCoinEffect>());
         Prefab.Set(gameOver, "m_coinFrom", Prefab.Child(root, "CoinFrom", 200f, 900f).transform);
@@ -173,7 +175,9 @@ public static class UIPrefabs
         GameObject scoreFx = Prefab.Root("UIGameOverScoreFX");
         scoreFx.AddComponent<ParticleSystem>();
         Prefab.Set(toUnlock, "m_scoreFxPrefab", scoreFx.AddComponent<UIGameOverScoreFX>());
-        Prefab.Set(Prefab.Child<AnimEventScoreBanner>(panel, "Banner"), "ScriptScore", toUnlock);
+        AnimEventScoreBanner banner = Prefab.Child<AnimEventScoreBanner>(panel, "Banner");
+        Prefab.Set(banner, "ScriptScore", toUnlock);
+        Prefab.ClipWithEndEvent(banner.gameObject, "ScoreBanner", 1f, "AnimScoreBannerDone");
         return root;
     }
 

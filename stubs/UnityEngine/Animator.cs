@@ -1,4 +1,6 @@
-// Stands in for UnityEngine.Animator: keeps its parameters and the state each layer was last told to play; no animation is evaluated.
+// Stands in for UnityEngine.Animator: keeps its parameters and the state each layer was last told to play; no animation is evaluated,
+// but the clip of the state it plays (the controller's first clip on enable, or the clip named by Play) runs once in time, and the
+// events keyed in it call their methods on the animator's object when they are reached.
 using System;
 using System.Collections.Generic;
 
@@ -13,6 +15,8 @@ namespace UnityEngine
 
         [NonSerialized] readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
         [NonSerialized] readonly Dictionary<int, AnimatorStateInfo> m_states = new Dictionary<int, AnimatorStateInfo>();
+        [NonSerialized] AnimationClip m_clip;
+        [NonSerialized] float m_clipTime;
 
         public float speed { get { return m_speed; } set { m_speed = value; } }
         public bool applyRootMotion { get { return m_applyRootMotion; } set { m_applyRootMotion = value; } }
@@ -21,6 +25,30 @@ namespace UnityEngine
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             m_states[Math.Max(layer, 0)] = new AnimatorStateInfo(stateName, NameHash(stateName));
+            PlayClip(Array.Find(Clips, c => c.name == stateName));
+        }
+
+        AnimationClip[] Clips { get { return runtimeAnimatorController != null ? runtimeAnimatorController.animationClips : new AnimationClip[0]; } }
+
+        void PlayClip(AnimationClip clip)
+        {
+            m_clip = clip;
+            m_clipTime = 0f;
+        }
+
+        // the default state: the controller's first clip
+        void OnEnable() { PlayClip(Clips.Length > 0 ? Clips[0] : null); }
+
+        void Update()
+        {
+            if (m_clip == null) return;
+            float from = m_clipTime;
+            m_clipTime += Time.deltaTime * m_speed;
+            AnimationClip clip = m_clip;
+            foreach (AnimationEvent e in clip.events)
+                if (e.time >= from && (e.time < m_clipTime || m_clipTime >= clip.length && e.time <= clip.length))
+                    gameObject.SendMessage(e.functionName, e, SendMessageOptions.DontRequireReceiver);
+            if (m_clipTime >= clip.length && m_clip == clip) m_clip = null;
         }
 
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
