@@ -80,10 +80,12 @@ public static class UIMetaPrefabs
         Prefab.Place(view, gallery.transform.position.x, gallery.transform.position.y, 12f, 4f);
         ScrollRect scroll = view.AddComponent<ScrollRect>();
         GameObject content = Prefab.Child(view, "Content");
-        scroll.content = Prefab.Place(content, view.transform.position.x, view.transform.position.y, 100f, 3f);
+        // the scroll at its start (the last blank door in the stage); a staged door grows 1.5 times,
+        // so the doors are spaced for it to stay clear of its neighbours
+        scroll.content = Prefab.Place(content, view.transform.position.x + 41f, view.transform.position.y, 100f, 3f);
         GridLayoutGroup grid = content.AddComponent<GridLayoutGroup>();
         grid.cellSize = new Vector2(2f, 3f);
-        grid.spacing = new Vector2(0.5f, 0f);
+        grid.spacing = new Vector2(1f, 0f);
         // where the scroll brings the door it goes to
         GameObject stageRect = Prefab.Child(view, "StageRect");
         Prefab.Set(doors, "StageRect", Prefab.Place(stageRect, view.transform.position.x + 1f, view.transform.position.y, 2.8f, 4f));
