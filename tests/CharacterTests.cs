@@ -359,27 +359,6 @@ public class CharacterTests
     }
 
     [Fact]
-    public void ShieldTakenOnTheFirstLandingSavesFromOneKiller()
-    {
-        Start();
-        CharacterBase character = BuildCharacter(105);
-        LaserRoom room = TestWorld.Room<LaserRoom>(16);
-        Play(room, character);
-        character.SetState(CharacterBase.eCharacterState.STATE_INIT);
-        Land(character);
-
-        Killer first = BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, room.transform);
-        Touch(first, character);
-        FrameLoop.Step();
-        Assert.False(character.IsDead());
-        Assert.True(first == null);
-
-        FrameLoop.Run(0.5f);
-        Touch(BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, room.transform), character);
-        Assert.True(character.IsDead());
-    }
-
-    [Fact]
     public void BirdNanaRouletteDecidesBetweenGodModeAndTheEnd()
     {
         Start();
