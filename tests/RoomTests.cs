@@ -245,6 +245,26 @@ public class RoomTests
         Assert.True(X(character, room) > 20f);
     }
 
+    // a hold falls fast past the flowers' cannon balls, a release floats on the umbrella again
+    [Fact]
+    public void UmbrellaRoomFallsFastWhileHeldAndFloatsOnRelease()
+    {
+        GameController gc = Boot("UmbrellaRoom");
+        CharacterBase character = Play(gc);
+        Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_FALL, 3f);
+        FrameLoop.Run(0.2f);
+        float floating = character.CRigidbody.velocity.y;
+        Assert.True(floating < 0f);
+
+        InputFeed.Press(360f, 640f);
+        FrameLoop.Run(0.1f);
+        Assert.True(character.CRigidbody.velocity.y < 1.5f * floating);
+
+        InputFeed.Release();
+        FrameLoop.Run(0.1f);
+        Assert.Equal(floating, character.CRigidbody.velocity.y, 2);
+    }
+
     // a tap drops the rider to the lower line, under the robot that a rider of the upper one meets
     [Theory]
     [InlineData(true)]
