@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 // 马戏团: the character rides a ball along its path; a tap winds the ball back. When the character
 // falls off, the ground and trampolines push it the way it fell (DropType); a fall from high up kills.
@@ -44,6 +45,12 @@ public class CircusRoom : RoomBase
     public override void OnEnterRoom()
     {
         ResetDrop();
+        // 球沿着路径点走 (the room's CircusBallPathNode children, in order)
+        CircusBall[] balls = GetComponentsInChildren<CircusBall>();
+        for (int i = 0; i < balls.Length; i++)
+        {
+            balls[i].SetPath(new List<Transform>(System.Array.ConvertAll(GetComponentsInChildren<CircusBallPathNode>(), node => node.transform)));
+        }
         base.OnEnterRoom();
     }
 

@@ -265,6 +265,25 @@ public class RoomTests
         Assert.Equal(floating, character.CRigidbody.velocity.y, 2);
     }
 
+    // the ball the character drops onto rides its path over the ring; a tap winds it back
+    [Fact]
+    public void CircusRoomBallCarriesTheCharacterOverTheRingAndATapWindsItBack()
+    {
+        GameController gc = Boot("CircusRoom");
+        CharacterBase character = Play(gc);
+        Room room = gc.GetActiveRoom();
+        Until(() => character.GetComponentInParent<CircusBall>() != null, 3f);
+        CircusBall ball = character.GetComponentInParent<CircusBall>();
+        Until(() => ball.CanRecoveryAngle(), 3f);
+
+        InputFeed.Tap(360f, 640f);
+        FrameLoop.Step();
+        Assert.True(TestWorld.GetField<float>(ball, "m_curRecoveryAngle") > 0f);
+
+        Until(() => gc.GetActiveRoom() != room, 8f);
+        Assert.False(character.IsDead());
+    }
+
     // a tap drops the rider to the lower line, under the robot that a rider of the upper one meets
     [Theory]
     [InlineData(true)]
