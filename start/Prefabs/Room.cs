@@ -305,6 +305,8 @@ public static class RoomPrefabs
     {
         TransitionRoom room = Room<TransitionRoom>("TransitionRoom", 30f);
         GameObject go = room.gameObject;
+        // the tutorial's lesson of the speed-up room, which TransitionRoom.OnEnterRoom asks for
+        go.AddComponent<TutorialTeachTransitionRoom>();
         Door(go);
         Prefab.Set(Part<RoomAction>(go, "Jump", 9f, 1f, 0.5f, 3f), "m_actionName", "Jump");
         Prefab.Set(Part<RoomAction>(go, "JumpInto", 12f, 2f, 0.5f, 4f), "m_actionName", "JumpInto");
