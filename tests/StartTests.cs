@@ -92,4 +92,39 @@ public class StartTests
         Assert.Same(loader.GetMainRoom(), loader.GetActiveRoom());
         Assert.Equal(GameController.eGameState.INIT, SingletonBehaviour<GameController>.Instance().GetGameState());
     }
+
+    // After the scientist's greeting, the tutorial goes on in the first run: the play button taps to
+    // start, the first room teaches its control, and the speed-up room its treadmill (a scientist's
+    // message that pauses the run until tapped). The minion's step comes after, on the main screen.
+    [Fact]
+    public void TheFirstRunTeachesTheRoomsControlsAndTheSpeedUpRoom()
+    {
+        TestWorld.Fresh();
+        PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
+        SingletonBehaviour<TutorialManager>.Instance().SetTutorialFinished(TutorialManager.eEventSequence.COMIC_STRIP, true);
+        SingletonBehaviour<TutorialManager>.Instance().SetTutorialFinished(TutorialManager.eEventSequence.INTRODUCE_SCIENTIST, true);
+        Program.BuildScene();
+        FrameLoop.Run(3.5f);
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+
+        Assert.Equal(0f, Program.Touch("BtnPlay"));
+        FrameLoop.Run(4f);
+        Assert.True(TutorialManager.IsTapToStart);
+        Assert.Equal(GameController.eGameState.COMMON_PAUSE, gc.GetGameState());
+        Assert.Equal(0f, Program.Touch("BtnOK"));
+        FrameLoop.Run(1f);
+        Assert.Equal(GameController.eGameState.PLAYING, gc.GetGameState());
+
+        // the speed-up room as the room loader places it after a room, entered
+        GameObject room = (GameObject)Object.Instantiate(Resources.Load("Rooms/TransitionRoom"));
+        FrameLoop.Step();
+        room.GetComponent<TransitionRoom>().OnEnterRoom();
+        FrameLoop.Run(2f);
+        Assert.Equal(GameController.eGameState.COMMON_PAUSE, gc.GetGameState());
+        Assert.Equal(0f, Program.Touch("UIScientistBottomMessageBlackBG"));
+        FrameLoop.Run(0.2f);
+        Assert.True(TutorialManager.IsTeachTransitionRoom);
+        Assert.Equal(GameController.eGameState.PLAYING, gc.GetGameState());
+        Assert.False(TutorialManager.IsMakeMinion);
+    }
 }
