@@ -205,6 +205,9 @@ public static class RoomPrefabs
     {
         GameObject go = Prefab.Root("MainRoom");
         MainRoom room = go.AddComponent<MainRoom>();
+        // the tutorial's wake-up and random-character lessons, which TutorialChecker finds on the room
+        go.AddComponent<TutorialWakeUpCharacter>();
+        go.AddComponent<TutorialRandomCharacter>();
         Floor(go, -10f, 30f);
         Layout(room, 20f);
         Box(go, "DeadLine", 5f, -10f, 40f, 1f, true).AddComponent<DeadLineTrigger>();
