@@ -414,11 +414,24 @@ public static class RoomPrefabs
         Animator oven = Named<Animator>(go, "Oven", 20f, 1f);
         Prefab.Set(Part<TriggerToPlayAnimationDelayTime>(go, "TriggerToPlayAnimationDelayTime", 18f, 5f, 0.5f, 20f), "m_animator", oven);
         Prefab.Set(go.transform.Find("TriggerToPlayAnimationDelayTime").GetComponent<TriggerToPlayAnimationDelayTime>(), "m_timeDelay", new MinMax(0.1f, 0.5f));
-        Part<TriggerToPlayAni>(oven.gameObject, "TriggerToPlayAni", 0f, 0f);
-        Part<TriggerToPlaySkeletonAni>(go, "TriggerToPlaySkeletonAni", 22f, 1f).gameObject.AddComponent<SkeletonAnimation>();
+        // the oven and the cook play their animation for the character that passes
+        TriggerToPlayAni ovenTrigger = Part<TriggerToPlayAni>(oven.gameObject, "TriggerToPlayAni", 0f, 0f);
+        ovenTrigger.gameObject.AddComponent<Animator>();
+        object pair = new ValuePair(), pairs = new ValuePairs();
+        Prefab.Set(pair, "m_key", "Player");
+        Prefab.Set(pair, "m_value", "Open");
+        Prefab.Set(pairs, "pairs", new[] { (ValuePair)pair });
+        Prefab.Set(ovenTrigger, "m_tagAndAnimationName", pairs);
+        TriggerToPlaySkeletonAni cook = Part<TriggerToPlaySkeletonAni>(go, "TriggerToPlaySkeletonAni", 22f, 1f);
+        cook.gameObject.AddComponent<SkeletonAnimation>();
+        object items = new SkeletonAnimationsTags();
+        Prefab.Set(items, "m_items", new[] { new SkeletonAnimationsTags.Item { m_tag = "Player", m_animationName = "Surprise" } });
+        Prefab.Set(cook, "m_tagAndAnimationName", items);
         TriggerToToggleActive toggle = Part<TriggerToToggleActive>(go, "TriggerToToggleActive", 24f, 5f, 0.5f, 20f);
         Prefab.Set(toggle, "m_target", Prefab.Child(go, "Light", 24f, 6f));
         Prefab.Set(toggle, "m_animator", oven);
+        Prefab.Set(toggle, "m_headOutsideSprite", Named<tk2dSprite>(toggle.gameObject, "HeadOutside"));
+        Prefab.Set(toggle, "m_headInsideSprite", Named<tk2dSprite>(toggle.gameObject, "HeadInside"));
         AudioSource radio = Named<AudioSource>(go, "Radio", 16f, 3f);
         Part<TriggerToPlayAudio>(radio.gameObject, "TriggerToPlayAudio", 0f, 0f);
         Prefab.Set(Part<TriggerToStopAudio>(go, "TriggerToStopAudio", 23f, 5f, 0.5f, 20f), "m_stopAudioTarget", radio);
