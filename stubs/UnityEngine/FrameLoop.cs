@@ -88,7 +88,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in GameObject.SceneObjects())
             {
-                if (!go.IsLive) continue;
+                if (!go.IsLive || !go.m_components.Exists(c => !c.m_started)) continue;
                 foreach (Component c in go.m_components.ToArray())
                     if (c.m_awoken && !c.m_started && c.IsEnabledBehaviour && !c.m_destroyed && go.IsLive)
                     {
@@ -98,11 +98,13 @@ namespace UnityEngine
             }
         }
 
+        // the components are copied only on an object that has a receiver
         static void Broadcast(string message)
         {
+            Predicate<Component> receives = c => Messages.Has(c, message);
             foreach (GameObject go in GameObject.SceneObjects())
             {
-                if (!go.IsLive) continue;
+                if (!go.IsLive || !go.m_components.Exists(receives)) continue;
                 foreach (Component c in go.m_components.ToArray())
                     if (c.m_started && c.IsEnabledBehaviour && !c.m_destroyed && go.IsLive && Messages.Has(c, message))
                         Messages.Send(c, message, null, false);
