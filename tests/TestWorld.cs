@@ -8,6 +8,12 @@ using UnityEngine;
 // prefab holds them.
 public static class TestWorld
 {
+    // saved data in a folder of this run's own: runs at the same time in one build share no files
+    static TestWorld()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
+    }
+
     public static void Fresh()
     {
         FrameLoop.Reset();
