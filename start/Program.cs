@@ -245,24 +245,12 @@ public static class Program
         boot.m_copyright = copyright;
     }
 
-    // the main camera with its components
+    // the main camera: the scene's copy of the camera prefab
     public static GameCamera BuildCamera()
     {
-        GameObject camera = new GameObject("GameCamera");
-        camera.SetActive(false);
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>().orthographic = true;
-        camera.AddComponent<AudioListener>();
-        camera.AddComponent<AudioSource>();
-        camera.AddComponent<CameraFollow>();
-        camera.AddComponent<CameraZoom>();
-        camera.AddComponent<CameraMove>();
-        camera.AddComponent<NoiseEffect>();
-        GameCamera gameCamera = camera.AddComponent<GameCamera>();
-        gameCamera.m_screenCam = Child(camera, "ScreenCam").AddComponent<Camera>();
-        gameCamera.m_blackBG = Child(camera, "BlackBG");
-        camera.SetActive(true);
-        return gameCamera;
+        GameObject camera = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/GameCamera"));
+        camera.name = "GameCamera";
+        return camera.GetComponent<GameCamera>();
     }
 
     static GameObject Child(GameObject parent, string name)

@@ -203,7 +203,7 @@ public static class SceneObjectPrefabs
         return go;
     }
 
-    // the camera as the first scene holds it, for a scene that has none
+    // the camera as the first scene holds it (the start copies it into the scene)
     static GameObject CameraPrefab()
     {
         GameObject go = Prefab.Root("GameCamera");
