@@ -2,7 +2,7 @@ using UnityEngine;
 
 // 机器狗追逐: the dog wakes when the character is m_chaserDistanceX ahead of it; tap to jump.
 // The dog food icon shows where the food is until the dog eats it.
-public class ChaseRoom : RoomBase
+public class ChaseRoom : JumpRoom
 {
     public float m_chaserDistanceX = 6f;
 
@@ -43,23 +43,5 @@ public class ChaseRoom : RoomBase
             return;
         }
         base.OnTouch(position);
-
-        CharacterBase character = SingletonBehaviour<GameController>.Instance().GetCharacter();
-        if (character)
-        {
-            character.Jump();
-            BeginClick();
-        }
-    }
-
-    public override void OnRelease(Vector3 position)
-    {
-        base.OnRelease(position);
-
-        CharacterBase character = SingletonBehaviour<GameController>.Instance().GetCharacter();
-        if (character)
-        {
-            character.StopJump();
-        }
     }
 }

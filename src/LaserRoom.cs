@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // 激光室 (the tutorial room): tap to jump over the lasers once TriggerStartJump allows it.
-public class LaserRoom : RoomBase
+public class LaserRoom : JumpRoom
 {
     public bool m_isTouchAvailable = false;
 
@@ -18,24 +18,6 @@ public class LaserRoom : RoomBase
             return;
         }
         base.OnTouch(position);
-
-        CharacterBase character = SingletonBehaviour<GameController>.Instance().GetCharacter();
-        if (character)
-        {
-            character.Jump();
-            BeginClick();
-        }
-    }
-
-    public override void OnRelease(Vector3 position)
-    {
-        base.OnRelease(position);
-
-        CharacterBase character = SingletonBehaviour<GameController>.Instance().GetCharacter();
-        if (character)
-        {
-            character.StopJump();
-        }
     }
 
     public override void OnExitActionZone()

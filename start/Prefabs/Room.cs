@@ -686,7 +686,7 @@ public static class RoomPrefabs
     // tap to jump over the cracked ice: the hole opens under a character that steps on it
     static GameObject IceRoom()
     {
-        GameObject go = Room<BeeHiveRoom>("IceRoom").gameObject;
+        GameObject go = Room<JumpRoom>("IceRoom").gameObject;
         Part<TriggerStartJump>(go, "TriggerStartJump", 2f, 5f, 0.5f, 20f);
         IceHole hole = Killer<Killer>(go, "IceHole", 16f, 0.1f, 1.5f, 0.2f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_ICE_CRACK).gameObject.AddComponent<IceHole>();
         Prefab.Set(hole, "m_hole", Prefab.Child(hole.gameObject, "Hole").transform);
@@ -715,7 +715,7 @@ public static class RoomPrefabs
     // tap to jump over the sneezed mucus
     static GameObject SneezeRoom()
     {
-        GameObject go = Room<BeeHiveRoom>("SneezeRoom").gameObject;
+        GameObject go = Room<JumpRoom>("SneezeRoom").gameObject;
         GameObject mucus = Killer<Killer>(go, "Mucus", 16f, 0.4f, 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_MUCUS).gameObject;
         mucus.AddComponent<Rigidbody2D>().isKinematic = true;
         Prefab.Set(mucus.AddComponent<Mucus>(), "m_mainArt", Named<ParticleSystem>(mucus, "Art"));
@@ -758,7 +758,7 @@ public static class RoomPrefabs
     // tap to jump; the giant head sucks in a character that touches it
     static GameObject GiantRoom()
     {
-        GameObject go = Room<BeeHiveRoom>("GiantRoom").gameObject;
+        GameObject go = Room<JumpRoom>("GiantRoom").gameObject;
         // the head floats just above the floor: a character that runs into it is sucked in under it
         GameObject head = Prefab.Child(go, "Giant", 16f, 1.75f);
         head.transform.localScale = new Vector3(1.5f, 2.5f, 1f);
