@@ -34,26 +34,32 @@ public class MissionStartScreen : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             RoDMission mission = (hasMissions && i < missions.Count) ? missions[i] : null;
-            if (m_missionTexts[i] != null)
-            {
-                m_missionTexts[i].gameObject.SetActive(mission != null);
-                if (mission != null)
-                {
-                    m_missionTexts[i].text = mission.m_counter.MissionDesc;
-                }
-            }
-            if (m_missionProgress != null && i < m_missionProgress.Length && m_missionProgress[i] != null)
-            {
-                m_missionProgress[i].gameObject.SetActive(mission != null);
-                if (mission != null)
-                {
-                    m_missionProgress[i].maxValue = mission.m_counter.CountGoal;
-                    m_missionProgress[i].value = Mathf.Min(mission.m_counter.CountNum, mission.m_counter.CountGoal);
-                }
-            }
+            ShowMission(mission, m_missionTexts[i], m_missionProgress != null && i < m_missionProgress.Length ? m_missionProgress[i] : null);
             if (m_rewardTexts != null && i < m_rewardTexts.Length && m_rewardTexts[i] != null)
             {
                 m_rewardTexts[i].text = mission != null ? "x" + mission.m_counter.RewardGold : string.Empty;
+            }
+        }
+    }
+
+    // a mission's line: its description and its progress, hidden where there is no mission
+    public static void ShowMission(RoDMission mission, Text text, ProgressBar progress)
+    {
+        if (text != null)
+        {
+            text.gameObject.SetActive(mission != null);
+            if (mission != null)
+            {
+                text.text = mission.m_counter.MissionDesc;
+            }
+        }
+        if (progress != null)
+        {
+            progress.gameObject.SetActive(mission != null);
+            if (mission != null)
+            {
+                progress.maxValue = mission.m_counter.CountGoal;
+                progress.value = Mathf.Min(mission.m_counter.CountNum, mission.m_counter.CountGoal);
             }
         }
     }

@@ -26,23 +26,7 @@ public class UIPauseScreen : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             RoDMission mission = (missions != null && i < missions.Count) ? missions[i] : null;
-            if (m_missionTexts[i] != null)
-            {
-                m_missionTexts[i].gameObject.SetActive(mission != null);
-                if (mission != null)
-                {
-                    m_missionTexts[i].text = mission.m_counter.MissionDesc;
-                }
-            }
-            if (m_missionProgress != null && i < m_missionProgress.Length && m_missionProgress[i] != null)
-            {
-                m_missionProgress[i].gameObject.SetActive(mission != null);
-                if (mission != null)
-                {
-                    m_missionProgress[i].maxValue = mission.m_counter.CountGoal;
-                    m_missionProgress[i].value = Mathf.Min(mission.m_counter.CountNum, mission.m_counter.CountGoal);
-                }
-            }
+            MissionStartScreen.ShowMission(mission, m_missionTexts[i], m_missionProgress != null && i < m_missionProgress.Length ? m_missionProgress[i] : null);
             if (m_missionCompleteMarks != null && i < m_missionCompleteMarks.Length && m_missionCompleteMarks[i] != null)
             {
                 m_missionCompleteMarks[i].SetActive(mission != null && mission.GetState() != MISSION_STATE.MISSION_STATE_START);
