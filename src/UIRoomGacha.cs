@@ -100,6 +100,9 @@ public class UIRoomGacha : MonoBehaviour
         MainRoom mainRoom = SingletonBehaviour<RoomLoader>.Instance().GetMainRoom();
         if (m_lastRoom != null && mainRoom != null)
         {
+            // 同步当前房间, 重新加载下一个房间 (as the room selection does)
+            Singleton<RoomManager>.Instance().InitCurRooms();
+            SingletonBehaviour<GameController>.Instance().ReloadNextRoomInMainRoom(null);
             mainRoom.ShowRoomGallery(-1);
         }
     }

@@ -400,13 +400,11 @@ public class MetaTests
         Tap("BtnRoomGachaSpin");
         RoomManager.RoomInfo drawn = rooms.GetRoomInfo(SingletonBehaviour<GameController>.Instance().GachaRoomIndex);
         Tap("BtnRoomGachaBack");
-        FrameLoop.Run(2f);
+        FrameLoop.Run(3f);
         Assert.True(GameCamera.Instance.Mover.IsAtRoomGallery());
 
-        // the rooms are loaded again as the room selection closes, and the gallery scrolls to the door
-        Tap("BtnSelectRoom");
-        Tap("BtnRoomsBack");
-        FrameLoop.Run(3f);
+        // the rooms are loaded again: the drawn room comes next, and the gallery scrolls to its door
+        Assert.Equal(drawn.m_index, SingletonBehaviour<RoomLoader>.Instance().GetNextRoom().GetRoomID());
         csDoorInfo info = SingletonBehaviour<RoomLoader>.Instance().GetMainRoom().GetComponentInChildren<csDoorInfo>();
         Assert.Equal(drawn.m_name, TestWorld.GetField<Text>(info, "TextRoomName").text);
     }
