@@ -388,14 +388,14 @@ public class CharacterManager : Singleton<CharacterManager>
     bool m_freeRegen;
     CoolDownTimer m_timer;
 
-    /// <summary>Last character chosen by the player, or 0 when it cannot run now (locked or cooling down).</summary>
+    /// <summary>Last character chosen by the player, or 0 when it is locked.</summary>
     public static int LastSelectedCharIndex
     {
         get
         {
             CharacterManager manager = Singleton<CharacterManager>.Instance();
             CharacterInfo info = manager.GetCharacterInfo(manager.m_selectedCharacter);
-            if (info == null || !info.m_isUnlocked || info.IsColdDown())
+            if (info == null || !info.m_isUnlocked)
             {
                 return 0;
             }

@@ -53,7 +53,7 @@ public class MainRoom : Room
         }
     }
 
-    // 胶囊玻璃: 休息中的角色变色 (as the carousel's tubes do)
+    // 胶囊玻璃: 休息中的角色变色 (as the carousel's tubes do), 唤醒按钮只给休息中的角色
     void Update()
     {
         CharacterManager.CharacterInfo info = charStage != null ? charStage.CurrentCharacterInfo : null;
@@ -63,6 +63,7 @@ public class MainRoom : Room
             return;
         }
         m_isCapsuleCooldown = isCooldown;
+        m_charInfoPanel.m_cooldownInfo.gameObject.SetActive(isCooldown);
         if (isCooldown)
         {
             m_capsule.Cooldown();

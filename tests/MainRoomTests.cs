@@ -33,9 +33,34 @@ public class MainRoomTests
         FrameLoop.Run(2.5f);
         Assert.Equal(Color.magenta, Glass(room));
 
-        room.m_charInfoPanel.m_cooldownInfo.m_Button.onClick.Invoke();
-        FrameLoop.Step();
+        // a tap on the wake-up button (the main room's buttons are tapped by their place)
+        Program.Touch("360 800");
+        FrameLoop.Run(0.1f);
         Assert.Equal(Color.white, Glass(room));
+    }
+
+    [Fact]
+    public void TheWakeUpIsNotOfferedForACharacterThatIsNotResting()
+    {
+        TestWorld.Fresh();
+        Boot();
+        int coins = Helper.GetCoin();
+
+        Program.Touch("360 800");
+        FrameLoop.Run(0.1f);
+        Assert.Equal(coins, Helper.GetCoin());
+    }
+
+    [Fact]
+    public void TheSelectedCharacterRestingAfterItsRunIsTheOneInTheCapsule()
+    {
+        TestWorld.Fresh();
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        characters.ColdDown(characters.GetSelectedCharacter());
+        MainRoom room = Boot();
+
+        Assert.Equal(characters.GetSelectedCharacter(), room.charStage.CurrentCharacterInfo.m_index);
+        Assert.Equal(characters.GetSelectedCharacter(), SingletonBehaviour<GameController>.Instance().GetCharacter().GetCharacterID());
     }
 
     [Fact]

@@ -245,7 +245,6 @@ public static class RoomPrefabs
         info.m_cooldownInfo = cooldown.AddComponent<CooldownInfo>();
         info.m_cooldownInfo.m_Button = Prefab.Button(cooldown, "BtnWakeup", 360f, 800f, 200f, 80f, null);
         info.m_cooldownInfo.m_spotLight = SpotLight(cooldown);
-        cooldown.SetActive(true);
         room.m_charInfoPanel = info;
 
         room.RoomGallery = Named<RoomGallery>(go, "RoomGallery", -30f, 3f);
