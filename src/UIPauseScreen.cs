@@ -43,13 +43,14 @@ public class UIPauseScreen : MonoBehaviour
         }
     }
 
-    // 回到主房间: resume first so the time scale comes back, then the run is reset
+    // 回到主房间: leave the pause so the time scale comes back (not to PLAYING: the run has no
+    // character once it is reset), then the run is reset
     public void ClickBtnHome()
     {
         GameController gameController = SingletonBehaviour<GameController>.Instance();
         if (gameController.GetGameState() == GameController.eGameState.PAUSE)
         {
-            gameController.GameResume();
+            gameController.SetGameState(GameController.eGameState.INVALID);
         }
         gameController.PlayAgain();
     }

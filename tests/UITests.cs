@@ -126,6 +126,29 @@ public class UITests
     }
 
     [Fact]
+    public void HomeFromThePauseScreenEndsTheRunAndGoesBackToTheMainScreen()
+    {
+        TestWorld.Fresh();
+        PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
+        SingletonBehaviour<TutorialManager>.Instance().Reset(true);
+        Program.BuildScene();
+        FrameLoop.Run(3f);
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        Tap("BtnPlay");
+        FrameLoop.Run(1f);
+        Tap("BtnPause");
+
+        Tap("BtnHome");
+        // the run is reset: no character, and no run goes on without it
+        Assert.Null(gc.GetCharacter());
+        Assert.NotEqual(GameController.eGameState.PLAYING, gc.GetGameState());
+        Assert.Equal(1f, Time.timeScale);
+        FrameLoop.Run(3f);
+        Assert.Equal(GameController.eGameState.INIT, gc.GetGameState());
+        Assert.NotNull(SingletonBehaviour<UIManager>.Instance().MainUI());
+    }
+
+    [Fact]
     public void GameOverShowsTheRunsScoreAndPlayAgainResetsTheRun()
     {
         TestWorld.Fresh();
