@@ -204,6 +204,18 @@ public class UIGacha : MonoBehaviour
             Helper.AddCard(result._cardCount);
         }
         result._chaUpgradeRes._upgradedSkinIndex = info.SelectedSkinIndex;
+        // 主房间里这个角色的胶囊刷新 (no longer locked, or its new level)
+        MainRoom mainRoom = SingletonBehaviour<RoomLoader>.Instance().GetMainRoom();
+        if (mainRoom != null)
+        {
+            foreach (UICharTube tube in mainRoom.GetComponentsInChildren<UICharTube>(true))
+            {
+                if (tube.GetCharID() == charId)
+                {
+                    tube.RefreshTube();
+                }
+            }
+        }
 
         GameController gameController = SingletonBehaviour<GameController>.Instance();
         gameController.GachaCharIndex = charId;

@@ -390,6 +390,18 @@ public class MetaTests
     }
 
     [Fact]
+    public void ACharacterDrawnByTheGachaLosesItsLockedLookInTheCarousel()
+    {
+        CharsScroll scroll = BootIntoTheMainRoom();
+        Tap("BtnGacha");
+        Tap("BtnGachaSpin");
+
+        int drawn = SingletonBehaviour<GameController>.Instance().GachaCharIndex;
+        Assert.True(Singleton<CharacterManager>.Instance().IsUnlocked(drawn));
+        Assert.NotEqual("?", TestWorld.GetField<Text>(Tube(scroll, drawn), "m_cooldownText").text);
+    }
+
+    [Fact]
     public void TheRoomGalleryStagesTheDoorOfTheRoomTheGachaDrew()
     {
         BootIntoTheMainRoom();
