@@ -1,8 +1,9 @@
 using UnityEngine;
 using Xunit;
 
-// The main room between runs, from the start's scene: the capsule's glass for a resting character,
-// the TV's progress toward the next room, and the place a newly unlocked room takes in the run.
+// The main room between runs, from the start's scene: the capsule and the wake-up for a resting
+// character, the info panel's switch, the TV's progress toward the next room, and the place a newly
+// unlocked room takes in the run.
 public class MainRoomTests
 {
     // the start's scene, past the consent and the tutorial, once the main room is shown
@@ -61,6 +62,20 @@ public class MainRoomTests
 
         Assert.Equal(characters.GetSelectedCharacter(), room.charStage.CurrentCharacterInfo.m_index);
         Assert.Equal(characters.GetSelectedCharacter(), SingletonBehaviour<GameController>.Instance().GetCharacter().GetCharacterID());
+    }
+
+    [Fact]
+    public void TheInfoPanelsSwitchShowsTheMissionInfo()
+    {
+        TestWorld.Fresh();
+        MainRoom room = Boot();
+        GameObject missionInfo = room.transform.Find("MissionInfo").gameObject;
+        Assert.False(missionInfo.activeSelf);
+
+        // a tap on the switch button (the main room's buttons are tapped by their place)
+        Program.Touch("640 900");
+        FrameLoop.Run(0.1f);
+        Assert.True(missionInfo.activeSelf);
     }
 
     [Fact]

@@ -237,7 +237,7 @@ public static class RoomPrefabs
         room.charStage = stage;
 
         CharInfo info = Named<CharInfo>(go, "CharInfo");
-        info.m_switchButton = Prefab.Button(info.gameObject, "BtnSwitch", 640f, 900f, 100f, 80f, null).gameObject;
+        info.m_switchButton = Prefab.Button(info.gameObject, "BtnSwitch", 640f, 900f, 100f, 80f, room.OnUnlockMissionInfo).gameObject;
         info.m_spotLight = SpotLight(info.gameObject);
         info.m_missionSpotLight = SpotLight(info.gameObject, "MissionSpotLight");
         GameObject cooldown = Prefab.Child(info.gameObject, "CooldownInfo");
