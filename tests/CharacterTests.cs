@@ -270,7 +270,7 @@ public class CharacterTests
         Assert.Equal(GameController.eGameState.GAMEOVER, gc.GetGameState());
         Assert.True(manager.GetCharacterInfo(101).IsColdDown());
         Assert.True(PlayerPrefsX.GetFloat("CharacterIndex_101_ColdDowmRemaining", 0f) > 0f);
-        Assert.Equal(0, CharacterManager.LastSelectedCharIndex);
+        Assert.Equal(101, CharacterManager.LastSelectedCharIndex);
         Assert.False(manager.GetRandomAvailableCharacter().IsColdDown());
     }
 

@@ -109,6 +109,9 @@ public class RoomTests
         Assert.Equal(GameController.eGameState.INIT, gc.GetGameState());
         Assert.Equal(0, gc.GetDistance());
         Assert.Equal(CharacterBase.eCharacterState.STATE_INIT, gc.GetCharacter().GetState());
+        // the run's character rests in the capsule: the wake-up button (tapped by its place) wakes it
+        Program.Touch("360 800");
+        FrameLoop.Run(0.1f);
         Play(gc);
         Assert.Equal(1, gc.GetEnteredRoom());
     }
