@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 // 角色胶囊转盘 (MainRoom.m_charsScroll): one glass tube a character in a row. A tapped tube scrolls
 // to the stage in front; the tube that reaches the stage (or that the stage tube's trigger meets) is
 // staged, and an unlocked character on it becomes the selected one and is loaded into the main
-// room. The tutorial locks the scroll and sets it to a given character.
-public class CharsScroll : MonoBehaviour
+// room. A swipe on the tubes moves them; let go, the nearest tube scrolls to the stage. The tutorial
+// locks the scroll and sets it to a given character.
+public class CharsScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
     public CharStage m_charStage;
 
@@ -31,6 +33,7 @@ public class CharsScroll : MonoBehaviour
     private Vector3 m_homePosition;
     private bool m_isMovingIn;
     private float m_moveInTimer;
+    private float m_dragOffset;
 
     public bool IsAllCharLoaded
     {
@@ -204,6 +207,36 @@ public class CharsScroll : MonoBehaviour
                 Select(m_targetTube);
             }
         }
+    }
+
+    public void OnBeginDrag(PointerEventData eventData)
+    {
+        m_isScrolling = false;
+        m_dragOffset = m_content.localPosition.x - PointerX(eventData);
+    }
+
+    public void OnDrag(PointerEventData eventData)
+    {
+        if (!m_isLockScroll)
+        {
+            SetContentX(m_dragOffset + PointerX(eventData));
+        }
+    }
+
+    public void OnEndDrag(PointerEventData eventData)
+    {
+        if (m_isLockScroll || m_tubes.Count == 0)
+        {
+            return;
+        }
+        int index = Mathf.Clamp(Mathf.RoundToInt(-m_content.localPosition.x / m_tubeSpacing), 0, m_tubes.Count - 1);
+        GoToTube(m_tubes[index].GetCharID(), false);
+    }
+
+    // the pointer's x in the carousel, through the camera of the tubes' canvas
+    private float PointerX(PointerEventData eventData)
+    {
+        return transform.InverseTransformPoint(eventData.pressEventCamera.ScreenToWorldPoint(eventData.position)).x;
     }
 
     private UICharTube FindTube(int charId)

@@ -5,7 +5,8 @@
 // line of standard input is a touch, played at a look once the touch before has played, so that
 // what it touched is printed in between: "x y" taps that screen point, an empty line the middle, a
 // button's name taps that button (waiting for it to be shown), "hold S" holds the middle for S
-// seconds, "back" presses the back key. It stops after the seconds given as its argument, or without
+// seconds, "swipe X1 Y1 X2 Y2" presses at the first point, moves to the second and lets go, "back"
+// presses the back key. It stops after the seconds given as its argument, or without
 // one once its input has ended and been played.
 using System;
 using System.Collections;
@@ -25,6 +26,7 @@ public static class Program
     const float FrameTime = 0.02f;
     const float LookTime = 0.5f;
     const float ButtonWait = 10f;
+    const int SwipeFrames = 10;
 
     // the scene's own screens: the consent and the splash
     static GameObject[] s_sceneScreens = new GameObject[0];
@@ -93,6 +95,7 @@ public static class Program
     {
         string[] parts = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
         float x, y;
+        float[] p = new float[4];
         if (parts.Length == 0)
             InputFeed.Tap(Screen.width / 2f, Screen.height / 2f);
         else if (parts.Length == 2 && parts[0] == "hold" && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x))
@@ -103,6 +106,14 @@ public static class Program
         else if (parts.Length == 2 && float.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
             && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
             InputFeed.Tap(x, y);
+        else if (parts.Length == 5 && parts[0] == "swipe" && Array.TrueForAll(new[] { 1, 2, 3, 4 },
+            i => float.TryParse(parts[i], NumberStyles.Float, CultureInfo.InvariantCulture, out p[i - 1])))
+        {
+            // pressed at the first point, moved to the second over the swipe's frames, released
+            for (int i = 0; i <= SwipeFrames; i++)
+                InputFeed.Press(Mathf.Lerp(p[0], p[2], (float)i / SwipeFrames), Mathf.Lerp(p[1], p[3], (float)i / SwipeFrames));
+            InputFeed.Release();
+        }
         else if (line.Trim() == "back")
             InputFeed.PressKey(KeyCode.Escape);
         else

@@ -1,8 +1,10 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The main room between runs, from the start's scene: the capsule's glass for a resting character,
-// the TV's progress toward the next room, and the place a newly unlocked room takes in the run.
+// the TV's progress toward the next room, the place a newly unlocked room takes in the run, and the
+// swipes of the character carousel and of the room gallery.
 public class MainRoomTests
 {
     // the start's scene, past the consent and the tutorial, once the main room is shown
@@ -70,5 +72,40 @@ public class MainRoomTests
         FrameLoop.Run(2f);
 
         Assert.Equal(locked.m_index, SingletonBehaviour<RoomLoader>.Instance().GetNextRoom().GetRoomID());
+    }
+
+    [Fact]
+    public void ASwipeOnTheCarouselCentresAnotherCharacterAndATapStagesASeenTube()
+    {
+        TestWorld.Fresh();
+        Singleton<CharacterManager>.Instance().Unlock(103);
+        MainRoom room = Boot();
+
+        // from the tube right of the stage leftward, as the start plays the line: two tubes along
+        Assert.Equal(0f, Program.Touch("swipe 680 740 80 740"));
+        FrameLoop.Run(2f);
+        Assert.Equal(103, room.charStage.CurrentCharacterInfo.m_index);
+        Assert.Equal(103, SingletonBehaviour<GameController>.Instance().GetCharacter().GetCharacterID());
+
+        // the tube now seen right of the stage, tapped where the camera shows it
+        Assert.Equal(0f, Program.Touch("660 740"));
+        FrameLoop.Run(2f);
+        Assert.Equal(104, room.charStage.CurrentCharacterInfo.m_index);
+    }
+
+    [Fact]
+    public void ASwipeInTheRoomGalleryStagesAnotherRoom()
+    {
+        TestWorld.Fresh();
+        MainRoom room = Boot();
+        Assert.Equal(0f, Program.Touch("BtnRoomGallery"));
+        FrameLoop.Run(2f);
+        Text name = TestWorld.GetField<Text>(room.GetComponentInChildren<csDoorInfo>(), "TextRoomName");
+        string staged = name.text;
+
+        Assert.Equal(0f, Program.Touch("swipe 600 640 100 640"));
+        FrameLoop.Run(1f);
+        Assert.NotEqual(staged, name.text);
+        Assert.Contains(Singleton<RoomManager>.Instance().GetRoomList(), r => r.m_name == name.text);
     }
 }

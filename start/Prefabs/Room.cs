@@ -230,7 +230,12 @@ public static class RoomPrefabs
         GameObject stageTube = Object.Instantiate(Resources.Load(UICharTube.CHAR_TUBE_SRC_PATH), stage.transform) as GameObject;
         stageTube.name = "StageTube";
         Prefab.Set(stage, "m_stageTube", stageTube.GetComponent<UICharTube>());
-        CharsScroll scroll = Named<CharsScroll>(go, "CharsScroll", 0f, 6f);
+        // the carousel behind the stage, a canvas seen by the main camera: its tubes are tapped and its
+        // strip and tubes swiped through that camera
+        CharsScroll scroll = Named<CharsScroll>(go, "CharsScroll", 0f, -0.5f);
+        scroll.gameObject.AddComponent<Canvas>();
+        scroll.gameObject.AddComponent<RenderOnMainCamera>();
+        Prefab.Place(Prefab.Child(scroll.gameObject, "Strip"), 0f, 0.5f, 6f, 3f).gameObject.AddComponent<Image>();
         scroll.m_charStage = stage;
         Prefab.Set(scroll, "m_content", Prefab.Child(scroll.gameObject, "Content").transform);
         room.m_charsScroll = scroll;

@@ -76,9 +76,15 @@ public static class UIMetaPrefabs
         Prefab.Set(doors, "ScrollDoor", door);
         Prefab.Set(doors, "VFXGachaNew", Prefab.Child<ParticleSystem>(screen, "VFXGachaNew"));
         Prefab.Set(doors, "VFXGachaUpgrade", Prefab.Child<ParticleSystem>(screen, "VFXGachaUpgrade"));
+        // a canvas seen by the main camera; a swipe on the view (as high as the doors, clear of the main
+        // screen's buttons) drags the doors sideways
+        screen.AddComponent<Canvas>();
+        screen.AddComponent<RenderOnMainCamera>();
         GameObject view = Prefab.Child(screen, "ScrollView");
-        Prefab.Place(view, gallery.transform.position.x, gallery.transform.position.y, 12f, 4f);
+        Prefab.Place(view, gallery.transform.position.x, gallery.transform.position.y, 12f, 3f);
+        view.AddComponent<Image>();
         ScrollRect scroll = view.AddComponent<ScrollRect>();
+        scroll.vertical = false;
         GameObject content = Prefab.Child(view, "Content");
         // the scroll at its start (the last blank door in the stage); a staged door grows 1.5 times,
         // so the doors are spaced for it to stay clear of its neighbours

@@ -1,5 +1,6 @@
 // Stands in for UnityEngine.EventSystems.EventSystem: the scene's UI event hub (current, the selected object, whether a pointer is over the UI);
-// with its input module's part, a tap released over a UI element clicks the nearest click handler at or above it.
+// with its input module's part, a tap released over a UI element clicks the nearest click handler at or above it,
+// and a press that moves past the drag threshold drags the nearest drag handler under the press instead.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -8,7 +9,14 @@ namespace UnityEngine.EventSystems
     {
         static readonly List<EventSystem> s_systems = new List<EventSystem>();
 
+        // the engine's default pixelDragThreshold
+        const float DragThreshold = 10f;
+
         GameObject m_currentSelected;
+        GameObject m_dragged;
+        PointerEventData m_drag;
+        Vector2 m_pressPosition;
+        bool m_dragging;
 
         // the last enabled event system of the scene
         public static EventSystem current
@@ -53,20 +61,67 @@ namespace UnityEngine.EventSystems
 
         void Update()
         {
-            if (current != this || !Input.GetMouseButtonUp(0))
+            if (current != this)
             {
                 return;
             }
-            UI.Graphic hit = RaycastUI(Input.mousePosition);
+            Vector2 position = Input.mousePosition;
+            if (Input.GetMouseButtonDown(0))
+            {
+                // the drag handler under the press, and the camera of its canvas
+                UI.Graphic pressed = RaycastUI(position);
+                Canvas canvas = pressed != null ? pressed.GetComponentInParent<Canvas>() : null;
+                m_drag = new PointerEventData(this) { position = position, pressEventCamera = canvas != null ? canvas.worldCamera : null };
+                m_pressPosition = position;
+                m_dragged = Handler<IDragHandler>(pressed);
+                m_dragging = false;
+            }
+            // a press that moves past the threshold begins a drag, which each move after goes on with
+            else if (Input.GetMouseButton(0) && m_dragged != null && InputFeed.s_delta != Vector2.zero)
+            {
+                m_drag.position = position;
+                if (!m_dragging && (position - m_pressPosition).sqrMagnitude >= DragThreshold * DragThreshold)
+                {
+                    m_dragging = true;
+                    Execute<IBeginDragHandler>(m_dragged, h => h.OnBeginDrag(m_drag));
+                }
+                if (m_dragging) Execute<IDragHandler>(m_dragged, h => h.OnDrag(m_drag));
+            }
+            if (!Input.GetMouseButtonUp(0))
+            {
+                return;
+            }
+            if (m_dragging)
+            {
+                // the release ends the drag and clicks nothing
+                m_dragging = false;
+                Execute<IEndDragHandler>(m_dragged, h => h.OnEndDrag(m_drag));
+                return;
+            }
+            GameObject clicked = Handler<IPointerClickHandler>(RaycastUI(position));
+            if (clicked != null)
+            {
+                m_currentSelected = clicked;
+                clicked.GetComponent<IPointerClickHandler>().OnPointerClick(new PointerEventData(this));
+            }
+        }
+
+        // the nearest object at or above the graphic with a handler of the event
+        static GameObject Handler<T>(UI.Graphic hit)
+        {
             for (Transform t = hit != null ? hit.transform : null; t != null; t = t.parent)
             {
-                IPointerClickHandler handler = t.GetComponent<IPointerClickHandler>();
-                if (handler != null)
-                {
-                    m_currentSelected = t.gameObject;
-                    handler.OnPointerClick(new PointerEventData(this));
-                    return;
-                }
+                if (t.GetComponent<T>() != null) return t.gameObject;
+            }
+            return null;
+        }
+
+        // to each active handler of the event on the object
+        static void Execute<T>(GameObject target, System.Action<T> send)
+        {
+            foreach (T handler in target.GetComponents<T>())
+            {
+                if (((Behaviour)(object)handler).isActiveAndEnabled) send(handler);
             }
         }
 
