@@ -211,6 +211,10 @@ public class CharsScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
 
     public void OnBeginDrag(PointerEventData eventData)
     {
+        if (m_isLockScroll)
+        {
+            return;
+        }
         m_isScrolling = false;
         m_dragOffset = m_content.localPosition.x - PointerX(eventData);
     }
