@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 // 所有房间的基类(主房间, 门, 关卡房间)
 // The run's triggers (TriggerEnterRoom, TriggerEnterActionZone, TriggerExitActionZone, TriggerExitRoom,
@@ -200,7 +201,7 @@ public class Room : MonoBehaviour
     {
     }
 
-    // 触摸分发: only the active room, only while playing.
+    // 触摸分发: only the active room, only while playing past its door, not a touch on the UI.
     // Several rooms declare their own Update, which hides a base Update; LateUpdate is the room base's alone.
     protected virtual void LateUpdate()
     {
@@ -209,7 +210,8 @@ public class Room : MonoBehaviour
         {
             return;
         }
-        if (gameController.GetGameState() != GameController.eGameState.PLAYING)
+        // 门关着: the room loads its hazards before touches arrive
+        if (gameController.GetGameState() != GameController.eGameState.PLAYING || gameController.GetCharacter().pauseToLoadingRoom)
         {
             return;
         }
@@ -218,6 +220,11 @@ public class Room : MonoBehaviour
         bool held = Input.GetMouseButton(0);
         bool released = Input.GetMouseButtonUp(0);
         if (!pressed && !held && !released)
+        {
+            return;
+        }
+        // 手指触控到UI物体 (a button's touch is the button's, as InputMonitor tells them apart)
+        if (EventSystem.current.IsPointerOverGameObject())
         {
             return;
         }

@@ -197,8 +197,6 @@ public class UIReviveScreen : MonoBehaviour
         audio.Play();
         CancelInvoke("_countdown");
         _countdown();
-        CancelInvoke("_countdown");
-        _countdown();
     }
 
     public void PayCoin()

@@ -113,6 +113,56 @@ public class RoomTests
         Assert.Equal(1, gc.GetEnteredRoom());
     }
 
+    // with no video ready the revival is paid with the run's coins
+    [Fact]
+    public void WithNoVideoReadyTheRevivalIsPaidInCoins()
+    {
+        Environment.SetEnvironmentVariable("YODO1_NO_VIDEO", "1");
+        try
+        {
+            GameController gc = Boot("KitchenRoom");
+            CharacterBase character = Play(gc);
+            gc.AddScores(150);
+            Helper.AddGold(5);
+            Until(() => character.IsDead(), 3f);
+            int coins = Helper.GetCoin();
+            Until(() => Program.Touch("BtnPayCoin") == 0f, 4f);
+            FrameLoop.Run(0.1f);
+
+            // the run's coins
+            Assert.Equal(coins - Helper.GetGoldCoinsInGame(), Helper.GetCoin());
+            Until(() => gc.GetGameState() == GameController.eGameState.PLAYING && gc.GetCharacter().GetState() == CharacterBase.eCharacterState.STATE_RUNNING, 6f);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("YODO1_NO_VIDEO", null);
+        }
+    }
+
+    // the back key counts the revival down by one; at 0 the run ends once, on the completed mission's screen
+    [Fact]
+    public void TheBackKeyAtZeroEndsTheRunOnTheCompletedMission()
+    {
+        GameController gc = Boot("KitchenRoom");
+        CharacterBase character = Play(gc);
+        gc.AddScores(150);
+        MissionManager.Instance.GetStageMissions()[0].m_state = MISSION_STATE.MISSION_STATE_COMPLETE;
+        UIManager ui = SingletonBehaviour<UIManager>.Instance();
+        Until(() => ui.FindUI("UIReviveScreen") != null, 4f);
+
+        for (int i = 0; i < 10; i++)
+        {
+            Program.Touch("back");
+            FrameLoop.Step();
+        }
+        Assert.NotNull(ui.FindUI("UIReviveScreen"));
+        Program.Touch("back");
+        FrameLoop.Run(0.1f);
+
+        Assert.Null(ui.FindUI("UIReviveScreen"));
+        Assert.NotNull(ui.FindUI("CompleteScreen"));
+    }
+
     // a tap jumps; a character that does not jump runs into the room's hazard
     [Theory]
     [InlineData("LaserRoom", 16f)]
@@ -138,6 +188,20 @@ public class RoomTests
 
         Until(() => character.IsDead(), 6f);
         Assert.InRange(X(character, active), hazard - 3f, hazard + 1f);
+    }
+
+    // a tap on the pause button is the button's, not a jump
+    [Fact]
+    public void ATapOnThePauseButtonDoesNotJump()
+    {
+        GameController gc = Boot("KitchenRoom");
+        CharacterBase character = Play(gc);
+
+        Assert.Equal(0f, Program.Touch("BtnPause"));
+        FrameLoop.Step();
+        Assert.True(character.CRigidbody.velocity.y <= 0f);
+        FrameLoop.Step();
+        Assert.Equal(GameController.eGameState.PAUSE, gc.GetGameState());
     }
 
     // a hold dives; a character that swims on at the surface meets the leaping piranha

@@ -1,7 +1,7 @@
 // Stand-in for Yodo1U3dAdvertForAndroid (the Yodo1 bridge's Android ad side). The service serves reward videos
-// only: a video is always loaded, and one that is shown plays to its end, so on a later frame the callback object
-// gets the video result "finished" (code 1) and then "closed" (code 0). Any other ad is never loaded, and showing
-// one answers "show failed" (code 5) the same way.
+// only: a video is loaded (none while the environment variable YODO1_NO_VIDEO is set), and one that is shown plays
+// to its end, so on a later frame the callback object gets the video result "finished" (code 1) and then "closed"
+// (code 0). Any other ad is never loaded, and showing one answers "show failed" (code 5) the same way.
 public class Yodo1U3dAdvertForAndroid
 {
     // The result types and codes of Yodo1U3dAdvertDelegate.
@@ -13,7 +13,7 @@ public class Yodo1U3dAdvertForAndroid
         Yodo1NativeSide.SendMessage(gameObjectName, callbackName, "{\"resulType\":" + resultType + ",\"code\":" + code + "}");
     }
 
-    public static bool videoAdIsLoaded() { return true; }
+    public static bool videoAdIsLoaded() { return string.IsNullOrEmpty(System.Environment.GetEnvironmentVariable("YODO1_NO_VIDEO")); }
 
     public static void showVideoAd(string gameObjectName, string callbackName)
     {
