@@ -46,7 +46,7 @@ public class UIMissions : MonoBehaviour
 				}
 				else {
 					if (_oPresentMissionScreen != null) {
-						UnityEngine.Object.Destroy(_oPresentMissionScreen);
+						SingletonBehaviour<UIManager>.Instance().DestroyUI(_oPresentMissionScreen);
 					}
 					_oPresentMissionScreen = SingletonBehaviour<UIManager>.Instance().LoadUI("Missions/CompleteScreen");
 					_oPresentMissionScreen.transform.position = Camera.main.transform.position;

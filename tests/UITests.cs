@@ -239,9 +239,9 @@ public class UITests
         TestWorld.Fresh();
         Program.BuildCamera();
         Singleton<UserData>.Instance().Init();
-        // a coin mission, 3 for 150 gold, completed in the run
+        // a coin mission, 3 for 150 gold, and a score mission, 500 for 100 gold, completed in the run
         PlayerPrefsX.SetBool("Mission_Active", true);
-        PlayerPrefsX.SetString("Mission_Stage", "4,3,150,3,1");
+        PlayerPrefsX.SetString("Mission_Stage", "4,3,150,3,1;1,500,100,500,1");
         GameController gc = SingletonBehaviour<GameController>.Instance();
         gc.Init();
         gc.SetCharacter(TestWorld.Character(101));
@@ -252,8 +252,10 @@ public class UITests
         int coins = Helper.GetCoin();
 
         Tap("BtnClaim");
+        Assert.NotNull(ui.FindUI("CompleteScreen"));
+        Tap("BtnClaim");
 
-        Assert.Equal(coins + 150, Helper.GetCoin());
+        Assert.Equal(coins + 250, Helper.GetCoin());
         Assert.Null(ui.FindUI("CompleteScreen"));
         Assert.NotNull(ui.GameOver());
     }
