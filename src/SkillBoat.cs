@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The character crosses water in a boat instead of swimming: DropInWater calls SetGodMode while the
 /// skill has uses (skill attribute "NumberRange"); the boat sails on the surface, untouchable, until
-/// GetOutOfWater calls EndEffect.
+/// GetOutOfWater calls EndEffect, where the character climbs out as a swimmer does.
 /// </summary>
 public class SkillBoat : SkillBase
 {
@@ -77,6 +77,8 @@ public class SkillBoat : SkillBase
         }
         EndVfxBG();
         m_character.ClearAnimationPriority(CharacterBase.eAnimationPriority.PRIORITY_SKILL);
+        m_character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
+        m_character.CRigidbody.AddForce(Vector2.up * CharacterBase.GET_OUT_OF_WATER_FORCE);
     }
 
     void Update()

@@ -74,10 +74,11 @@ public class SkillRevive : SkillBase
         MissionManager.OnEvent(MissionEvent.TriggerSkill, 1);
     }
 
-    /// <summary>On the new character once the rewind has put it back.</summary>
+    /// <summary>On the new character once the rewind has put it back: the run goes on.</summary>
     public void RewindFinish()
     {
         m_isReviving = false;
+        m_character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
     }
 
     public void SetUsed()

@@ -41,12 +41,15 @@ public class SlimePillar : MonoBehaviour, Resettable
     {
     }
 
-    // 默认: 只记下被技能影响过 (moving the parts away is the subclass's: SlimePillarBubbles)
+    // 默认: 整根柱子被推开, 从下长的往下, 挂着的往上 (SlimePillarBubbles moves its bubbles instead)
     public virtual void Repel(float repelDistance, float givenDelay)
     {
         m_repelDelay = givenDelay;
         m_isAlreadyAffectedBySkill = true;
         m_isRepelling = true;
+        Vector3 position = transform.position;
+        position.y += m_down != null && m_down.gameObject.activeSelf ? -repelDistance : repelDistance;
+        iTween.MoveTo(gameObject, iTween.Hash("position", position, "delay", givenDelay, "time", 0.7f));
     }
 
     public virtual void Reset()

@@ -169,7 +169,7 @@ public static class CharacterPrefabs
             case 29: go.AddComponent<SkillDreamland>().m_dreamland = Prefab.Root("CameraEffectsClouds"); break;
             case 30: go.AddComponent<SkillDropKey>(); break;
             case 31: go.AddComponent<SkillEatRobot>(); break;
-            case 32: go.AddComponent<SkillEnemyChangeCoin>().m_vfxTurnToGold = Vfx("VFXTurnToGold"); break;
+            case 32: SkillChild(go, "SkillEnemyChangeCoin").AddComponent<SkillEnemyChangeCoin>().m_vfxTurnToGold = Vfx("VFXTurnToGold"); break;
             case 33: go.AddComponent<SkillFlapBonus>(); break;
             case 34: go.AddComponent<SkillFreeRegen>(); break;
             case 35: go.AddComponent<SkillJumpBonus>(); break;
@@ -205,6 +205,7 @@ public static class CharacterPrefabs
 
     static void RepelVfx(SkillCombo skill)
     {
+        Prefab.Set(skill, "m_textShow", Prefab.Text(skill.gameObject, "TextShow"));
         foreach (string field in new[] { "m_vfxPowerUp", "m_vfxActivate", "m_vfxBlast", "m_vfxDeactivate", "m_vfxPowerUpUse" })
         {
             Prefab.Set(skill, field, Vfx("VFX" + field.Substring(5)));

@@ -500,8 +500,10 @@ public static class RoomPrefabs
         Part<TriggerToFly>(go, "TriggerToFly", 4f, 5f, 0.5f, 20f);
         Part<TriggerToStopFly>(go, "TriggerToStopFly", 24f, 5f, 0.5f, 20f);
         Floor(go, 0f, 30f, 9f, "Ceiling");
-        SlimePillar low = Killer<Killer>(go, "SlimePillar", 12f, 0.5f, 1f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SLIME).gameObject.AddComponent<SlimePillar>();
-        low.gameObject.layer = 19;
+        // the pillar growing from the bottom, its killer under it (the slime skill looks two levels up)
+        SlimePillar low = Named<SlimePillar>(go, "SlimePillar", 12f, 0f);
+        Children(low, "m_down");
+        Killer<Killer>(low.transform.Find("m_down").gameObject, "Killer", 0f, 0.5f, 1f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SLIME).gameObject.layer = 19;
         SlimePillarDripper dripper = Killer<Killer>(go, "SlimePillarDripper", 18f, 7.5f, 1f, 3f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SLIME).gameObject.AddComponent<SlimePillarDripper>();
         GameObject drip = Hazard<Killer>("SlimeDrip", 0.4f, 0.4f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SLIME).gameObject;
         drip.AddComponent<SlimeDrip>();
@@ -654,7 +656,7 @@ public static class RoomPrefabs
         Part<TriggerToFly>(go, "TriggerToFly", 4f, 5f, 0.5f, 20f);
         Part<TriggerToStopFly>(go, "TriggerToStopFly", 24f, 5f, 0.5f, 20f);
         Floor(go, 0f, 30f, 9f, "Ceiling");
-        Named<AttachVacuum>(go, "AttachVacuum", 3f, 0f);
+        Part<AttachVacuum>(go, "AttachVacuum", 3f, 5f, 0.5f, 20f);
         KillerGhost ghost = Killer<KillerGhost>(go, "KillerGhost", 15f, 2f, 1f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_GHOST);
         // the ghost is a character's body
         CharacterManager characters = Singleton<CharacterManager>.Instance();
@@ -712,11 +714,12 @@ public static class RoomPrefabs
         return go;
     }
 
-    // tap to jump over the sneezed mucus
+    // tap to jump over the sneezed mucus, its dust a killer under it (the dust eater takes away its parent)
     static GameObject SneezeRoom()
     {
         GameObject go = Room<JumpRoom>("SneezeRoom").gameObject;
-        GameObject mucus = Killer<Killer>(go, "Mucus", 16f, 0.4f, 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_MUCUS).gameObject;
+        GameObject mucus = Prefab.Child(go, "Mucus", 16f, 0.4f);
+        Killer<Killer>(mucus, "Dust", 0f, 0f, 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_DUST);
         mucus.AddComponent<Rigidbody2D>().isKinematic = true;
         Prefab.Set(mucus.AddComponent<Mucus>(), "m_mainArt", Named<ParticleSystem>(mucus, "Art"));
         Coins(go, 13f, 3f);
@@ -834,7 +837,7 @@ public static class RoomPrefabs
         Prefab.Set(room, "m_laneMidd", new MinMax(10f, 12f));
         Prefab.Set(room, "m_laneRigh", new MinMax(12f, 13f));
         Prefab.Set(room, "m_ratioSpeedFall", 2f);
-        GameObject ball = Hazard<Killer>("CannonBall", 0.4f, 0.4f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_DEFAULT).gameObject;
+        GameObject ball = Hazard<Killer>("CannonBall", 0.4f, 0.4f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_FIRE).gameObject;
         Projectile projectile = ball.AddComponent<Projectile>();
         Prefab.Set(projectile, "m_vfxPathAndName", "VFX/FireBall_boom");
         Prefab.Set(projectile, "m_vfxPostion", Prefab.Child(ball, "Vfx").transform);
