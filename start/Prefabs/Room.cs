@@ -658,6 +658,8 @@ public static class RoomPrefabs
         Floor(go, 0f, 30f, 9f, "Ceiling");
         Part<AttachVacuum>(go, "AttachVacuum", 3f, 5f, 0.5f, 20f);
         KillerGhost ghost = Killer<KillerGhost>(go, "KillerGhost", 15f, 2f, 1f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_GHOST);
+        // on the trap layer, where the ghost-repelling skill looks for it
+        ghost.gameObject.layer = (int)LAYER.TRAP;
         // the ghost is a character's body
         CharacterManager characters = Singleton<CharacterManager>.Instance();
         Object.Instantiate(Resources.Load(characters.GetCharacterResourcePathPrefix() + characters.GetCharacterList()[0].m_prefabName), ghost.transform);
