@@ -87,4 +87,112 @@ public class SkillTests
         Assert.False(shield.IsEffective(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE));
         Assert.False(guardian.IsDead());
     }
+
+    static float X(CharacterBase character)
+    {
+        return character.transform.position.x - ActiveRoom().transform.position.x;
+    }
+
+    // the run goes on until the character is that far into the room or dead
+    static void RunPast(CharacterBase character, float x)
+    {
+        for (int i = 0; i < 300 && X(character) < x && !character.IsDead(); i++)
+        {
+            FrameLoop.Run(0.05f);
+        }
+    }
+
+    // the laser kills, the rewind brings a new character back to the room's start and it runs on
+    [Fact]
+    public void TheReviveRunsOnAfterTheRewind()
+    {
+        CharacterBase cutter = Run(110, 16);
+        RunTo(16);
+        RunPast(cutter, 30f);
+        Assert.True(cutter.IsDead());
+
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        for (int i = 0; i < 100 && (gc.GetCharacter() == cutter || gc.GetGameState() != GameController.eGameState.PLAYING); i++)
+        {
+            FrameLoop.Run(0.1f);
+        }
+        FrameLoop.Run(1f);
+        Assert.Equal(CharacterBase.eCharacterState.STATE_RUNNING, gc.GetCharacter().GetState());
+        Assert.True(gc.GetCharacter().CRigidbody.velocity.x > 0f);
+    }
+
+    // the boat crosses the tank and the character climbs out onto the floor beyond
+    [Fact]
+    public void TheBoatEndsOnTheFloorPastTheWater()
+    {
+        CharacterBase sailor = Run(140, 2);
+        RunTo(2);
+        RunPast(sailor, 26f);
+
+        Assert.False(sailor.IsDead());
+        Assert.True(X(sailor) >= 26f);
+        Assert.True(sailor.transform.position.y > -0.1f);
+    }
+
+    // the slime pillar in reach sets off the wave, which pushes it down out of the way
+    [Fact]
+    public void TheWavePushesTheSlimePillarAway()
+    {
+        CharacterBase slimer = Run(144, 4, 3);
+        RunTo(4);
+        RunPast(slimer, 14f);
+
+        Assert.False(slimer.IsDead());
+        Assert.True(Object.FindObjectOfType<SlimePillar>().IsAlreadyAffectedBySkill);
+    }
+
+    // the bee turns to gold as it comes within reach, before it touches
+    [Fact]
+    public void TheBeeTurnsToGoldInReach()
+    {
+        CharacterBase midas = Run(126, 3);
+        RunTo(3);
+        RunPast(midas, 18f);
+
+        Assert.False(midas.IsDead());
+    }
+
+    // the sneezed dust is eaten instead of killing, and its mucus goes
+    [Fact]
+    public void TheDusterEatsTheSneezedDust()
+    {
+        CharacterBase duster = Run(111, 11);
+        RunTo(11);
+        RunPast(duster, 18f);
+
+        Assert.False(duster.IsDead());
+        Assert.Null(ActiveRoom().transform.Find("Mucus"));
+    }
+
+    // a fireball of the shaft's cannons lights the matchstick up instead of burning him
+    [Fact]
+    public void TheMatchstickEatsTheFireballs()
+    {
+        CharacterBase matchstick = Run(115, 1);
+        RunTo(1);
+        for (int i = 0; i < 100 && Object.FindObjectOfType<Projectile>() == null; i++)
+        {
+            FrameLoop.Run(0.1f);
+        }
+        TestWorld.Meet(Object.FindObjectOfType<Projectile>().gameObject, matchstick);
+
+        Assert.True(matchstick.GetComponent<SkillEatFire>().IsLaunch);
+        Assert.False(matchstick.IsDead());
+    }
+
+    // past the vacuum the skill is on, and the ghost coming into its reach sets off a wave
+    [Fact]
+    public void TheGhostInReachSetsOffTheWave()
+    {
+        CharacterBase hunFung = Run(128, 9);
+        RunTo(9);
+        FrameLoop.Run(2f);
+
+        Assert.Equal(1, TestWorld.GetField<int>(hunFung.GetComponentInChildren<SkillRepelGhost>(), "m_comboCount"));
+    }
 }
