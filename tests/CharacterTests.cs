@@ -340,7 +340,7 @@ public class CharacterTests
         Assert.True(character.IsDead());
         FrameLoop.Run(4f);
 
-        // a new character at the start of the same room, loaded again; the revive is spent
+        // a new character at the start of the same room, loaded again, running on; the revive is spent
         CharacterBase revived = gc.GetCharacter();
         Room rewound = gc.GetActiveRoom();
         Assert.NotSame(character, revived);
@@ -348,7 +348,7 @@ public class CharacterTests
         Assert.Equal(room.GetRoomID(), rewound.GetRoomID());
         Assert.Equal(room.transform.position.x, rewound.transform.position.x, 3);
         Assert.Equal(GameController.eGameState.PLAYING, gc.GetGameState());
-        Assert.Equal(rewound.transform.position.x, revived.transform.position.x, 3);
+        Assert.Equal(CharacterBase.eCharacterState.STATE_RUNNING, revived.GetState());
         Assert.True(revived.GetComponent<SkillRevive>().IsUsed);
         Assert.False(Singleton<CharacterManager>.Instance().GetCharacterInfo(110).IsColdDown());
 
@@ -398,10 +398,8 @@ public class CharacterTests
         Killer bee = BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE, room.transform);
         bee.transform.position = new Vector3(4f, 1f, 0f);
 
-        // the bee comes into the skill's reach (a trigger round the character) before it reaches it
-        CircleCollider2D reach = TestWorld.Child("Reach", character.transform).AddComponent<CircleCollider2D>();
-        reach.isTrigger = true;
-        reach.radius = 5f;
+        // the bee comes into the skill's reach (the trigger of the skill's child, widened) before it reaches it
+        character.GetComponentInChildren<SkillEnemyChangeCoin>().GetComponent<CircleCollider2D>().radius = 5f;
         FrameLoop.Step();
         Assert.True(bee == null);
         Coin coin = room.GetComponentInChildren<Coin>();
