@@ -235,6 +235,8 @@ public static class RoomPrefabs
         CharsScroll scroll = Named<CharsScroll>(go, "CharsScroll", 0f, -0.5f);
         scroll.gameObject.AddComponent<Canvas>();
         scroll.gameObject.AddComponent<RenderOnMainCamera>();
+        // the tubes beyond the strip are clipped, as the carousel's mask does
+        Prefab.Place(scroll.gameObject, 0f, -0.5f, 6f, 5f).gameObject.AddComponent<RectMask2D>();
         Prefab.Place(Prefab.Child(scroll.gameObject, "Strip"), 0f, 0.5f, 6f, 3f).gameObject.AddComponent<Image>();
         scroll.m_charStage = stage;
         Prefab.Set(scroll, "m_content", Prefab.Child(scroll.gameObject, "Content").transform);

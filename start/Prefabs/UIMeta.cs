@@ -83,6 +83,7 @@ public static class UIMetaPrefabs
         GameObject view = Prefab.Child(screen, "ScrollView");
         Prefab.Place(view, gallery.transform.position.x, gallery.transform.position.y, 12f, 3f);
         view.AddComponent<Image>();
+        view.AddComponent<RectMask2D>();
         ScrollRect scroll = view.AddComponent<ScrollRect>();
         scroll.vertical = false;
         GameObject content = Prefab.Child(view, "Content");

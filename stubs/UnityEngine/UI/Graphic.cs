@@ -20,10 +20,16 @@ namespace UnityEngine.UI
             set { m_RaycastTarget = value; }
         }
 
-        // whether a screen point falls inside this element's rectangle (a canvas with a camera maps it through that camera)
+        // whether a screen point falls inside this element's rectangle (a canvas with a camera maps it through that camera),
+        // and inside the rectangle of the mask that clips it
         internal bool Contains(Vector2 screenPosition)
         {
-            RectTransform rt = transform as RectTransform;
+            RectMask2D mask = GetComponentInParent<RectMask2D>();
+            return Contains(transform as RectTransform, screenPosition) && (mask == null || Contains(mask.transform as RectTransform, screenPosition));
+        }
+
+        bool Contains(RectTransform rt, Vector2 screenPosition)
+        {
             if (rt == null) return false;
             Vector3[] corners = new Vector3[4];
             rt.GetWorldCorners(corners);
