@@ -870,7 +870,7 @@ public class GameController : SingletonBehaviour<GameController> {
 
 			DifficultyCurve.Data data = SingletonBehaviour<DifficultyCurve>.Instance().Get (SingletonBehaviour<RoomLoader>.Instance ().m_difficultyCurveNextIndex);
 
-			StatisticsAnalytics.CustomEvent("Death_Room_"+ roomInfo.m_enName+"_"+ data.Difficulty); 
+			StatisticsAnalytics.CustomEvent("Death_Room_"+ (roomInfo != null ? roomInfo.m_enName : GetActiveRoom().name)+"_"+ data.Difficulty); 
 
 			EnterBatterySaving();
 		}

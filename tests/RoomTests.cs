@@ -50,6 +50,10 @@ public class RoomTests
             FrameLoop.Step();
         }
         Assert.True(condition());
+        // no exception logged in the run
+        string log = TestWorld.Log.ToString();
+        int at = log.IndexOf("Exception: ");
+        Assert.True(at < 0, at < 0 ? "" : log.Substring(at, Math.Min(600, log.Length - at)));
     }
 
     static float X(CharacterBase character, Room room)

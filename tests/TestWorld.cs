@@ -14,8 +14,13 @@ public static class TestWorld
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
     }
 
+    // what the game logged since Fresh: the frame loop logs an exception in a message and goes on
+    public static System.IO.StringWriter Log;
+
     public static void Fresh()
     {
+        Log = new System.IO.StringWriter();
+        Console.SetOut(Log);
         FrameLoop.Reset();
         Prefabs.ProvideAll();
         PlayerPrefs.DeleteAll();

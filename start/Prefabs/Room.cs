@@ -402,7 +402,9 @@ public static class RoomPrefabs
         Prefab.Set(room, "m_easyDifficulty", Hazards<HazardCreaterSingle>(go, 16f, robot));
         Prefab.Set(room, "m_mediumDifficulty", Hazards<HazardCreaterMultiReproducible>(go, 14f, robot));
         Prefab.Set(room, "m_hardDifficulty", Hazards<HazardCreaterSingleNest>(go, 14f, robot));
-        Prefab.Set(Part<TriggerToPlayAniCommon>(go, "Signboard", 10f, 3f), "m_animator", Named<Animator>(go, "SignboardArt", 10f, 3f));
+        TriggerToPlayAniCommon signboard = Part<TriggerToPlayAniCommon>(go, "Signboard", 10f, 3f);
+        Prefab.Set(signboard, "m_animator", Named<Animator>(go, "SignboardArt", 10f, 3f));
+        Prefab.Set(signboard, "m_tagAndAnimationName", Pairs(Pair("Player", "SignBoardDrop")));
         Coins(go, 13f, 3f);
         go.AddComponent<DefaultRatioParameters>();
         Prefab.Set(go.AddComponent<PolicyCreateHazardRepeatCount>(), "m_targetDifficulties", new eDifficulty[0]);
@@ -422,11 +424,7 @@ public static class RoomPrefabs
         // the oven and the cook play their animation for the character that passes
         TriggerToPlayAni ovenTrigger = Part<TriggerToPlayAni>(oven.gameObject, "TriggerToPlayAni", 0f, 0f);
         ovenTrigger.gameObject.AddComponent<Animator>();
-        object pair = new ValuePair(), pairs = new ValuePairs();
-        Prefab.Set(pair, "m_key", "Player");
-        Prefab.Set(pair, "m_value", "Open");
-        Prefab.Set(pairs, "pairs", new[] { (ValuePair)pair });
-        Prefab.Set(ovenTrigger, "m_tagAndAnimationName", pairs);
+        Prefab.Set(ovenTrigger, "m_tagAndAnimationName", Pairs(Pair("Player", "Open")));
         TriggerToPlaySkeletonAni cook = Part<TriggerToPlaySkeletonAni>(go, "TriggerToPlaySkeletonAni", 22f, 1f);
         cook.gameObject.AddComponent<SkeletonAnimation>();
         object items = new SkeletonAnimationsTags();
@@ -441,6 +439,22 @@ public static class RoomPrefabs
         Part<TriggerToPlayAudio>(radio.gameObject, "TriggerToPlayAudio", 0f, 0f);
         Prefab.Set(Part<TriggerToStopAudio>(go, "TriggerToStopAudio", 23f, 5f, 0.5f, 20f), "m_stopAudioTarget", radio);
         return go;
+    }
+
+    // a tag and what it names, as the inspector sets them
+    static ValuePair Pair(string key, string value)
+    {
+        object pair = new ValuePair();
+        Prefab.Set(pair, "m_key", key);
+        Prefab.Set(pair, "m_value", value);
+        return (ValuePair)pair;
+    }
+
+    static ValuePairs Pairs(params ValuePair[] items)
+    {
+        object pairs = new ValuePairs();
+        Prefab.Set(pairs, "pairs", items);
+        return (ValuePairs)pairs;
     }
 
     // a difficulty whose hazard creator (a copy the room makes) picks among the given parts
@@ -487,8 +501,11 @@ public static class RoomPrefabs
         Prefab.Set(arc, "m_target", Prefab.Child(go, "ArcTarget", 24f, 3f).transform);
         Prefab.Set(Part<TriggerToAddVFX>(go, "TriggerToAddVFX", 8f, 5f, 0.5f, 20f), "m_vfxPathAndName", "VFX/againjump");
         Prefab.Set(Part<TriggerToAddVFXR>(go, "TriggerToAddVFXR", 9f, 5f, 0.5f, 20f), "m_vfxPathAndName", "VFX/againjump");
-        Part<TriggerToAddVFXToPosition>(go, "TriggerToAddVFXToPosition", 10f, 5f, 0.5f, 20f);
-        Part<TriggerToAddVFXToTarget>(go, "TriggerToAddVFXToTarget", 11f, 5f, 0.5f, 20f);
+        // the VFX each adds for the character, by its tag
+        foreach (Component vfx in new Component[] { Part<TriggerToAddVFXToPosition>(go, "TriggerToAddVFXToPosition", 10f, 5f, 0.5f, 20f), Part<TriggerToAddVFXToTarget>(go, "TriggerToAddVFXToTarget", 11f, 5f, 0.5f, 20f) })
+        {
+            Prefab.Set(vfx.GetComponent<TriggerTargetTagsAndVFXs>(), "m_targetTagsAndVFXs", new[] { Pair("Player", "VFX/againjump") });
+        }
         Prefab.Set(Part<TriggerToPlayVFX>(go, "TriggerToPlayVFX", 20f, 5f, 0.5f, 20f), "m_vfx", Vfx("Pollen"));
         return go;
     }
@@ -601,6 +618,8 @@ public static class RoomPrefabs
         Prefab.Set(birdPoop, "m_sightVFX", Prefab.Child(bird, "SightVFX").transform);
         Prefab.Set(birdPoop, "m_speedMoving", 6f);
         Prefab.Set(birdPoop, "m_offsetHover", new Vector2(0f, 6f));
+        // it waits for the room's enter
+        birdPoop.enabled = false;
         Prefab.Set(Named<BirdPoopSettings>(go, "BirdPoopSettings", 14f, 6f), "m_birdPoopPrefab", bird.transform);
         Coins(go, 11f, 3f);
         Prefab.Set(Named<BirdPoopRoomCoinMovement>(go, "BirdPoopRoomCoinMovement", 20f, 6f), "finalDest", Prefab.Child(go, "CoinDest", 20f, 1f).transform);
@@ -689,6 +708,7 @@ public static class RoomPrefabs
         GameObject go = Room<JumpRoom>("IceRoom").gameObject;
         Part<TriggerStartJump>(go, "TriggerStartJump", 2f, 5f, 0.5f, 20f);
         IceHole hole = Killer<Killer>(go, "IceHole", 16f, 0.1f, 1.5f, 0.2f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_ICE_CRACK).gameObject.AddComponent<IceHole>();
+        hole.gameObject.AddComponent<AudioSource>();
         Prefab.Set(hole, "m_hole", Prefab.Child(hole.gameObject, "Hole").transform);
         Prefab.Set(hole, "m_posCharacter", Prefab.Child(hole.gameObject, "PosCharacter", 0f, -0.5f).transform);
         Prefab.Set(hole, "m_skipThroughFeedback", Prefab.Child(hole.gameObject, "SkipThroughFeedback"));
@@ -698,7 +718,7 @@ public static class RoomPrefabs
         Children(cube, "m_up", "m_down");
         GalssBroken glass = Part<GalssBroken>(go, "GalssBroken", 23f, 2f, 0.5f, 4f);
         Children(glass, "m_vfx", "m_audioSource");
-        Part<SpeedBoostTile>(go, "SpeedBoostTile", 8f, 0.1f, 2f, 0.2f);
+        Part<SpeedBoostTile>(go, "SpeedBoostTile", 8f, 0.1f, 2f, 0.2f).gameObject.AddComponent<tk2dSprite>();
         TriggerToOpenTheDoor openDoor = Part<TriggerToOpenTheDoor>(go, "TriggerToOpenTheDoor", 26f, 5f, 0.5f, 20f);
         openDoor.gameObject.AddComponent<MeshRenderer>();
         openDoor.gameObject.AddComponent<SkeletonAnimation>();
@@ -883,6 +903,7 @@ public static class RoomPrefabs
         GameObject ball = Hazard<Killer>("SpikeBall", 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE).gameObject;
         SpikeBall spikeBall = ball.AddComponent<SpikeBall>();
         Prefab.Set(spikeBall, "m_skeletonAnimation", ball.AddComponent<SkeletonAnimation>());
+        Children(spikeBall, "m_crawlSound");
         // on the web's left, where a tap takes the character
         Prefab.Set(spikeBall, "m_left", -1.5f);
         Prefab.Set(spikeBall, "m_right", 1.5f);

@@ -184,9 +184,10 @@ namespace UnityEngine
                 result = copy;
                 return true;
             }
-            if (type.IsClass && (type.Attributes & TypeAttributes.Serializable) != 0 && !type.Namespace.StartsWithOrdinal("System") && type.GetConstructor(Type.EmptyTypes) != null)
+            if (type.IsClass && (type.Attributes & TypeAttributes.Serializable) != 0 && !type.Namespace.StartsWithOrdinal("System"))
             {
-                object copy = Activator.CreateInstance(type);
+                // as the engine: the parameterless constructor where there is one, else none runs
+                object copy = type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
                 CopyFields(v, copy, map);
                 result = copy;
                 return true;
