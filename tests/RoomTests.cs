@@ -216,19 +216,28 @@ public class RoomTests
         Assert.True(character.transform.position.y > 6f);
     }
 
-    [Fact]
-    public void MineCartRoomTapJumpsTheCartAndTheLavaKills()
+    // a tap jumps the cart over the hazard and the lava onto the second rail, whose buffer throws the
+    // character out onto the floor; a cart that rides on crashes and throws it into the lava
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void MineCartRoomTapJumpsTheCartOverTheLavaThatKillsOtherwise(bool tap)
     {
         GameController gc = Boot("MineCartRoom");
         CharacterBase character = Play(gc);
-        Until(() => character.transform.parent != null, 2f);
+        Room room = gc.GetActiveRoom();
+        Until(() => character.transform.parent != null && X(character, room) > 9f, 2f);
         Transform cart = character.transform.parent;
-        FrameLoop.Run(0.2f);
         float rail = cart.position.y;
-
-        InputFeed.Tap(360f, 640f);
-        FrameLoop.Run(0.1f);
-        Assert.True(cart.position.y > rail);
+        if (tap)
+        {
+            InputFeed.Tap(360f, 640f);
+            FrameLoop.Run(0.1f);
+            Assert.True(cart.position.y > rail);
+            Until(() => gc.GetActiveRoom() != room, 6f);
+            Assert.False(character.IsDead());
+            return;
+        }
 
         Until(() => character.IsDead(), 3f);
         Assert.Equal(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_LAVA, TestWorld.GetField<CharacterBase.eCharacterDeathCause>(character, "m_deathCause"));

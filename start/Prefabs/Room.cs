@@ -1178,7 +1178,7 @@ public static class RoomPrefabs
         GameObject go = Room<MineCartRoom>("MineCartRoom").gameObject;
         Object.DestroyImmediate(go.transform.Find("Floor").gameObject);
         Floor(go, 0f, 7.5f);
-        Floor(go, 26f, 4f);
+        Floor(go, 20f, 10f);
         GameObject cartObject = Box(go, "MineCart", 8.5f, 0.8f, 1.5f, 1f, true);
         Rigidbody2D cartBody = cartObject.AddComponent<Rigidbody2D>();
         cartBody.isKinematic = true;
@@ -1192,12 +1192,15 @@ public static class RoomPrefabs
         Prefab.Set(cart, "kPrefabCrashVFX", Vfx("CrashVFX"));
         Prefab.Set(cart, "kPrefabShadowNormal", Piece("ShadowNormal"));
         Prefab.Set(cart, "kPrefabShadowOnDownSlope", Piece("ShadowOnDownSlope"));
-        Rail(go, 8f, 8f);
-        Rail(go, 19f, 7f);
+        // the tap's jump (about 8 long) from before the hazard lands on the second rail
+        Rail(go, 8f, 6f);
+        Rail(go, 16.5f, 9.5f);
         Named<MineTrack>(go, "MineTrack", 8f, 0f);
-        MineCartLava lava = Killer<MineCartLava>(go, "MineCartLava", 17.5f, -3f, 3f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_LAVA);
+        MineCartLava lava = Killer<MineCartLava>(go, "MineCartLava", 15.5f, -3f, 3f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_LAVA);
         Prefab.Set(lava, "m_lavaBGCoverRoot", new GameObject[0]);
         Part<MineCartHazard>(go, "MineCartHazard", 12f, 0.5f);
+        // the buffer at the second rail's end throws the character out onto the floor
+        Part<MineCartHazard>(go, "MineCartHazard", 24f, 0.5f);
         Part<TriggerForMineCartToMoveEnd>(go, "TriggerForMineCartToMoveEnd", 25.5f, 1f, 0.5f, 3f);
         Coins(go, 16f, 3f);
         go.AddComponent<MineCartTuningParameters>();
