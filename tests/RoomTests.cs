@@ -144,20 +144,31 @@ public class RoomTests
         Assert.InRange(X(character, active), hazard - 3f, hazard + 1f);
     }
 
-    // a hold dives; a character that swims on at the surface meets the leaping piranha
+    // a hold dives under the piranha that leaps at the surface, a release comes up before the deep's
+    // hazards; a character that comes up at once meets the piranha
     [Theory]
-    [InlineData("FishTank")]
-    [InlineData("UnderwaterCave")]
-    public void TankRoomsDiveWhileHeldAndThePiranhaKills(string room)
+    [InlineData("FishTank", true)]
+    [InlineData("FishTank", false)]
+    [InlineData("UnderwaterCave", true)]
+    [InlineData("UnderwaterCave", false)]
+    public void TankRoomsDiveWhileHeldAndThePiranhaKills(string room, bool dive)
     {
         GameController gc = Boot(room);
         CharacterBase character = Play(gc);
         Room active = gc.GetActiveRoom();
-        Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_SWIMMING, 3f);
+        Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_SWIMMING && X(character, active) > 11.5f, 3f);
 
         InputFeed.Press(360f, 640f);
         FrameLoop.Run(0.1f);
         Assert.True(character.CRigidbody.velocity.y < 0f);
+        if (dive)
+        {
+            Until(() => X(character, active) > 15f, 1f);
+            InputFeed.Release();
+            Until(() => gc.GetActiveRoom() != active, 4f);
+            Assert.False(character.IsDead());
+            return;
+        }
         InputFeed.Release();
 
         Until(() => character.IsDead(), 3f);

@@ -981,9 +981,10 @@ public static class RoomPrefabs
         Prefab.Set(whale, "m_animator", whale.gameObject.AddComponent<Animator>());
         Part<WhaleTrigger>(go, "WhaleTrigger", 8f, -3f, 0.5f, 6f).Whale = whale.transform;
         Named<WhaleColliderPosFixed>(whale.gameObject, "ColliderPosFixed");
-        JellyFish jelly = Killer<Killer>(go, "JellyFish", 18f, -2f, 0.6f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_DEFAULT).gameObject.AddComponent<JellyFish>();
+        // the jellyfish keeps to the deep past the surface piranha, where a diver has come up again
+        JellyFish jelly = Killer<Killer>(go, "JellyFish", 21f, -4f, 0.6f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_DEFAULT).gameObject.AddComponent<JellyFish>();
         Prefab.Set(jelly, "m_moveMin", -5f);
-        Prefab.Set(jelly, "m_moveMax", -1.5f);
+        Prefab.Set(jelly, "m_moveMax", -3f);
         Part<JellyFishMissionTrigger>(jelly.gameObject, "MissionTrigger", 0f, 0f, 0.5f, 6f);
         Part<Eel>(go, "Eel", 14f, -5f, 1f, 0.5f);
         Part<PlayerEventBetweenEels>(go, "BetweenEels", 14f, -3f, 0.5f, 4f);
