@@ -50,6 +50,19 @@ public class BoxingRing : RoomBase
         }
     }
 
+    // 点击冲刺: a tap sprints the character under the fists
+    public override void OnTouch(Vector3 position)
+    {
+        base.OnTouch(position);
+
+        CharacterBase character = SingletonBehaviour<GameController>.Instance().GetCharacter();
+        if (character)
+        {
+            character.Sprint();
+            BeginClick();
+        }
+    }
+
     public override void OnEnterActionZone()
     {
         base.OnEnterActionZone();

@@ -254,6 +254,32 @@ public class RoomTests
         Assert.Equal(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_LAVA, TestWorld.GetField<CharacterBase.eCharacterDeathCause>(character, "m_deathCause"));
     }
 
+    // taps sprint the character under the fists before they come down; a character that runs on at
+    // its pace is smashed
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void BoxingRingTapsSprintUnderTheFistsThatSmashOtherwise(bool sprint)
+    {
+        GameController gc = Boot("BoxingRing");
+        CharacterBase character = Play(gc);
+        Room room = gc.GetActiveRoom();
+        if (!sprint)
+        {
+            Until(() => character.IsDead(), 4f);
+            Assert.Equal(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SMASH, TestWorld.GetField<CharacterBase.eCharacterDeathCause>(character, "m_deathCause"));
+            return;
+        }
+
+        for (float x = 6.5f; x < 9f; x++)
+        {
+            Until(() => X(character, room) > x, 1f);
+            InputFeed.Tap(360f, 640f);
+        }
+        Until(() => gc.GetActiveRoom() != room, 4f);
+        Assert.False(character.IsDead());
+    }
+
     [Fact]
     public void BarrelRoomTapBlastsTheCharacterOverTheCrocodilesPit()
     {

@@ -1025,13 +1025,17 @@ public static class RoomPrefabs
         return go;
     }
 
-    // the boxing ring: the fists come down in turn; run under them between the smashes
+    // the boxing ring: the fists move between the ropes and come down in turn; taps sprint under them
     static GameObject BoxingRing()
     {
         BoxingRing room = Room<BoxingRing>("BoxingRing");
         GameObject go = room.gameObject;
         GameObject fist = Hazard<Killer>("BoxingFist", 2f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SMASH).gameObject;
         BoxingFist boxingFist = fist.AddComponent<BoxingFist>();
+        // it comes down while the character crosses the ring
+        boxingFist.m_movingPeriodMin = 0.3f;
+        boxingFist.m_movingPeriodMax = 1f;
+        boxingFist.m_movingWarningPeriod = 0.5f;
         Prefab.Set(boxingFist, "m_posBottom", Prefab.Child(boxingFist.gameObject, "PosBottom", 0f, -0.5f).transform);
         Prefab.Set(boxingFist, "m_animator", boxingFist.gameObject.AddComponent<Animator>());
         GameObject piano = Hazard<Killer>("BoxingPianoFist", 2f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SMASH).gameObject;
@@ -1042,27 +1046,33 @@ public static class RoomPrefabs
         Prefab.Set(room, "m_fistPrefabsEasy", new[] { fist });
         Prefab.Set(room, "m_fistPrefabsMedium", new[] { fist, piano });
         Prefab.Set(room, "m_easyDifficulty", new Difficulty());
-        Smash(room, 12f);
-        Smash(room, 18f);
+        // the ring's ropes, between which the smashers move
+        GameObject left = Prefab.Child(go, "LeftWall", 8f, 0f), right = Prefab.Child(go, "RightWall", 22f, 0f);
+        Smash(room, 12f, left, right);
+        Smash(room, 18f, left, right);
         Coins(go, 14f, 0.5f);
         return go;
     }
 
-    static void Smash(BoxingRing room, float x)
+    static void Smash(BoxingRing room, float x, GameObject leftWall, GameObject rightWall)
     {
         GameObject go = Box(room.gameObject, "Smasher", x, 8f, 2f, 1f, true);
         Smasher smasher = go.AddComponent<Smasher>();
         Prefab.Set(smasher, "m_room", room);
         Prefab.Set(smasher, "m_smash", Prefab.Child(go, "Smash").transform);
         Prefab.Set(smasher, "m_smashScale", Prefab.Child(go, "SmashScale").transform);
-        Prefab.Set(smasher, "m_smashDown", Prefab.Child(go, "SmashDown").transform);
+        // the fist hangs from the arm's end, which the smash lowers
+        GameObject down = Prefab.Child(go, "SmashDown");
+        Prefab.Set(smasher, "m_smashDown", down.transform);
         Prefab.Set(smasher, "m_posBottom", Prefab.Child(go, "PosBottom", 0f, -7f).transform);
         Prefab.Set(smasher, "m_targetPosBottom", Prefab.Child(go, "TargetPosBottom", 0f, -7.5f).transform);
-        Prefab.Set(smasher, "m_fistParent", Prefab.Child(go, "FistParent"));
+        Prefab.Set(smasher, "m_fistParent", Prefab.Child(down, "FistParent"));
         Prefab.Set(smasher, "m_periodMove", new MinMax(1f, 2f));
         Prefab.Set(smasher, "m_speedSmash", 20f);
         Prefab.Set(smasher, "m_speedRetract", 6f);
-        foreach (string part in new[] { "m_warning", "m_shadow", "m_leftWall", "m_rightWall", "m_eyeCry", "m_hardVFXDown", "m_hardVFXUp", "m_fistL1" })
+        Prefab.Set(smasher, "m_leftWall", leftWall);
+        Prefab.Set(smasher, "m_rightWall", rightWall);
+        foreach (string part in new[] { "m_warning", "m_shadow", "m_eyeCry", "m_hardVFXDown", "m_hardVFXUp", "m_fistL1" })
         {
             Prefab.Set(smasher, part, Prefab.Child(go, part));
         }
