@@ -144,6 +144,31 @@ public class RoomTests
         Assert.InRange(X(character, active), hazard - 3f, hazard + 1f);
     }
 
+    // jumps at the room's x given clear its hazards
+    [Theory]
+    [InlineData("LaserRoom", 11f)]
+    [InlineData("KitchenRoom", 11f)]
+    [InlineData("BeeHiveRoom", 13.5f, 19.5f)]
+    [InlineData("ChaseRoom", 11f, 20f)]
+    [InlineData("IceRoom", 11f)]
+    [InlineData("SneezeRoom", 11f)]
+    [InlineData("GiantRoom", 11f)]
+    [InlineData("BasementArtCollection", 7f)]
+    public void JumpRoomsArePassedByJumpsOverTheirHazards(string room, params float[] jumps)
+    {
+        GameController gc = Boot(room);
+        CharacterBase character = Play(gc);
+        Room active = gc.GetActiveRoom();
+        foreach (float x in jumps)
+        {
+            Until(() => X(character, active) > x, 3f);
+            InputFeed.Tap(360f, 640f);
+        }
+
+        Until(() => gc.GetActiveRoom() != active, 5f);
+        Assert.False(character.IsDead());
+    }
+
     // a hold dives under the piranha that leaps at the surface, a release comes up before the deep's
     // hazards; a character that comes up at once meets the piranha
     [Theory]

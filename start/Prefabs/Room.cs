@@ -779,9 +779,10 @@ public static class RoomPrefabs
     static GameObject GiantRoom()
     {
         GameObject go = Room<JumpRoom>("GiantRoom").gameObject;
-        // the head floats just above the floor: a character that runs into it is sucked in under it
-        GameObject head = Prefab.Child(go, "Giant", 16f, 1.75f);
-        head.transform.localScale = new Vector3(1.5f, 2.5f, 1f);
+        // the head floats just above the floor, lower than a jump: a character that runs into it is
+        // sucked in under it
+        GameObject head = Prefab.Child(go, "Giant", 16f, 1.5f);
+        head.transform.localScale = new Vector3(1.5f, 2f, 1f);
         head.AddComponent<PolygonCollider2D>();
         head.AddComponent<AudioSource>();
         head.AddComponent<SkeletonAnimation>();
