@@ -236,17 +236,29 @@ public class RoomTests
         Until(() => character.IsDead(), 4f);
     }
 
-    [Fact]
-    public void GravityRoomTapFlipsTheCharacterOntoTheCeilingWhereTheSpikesKill()
+    // a tap flips the character onto the ceiling over the floor's spikes, a second one back down
+    // before the ceiling's spikes; a character that stays on the ceiling meets them
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void GravityRoomTapFlipsTheCharacterOntoTheCeilingWhereTheSpikesKill(bool flipBack)
     {
         GameController gc = Boot("GravityRoom");
         CharacterBase character = Play(gc);
         Room room = gc.GetActiveRoom();
-        Until(() => X(character, room) > 6f, 2f);
+        Until(() => X(character, room) > 7f, 2f);
 
         InputFeed.Tap(360f, 640f);
         FrameLoop.Run(0.4f);
         Assert.True(character.transform.position.y > 2f);
+        if (flipBack)
+        {
+            Until(() => X(character, room) > 14f, 2f);
+            InputFeed.Tap(360f, 640f);
+            Until(() => gc.GetActiveRoom() != room, 4f);
+            Assert.False(character.IsDead());
+            return;
+        }
 
         Until(() => character.IsDead(), 3f);
         Assert.True(character.transform.position.y > 6f);
