@@ -220,11 +220,21 @@ public class RoomTests
         Assert.InRange(X(character, active), hazard - 3f, hazard + 1f);
     }
 
-    [Fact]
-    public void SpikeBallRoomTapSwitchesToTheWebsOtherSideWhereTheSpikeBallKills()
+    // a character that stays on its side of the web passes the spike ball, which kills on the other
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void SpikeBallRoomTapSwitchesToTheWebsOtherSideWhereTheSpikeBallKills(bool tap)
     {
         GameController gc = Boot("SpikeBallRoom");
         CharacterBase character = Play(gc);
+        Room room = gc.GetActiveRoom();
+        if (!tap)
+        {
+            Until(() => gc.GetActiveRoom() != room, 14f);
+            Assert.False(character.IsDead());
+            return;
+        }
         // on the web past the room's CharacterFall action
         Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_FALL && character.transform.position.y < -2.2f, 3f);
         float side = character.transform.position.x;
