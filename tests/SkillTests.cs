@@ -63,7 +63,7 @@ public class SkillTests
         CharacterBase elf = Run(159, 6, 2);
         SkillHoleUp holeUp = elf.GetComponent<SkillHoleUp>();
         RunTo(6);
-        FrameLoop.Run(2f);
+        FrameLoop.Run(5f);
 
         Assert.Empty(Object.FindObjectsOfType<BirdPoop>());
         Assert.False(elf.IsDead());
