@@ -126,6 +126,7 @@ public class RoomTests
     [InlineData("IceRoom", 16f)]
     [InlineData("SneezeRoom", 16f)]
     [InlineData("GiantRoom", 16f)]
+    [InlineData("BirdPoopRoom", 29.5f)]
     public void JumpRoomsJumpOnATapAndTheirHazardKills(string room, float hazard)
     {
         GameController gc = Boot(room);
