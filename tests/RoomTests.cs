@@ -50,6 +50,10 @@ public class RoomTests
             FrameLoop.Step();
         }
         Assert.True(condition());
+        // no exception logged in the run
+        string log = TestWorld.Log.ToString();
+        int at = log.IndexOf("Exception: ");
+        Assert.True(at < 0, at < 0 ? "" : log.Substring(at, Math.Min(600, log.Length - at)));
     }
 
     static float X(CharacterBase character, Room room)
@@ -175,6 +179,7 @@ public class RoomTests
     [InlineData("IceRoom", 16f)]
     [InlineData("SneezeRoom", 16f)]
     [InlineData("GiantRoom", 16f)]
+    [InlineData("BirdPoopRoom", 29.5f)]
     public void JumpRoomsJumpOnATapAndTheirHazardKills(string room, float hazard)
     {
         GameController gc = Boot(room);
@@ -207,20 +212,56 @@ public class RoomTests
         Assert.Equal(GameController.eGameState.PAUSE, gc.GetGameState());
     }
 
-    // a hold dives; a character that swims on at the surface meets the leaping piranha
+    // jumps at the room's x given clear its hazards
     [Theory]
-    [InlineData("FishTank")]
-    [InlineData("UnderwaterCave")]
-    public void TankRoomsDiveWhileHeldAndThePiranhaKills(string room)
+    [InlineData("LaserRoom", 11f)]
+    [InlineData("KitchenRoom", 11f)]
+    [InlineData("BeeHiveRoom", 13.5f, 19.5f)]
+    [InlineData("ChaseRoom", 11f, 20f)]
+    [InlineData("IceRoom", 11f)]
+    [InlineData("SneezeRoom", 11f)]
+    [InlineData("GiantRoom", 11f)]
+    [InlineData("BasementArtCollection", 7f)]
+    public void JumpRoomsArePassedByJumpsOverTheirHazards(string room, params float[] jumps)
     {
         GameController gc = Boot(room);
         CharacterBase character = Play(gc);
         Room active = gc.GetActiveRoom();
-        Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_SWIMMING, 3f);
+        foreach (float x in jumps)
+        {
+            Until(() => X(character, active) > x, 3f);
+            InputFeed.Tap(360f, 640f);
+        }
+
+        Until(() => gc.GetActiveRoom() != active, 5f);
+        Assert.False(character.IsDead());
+    }
+
+    // a hold dives under the piranha that leaps at the surface, a release comes up before the deep's
+    // hazards; a character that comes up at once meets the piranha
+    [Theory]
+    [InlineData("FishTank", true)]
+    [InlineData("FishTank", false)]
+    [InlineData("UnderwaterCave", true)]
+    [InlineData("UnderwaterCave", false)]
+    public void TankRoomsDiveWhileHeldAndThePiranhaKills(string room, bool dive)
+    {
+        GameController gc = Boot(room);
+        CharacterBase character = Play(gc);
+        Room active = gc.GetActiveRoom();
+        Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_SWIMMING && X(character, active) > 11.5f, 3f);
 
         InputFeed.Press(360f, 640f);
         FrameLoop.Run(0.1f);
         Assert.True(character.CRigidbody.velocity.y < 0f);
+        if (dive)
+        {
+            Until(() => X(character, active) > 15f, 1f);
+            InputFeed.Release();
+            Until(() => gc.GetActiveRoom() != active, 4f);
+            Assert.False(character.IsDead());
+            return;
+        }
         InputFeed.Release();
 
         Until(() => character.IsDead(), 3f);
@@ -247,11 +288,21 @@ public class RoomTests
         Assert.InRange(X(character, active), hazard - 3f, hazard + 1f);
     }
 
-    [Fact]
-    public void SpikeBallRoomTapSwitchesToTheWebsOtherSideWhereTheSpikeBallKills()
+    // a character that stays on its side of the web passes the spike ball, which kills on the other
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void SpikeBallRoomTapSwitchesToTheWebsOtherSideWhereTheSpikeBallKills(bool tap)
     {
         GameController gc = Boot("SpikeBallRoom");
         CharacterBase character = Play(gc);
+        Room room = gc.GetActiveRoom();
+        if (!tap)
+        {
+            Until(() => gc.GetActiveRoom() != room, 14f);
+            Assert.False(character.IsDead());
+            return;
+        }
         // on the web past the room's CharacterFall action
         Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_FALL && character.transform.position.y < -2.2f, 3f);
         float side = character.transform.position.x;
@@ -263,38 +314,85 @@ public class RoomTests
         Until(() => character.IsDead(), 4f);
     }
 
-    [Fact]
-    public void GravityRoomTapFlipsTheCharacterOntoTheCeilingWhereTheSpikesKill()
+    // a tap flips the character onto the ceiling over the floor's spikes, a second one back down
+    // before the ceiling's spikes; a character that stays on the ceiling meets them
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void GravityRoomTapFlipsTheCharacterOntoTheCeilingWhereTheSpikesKill(bool flipBack)
     {
         GameController gc = Boot("GravityRoom");
         CharacterBase character = Play(gc);
         Room room = gc.GetActiveRoom();
-        Until(() => X(character, room) > 6f, 2f);
+        Until(() => X(character, room) > 7f, 2f);
 
         InputFeed.Tap(360f, 640f);
         FrameLoop.Run(0.4f);
         Assert.True(character.transform.position.y > 2f);
+        if (flipBack)
+        {
+            Until(() => X(character, room) > 14f, 2f);
+            InputFeed.Tap(360f, 640f);
+            Until(() => gc.GetActiveRoom() != room, 4f);
+            Assert.False(character.IsDead());
+            return;
+        }
 
         Until(() => character.IsDead(), 3f);
         Assert.True(character.transform.position.y > 6f);
     }
 
-    [Fact]
-    public void MineCartRoomTapJumpsTheCartAndTheLavaKills()
+    // a tap jumps the cart over the hazard and the lava onto the second rail, whose buffer throws the
+    // character out onto the floor; a cart that rides on crashes and throws it into the lava
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void MineCartRoomTapJumpsTheCartOverTheLavaThatKillsOtherwise(bool tap)
     {
         GameController gc = Boot("MineCartRoom");
         CharacterBase character = Play(gc);
-        Until(() => character.transform.parent != null, 2f);
+        Room room = gc.GetActiveRoom();
+        Until(() => character.transform.parent != null && X(character, room) > 9f, 2f);
         Transform cart = character.transform.parent;
-        FrameLoop.Run(0.2f);
         float rail = cart.position.y;
-
-        InputFeed.Tap(360f, 640f);
-        FrameLoop.Run(0.1f);
-        Assert.True(cart.position.y > rail);
+        if (tap)
+        {
+            InputFeed.Tap(360f, 640f);
+            FrameLoop.Run(0.1f);
+            Assert.True(cart.position.y > rail);
+            Until(() => gc.GetActiveRoom() != room, 6f);
+            Assert.False(character.IsDead());
+            return;
+        }
 
         Until(() => character.IsDead(), 3f);
         Assert.Equal(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_LAVA, TestWorld.GetField<CharacterBase.eCharacterDeathCause>(character, "m_deathCause"));
+    }
+
+    // taps sprint the character under the fists before they come down; a character that runs on at
+    // its pace is smashed
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void BoxingRingTapsSprintUnderTheFistsThatSmashOtherwise(bool sprint)
+    {
+        GameController gc = Boot("BoxingRing");
+        CharacterBase character = Play(gc);
+        Room room = gc.GetActiveRoom();
+        if (!sprint)
+        {
+            Until(() => character.IsDead(), 4f);
+            Assert.Equal(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SMASH, TestWorld.GetField<CharacterBase.eCharacterDeathCause>(character, "m_deathCause"));
+            return;
+        }
+
+        for (float x = 6.5f; x < 9f; x++)
+        {
+            Until(() => X(character, room) > x, 1f);
+            InputFeed.Tap(360f, 640f);
+        }
+        Until(() => gc.GetActiveRoom() != room, 4f);
+        Assert.False(character.IsDead());
     }
 
     [Fact]

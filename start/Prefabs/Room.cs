@@ -408,7 +408,9 @@ public static class RoomPrefabs
         Prefab.Set(room, "m_easyDifficulty", Hazards<HazardCreaterSingle>(go, 16f, robot));
         Prefab.Set(room, "m_mediumDifficulty", Hazards<HazardCreaterMultiReproducible>(go, 14f, robot));
         Prefab.Set(room, "m_hardDifficulty", Hazards<HazardCreaterSingleNest>(go, 14f, robot));
-        Prefab.Set(Part<TriggerToPlayAniCommon>(go, "Signboard", 10f, 3f), "m_animator", Named<Animator>(go, "SignboardArt", 10f, 3f));
+        TriggerToPlayAniCommon signboard = Part<TriggerToPlayAniCommon>(go, "Signboard", 10f, 3f);
+        Prefab.Set(signboard, "m_animator", Named<Animator>(go, "SignboardArt", 10f, 3f));
+        Prefab.Set(signboard, "m_tagAndAnimationName", Pairs(Pair("Player", "SignBoardDrop")));
         Coins(go, 13f, 3f);
         go.AddComponent<DefaultRatioParameters>();
         Prefab.Set(go.AddComponent<PolicyCreateHazardRepeatCount>(), "m_targetDifficulties", new eDifficulty[0]);
@@ -428,11 +430,7 @@ public static class RoomPrefabs
         // the oven and the cook play their animation for the character that passes
         TriggerToPlayAni ovenTrigger = Part<TriggerToPlayAni>(oven.gameObject, "TriggerToPlayAni", 0f, 0f);
         ovenTrigger.gameObject.AddComponent<Animator>();
-        object pair = new ValuePair(), pairs = new ValuePairs();
-        Prefab.Set(pair, "m_key", "Player");
-        Prefab.Set(pair, "m_value", "Open");
-        Prefab.Set(pairs, "pairs", new[] { (ValuePair)pair });
-        Prefab.Set(ovenTrigger, "m_tagAndAnimationName", pairs);
+        Prefab.Set(ovenTrigger, "m_tagAndAnimationName", Pairs(Pair("Player", "Open")));
         TriggerToPlaySkeletonAni cook = Part<TriggerToPlaySkeletonAni>(go, "TriggerToPlaySkeletonAni", 22f, 1f);
         cook.gameObject.AddComponent<SkeletonAnimation>();
         object items = new SkeletonAnimationsTags();
@@ -447,6 +445,22 @@ public static class RoomPrefabs
         Part<TriggerToPlayAudio>(radio.gameObject, "TriggerToPlayAudio", 0f, 0f);
         Prefab.Set(Part<TriggerToStopAudio>(go, "TriggerToStopAudio", 23f, 5f, 0.5f, 20f), "m_stopAudioTarget", radio);
         return go;
+    }
+
+    // a tag and what it names, as the inspector sets them
+    static ValuePair Pair(string key, string value)
+    {
+        object pair = new ValuePair();
+        Prefab.Set(pair, "m_key", key);
+        Prefab.Set(pair, "m_value", value);
+        return (ValuePair)pair;
+    }
+
+    static ValuePairs Pairs(params ValuePair[] items)
+    {
+        object pairs = new ValuePairs();
+        Prefab.Set(pairs, "pairs", items);
+        return (ValuePairs)pairs;
     }
 
     // a difficulty whose hazard creator (a copy the room makes) picks among the given parts
@@ -493,8 +507,11 @@ public static class RoomPrefabs
         Prefab.Set(arc, "m_target", Prefab.Child(go, "ArcTarget", 24f, 3f).transform);
         Prefab.Set(Part<TriggerToAddVFX>(go, "TriggerToAddVFX", 8f, 5f, 0.5f, 20f), "m_vfxPathAndName", "VFX/againjump");
         Prefab.Set(Part<TriggerToAddVFXR>(go, "TriggerToAddVFXR", 9f, 5f, 0.5f, 20f), "m_vfxPathAndName", "VFX/againjump");
-        Part<TriggerToAddVFXToPosition>(go, "TriggerToAddVFXToPosition", 10f, 5f, 0.5f, 20f);
-        Part<TriggerToAddVFXToTarget>(go, "TriggerToAddVFXToTarget", 11f, 5f, 0.5f, 20f);
+        // the VFX each adds for the character, by its tag
+        foreach (Component vfx in new Component[] { Part<TriggerToAddVFXToPosition>(go, "TriggerToAddVFXToPosition", 10f, 5f, 0.5f, 20f), Part<TriggerToAddVFXToTarget>(go, "TriggerToAddVFXToTarget", 11f, 5f, 0.5f, 20f) })
+        {
+            Prefab.Set(vfx.GetComponent<TriggerTargetTagsAndVFXs>(), "m_targetTagsAndVFXs", new[] { Pair("Player", "VFX/againjump") });
+        }
         Prefab.Set(Part<TriggerToPlayVFX>(go, "TriggerToPlayVFX", 20f, 5f, 0.5f, 20f), "m_vfx", Vfx("Pollen"));
         return go;
     }
@@ -609,6 +626,8 @@ public static class RoomPrefabs
         Prefab.Set(birdPoop, "m_sightVFX", Prefab.Child(bird, "SightVFX").transform);
         Prefab.Set(birdPoop, "m_speedMoving", 6f);
         Prefab.Set(birdPoop, "m_offsetHover", new Vector2(0f, 6f));
+        // it waits for the room's enter
+        birdPoop.enabled = false;
         Prefab.Set(Named<BirdPoopSettings>(go, "BirdPoopSettings", 14f, 6f), "m_birdPoopPrefab", bird.transform);
         Coins(go, 11f, 3f);
         Prefab.Set(Named<BirdPoopRoomCoinMovement>(go, "BirdPoopRoomCoinMovement", 20f, 6f), "finalDest", Prefab.Child(go, "CoinDest", 20f, 1f).transform);
@@ -699,6 +718,7 @@ public static class RoomPrefabs
         GameObject go = Room<JumpRoom>("IceRoom").gameObject;
         Part<TriggerStartJump>(go, "TriggerStartJump", 2f, 5f, 0.5f, 20f);
         IceHole hole = Killer<Killer>(go, "IceHole", 16f, 0.1f, 1.5f, 0.2f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_ICE_CRACK).gameObject.AddComponent<IceHole>();
+        hole.gameObject.AddComponent<AudioSource>();
         Prefab.Set(hole, "m_hole", Prefab.Child(hole.gameObject, "Hole").transform);
         Prefab.Set(hole, "m_posCharacter", Prefab.Child(hole.gameObject, "PosCharacter", 0f, -0.5f).transform);
         Prefab.Set(hole, "m_skipThroughFeedback", Prefab.Child(hole.gameObject, "SkipThroughFeedback"));
@@ -708,7 +728,7 @@ public static class RoomPrefabs
         Children(cube, "m_up", "m_down");
         GalssBroken glass = Part<GalssBroken>(go, "GalssBroken", 23f, 2f, 0.5f, 4f);
         Children(glass, "m_vfx", "m_audioSource");
-        Part<SpeedBoostTile>(go, "SpeedBoostTile", 8f, 0.1f, 2f, 0.2f);
+        Part<SpeedBoostTile>(go, "SpeedBoostTile", 8f, 0.1f, 2f, 0.2f).gameObject.AddComponent<tk2dSprite>();
         TriggerToOpenTheDoor openDoor = Part<TriggerToOpenTheDoor>(go, "TriggerToOpenTheDoor", 26f, 5f, 0.5f, 20f);
         openDoor.gameObject.AddComponent<MeshRenderer>();
         openDoor.gameObject.AddComponent<SkeletonAnimation>();
@@ -770,9 +790,10 @@ public static class RoomPrefabs
     static GameObject GiantRoom()
     {
         GameObject go = Room<JumpRoom>("GiantRoom").gameObject;
-        // the head floats just above the floor: a character that runs into it is sucked in under it
-        GameObject head = Prefab.Child(go, "Giant", 16f, 1.75f);
-        head.transform.localScale = new Vector3(1.5f, 2.5f, 1f);
+        // the head floats just above the floor, lower than a jump: a character that runs into it is
+        // sucked in under it
+        GameObject head = Prefab.Child(go, "Giant", 16f, 1.5f);
+        head.transform.localScale = new Vector3(1.5f, 2f, 1f);
         head.AddComponent<PolygonCollider2D>();
         head.AddComponent<AudioSource>();
         head.AddComponent<SkeletonAnimation>();
@@ -894,6 +915,7 @@ public static class RoomPrefabs
         GameObject ball = Hazard<Killer>("SpikeBall", 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE).gameObject;
         SpikeBall spikeBall = ball.AddComponent<SpikeBall>();
         Prefab.Set(spikeBall, "m_skeletonAnimation", ball.AddComponent<SkeletonAnimation>());
+        Children(spikeBall, "m_crawlSound");
         // on the web's left, where a tap takes the character
         Prefab.Set(spikeBall, "m_left", -1.5f);
         Prefab.Set(spikeBall, "m_right", 1.5f);
@@ -971,9 +993,10 @@ public static class RoomPrefabs
         Prefab.Set(whale, "m_animator", whale.gameObject.AddComponent<Animator>());
         Part<WhaleTrigger>(go, "WhaleTrigger", 8f, -3f, 0.5f, 6f).Whale = whale.transform;
         Named<WhaleColliderPosFixed>(whale.gameObject, "ColliderPosFixed");
-        JellyFish jelly = Killer<Killer>(go, "JellyFish", 18f, -2f, 0.6f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_DEFAULT).gameObject.AddComponent<JellyFish>();
+        // the jellyfish keeps to the deep past the surface piranha, where a diver has come up again
+        JellyFish jelly = Killer<Killer>(go, "JellyFish", 21f, -4f, 0.6f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_DEFAULT).gameObject.AddComponent<JellyFish>();
         Prefab.Set(jelly, "m_moveMin", -5f);
-        Prefab.Set(jelly, "m_moveMax", -1.5f);
+        Prefab.Set(jelly, "m_moveMax", -3f);
         Part<JellyFishMissionTrigger>(jelly.gameObject, "MissionTrigger", 0f, 0f, 0.5f, 6f);
         Part<Eel>(go, "Eel", 14f, -5f, 1f, 0.5f);
         Part<PlayerEventBetweenEels>(go, "BetweenEels", 14f, -3f, 0.5f, 4f);
@@ -1014,13 +1037,17 @@ public static class RoomPrefabs
         return go;
     }
 
-    // the boxing ring: the fists come down in turn; run under them between the smashes
+    // the boxing ring: the fists move between the ropes and come down in turn; taps sprint under them
     static GameObject BoxingRing()
     {
         BoxingRing room = Room<BoxingRing>("BoxingRing");
         GameObject go = room.gameObject;
         GameObject fist = Hazard<Killer>("BoxingFist", 2f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SMASH).gameObject;
         BoxingFist boxingFist = fist.AddComponent<BoxingFist>();
+        // it comes down while the character crosses the ring
+        boxingFist.m_movingPeriodMin = 0.3f;
+        boxingFist.m_movingPeriodMax = 1f;
+        boxingFist.m_movingWarningPeriod = 0.5f;
         Prefab.Set(boxingFist, "m_posBottom", Prefab.Child(boxingFist.gameObject, "PosBottom", 0f, -0.5f).transform);
         Prefab.Set(boxingFist, "m_animator", boxingFist.gameObject.AddComponent<Animator>());
         GameObject piano = Hazard<Killer>("BoxingPianoFist", 2f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SMASH).gameObject;
@@ -1031,27 +1058,33 @@ public static class RoomPrefabs
         Prefab.Set(room, "m_fistPrefabsEasy", new[] { fist });
         Prefab.Set(room, "m_fistPrefabsMedium", new[] { fist, piano });
         Prefab.Set(room, "m_easyDifficulty", new Difficulty());
-        Smash(room, 12f);
-        Smash(room, 18f);
+        // the ring's ropes, between which the smashers move
+        GameObject left = Prefab.Child(go, "LeftWall", 8f, 0f), right = Prefab.Child(go, "RightWall", 22f, 0f);
+        Smash(room, 12f, left, right);
+        Smash(room, 18f, left, right);
         Coins(go, 14f, 0.5f);
         return go;
     }
 
-    static void Smash(BoxingRing room, float x)
+    static void Smash(BoxingRing room, float x, GameObject leftWall, GameObject rightWall)
     {
         GameObject go = Box(room.gameObject, "Smasher", x, 8f, 2f, 1f, true);
         Smasher smasher = go.AddComponent<Smasher>();
         Prefab.Set(smasher, "m_room", room);
         Prefab.Set(smasher, "m_smash", Prefab.Child(go, "Smash").transform);
         Prefab.Set(smasher, "m_smashScale", Prefab.Child(go, "SmashScale").transform);
-        Prefab.Set(smasher, "m_smashDown", Prefab.Child(go, "SmashDown").transform);
+        // the fist hangs from the arm's end, which the smash lowers
+        GameObject down = Prefab.Child(go, "SmashDown");
+        Prefab.Set(smasher, "m_smashDown", down.transform);
         Prefab.Set(smasher, "m_posBottom", Prefab.Child(go, "PosBottom", 0f, -7f).transform);
         Prefab.Set(smasher, "m_targetPosBottom", Prefab.Child(go, "TargetPosBottom", 0f, -7.5f).transform);
-        Prefab.Set(smasher, "m_fistParent", Prefab.Child(go, "FistParent"));
+        Prefab.Set(smasher, "m_fistParent", Prefab.Child(down, "FistParent"));
         Prefab.Set(smasher, "m_periodMove", new MinMax(1f, 2f));
         Prefab.Set(smasher, "m_speedSmash", 20f);
         Prefab.Set(smasher, "m_speedRetract", 6f);
-        foreach (string part in new[] { "m_warning", "m_shadow", "m_leftWall", "m_rightWall", "m_eyeCry", "m_hardVFXDown", "m_hardVFXUp", "m_fistL1" })
+        Prefab.Set(smasher, "m_leftWall", leftWall);
+        Prefab.Set(smasher, "m_rightWall", rightWall);
+        foreach (string part in new[] { "m_warning", "m_shadow", "m_eyeCry", "m_hardVFXDown", "m_hardVFXUp", "m_fistL1" })
         {
             Prefab.Set(smasher, part, Prefab.Child(go, part));
         }
@@ -1168,7 +1201,7 @@ public static class RoomPrefabs
         GameObject go = Room<MineCartRoom>("MineCartRoom").gameObject;
         Object.DestroyImmediate(go.transform.Find("Floor").gameObject);
         Floor(go, 0f, 7.5f);
-        Floor(go, 26f, 4f);
+        Floor(go, 20f, 10f);
         GameObject cartObject = Box(go, "MineCart", 8.5f, 0.8f, 1.5f, 1f, true);
         Rigidbody2D cartBody = cartObject.AddComponent<Rigidbody2D>();
         cartBody.isKinematic = true;
@@ -1182,12 +1215,15 @@ public static class RoomPrefabs
         Prefab.Set(cart, "kPrefabCrashVFX", Vfx("CrashVFX"));
         Prefab.Set(cart, "kPrefabShadowNormal", Piece("ShadowNormal"));
         Prefab.Set(cart, "kPrefabShadowOnDownSlope", Piece("ShadowOnDownSlope"));
-        Rail(go, 8f, 8f);
-        Rail(go, 19f, 7f);
+        // the tap's jump (about 8 long) from before the hazard lands on the second rail
+        Rail(go, 8f, 6f);
+        Rail(go, 16.5f, 9.5f);
         Named<MineTrack>(go, "MineTrack", 8f, 0f);
-        MineCartLava lava = Killer<MineCartLava>(go, "MineCartLava", 17.5f, -3f, 3f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_LAVA);
+        MineCartLava lava = Killer<MineCartLava>(go, "MineCartLava", 15.5f, -3f, 3f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_LAVA);
         Prefab.Set(lava, "m_lavaBGCoverRoot", new GameObject[0]);
         Part<MineCartHazard>(go, "MineCartHazard", 12f, 0.5f);
+        // the buffer at the second rail's end throws the character out onto the floor
+        Part<MineCartHazard>(go, "MineCartHazard", 24f, 0.5f);
         Part<TriggerForMineCartToMoveEnd>(go, "TriggerForMineCartToMoveEnd", 25.5f, 1f, 0.5f, 3f);
         Coins(go, 16f, 3f);
         go.AddComponent<MineCartTuningParameters>();
