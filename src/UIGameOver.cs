@@ -5,8 +5,8 @@ using UnityEngine.UI;
 // and the score gathered toward the next room. Recording the run adds its score to HistoryScore
 // (PlayerPrefsX), keeps BestScore, and builds every room whose unlock score is now reached. After
 // the score text's animation (AnimEventScoreText) the run's coins fly to the wallet counter.
-// Play again resets the run and goes back to the main room. The first free gift of the tutorial
-// shows over this screen, whose play button waits until the gift screen is closed.
+// Play again resets the run and goes back to the main room. The tutorial's first character gacha
+// (make a minion) and its first free gift show over this screen; play waits until the gift is closed.
 public class UIGameOver : MonoBehaviour
 {
     private const string KEY_HISTORY_SCORE = "HistoryScore";
@@ -45,8 +45,13 @@ public class UIGameOver : MonoBehaviour
         RecordRun();
         ShowRun();
 
+        // 新手的第一个角色扭蛋 (make a minion), over this screen
+        if (TutorialManager.IsTapToStart && !TutorialManager.IsMakeMinion)
+        {
+            SingletonBehaviour<UIManager>.Instance().LoadUI("UIGachaCharacter");
+        }
         // 新手的免费礼物
-        if (TutorialManager.IsSelectCharacter && !TutorialManager.IsGetFreeGift)
+        else if (TutorialManager.IsSelectCharacter && !TutorialManager.IsGetFreeGift)
         {
             GameObject prize = SingletonBehaviour<UIManager>.Instance().LoadUI("UIPrizeScreen");
             if (prize != null)

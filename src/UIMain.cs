@@ -30,6 +30,11 @@ public class UIMain : MonoBehaviour
         m_coinChangedSubject = SingletonBehaviour<SubjectManager>.Instance().GetSubject<CoinChangedSubject>();
         m_coinChangedSubject.OnNotify += OnCoinChanged;
         OnCoinChanged();
+    }
+
+    // shown again on each return to the main room (UIManager keeps this screen)
+    void OnEnable()
+    {
         EnableButtonGachaRoom(TutorialManager.IsRegularStepEnd);
     }
 

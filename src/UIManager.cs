@@ -3,6 +3,8 @@ using UnityEngine;
 
 // The UI root. Screens are loaded from Resources by path, placed under this object and kept by name
 // (the last part of the path), one of each; popups are made over them and can be several of a name.
+// A screen closed by its name (the main screen while a run goes on, the loading screen) is hidden and
+// kept, as the main room is, and loading it again shows it: the tutorial's hooks on it last.
 public class UIManager : SingletonBehaviour<UIManager>
 {
     private const string KEY_GAME_RATING_ASKED = "GameRatingAsked";
@@ -17,6 +19,7 @@ public class UIManager : SingletonBehaviour<UIManager>
         GameObject ui = FindUI(name);
         if (ui != null)
         {
+            ui.SetActive(true);
             return ui;
         }
 
@@ -65,8 +68,7 @@ public class UIManager : SingletonBehaviour<UIManager>
         GameObject ui = FindUI(name);
         if (ui != null)
         {
-            m_uis.Remove(name);
-            Destroy(ui);
+            ui.SetActive(false);
         }
     }
 
@@ -93,16 +95,16 @@ public class UIManager : SingletonBehaviour<UIManager>
         Destroy(ui);
     }
 
+    // the hidden screens stay, to be shown again
     public void DestroyAllUI()
     {
-        foreach (GameObject ui in m_uis.Values)
+        foreach (GameObject ui in new List<GameObject>(m_uis.Values))
         {
-            if (ui != null)
+            if (ui != null && ui.activeSelf)
             {
-                Destroy(ui);
+                DestroyUI(ui);
             }
         }
-        m_uis.Clear();
 
         foreach (GameObject popup in m_popups)
         {

@@ -89,6 +89,7 @@ public class UIRoomGacha : MonoBehaviour
         if (m_dropDoor != null)
         {
             m_dropDoor.ToReset();
+            m_dropDoor.GetComponent<TutorialUnlockNewRoom>().FinishedTutorial();
             m_dropDoor.gameObject.SetActive(true);
         }
     }

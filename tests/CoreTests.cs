@@ -115,7 +115,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void LoadUIKeepsOneScreenByNameAndDestroyUIRemovesIt()
+    public void LoadUIKeepsOneScreenByNameAndDestroyUIHidesItTillLoadedAgain()
     {
         Start();
         GameObject loading = SingletonBehaviour<UIManager>.Instance().LoadUI("UI/UILoading");
@@ -128,8 +128,9 @@ public class CoreTests
         SingletonBehaviour<UIManager>.Instance().DestroyUI("UILoading");
         FrameLoop.Step();
 
-        Assert.Null(SingletonBehaviour<UIManager>.Instance().FindUI("UILoading"));
-        Assert.True(loading == null);
+        Assert.False(loading.activeSelf);
+        Assert.Same(loading, SingletonBehaviour<UIManager>.Instance().LoadUI("UILoading"));
+        Assert.True(loading.activeSelf);
     }
 
     [Fact]

@@ -93,11 +93,29 @@ public class StartTests
         Assert.Equal(GameController.eGameState.INIT, SingletonBehaviour<GameController>.Instance().GetGameState());
     }
 
+    // the character dies in the run's room, the first rooms passed as a run through them leaves
+    // them: the run ends
+    static void DieInAPassedRoom()
+    {
+        foreach (RoomManager.RoomInfo info in Singleton<RoomManager>.Instance().GetRoomList())
+        {
+            info.IsPassed |= info.m_isInitUnlocked;
+        }
+        GameObject killer = new GameObject("Killer");
+        killer.transform.SetParent(SingletonBehaviour<RoomLoader>.Instance().GetActiveRoom().transform);
+        killer.AddComponent<BoxCollider2D>().isTrigger = true;
+        killer.AddComponent<Killer>();
+        TestWorld.Meet(killer, SingletonBehaviour<GameController>.Instance().GetCharacter());
+        FrameLoop.Run(4f);
+    }
+
     // After the scientist's greeting, the tutorial goes on in the first run: the play button taps to
     // start, the first room teaches its control, and the speed-up room its treadmill (a scientist's
-    // message that pauses the run until tapped). The minion's step comes after, on the main screen.
+    // message that pauses the run until tapped). Its game over makes a minion (the character gacha
+    // over it), the main room teaches choosing it, the next game over gives the free gift, and the
+    // one after shows the revive screen.
     [Fact]
-    public void TheFirstRunTeachesTheRoomsControlsAndTheSpeedUpRoom()
+    public void TheTutorialGoesFromTheFirstRunThroughTheMinionAndTheGiftToTheReviveScreen()
     {
         TestWorld.Fresh();
         PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
@@ -126,5 +144,38 @@ public class StartTests
         Assert.True(TutorialManager.IsTeachTransitionRoom);
         Assert.Equal(GameController.eGameState.PLAYING, gc.GetGameState());
         Assert.False(TutorialManager.IsMakeMinion);
+
+        DieInAPassedRoom();
+        Assert.Equal(0f, Program.Touch("BtnGachaSpin"));
+        FrameLoop.Run(1f);
+        Assert.True(TutorialManager.IsMakeMinion);
+        Assert.Equal(0f, Program.Touch("BtnGachaPlay"));
+        FrameLoop.Run(0.2f);
+        Assert.Equal(TutorialChecker.CHAR_ID_MONKEY, Singleton<CharacterManager>.Instance().GetSelectedCharacter());
+        Assert.Equal(0f, Program.Touch("BtnPlayAgain"));
+        FrameLoop.Run(3f);
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.Equal(0f, Program.Touch("UIScientistBottomMessageBlackBG"));
+            FrameLoop.Run(0.2f);
+        }
+        Assert.True(TutorialManager.IsSelectCharacter);
+
+        Assert.Equal(0f, Program.Touch("BtnPlay"));
+        FrameLoop.Run(1f);
+        DieInAPassedRoom();
+        foreach (string button in new[] { "BtnOpenGift", "BtnPlay", "BtnCancel", "BtnPlayAgain" })
+        {
+            Assert.Equal(0f, Program.Touch(button));
+            FrameLoop.Run(2f);
+        }
+        Assert.True(TutorialManager.IsGetFreeGift);
+
+        Assert.Equal(0f, Program.Touch("BtnPlay"));
+        FrameLoop.Run(1f);
+        // a run past its first hundred metres
+        TestWorld.SetField(gc, "m_distance", 150);
+        DieInAPassedRoom();
+        Assert.NotNull(SingletonBehaviour<UIManager>.Instance().FindUI("UIReviveScreen"));
     }
 }

@@ -43,8 +43,8 @@ public class UITests
 
         Assert.Equal(GameController.eGameState.PLAYING, gc.GetGameState());
         Assert.True(character.GetComponent<Rigidbody2D>().velocity.x > 0f);
-        // the main screen is gone once the run starts
-        Assert.Null(SingletonBehaviour<UIManager>.Instance().FindUI("UIMain"));
+        // the main screen is hidden once the run starts
+        Assert.False(SingletonBehaviour<UIManager>.Instance().FindUI("UIMain").activeSelf);
     }
 
     [Fact]

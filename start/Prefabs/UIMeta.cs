@@ -113,7 +113,7 @@ public static class UIMetaPrefabs
         Texts(gacha, root, "m_textCost", "m_textCoin", "m_textRoomName");
         Prefab.Set(gacha, "m_soundSpin", new AudioClip { name = "Spin" });
         Button spin = Prefab.Button(root, "BtnRoomGachaSpin", 360f, 240f, 300f, 140f, gacha.ClickBtnSpin);
-        Prefab.Button(root, "BtnRoomGachaBack", 80f, 1200f, 120f, 100f, gacha.ClickBtnBack);
+        Button back = Prefab.Button(root, "BtnRoomGachaBack", 80f, 1200f, 120f, 100f, gacha.ClickBtnBack);
 
         UIBannerRoomGacha banner = Prefab.Child<UIBannerRoomGacha>(root, "BannerRoomGacha");
         banner.fxFirework = Prefab.Child<ParticleSystem>(banner.gameObject, "Firework");
@@ -126,6 +126,8 @@ public static class UIMetaPrefabs
         UIDropDoor dropDoor = door.AddComponent<UIDropDoor>();
         dropDoor.m_host = gacha;
         Prefab.Set(gacha, "m_dropDoor", dropDoor);
+        // the tutorial's first room draw (unlock a new room), done as the drawn door shows: back with it
+        Prefab.Set(door.AddComponent<TutorialUnlockNewRoom>(), "m_back", back);
         Prefab.Child(root, "Floor", 360f, 600f).AddComponent<BoxCollider2D>().size = new Vector2(720f, 1f);
         return root;
     }
