@@ -178,4 +178,29 @@ public class StartTests
         DieInAPassedRoom();
         Assert.NotNull(SingletonBehaviour<UIManager>.Instance().FindUI("UIReviveScreen"));
     }
+
+    // The random-character lesson's use, taken after a run: the main screen is kept through the run
+    // (UIManager hides it), so the tutorial's hook on its random button still records the step.
+    [Fact]
+    public void TheRandomCharacterIsUsedOnTheMainScreenAfterARun()
+    {
+        TestWorld.Fresh();
+        PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
+        foreach (TutorialManager.eEventSequence step in System.Enum.GetValues(typeof(TutorialManager.eEventSequence)))
+        {
+            SingletonBehaviour<TutorialManager>.Instance().SetTutorialFinished(step, step != TutorialManager.eEventSequence.USE_RANDOM_CHARACTER);
+        }
+        Program.BuildScene();
+        FrameLoop.Run(3.5f);
+
+        Assert.Equal(0f, Program.Touch("BtnPlay"));
+        FrameLoop.Run(1f);
+        DieInAPassedRoom();
+        Assert.Equal(0f, Program.Touch("BtnPlayAgain"));
+        FrameLoop.Run(3f);
+        Assert.False(TutorialManager.IsUseRandomCharacter);
+        Assert.Equal(0f, Program.Touch("BtnRandomChar"));
+        FrameLoop.Run(0.2f);
+        Assert.True(TutorialManager.IsUseRandomCharacter);
+    }
 }
