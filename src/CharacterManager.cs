@@ -110,7 +110,7 @@ public class CharacterManager : Singleton<CharacterManager>
         new object[] { 17, "BonusScore",       new float[] { 1f, 2f, 3f } }, // SkillCNYDog
         new object[] { 18, "Count",            new float[] { 1f, 2f, 3f } }, // SkillHoleUp
         new object[] { 19, "NumberRange",      new float[] { 2f, 3f, 4f } }, // SkillRepelSlime
-        new object[] { 19, "Distance",         new float[] { 1f, 2f, 3f } }, // SkillRepelSlime
+        new object[] { 19, "Distance",         new float[] { 2f, 3f, 4f } }, // SkillRepelSlime
         new object[] { 20, "NumberRange",      new float[] { 1f, 2f, 3f } }, // SkillEatFire
         new object[] { 21, "Count",            new float[] { 1f, 1f, 2f } }, // SkillBirthKid, SkillKid
         new object[] { 22, "Count",            new float[] { 1f, 1f, 2f } }, // SkillCactus

@@ -138,7 +138,7 @@ public class SkillTests
     [Fact]
     public void TheWavePushesTheSlimePillarAway()
     {
-        CharacterBase slimer = Run(144, 4, 3);
+        CharacterBase slimer = Run(144, 4);
         RunTo(4);
         RunPast(slimer, 14f);
 
@@ -194,5 +194,22 @@ public class SkillTests
         FrameLoop.Run(2f);
 
         Assert.Equal(1, TestWorld.GetField<int>(hunFung.GetComponentInChildren<SkillRepelGhost>(), "m_comboCount"));
+    }
+
+    // a needless jump on the mine cart's second rail meets the bee, whose sting the bird spits out:
+    // the character goes on untouchable
+    [Fact]
+    public void TheBirdSpitsOutTheMineCartsBee()
+    {
+        CharacterBase nana = Run(113, 8);
+        RunTo(8);
+        RunPast(nana, 9f);
+        InputFeed.Tap(360f, 640f);
+        RunPast(nana, 20f);
+        InputFeed.Tap(360f, 640f);
+        FrameLoop.Run(0.5f);
+
+        Assert.True(nana.GetComponent<SkillBirdNana>().IsGod());
+        Assert.False(nana.IsDead());
     }
 }

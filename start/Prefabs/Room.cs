@@ -536,8 +536,11 @@ public static class RoomPrefabs
         Children(eye, "m_retina");
         Prefab.Set(eye, "m_boundaries", eye.gameObject.AddComponent<BoxCollider2D>());
         Coins(go, 14f, 4f);
-        SlimePillarBubbles bubbles = Killer<Killer>(go, "SlimePillarBubbles", 21f, 0.5f, 1f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SLIME).gameObject.AddComponent<SlimePillarBubbles>();
-        Prefab.Set(bubbles, "m_bubbles", new[] { Prefab.Child(bubbles.gameObject, "Bubble") });
+        // the bubbles' killer, like the pillar's, two levels under it on the layer the slime skill looks on
+        SlimePillarBubbles bubbles = Named<SlimePillarBubbles>(go, "SlimePillarBubbles", 21f, 0f);
+        GameObject bubble = Prefab.Child(bubbles.gameObject, "Bubble");
+        Killer<Killer>(bubble, "Killer", 0f, 0.5f, 1f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SLIME).gameObject.layer = 19;
+        Prefab.Set(bubbles, "m_bubbles", new[] { bubble });
         SlimePillarMove pillarMove = Named<SlimePillarMove>(go, "SlimePillarMove", 9f, 0f);
         Children(pillarMove, "m_topObject", "m_bottomObject", "m_up", "m_down");
         SlimePillarMoveByTrigger byTrigger = Part<SlimePillarMoveByTrigger>(go, "SlimePillarMoveByTrigger", 24f, 8f, 1f, 1f);
@@ -1226,6 +1229,8 @@ public static class RoomPrefabs
         Part<MineCartHazard>(go, "MineCartHazard", 24f, 0.5f);
         Part<TriggerForMineCartToMoveEnd>(go, "TriggerForMineCartToMoveEnd", 25.5f, 1f, 0.5f, 3f);
         Coins(go, 16f, 3f);
+        // a bee over the second rail, above the riding character: a needless jump there meets it
+        Killer<Killer>(go, "Bee", 22f, 3.5f, 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE);
         go.AddComponent<MineCartTuningParameters>();
         TriggerToSetCameraClampY clamp = Part<TriggerToSetCameraClampY>(go, "TriggerToSetCameraClampY", 8f, 5f, 0.5f, 20f);
         Prefab.Set(clamp, "minTransform", Prefab.Child(go, "ClampMin", 8f, -4f).transform);
