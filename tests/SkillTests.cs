@@ -185,15 +185,18 @@ public class SkillTests
         Assert.False(matchstick.IsDead());
     }
 
-    // past the vacuum the skill is on, and the ghost coming into its reach sets off a wave
+    // past the vacuum the skill is on, and the ghost coming into its reach sets off a wave that
+    // meets it: the ghost turns and is hurt
     [Fact]
     public void TheGhostInReachSetsOffTheWave()
     {
         CharacterBase hunFung = Run(128, 9);
         RunTo(9);
-        FrameLoop.Run(2f);
+        KillerGhost ghost = Object.FindObjectOfType<KillerGhost>();
+        RunPast(hunFung, 12f);
 
         Assert.Equal(1, TestWorld.GetField<int>(hunFung.GetComponentInChildren<SkillRepelGhost>(), "m_comboCount"));
+        Assert.Equal(2, ghost.m_healthPoint);
     }
 
     // a needless jump on the mine cart's second rail meets the bee, whose sting the bird spits out:

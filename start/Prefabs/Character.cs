@@ -205,6 +205,9 @@ public static class CharacterPrefabs
 
     static void RepelVfx(SkillCombo skill)
     {
+        // the reach in the game's character scale (SkillBirdNana's 0.55): grown by the skill's 1.5 it
+        // stays within the wave's radius
+        skill.transform.localScale = Vector3.one * 0.55f;
         Prefab.Set(skill, "m_textShow", Prefab.Text(skill.gameObject, "TextShow"));
         foreach (string field in new[] { "m_vfxPowerUp", "m_vfxActivate", "m_vfxBlast", "m_vfxDeactivate", "m_vfxPowerUpUse" })
         {
