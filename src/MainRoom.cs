@@ -107,6 +107,16 @@ public class MainRoom : Room
         }
     }
 
+    // 房间画廊里选好了房间 (UIRooms' back): 回到主房间
+    public void OnRoomSelected()
+    {
+        OnBackToRoom();
+        if (onUIRoomSelectedHandler != null)
+        {
+            onUIRoomSelectedHandler();
+        }
+    }
+
     public void ShowCake()
     {
         if (m_cake != null)

@@ -1005,6 +1005,10 @@ public class TutorialChecker : MonoBehaviour
 		{
 			MainRoom.RoomGallery.m_scroll.onScrollMoveStop += OnRoomScrollMoveStop;
 		}
+		if(TutorialManager.IsSelectNewRoom == false)
+		{
+			MainRoom.onUIRoomSelectedHandler += OnNewRoomSelected;
+		}
 		if(TutorialManager.IsWakeUpCharacter == false && TutorialManager.IsTeachWakeUpCharacter == true)
 		{
 			AddWakeupButtonEvent();

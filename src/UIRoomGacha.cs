@@ -105,6 +105,11 @@ public class UIRoomGacha : MonoBehaviour
             Singleton<RoomManager>.Instance().InitCurRooms();
             SingletonBehaviour<GameController>.Instance().ReloadNextRoomInMainRoom(null);
             mainRoom.ShowRoomGallery(-1);
+            // 教程: the main room's load-over check opens the gallery lesson at the drawn room
+            if (mainRoom.onRoomLoadOver != null)
+            {
+                mainRoom.onRoomLoadOver();
+            }
         }
     }
 }

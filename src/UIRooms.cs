@@ -245,6 +245,11 @@ public class UIRooms : MonoBehaviour
 
         //reload next room
         SingletonBehaviour<GameController>.Instance().ReloadNextRoomInMainRoom(null);
+        MainRoom mainRoom = SingletonBehaviour<RoomLoader>.Instance().GetMainRoom();
+        if (mainRoom != null)
+        {
+            mainRoom.OnRoomSelected();
+        }
         
         GameObject uiPowMask = GameObject.Find("BtnMask");
         if (uiPowMask != null)

@@ -179,6 +179,37 @@ public class StartTests
         Assert.NotNull(SingletonBehaviour<UIManager>.Instance().FindUI("UIReviveScreen"));
     }
 
+    // Out of the room gallery: the room selection's back brings the camera to the main room, where
+    // the wake-up lesson follows for the resting minion.
+    [Fact]
+    public void TheRoomSelectionsBackLeadsFromTheGalleryToTheWakeUpLesson()
+    {
+        TestWorld.Fresh();
+        PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
+        foreach (TutorialManager.eEventSequence step in System.Enum.GetValues(typeof(TutorialManager.eEventSequence)))
+        {
+            SingletonBehaviour<TutorialManager>.Instance().SetTutorialFinished(step, step <= TutorialManager.eEventSequence.TEACH_ROOM_GALLERY);
+        }
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        characters.GetCharacterInfo(TutorialChecker.CHAR_ID_MONKEY).SetUnlocked(true);
+        characters.SetSelectedCharacter(TutorialChecker.CHAR_ID_MONKEY);
+        characters.ColdDown(TutorialChecker.CHAR_ID_MONKEY);
+        Program.BuildScene();
+        FrameLoop.Run(3.5f);
+
+        Assert.Equal(0f, Program.Touch("BtnRoomGallery"));
+        FrameLoop.Run(2f);
+        Assert.True(GameCamera.Instance.Mover.IsAtRoomGallery());
+        Assert.Equal(0f, Program.Touch("BtnSelectRoom"));
+        FrameLoop.Run(0.2f);
+        Assert.Equal(0f, Program.Touch("BtnRoomsBack"));
+        FrameLoop.Run(3f);
+        Assert.True(TutorialChecker.IsAtMainRoom);
+        Assert.Equal(0f, Program.Touch("UIScientistBottomMessageBlackBG"));
+        FrameLoop.Run(0.2f);
+        Assert.True(TutorialManager.IsTeachWakeUpCharacter);
+    }
+
     // The random-character lesson's use, taken after a run: the main screen is kept through the run
     // (UIManager hides it), so the tutorial's hook on its random button still records the step.
     [Fact]
