@@ -179,7 +179,7 @@ public class RoomTests
     [InlineData("IceRoom", 16f)]
     [InlineData("SneezeRoom", 16f)]
     [InlineData("GiantRoom", 16f)]
-    [InlineData("BirdPoopRoom", 29.5f)]
+    [InlineData("BirdPoopRoom", 25f)]
     public void JumpRoomsJumpOnATapAndTheirHazardKills(string room, float hazard)
     {
         GameController gc = Boot(room);
@@ -222,6 +222,7 @@ public class RoomTests
     [InlineData("SneezeRoom", 11f)]
     [InlineData("GiantRoom", 11f)]
     [InlineData("BasementArtCollection", 7f)]
+    [InlineData("BirdPoopRoom", 20f)]
     public void JumpRoomsArePassedByJumpsOverTheirHazards(string room, params float[] jumps)
     {
         GameController gc = Boot(room);

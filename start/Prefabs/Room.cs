@@ -612,10 +612,18 @@ public static class RoomPrefabs
     // tap to jump aside from the birds' poop
     static GameObject BirdPoopRoom()
     {
-        GameObject go = Room<BirdPoopRoom>("BirdPoopRoom").gameObject;
+        BirdPoopRoom room = Room<BirdPoopRoom>("BirdPoopRoom");
+        GameObject go = room.gameObject;
+        // aimed and dropped soon enough that the splat lies in the room
+        Prefab.Set(room, "m_timeSeeking", 0.5f);
+        Prefab.Set(room, "m_timeAcquired", 0.5f);
         GameObject poop = Hazard<Killer>("Poop", 0.4f, 0.4f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_POO).gameObject;
         poop.tag = "Poop";
-        poop.AddComponent<Poop>();
+        // its body meets the floor, where it leaves the splat that a jump clears
+        poop.AddComponent<Rigidbody2D>().isKinematic = true;
+        GameObject splat = Hazard<Killer>("PoopSplat", 0.8f, 0.4f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_POO).gameObject;
+        splat.tag = "Poop";
+        Prefab.Set(poop.AddComponent<Poop>(), "m_splatPrefab", splat);
         GameObject bird = Piece("BirdPoop");
         BirdPoop birdPoop = bird.AddComponent<BirdPoop>();
         Prefab.Set(birdPoop, "m_bird", Named<SkeletonAnimation>(bird, "Bird"));
@@ -625,7 +633,8 @@ public static class RoomPrefabs
         Prefab.Set(birdPoop, "m_sight", Named<Animator>(bird, "Sight").transform);
         Prefab.Set(birdPoop, "m_sightVFX", Prefab.Child(bird, "SightVFX").transform);
         Prefab.Set(birdPoop, "m_speedMoving", 6f);
-        Prefab.Set(birdPoop, "m_offsetHover", new Vector2(0f, 6f));
+        // it hovers ahead of the character: the poop falls before it, where it keeps in the view
+        Prefab.Set(birdPoop, "m_offsetHover", new Vector2(3f, 6f));
         // it waits for the room's enter
         birdPoop.enabled = false;
         Prefab.Set(Named<BirdPoopSettings>(go, "BirdPoopSettings", 14f, 6f), "m_birdPoopPrefab", bird.transform);
