@@ -431,9 +431,12 @@ public class RoomTests
         Assert.Equal(floating, character.CRigidbody.velocity.y, 2);
     }
 
-    // the ball the character drops onto rides its path over the ring; a tap winds it back
-    [Fact]
-    public void CircusRoomBallCarriesTheCharacterOverTheRingAndATapWindsItBack()
+    // the ball the character drops onto rides its path over the ring; taps roll the rider back up,
+    // and a rider rolled forward off the top meets the rope under the ball
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void CircusRoomTapsRollTheRiderBackOnTheBallAndTheRopeKillsOtherwise(bool tap)
     {
         GameController gc = Boot("CircusRoom");
         CharacterBase character = Play(gc);
@@ -441,11 +444,20 @@ public class RoomTests
         Until(() => character.GetComponentInParent<CircusBall>() != null, 3f);
         CircusBall ball = character.GetComponentInParent<CircusBall>();
         Until(() => ball.CanRecoveryAngle(), 3f);
+        if (!tap)
+        {
+            Until(() => character.IsDead(), 3f);
+            Assert.Equal(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_ROPE, TestWorld.GetField<CharacterBase.eCharacterDeathCause>(character, "m_deathCause"));
+            return;
+        }
 
-        InputFeed.Tap(360f, 640f);
-        FrameLoop.Step();
-        Assert.True(TestWorld.GetField<float>(ball, "m_curRecoveryAngle") > 0f);
-
+        for (int i = 0; i < 10 && character.transform.parent != null; i++)
+        {
+            InputFeed.Tap(360f, 640f);
+            FrameLoop.Step();
+            Assert.True(TestWorld.GetField<float>(ball, "m_curRecoveryAngle") > 0f);
+            FrameLoop.Run(0.4f);
+        }
         Until(() => gc.GetActiveRoom() != room, 8f);
         Assert.False(character.IsDead());
     }

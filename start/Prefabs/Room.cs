@@ -1121,6 +1121,9 @@ public static class RoomPrefabs
         ballObject.AddComponent<SkeletonAnimation>();
         CircusBall ball = ballObject.AddComponent<CircusBall>();
         Children(ball, "m_innerCircle");
+        // the rider rolls forward off the top unless taps roll it back
+        Prefab.Set(ball, "m_rotateSpeed", 60f);
+        Prefab.Set(ball, "m_recoverySpeed", 100f);
         GameObject path = Prefab.Child(go, "Path");
         for (int i = 0; i < 4; i++)
         {
@@ -1131,7 +1134,8 @@ public static class RoomPrefabs
         Children(trampoline, "m_cover");
         Prefab.Set(trampoline, "m_bouncinessForce", new Vector2(4f, 12f));
         Named<CircusAudience>(go, "CircusAudience", 15f, -2f);
-        Killer<Killer>(go, "CircusRope", 15f, 4f, 18f, 0.2f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_ROPE).gameObject.AddComponent<CircusRope>();
+        // the rope the ball rolls on, which a rider rolled down beside the ball meets
+        Killer<Killer>(go, "CircusRope", 15f, -1.9f, 12f, 0.2f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_ROPE).gameObject.AddComponent<CircusRope>();
         Coins(go, 12f, 2.5f);
         SpineAniViaDifficulty clown = Named<SkeletonAnimation>(go, "Clown", 26f, 2f).gameObject.AddComponent<SpineAniViaDifficulty>();
         Prefab.Set(clown, "m_aniNameEasy", "easy");
