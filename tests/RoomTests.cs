@@ -411,24 +411,39 @@ public class RoomTests
         Assert.True(X(character, room) > 20f);
     }
 
-    // a hold falls fast past the flowers' cannon balls, a release floats on the umbrella again
-    [Fact]
-    public void UmbrellaRoomFallsFastWhileHeldAndFloatsOnRelease()
+    // a hold falls fast past the flower before it spits its fire ball, a release floats on the
+    // umbrella again; a character that floats down meets the ball
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void UmbrellaRoomFallsFastWhileHeldPastTheFlowersFireBallThatKillsAFloat(bool hold)
     {
         GameController gc = Boot("UmbrellaRoom");
         CharacterBase character = Play(gc);
+        Room room = gc.GetActiveRoom();
         Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_FALL, 3f);
         FrameLoop.Run(0.2f);
         float floating = character.CRigidbody.velocity.y;
         Assert.True(floating < 0f);
+        if (!hold)
+        {
+            Until(() => character.IsDead(), 6f);
+            Assert.Equal(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_FIRE, TestWorld.GetField<CharacterBase.eCharacterDeathCause>(character, "m_deathCause"));
+            return;
+        }
 
         InputFeed.Press(360f, 640f);
         FrameLoop.Run(0.1f);
         Assert.True(character.CRigidbody.velocity.y < 1.5f * floating);
-
+        Until(() => character.transform.position.y < room.transform.position.y - 12f, 3f);
         InputFeed.Release();
         FrameLoop.Run(0.1f);
         Assert.Equal(floating, character.CRigidbody.velocity.y, 2);
+
+        InputFeed.Press(360f, 640f);
+        Until(() => gc.GetActiveRoom() != room, 6f);
+        InputFeed.Release();
+        Assert.False(character.IsDead());
     }
 
     // the ball the character drops onto rides its path over the ring; taps roll the rider back up,

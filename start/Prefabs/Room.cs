@@ -874,7 +874,7 @@ public static class RoomPrefabs
         Prefab.Set(room, "m_laneLeft", new MinMax(9f, 10f));
         Prefab.Set(room, "m_laneMidd", new MinMax(10f, 12f));
         Prefab.Set(room, "m_laneRigh", new MinMax(12f, 13f));
-        Prefab.Set(room, "m_ratioSpeedFall", 2f);
+        Prefab.Set(room, "m_ratioSpeedFall", 3f);
         GameObject ball = Hazard<Killer>("CannonBall", 0.4f, 0.4f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_FIRE).gameObject;
         Projectile projectile = ball.AddComponent<Projectile>();
         Prefab.Set(projectile, "m_vfxPathAndName", "VFX/FireBall_boom");
@@ -888,9 +888,10 @@ public static class RoomPrefabs
         Prefab.Set(cannon, "m_directionFire", Direction.RIGHT);
         Prefab.Set(cannon, "m_amountContinuous", 1);
         Prefab.Set(cannon, "m_warningAnim", Prefab.Child(flower, "Warning"));
+        Prefab.Set(cannon, "m_aniTimeReady", 5.3f);
         Difficulty easy = Hazards<HazardCreaterSingle>(go, 11f, flower);
-        easy.m_distance = new MinMax(8f, 10f);
-        Prefab.Set(room, "m_easyDifficulty", With(easy, "FallSpeed", "3", "CannonFierIntervalTime", "3", "CannonBallSpeedX", "4"));
+        easy.m_distance = new MinMax(20f, 22f);
+        Prefab.Set(room, "m_easyDifficulty", With(easy, "FallSpeed", "2", "CannonFierIntervalTime", "0.5", "CannonBallSpeedX", "4"));
         Policy(go);
         Coins(go, 11f, -12f, 1);
         Named<CharacterPositionMinY>(go, "CharacterPositionMinY", 11f, -29f);
