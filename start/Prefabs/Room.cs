@@ -860,8 +860,8 @@ public static class RoomPrefabs
         Prefab.Set(policy, "m_coinGenerateRandom", new MinMax(100f, 100f));
     }
 
-    // the umbrella opens over the shaft; hold to fall fast past the flowers' cannon balls, release to
-    // float
+    // the umbrella opens over the shaft; hold to fall fast past the flower before it spits its fire
+    // ball (it readies long after the room loads), release to float
     static GameObject UmbrellaRoom()
     {
         UmbrellaRoom room = Room<UmbrellaRoom>("UmbrellaRoom");
@@ -890,6 +890,7 @@ public static class RoomPrefabs
         Prefab.Set(cannon, "m_warningAnim", Prefab.Child(flower, "Warning"));
         Prefab.Set(cannon, "m_aniTimeReady", 5.3f);
         Difficulty easy = Hazards<HazardCreaterSingle>(go, 11f, flower);
+        // one flower in the shaft
         easy.m_distance = new MinMax(20f, 22f);
         Prefab.Set(room, "m_easyDifficulty", With(easy, "FallSpeed", "2", "CannonFierIntervalTime", "0.5", "CannonBallSpeedX", "4"));
         Policy(go);
