@@ -505,6 +505,46 @@ public class RoomTests
         Assert.False(character.IsDead());
     }
 
+    // the holiday hut (an activity room) shuts the character in on the belt, which turns at its walls;
+    // taps turn it back before the side where Santa's bubble lands, until the clock opens the right
+    // door; a character that rides on meets the bubble
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void HolidayHutTapsTurnTheBeltAwayFromTheBubbleThatKillsOtherwise(bool tap)
+    {
+        Global.ROOM_EVENT_ACTIVITYROOM = true;
+        GameController gc;
+        try
+        {
+            gc = Boot("HolidayHut");
+        }
+        finally
+        {
+            Global.ROOM_EVENT_ACTIVITYROOM = false;
+        }
+        Singleton<RoomManager>.Instance().GetRoomInfo("HolidayHut").IsPassed = true;
+        CharacterBase character = Play(gc);
+        Room room = gc.GetActiveRoom();
+        if (!tap)
+        {
+            Until(() => character.IsDead(), 6f);
+            return;
+        }
+
+        for (int i = 0; i < 600 && gc.GetActiveRoom() == room; i++)
+        {
+            if (character.CRigidbody.velocity.x > 0f && X(character, room) > 16f)
+            {
+                InputFeed.Tap(360f, 640f);
+                FrameLoop.Run(0.1f);
+            }
+            FrameLoop.Step();
+        }
+        Until(() => gc.GetActiveRoom() != room, 1f);
+        Assert.False(character.IsDead());
+    }
+
     [Fact]
     public void UnlockedRoomsComeFromTheCloudRestoreKeys()
     {

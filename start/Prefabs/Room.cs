@@ -1265,39 +1265,86 @@ public static class RoomPrefabs
     {
         HolidayHut room = Room<HolidayHut>("HolidayHut");
         GameObject go = room.gameObject;
-        Children(room, "m_cameraTarget", "m_platform", "m_ceiling", "m_floorRight", "m_directionTag", "m_conveyorBelt", "m_doorLeft", "m_doorRight", "m_chimneyAudioSource", "m_clockNeedle", "m_posReleaseLoot", "m_chimneyAnimator", "m_vfxChimneySuckBack", "m_gameplayCameraMinPos", "m_gameplayCameraMaxPos", "m_roomCharacter", "m_roomCharacterLeftMostPos", "m_roomCharacterRightMostPos");
+        Children(room, "m_cameraTarget", "m_platform", "m_ceiling", "m_floorRight", "m_directionTag", "m_conveyorBelt", "m_chimneyAudioSource", "m_clockNeedle", "m_posReleaseLoot", "m_vfxChimneySuckBack", "m_gameplayCameraMinPos", "m_gameplayCameraMaxPos", "m_roomCharacter", "m_roomCharacterLeftMostPos", "m_roomCharacterRightMostPos");
+        // the hut between its doors, walls that shut the character in on the belt until the clock ends
+        Prefab.Set(room, "m_doorLeft", Box(go, "DoorLeft", 5.75f, 3f, 0.5f, 6f, false));
+        Prefab.Set(room, "m_doorRight", Box(go, "DoorRight", 24.25f, 3f, 0.5f, 6f, false));
+        room.transform.Find("m_cameraTarget").localPosition = new Vector3(15f, 4f, 0f);
+        room.transform.Find("m_posReleaseLoot").localPosition = new Vector3(15f, 6f, 0f);
+        room.transform.Find("m_gameplayCameraMinPos").localPosition = new Vector3(15f, -2f, 0f);
+        room.transform.Find("m_gameplayCameraMaxPos").localPosition = new Vector3(15f, 12f, 0f);
+        Prefab.Set(room, "m_ratioY", new CameraFixedRatio(0f));
         Prefab.Set(room, "m_cloudAnimators", new Animator[0]);
         Prefab.Set(room, "m_speedCharacter", 1f);
-        Prefab.Set(room, "m_platformRiseSpeed", 1f);
-        GameObject present = Piece("Present");
-        present.AddComponent<BoxCollider2D>().isTrigger = true;
-        present.AddComponent<Present>();
-        present.AddComponent<BouncyBubble>();
-        Prefab.Set(room, "m_prefabLoot", present);
-        GameObject gold = Piece("GoldPresent");
-        gold.AddComponent<BoxCollider2D>().isTrigger = true;
-        gold.AddComponent<GoldPresent>();
-        gold.AddComponent<BouncyBubble>();
-        Prefab.Set(room, "m_prefabPremiumLoot", gold);
+        // the belt stays level: the clock ends the game
+        Prefab.Set(room, "m_platformRiseSpeed", 0f);
+        Prefab.Set(room, "m_prefabLoot", Loot<Present>("Present"));
+        Prefab.Set(room, "m_prefabPremiumLoot", Loot<GoldPresent>("GoldPresent"));
+        // the hazard bubble lands on the belt, where the character runs into it
         GameObject bubble = Hazard<Killer>("BouncyBubble", 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_DEFAULT).gameObject;
-        bubble.AddComponent<Rigidbody2D>();
-        bubble.AddComponent<BouncyBubble>();
+        bubble.GetComponent<BoxCollider2D>().isTrigger = false;
+        Bubble(bubble);
         Prefab.Set(room, "m_prefabHazard", bubble);
-        Prefab.Set(room, "m_easyDifficulty", With(Hazards<HazardCreaterSingle>(go, 15f, bubble), "TotalNumConfigs", "1", "ConfigPresentMinMaxDelayIntervalSuckback1", "2,3,1,1,0", "ConfigHazardMinMaxDelayIntervalSuckback1", "1,2,2,2,0", "PresentFirst1", "1"));
-        Prefab.Set(Named<Chimney>(go, "Chimney", 15f, 8f), "m_room", room);
-        string[] actions = { "RisePlatform", "CanChangeDirection", "ChangeDirectionR", "ChangeDirectionL", "ResetRun" };
+        // one present, then one bubble, and the game's end 4 seconds later
+        Prefab.Set(room, "m_easyDifficulty", With(Hazards<HazardCreaterSingle>(go, 15f, bubble), "TotalNumConfigs", "1", "ConfigPresentMinMaxDelayIntervalSuckback1", "1,1,1,1,0", "ConfigHazardMinMaxDelayIntervalSuckback1", "1,1,4,1,0", "PresentFirst1", "1"));
+        Chimney chimney = Named<Chimney>(go, "Chimney", 15f, 8f);
+        Prefab.Set(chimney, "m_room", room);
+        // its clips' events drop what the room releases
+        Animator chimneyAnimator = chimney.gameObject.AddComponent<Animator>();
+        chimneyAnimator.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { ChimneyClip("chimney_idle", null), ChimneyClip("chimney_release", "NotifyDropItemThroughChimney"), ChimneyClip("chimney_bubble", "NotifyDropHazardThroughChimney") } };
+        Prefab.Set(room, "m_chimneyAnimator", chimneyAnimator);
+        // entering shuts the doors; past the middle a tap turns the belt; at a wall it turns by itself
+        string[] actions = { "ChangeDirectionL", "RisePlatform", "CanChangeDirection", "ChangeDirectionR", "ResetRun" };
+        float[] places = { 6.8f, 7.5f, 15f, 23.8f, 27f };
         for (int i = 0; i < actions.Length; i++)
         {
-            Prefab.Set(Part<RoomAction>(go, actions[i], 8f + 3f * i, 1f, 0.5f, 2f), "m_actionName", actions[i]);
+            Prefab.Set(Part<RoomAction>(go, actions[i], places[i], 1f, 0.5f, 2f), "m_actionName", actions[i]);
         }
         Coins(go, 10f, 3f);
         GameObject poop = Hazard<Killer>("Poop", 0.4f, 0.4f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_POO).gameObject;
         poop.AddComponent<Poop>();
-        PoopingBirdHolidayHut bird = Named<PoopingBirdHolidayHut>(go, "PoopingBird", 15f, 7f);
+        // the bird stays by the left door, where its poop falls beside the belt's turn
+        PoopingBirdHolidayHut bird = Named<PoopingBirdHolidayHut>(go, "PoopingBird", 6.5f, 7f);
         Children(bird, "m_bird", "m_poopSpawn", "m_warning", "m_sight", "m_sightVFX", "leftEdge", "rightEdge");
         Prefab.Set(bird, "m_poopPrefab", poop.transform);
         Prefab.Set(bird, "m_room", room);
-        Prefab.Set(Part<RoomActionExit>(go, "RoomActionExit", 22f, 1f, 0.5f, 2f), "m_actionName", "ChangeDirection");
+        Prefab.Set(Part<RoomActionExit>(go, "RoomActionExit", 8.5f, 1f, 0.5f, 2f), "m_actionName", "ChangeDirection");
         return go;
+    }
+
+    // a present or bubble the chimney pushes out: a body that falls onto the belt and goes back up the
+    // chimney at the end
+    static void Bubble(GameObject go)
+    {
+        go.AddComponent<Rigidbody2D>();
+        BouncyBubble bubble = go.AddComponent<BouncyBubble>();
+        // no effect where it hits the floor
+        Prefab.Set(bubble, "m_vfxHitFloorLocation", "");
+        Prefab.Set(bubble, "m_speedBack", 10f);
+        Prefab.Set(bubble, "m_speedScale", 2f);
+    }
+
+    // a present: its child, a trigger wider than the bubble, is picked up and hides the bubble
+    static GameObject Loot<T>(string name) where T : Component
+    {
+        GameObject go = Piece(name);
+        go.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
+        Bubble(go);
+        T present = Part<T>(go, "Pickup", 0f, 0f, 1.2f, 1.2f);
+        foreach (string field in new[] { "m_vfxPrefab", "m_vfx1CoinPrefab", "m_vfx2CoinPrefab", "m_vfx3CoinPrefab" })
+        {
+            Prefab.Set(present, field, Vfx(name + "Vfx"));
+        }
+        return go;
+    }
+
+    static AnimationClip ChimneyClip(string name, string functionName)
+    {
+        AnimationClip clip = new AnimationClip { name = name, length = 0.5f };
+        if (functionName != null)
+        {
+            clip.AddEvent(new AnimationEvent { functionName = functionName, time = 0.5f });
+        }
+        return clip;
     }
 }
