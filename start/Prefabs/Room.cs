@@ -609,7 +609,7 @@ public static class RoomPrefabs
         return go;
     }
 
-    // tap to jump aside from the birds' poop
+    // tap to jump over the splat of the bird's poop ahead
     static GameObject BirdPoopRoom()
     {
         BirdPoopRoom room = Room<BirdPoopRoom>("BirdPoopRoom");
@@ -1109,8 +1109,8 @@ public static class RoomPrefabs
     }
 
     // the circus: from the start the character drops onto the ball in the ring below, which rides
-    // the path; a tap winds the ball back; the ring's ground kills a character that falls from high
-    // or lingers
+    // the path on the rope; a tap winds the ball back; the ring's ground kills a character that falls
+    // from high or lingers
     static GameObject CircusRoom()
     {
         GameObject go = Room<CircusRoom>("CircusRoom").gameObject;
