@@ -179,7 +179,7 @@ public class RoomTests
     [InlineData("IceRoom", 16f)]
     [InlineData("SneezeRoom", 16f)]
     [InlineData("GiantRoom", 16f)]
-    [InlineData("BirdPoopRoom", 29.5f)]
+    [InlineData("BirdPoopRoom", 25f)]
     public void JumpRoomsJumpOnATapAndTheirHazardKills(string room, float hazard)
     {
         GameController gc = Boot(room);
@@ -222,6 +222,7 @@ public class RoomTests
     [InlineData("SneezeRoom", 11f)]
     [InlineData("GiantRoom", 11f)]
     [InlineData("BasementArtCollection", 7f)]
+    [InlineData("BirdPoopRoom", 20f)]
     public void JumpRoomsArePassedByJumpsOverTheirHazards(string room, params float[] jumps)
     {
         GameController gc = Boot(room);
@@ -410,29 +411,47 @@ public class RoomTests
         Assert.True(X(character, room) > 20f);
     }
 
-    // a hold falls fast past the flowers' cannon balls, a release floats on the umbrella again
-    [Fact]
-    public void UmbrellaRoomFallsFastWhileHeldAndFloatsOnRelease()
+    // a hold falls fast past the flower before it spits its fire ball, a release floats on the
+    // umbrella again; a character that floats down meets the ball
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void UmbrellaRoomFallsFastWhileHeldPastTheFlowersFireBallThatKillsAFloat(bool hold)
     {
         GameController gc = Boot("UmbrellaRoom");
         CharacterBase character = Play(gc);
+        Room room = gc.GetActiveRoom();
         Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_FALL, 3f);
         FrameLoop.Run(0.2f);
         float floating = character.CRigidbody.velocity.y;
         Assert.True(floating < 0f);
+        if (!hold)
+        {
+            Until(() => character.IsDead(), 6f);
+            Assert.Equal(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_FIRE, TestWorld.GetField<CharacterBase.eCharacterDeathCause>(character, "m_deathCause"));
+            return;
+        }
 
         InputFeed.Press(360f, 640f);
         FrameLoop.Run(0.1f);
         Assert.True(character.CRigidbody.velocity.y < 1.5f * floating);
-
+        Until(() => character.transform.position.y < room.transform.position.y - 12f, 3f);
         InputFeed.Release();
         FrameLoop.Run(0.1f);
         Assert.Equal(floating, character.CRigidbody.velocity.y, 2);
+
+        InputFeed.Press(360f, 640f);
+        Until(() => gc.GetActiveRoom() != room, 6f);
+        InputFeed.Release();
+        Assert.False(character.IsDead());
     }
 
-    // the ball the character drops onto rides its path over the ring; a tap winds it back
-    [Fact]
-    public void CircusRoomBallCarriesTheCharacterOverTheRingAndATapWindsItBack()
+    // the ball the character drops onto rides its path over the ring; taps roll the rider back up,
+    // and a rider rolled forward off the top meets the rope under the ball
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void CircusRoomTapsRollTheRiderBackOnTheBallAndTheRopeKillsOtherwise(bool tap)
     {
         GameController gc = Boot("CircusRoom");
         CharacterBase character = Play(gc);
@@ -440,11 +459,20 @@ public class RoomTests
         Until(() => character.GetComponentInParent<CircusBall>() != null, 3f);
         CircusBall ball = character.GetComponentInParent<CircusBall>();
         Until(() => ball.CanRecoveryAngle(), 3f);
+        if (!tap)
+        {
+            Until(() => character.IsDead(), 3f);
+            Assert.Equal(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_ROPE, TestWorld.GetField<CharacterBase.eCharacterDeathCause>(character, "m_deathCause"));
+            return;
+        }
 
-        InputFeed.Tap(360f, 640f);
-        FrameLoop.Step();
-        Assert.True(TestWorld.GetField<float>(ball, "m_curRecoveryAngle") > 0f);
-
+        for (int i = 0; i < 10 && character.transform.parent != null; i++)
+        {
+            InputFeed.Tap(360f, 640f);
+            FrameLoop.Step();
+            Assert.True(TestWorld.GetField<float>(ball, "m_curRecoveryAngle") > 0f);
+            FrameLoop.Run(0.4f);
+        }
         Until(() => gc.GetActiveRoom() != room, 8f);
         Assert.False(character.IsDead());
     }
@@ -474,6 +502,46 @@ public class RoomTests
         Until(() => character.GetZiplineHook().IsLockedToZipline(), 3f);
         Assert.True(character.transform.position.y < upper - 1f);
         Until(() => gc.GetActiveRoom() != room, 4f);
+        Assert.False(character.IsDead());
+    }
+
+    // the holiday hut (an activity room) shuts the character in on the belt, which turns at its walls;
+    // taps turn it back before the side where Santa's bubble lands, until the clock opens the right
+    // door; a character that rides on meets the bubble
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void HolidayHutTapsTurnTheBeltAwayFromTheBubbleThatKillsOtherwise(bool tap)
+    {
+        Global.ROOM_EVENT_ACTIVITYROOM = true;
+        GameController gc;
+        try
+        {
+            gc = Boot("HolidayHut");
+        }
+        finally
+        {
+            Global.ROOM_EVENT_ACTIVITYROOM = false;
+        }
+        Singleton<RoomManager>.Instance().GetRoomInfo("HolidayHut").IsPassed = true;
+        CharacterBase character = Play(gc);
+        Room room = gc.GetActiveRoom();
+        if (!tap)
+        {
+            Until(() => character.IsDead(), 6f);
+            return;
+        }
+
+        for (int i = 0; i < 600 && gc.GetActiveRoom() == room; i++)
+        {
+            if (character.CRigidbody.velocity.x > 0f && X(character, room) > 16f)
+            {
+                InputFeed.Tap(360f, 640f);
+                FrameLoop.Run(0.1f);
+            }
+            FrameLoop.Step();
+        }
+        Until(() => gc.GetActiveRoom() != room, 1f);
         Assert.False(character.IsDead());
     }
 

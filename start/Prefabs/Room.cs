@@ -612,13 +612,21 @@ public static class RoomPrefabs
         return go;
     }
 
-    // tap to jump aside from the birds' poop
+    // tap to jump over the splat of the bird's poop ahead
     static GameObject BirdPoopRoom()
     {
-        GameObject go = Room<BirdPoopRoom>("BirdPoopRoom").gameObject;
+        BirdPoopRoom room = Room<BirdPoopRoom>("BirdPoopRoom");
+        GameObject go = room.gameObject;
+        // aimed and dropped soon enough that the splat lies in the room
+        Prefab.Set(room, "m_timeSeeking", 0.5f);
+        Prefab.Set(room, "m_timeAcquired", 0.5f);
         GameObject poop = Hazard<Killer>("Poop", 0.4f, 0.4f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_POO).gameObject;
         poop.tag = "Poop";
-        poop.AddComponent<Poop>();
+        // its body meets the floor, where it leaves the splat that a jump clears
+        poop.AddComponent<Rigidbody2D>().isKinematic = true;
+        GameObject splat = Hazard<Killer>("PoopSplat", 0.8f, 0.4f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_POO).gameObject;
+        splat.tag = "Poop";
+        Prefab.Set(poop.AddComponent<Poop>(), "m_splatPrefab", splat);
         GameObject bird = Piece("BirdPoop");
         BirdPoop birdPoop = bird.AddComponent<BirdPoop>();
         Prefab.Set(birdPoop, "m_bird", Named<SkeletonAnimation>(bird, "Bird"));
@@ -628,7 +636,8 @@ public static class RoomPrefabs
         Prefab.Set(birdPoop, "m_sight", Named<Animator>(bird, "Sight").transform);
         Prefab.Set(birdPoop, "m_sightVFX", Prefab.Child(bird, "SightVFX").transform);
         Prefab.Set(birdPoop, "m_speedMoving", 6f);
-        Prefab.Set(birdPoop, "m_offsetHover", new Vector2(0f, 6f));
+        // it hovers ahead of the character: the poop falls before it, where it keeps in the view
+        Prefab.Set(birdPoop, "m_offsetHover", new Vector2(3f, 6f));
         // it waits for the room's enter
         birdPoop.enabled = false;
         Prefab.Set(Named<BirdPoopSettings>(go, "BirdPoopSettings", 14f, 6f), "m_birdPoopPrefab", bird.transform);
@@ -854,8 +863,8 @@ public static class RoomPrefabs
         Prefab.Set(policy, "m_coinGenerateRandom", new MinMax(100f, 100f));
     }
 
-    // the umbrella opens over the shaft; hold to fall fast past the flowers' cannon balls, release to
-    // float
+    // the umbrella opens over the shaft; hold to fall fast past the flower before it spits its fire
+    // ball (it readies long after the room loads), release to float
     static GameObject UmbrellaRoom()
     {
         UmbrellaRoom room = Room<UmbrellaRoom>("UmbrellaRoom");
@@ -868,7 +877,7 @@ public static class RoomPrefabs
         Prefab.Set(room, "m_laneLeft", new MinMax(9f, 10f));
         Prefab.Set(room, "m_laneMidd", new MinMax(10f, 12f));
         Prefab.Set(room, "m_laneRigh", new MinMax(12f, 13f));
-        Prefab.Set(room, "m_ratioSpeedFall", 2f);
+        Prefab.Set(room, "m_ratioSpeedFall", 3f);
         GameObject ball = Hazard<Killer>("CannonBall", 0.4f, 0.4f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_FIRE).gameObject;
         Projectile projectile = ball.AddComponent<Projectile>();
         Prefab.Set(projectile, "m_vfxPathAndName", "VFX/FireBall_boom");
@@ -882,9 +891,11 @@ public static class RoomPrefabs
         Prefab.Set(cannon, "m_directionFire", Direction.RIGHT);
         Prefab.Set(cannon, "m_amountContinuous", 1);
         Prefab.Set(cannon, "m_warningAnim", Prefab.Child(flower, "Warning"));
+        Prefab.Set(cannon, "m_aniTimeReady", 5.3f);
         Difficulty easy = Hazards<HazardCreaterSingle>(go, 11f, flower);
-        easy.m_distance = new MinMax(8f, 10f);
-        Prefab.Set(room, "m_easyDifficulty", With(easy, "FallSpeed", "3", "CannonFierIntervalTime", "3", "CannonBallSpeedX", "4"));
+        // one flower in the shaft
+        easy.m_distance = new MinMax(20f, 22f);
+        Prefab.Set(room, "m_easyDifficulty", With(easy, "FallSpeed", "2", "CannonFierIntervalTime", "0.5", "CannonBallSpeedX", "4"));
         Policy(go);
         Coins(go, 11f, -12f, 1);
         Named<CharacterPositionMinY>(go, "CharacterPositionMinY", 11f, -29f);
@@ -1101,8 +1112,8 @@ public static class RoomPrefabs
     }
 
     // the circus: from the start the character drops onto the ball in the ring below, which rides
-    // the path; a tap winds the ball back; the ring's ground kills a character that falls from high
-    // or lingers
+    // the path on the rope; a tap winds the ball back; the ring's ground kills a character that falls
+    // from high or lingers
     static GameObject CircusRoom()
     {
         GameObject go = Room<CircusRoom>("CircusRoom").gameObject;
@@ -1115,6 +1126,9 @@ public static class RoomPrefabs
         ballObject.AddComponent<SkeletonAnimation>();
         CircusBall ball = ballObject.AddComponent<CircusBall>();
         Children(ball, "m_innerCircle");
+        // the rider rolls forward off the top unless taps roll it back
+        Prefab.Set(ball, "m_rotateSpeed", 60f);
+        Prefab.Set(ball, "m_recoverySpeed", 100f);
         GameObject path = Prefab.Child(go, "Path");
         for (int i = 0; i < 4; i++)
         {
@@ -1125,7 +1139,8 @@ public static class RoomPrefabs
         Children(trampoline, "m_cover");
         Prefab.Set(trampoline, "m_bouncinessForce", new Vector2(4f, 12f));
         Named<CircusAudience>(go, "CircusAudience", 15f, -2f);
-        Killer<Killer>(go, "CircusRope", 15f, 4f, 18f, 0.2f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_ROPE).gameObject.AddComponent<CircusRope>();
+        // the rope the ball rolls on, which a rider rolled down beside the ball meets
+        Killer<Killer>(go, "CircusRope", 15f, -1.9f, 12f, 0.2f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_ROPE).gameObject.AddComponent<CircusRope>();
         Coins(go, 12f, 2.5f);
         SpineAniViaDifficulty clown = Named<SkeletonAnimation>(go, "Clown", 26f, 2f).gameObject.AddComponent<SpineAniViaDifficulty>();
         Prefab.Set(clown, "m_aniNameEasy", "easy");
@@ -1255,39 +1270,86 @@ public static class RoomPrefabs
     {
         HolidayHut room = Room<HolidayHut>("HolidayHut");
         GameObject go = room.gameObject;
-        Children(room, "m_cameraTarget", "m_platform", "m_ceiling", "m_floorRight", "m_directionTag", "m_conveyorBelt", "m_doorLeft", "m_doorRight", "m_chimneyAudioSource", "m_clockNeedle", "m_posReleaseLoot", "m_chimneyAnimator", "m_vfxChimneySuckBack", "m_gameplayCameraMinPos", "m_gameplayCameraMaxPos", "m_roomCharacter", "m_roomCharacterLeftMostPos", "m_roomCharacterRightMostPos");
+        Children(room, "m_cameraTarget", "m_platform", "m_ceiling", "m_floorRight", "m_directionTag", "m_conveyorBelt", "m_chimneyAudioSource", "m_clockNeedle", "m_posReleaseLoot", "m_vfxChimneySuckBack", "m_gameplayCameraMinPos", "m_gameplayCameraMaxPos", "m_roomCharacter", "m_roomCharacterLeftMostPos", "m_roomCharacterRightMostPos");
+        // the hut between its doors, walls that shut the character in on the belt until the clock ends
+        Prefab.Set(room, "m_doorLeft", Box(go, "DoorLeft", 5.75f, 3f, 0.5f, 6f, false));
+        Prefab.Set(room, "m_doorRight", Box(go, "DoorRight", 24.25f, 3f, 0.5f, 6f, false));
+        room.transform.Find("m_cameraTarget").localPosition = new Vector3(15f, 4f, 0f);
+        room.transform.Find("m_posReleaseLoot").localPosition = new Vector3(15f, 6f, 0f);
+        room.transform.Find("m_gameplayCameraMinPos").localPosition = new Vector3(15f, -2f, 0f);
+        room.transform.Find("m_gameplayCameraMaxPos").localPosition = new Vector3(15f, 12f, 0f);
+        Prefab.Set(room, "m_ratioY", new CameraFixedRatio(0f));
         Prefab.Set(room, "m_cloudAnimators", new Animator[0]);
         Prefab.Set(room, "m_speedCharacter", 1f);
-        Prefab.Set(room, "m_platformRiseSpeed", 1f);
-        GameObject present = Piece("Present");
-        present.AddComponent<BoxCollider2D>().isTrigger = true;
-        present.AddComponent<Present>();
-        present.AddComponent<BouncyBubble>();
-        Prefab.Set(room, "m_prefabLoot", present);
-        GameObject gold = Piece("GoldPresent");
-        gold.AddComponent<BoxCollider2D>().isTrigger = true;
-        gold.AddComponent<GoldPresent>();
-        gold.AddComponent<BouncyBubble>();
-        Prefab.Set(room, "m_prefabPremiumLoot", gold);
+        // the belt stays level: the clock ends the game
+        Prefab.Set(room, "m_platformRiseSpeed", 0f);
+        Prefab.Set(room, "m_prefabLoot", Loot<Present>("Present"));
+        Prefab.Set(room, "m_prefabPremiumLoot", Loot<GoldPresent>("GoldPresent"));
+        // the hazard bubble lands on the belt, where the character runs into it
         GameObject bubble = Hazard<Killer>("BouncyBubble", 0.8f, 0.8f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_DEFAULT).gameObject;
-        bubble.AddComponent<Rigidbody2D>();
-        bubble.AddComponent<BouncyBubble>();
+        bubble.GetComponent<BoxCollider2D>().isTrigger = false;
+        Bubble(bubble);
         Prefab.Set(room, "m_prefabHazard", bubble);
-        Prefab.Set(room, "m_easyDifficulty", With(Hazards<HazardCreaterSingle>(go, 15f, bubble), "TotalNumConfigs", "1", "ConfigPresentMinMaxDelayIntervalSuckback1", "2,3,1,1,0", "ConfigHazardMinMaxDelayIntervalSuckback1", "1,2,2,2,0", "PresentFirst1", "1"));
-        Prefab.Set(Named<Chimney>(go, "Chimney", 15f, 8f), "m_room", room);
-        string[] actions = { "RisePlatform", "CanChangeDirection", "ChangeDirectionR", "ChangeDirectionL", "ResetRun" };
+        // one present, then one bubble, and the game's end 4 seconds later
+        Prefab.Set(room, "m_easyDifficulty", With(Hazards<HazardCreaterSingle>(go, 15f, bubble), "TotalNumConfigs", "1", "ConfigPresentMinMaxDelayIntervalSuckback1", "1,1,1,1,0", "ConfigHazardMinMaxDelayIntervalSuckback1", "1,1,4,1,0", "PresentFirst1", "1"));
+        Chimney chimney = Named<Chimney>(go, "Chimney", 15f, 8f);
+        Prefab.Set(chimney, "m_room", room);
+        // its clips' events drop what the room releases
+        Animator chimneyAnimator = chimney.gameObject.AddComponent<Animator>();
+        chimneyAnimator.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { ChimneyClip("chimney_idle", null), ChimneyClip("chimney_release", "NotifyDropItemThroughChimney"), ChimneyClip("chimney_bubble", "NotifyDropHazardThroughChimney") } };
+        Prefab.Set(room, "m_chimneyAnimator", chimneyAnimator);
+        // entering shuts the doors; past the middle a tap turns the belt; at a wall it turns by itself
+        string[] actions = { "ChangeDirectionL", "RisePlatform", "CanChangeDirection", "ChangeDirectionR", "ResetRun" };
+        float[] places = { 6.8f, 7.5f, 15f, 23.8f, 27f };
         for (int i = 0; i < actions.Length; i++)
         {
-            Prefab.Set(Part<RoomAction>(go, actions[i], 8f + 3f * i, 1f, 0.5f, 2f), "m_actionName", actions[i]);
+            Prefab.Set(Part<RoomAction>(go, actions[i], places[i], 1f, 0.5f, 2f), "m_actionName", actions[i]);
         }
         Coins(go, 10f, 3f);
         GameObject poop = Hazard<Killer>("Poop", 0.4f, 0.4f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_POO).gameObject;
         poop.AddComponent<Poop>();
-        PoopingBirdHolidayHut bird = Named<PoopingBirdHolidayHut>(go, "PoopingBird", 15f, 7f);
+        // the bird stays by the left door, where its poop falls beside the belt's turn
+        PoopingBirdHolidayHut bird = Named<PoopingBirdHolidayHut>(go, "PoopingBird", 6.5f, 7f);
         Children(bird, "m_bird", "m_poopSpawn", "m_warning", "m_sight", "m_sightVFX", "leftEdge", "rightEdge");
         Prefab.Set(bird, "m_poopPrefab", poop.transform);
         Prefab.Set(bird, "m_room", room);
-        Prefab.Set(Part<RoomActionExit>(go, "RoomActionExit", 22f, 1f, 0.5f, 2f), "m_actionName", "ChangeDirection");
+        Prefab.Set(Part<RoomActionExit>(go, "RoomActionExit", 8.5f, 1f, 0.5f, 2f), "m_actionName", "ChangeDirection");
         return go;
+    }
+
+    // a present or bubble the chimney pushes out: a body that falls onto the belt and goes back up the
+    // chimney at the end
+    static void Bubble(GameObject go)
+    {
+        go.AddComponent<Rigidbody2D>();
+        BouncyBubble bubble = go.AddComponent<BouncyBubble>();
+        // no effect where it hits the floor
+        Prefab.Set(bubble, "m_vfxHitFloorLocation", "");
+        Prefab.Set(bubble, "m_speedBack", 10f);
+        Prefab.Set(bubble, "m_speedScale", 2f);
+    }
+
+    // a present: its child, a trigger wider than the bubble, is picked up and hides the bubble
+    static GameObject Loot<T>(string name) where T : Component
+    {
+        GameObject go = Piece(name);
+        go.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
+        Bubble(go);
+        T present = Part<T>(go, "Pickup", 0f, 0f, 1.2f, 1.2f);
+        foreach (string field in new[] { "m_vfxPrefab", "m_vfx1CoinPrefab", "m_vfx2CoinPrefab", "m_vfx3CoinPrefab" })
+        {
+            Prefab.Set(present, field, Vfx(name + "Vfx"));
+        }
+        return go;
+    }
+
+    static AnimationClip ChimneyClip(string name, string functionName)
+    {
+        AnimationClip clip = new AnimationClip { name = name, length = 0.5f };
+        if (functionName != null)
+        {
+            clip.AddEvent(new AnimationEvent { functionName = functionName, time = 0.5f });
+        }
+        return clip;
     }
 }
