@@ -180,6 +180,7 @@ public class RoomTests
     [InlineData("SneezeRoom", 16f)]
     [InlineData("GiantRoom", 16f)]
     [InlineData("BirdPoopRoom", 29.5f)]
+    [InlineData("BasementArtCollection", 10.5f)]
     public void JumpRoomsJumpOnATapAndTheirHazardKills(string room, float hazard)
     {
         GameController gc = Boot(room);
@@ -192,7 +193,8 @@ public class RoomTests
         FrameLoop.Step();
         Assert.True(character.CRigidbody.velocity.y > 0f);
         Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_JUMPING, 1f);
-        Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_RUNNING, 3f);
+        // the art collection's painting meets it as it lands
+        Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_RUNNING || character.IsDead(), 3f);
 
         Until(() => character.IsDead(), 6f);
         Assert.InRange(X(character, active), hazard - 3f, hazard + 1f);
@@ -212,7 +214,7 @@ public class RoomTests
         Assert.Equal(GameController.eGameState.PAUSE, gc.GetGameState());
     }
 
-    // jumps at the room's x given clear its hazards
+    // jumps (flaps in the flying rooms) at the room's x given clear its hazards
     [Theory]
     [InlineData("LaserRoom", 11f)]
     [InlineData("KitchenRoom", 11f)]
@@ -222,6 +224,8 @@ public class RoomTests
     [InlineData("SneezeRoom", 11f)]
     [InlineData("GiantRoom", 11f)]
     [InlineData("BasementArtCollection", 7f)]
+    [InlineData("SlimeRoom", 7f, 10f, 13f, 16f, 19f, 22f)]
+    [InlineData("GhostRoom", 7f, 10f, 13f, 16f, 19f, 22f)]
     public void JumpRoomsArePassedByJumpsOverTheirHazards(string room, params float[] jumps)
     {
         GameController gc = Boot(room);
@@ -395,17 +399,27 @@ public class RoomTests
         Assert.False(character.IsDead());
     }
 
-    [Fact]
-    public void BarrelRoomTapBlastsTheCharacterOverTheCrocodilesPit()
+    // the barrel turns once the character is in: a tap at once blasts it over the crocodile's pit, a
+    // late one into it
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void BarrelRoomTapBlastsTheCharacterOverTheCrocodilesPit(bool late)
     {
         GameController gc = Boot("BarrelRoom");
         CharacterBase character = Play(gc);
         Room room = gc.GetActiveRoom();
         Until(() => character.transform.parent != null, 2f);
-        FrameLoop.Run(0.5f);
+        FrameLoop.Run(late ? 0.5f : 0.02f);
         Assert.Equal(CharacterBase.eCharacterState.STATE_IDLE, character.GetState());
 
         InputFeed.Tap(360f, 640f);
+        if (late)
+        {
+            Until(() => character.IsDead(), 3f);
+            Assert.Equal(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_CROCODILE, TestWorld.GetField<CharacterBase.eCharacterDeathCause>(character, "m_deathCause"));
+            return;
+        }
         Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_RUNNING, 3f);
         Assert.True(X(character, room) > 20f);
     }

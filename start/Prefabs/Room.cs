@@ -635,7 +635,8 @@ public static class RoomPrefabs
         return go;
     }
 
-    // the character drops into the barrel, a tap blasts it over the crocodile's pit
+    // the character drops into the barrel, which turns: a tap while it points on blasts it over the
+    // crocodile's pit
     static GameObject BarrelRoom()
     {
         BarrelRoom room = Room<BarrelRoom>("BarrelRoom");
@@ -644,7 +645,7 @@ public static class RoomPrefabs
         Floor(go, 0f, 12f);
         Floor(go, 20f, 10f);
         Prefab.Set(room, "m_crocodile", Killer<Killer>(go, "Crocodile", 16f, -3f, 8f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_CROCODILE).gameObject);
-        Barrel<Barrel>(Box(go, "Barrel", 10f, 1f, 1f, 2f, true));
+        Barrel<RotateWhenEnterBarrel>(Box(go, "Barrel", 10f, 1f, 1f, 2f, true));
         go.AddComponent<BarrelTuningParameters>();
         Prefab.Set(room, "m_mediumDifficulty", Hazards<HazardCreaterSingle>(go, 24f, Barrel<RotateWhenEnterBarrel>(Piece("RotateWhenEnterBarrel")), Barrel<MoveWhenEnterBarrel>(Piece("MoveWhenEnterBarrel"))));
         Prefab.Set(room, "m_hardDifficulty", Hazards<HazardCreaterSingle>(go, 24f, Barrel<RotateMoveWhenEnterBarrel>(Piece("RotateMoveWhenEnterBarrel")), Barrel<BrokenBarrel>(Piece("BrokenBarrel"))));
@@ -940,8 +941,9 @@ public static class RoomPrefabs
         Prefab.Set(room, "m_mediumDifficulty", Hazards<HazardCreaterSingle>(go, 8f, piranha, jelly));
         Prefab.Set(room, "m_waterHeight", Prefab.Child(go, "WaterHeight", 6f, -1f).transform);
         Prefab.Set(room, "m_posLaneTop", Prefab.Child(go, "LaneTop", 6f, -2f).transform);
-        Prefab.Set(room, "m_posLaneMedium", Prefab.Child(go, "LaneMedium", 6f, -3.5f).transform);
-        Prefab.Set(room, "m_posLaneBottom", Prefab.Child(go, "LaneBottom", 6f, -5f).transform);
+        // the bottom lane's piranhas keep to the tank's floor, under a diver that passes the surface's
+        Prefab.Set(room, "m_posLaneMedium", Prefab.Child(go, "LaneMedium", 6f, -5.5f).transform);
+        Prefab.Set(room, "m_posLaneBottom", Prefab.Child(go, "LaneBottom", 6f, -6f).transform);
         Prefab.Set(room, "m_offsetX", new MinMax(0f, 1f));
         Prefab.Set(room, "m_ratioLanes", new Ratio());
         Policy(go);
@@ -974,8 +976,8 @@ public static class RoomPrefabs
         Part<TriggerToRun>(go, "TriggerToRun", end - 1.5f, -3f, 0.5f, 6f);
         Part<TriggerToExitTank>(go, "TriggerToExitTank", end - 0.5f, -3f, 0.5f, 6f);
         Box(go, "ColliderNoSwim", end, -3f, 0.2f, 6f, false).AddComponent<ColliderNoSwim>();
-        // a piranha that leaps at the surface: dive under it
-        Killer<Killer>(go, "Piranha", 16f, 0.1f, 1f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_CROCODILE);
+        // a piranha that leaps above the surface: a short dive passes under it
+        Killer<Killer>(go, "Piranha", 16f, 0.6f, 1f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_CROCODILE);
     }
 
     // the sea cave: swim and dive past the piranhas, the jellyfish and the whale
