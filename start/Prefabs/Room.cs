@@ -941,7 +941,7 @@ public static class RoomPrefabs
         Prefab.Set(room, "m_mediumDifficulty", Hazards<HazardCreaterSingle>(go, 8f, piranha, jelly));
         Prefab.Set(room, "m_waterHeight", Prefab.Child(go, "WaterHeight", 6f, -1f).transform);
         Prefab.Set(room, "m_posLaneTop", Prefab.Child(go, "LaneTop", 6f, -2f).transform);
-        // the bottom lane's piranhas keep to the tank's floor, under a diver that passes the surface's
+        // the bottom lane's piranhas keep to the tank's floor, under a diver passing the surface piranha
         Prefab.Set(room, "m_posLaneMedium", Prefab.Child(go, "LaneMedium", 6f, -5.5f).transform);
         Prefab.Set(room, "m_posLaneBottom", Prefab.Child(go, "LaneBottom", 6f, -6f).transform);
         Prefab.Set(room, "m_offsetX", new MinMax(0f, 1f));
