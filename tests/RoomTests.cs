@@ -89,6 +89,24 @@ public class RoomTests
         Assert.True(gc.GetDistance() > 0);
     }
 
+    // the speed-up room after the first room, then the reward room after the next
+    [Fact]
+    public void ARunGoesThroughTheSpeedUpRoomAndAfterTheNextRoomTheRewardRoom()
+    {
+        GameController gc = Boot("KitchenRoom");
+        SingletonBehaviour<RoomLoader>.Instance().nextTargetRoom = "KitchenRoom";
+        CharacterBase character = Play(gc);
+        foreach (Type kind in new[] { typeof(KitchenRoom), typeof(TransitionRoom), typeof(KitchenRoom), typeof(RewardRoom) })
+        {
+            Until(() => kind.IsInstanceOfType(gc.GetActiveRoom()), 12f);
+            Room room = gc.GetActiveRoom();
+            Until(() => X(character, room) > 11f, 6f);
+            InputFeed.Tap(360f, 640f);
+            Until(() => gc.GetActiveRoom() != room, 8f);
+        }
+        Assert.False(character.IsDead());
+    }
+
     [Fact]
     public void ADeathAfterALongRunOffersARevivalAndAfterTheNextOnePlayAgainStartsANewRun()
     {
