@@ -109,6 +109,17 @@ public class StartTests
         FrameLoop.Run(4f);
     }
 
+    // a consented install with the tutorial's steps done that the rule picks
+    static void FreshWithSteps(System.Func<TutorialManager.eEventSequence, bool> done)
+    {
+        TestWorld.Fresh();
+        PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
+        foreach (TutorialManager.eEventSequence step in System.Enum.GetValues(typeof(TutorialManager.eEventSequence)))
+        {
+            SingletonBehaviour<TutorialManager>.Instance().SetTutorialFinished(step, done(step));
+        }
+    }
+
     // After the scientist's greeting, the tutorial goes on in the first run: the play button taps to
     // start, the first room teaches its control, and the speed-up room its treadmill (a scientist's
     // message that pauses the run until tapped). Its game over makes a minion (the character gacha
@@ -184,12 +195,7 @@ public class StartTests
     [Fact]
     public void TheRoomSelectionsBackLeadsFromTheGalleryToTheWakeUpLesson()
     {
-        TestWorld.Fresh();
-        PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
-        foreach (TutorialManager.eEventSequence step in System.Enum.GetValues(typeof(TutorialManager.eEventSequence)))
-        {
-            SingletonBehaviour<TutorialManager>.Instance().SetTutorialFinished(step, step <= TutorialManager.eEventSequence.TEACH_ROOM_GALLERY);
-        }
+        FreshWithSteps(step => step <= TutorialManager.eEventSequence.TEACH_ROOM_GALLERY);
         CharacterManager characters = Singleton<CharacterManager>.Instance();
         characters.GetCharacterInfo(TutorialChecker.CHAR_ID_MONKEY).SetUnlocked(true);
         characters.SetSelectedCharacter(TutorialChecker.CHAR_ID_MONKEY);
@@ -215,12 +221,7 @@ public class StartTests
     [Fact]
     public void TheRandomCharacterIsUsedOnTheMainScreenAfterARun()
     {
-        TestWorld.Fresh();
-        PlayerPrefs.SetInt("PrivacyPolicyAccept", 1);
-        foreach (TutorialManager.eEventSequence step in System.Enum.GetValues(typeof(TutorialManager.eEventSequence)))
-        {
-            SingletonBehaviour<TutorialManager>.Instance().SetTutorialFinished(step, step != TutorialManager.eEventSequence.USE_RANDOM_CHARACTER);
-        }
+        FreshWithSteps(step => step != TutorialManager.eEventSequence.USE_RANDOM_CHARACTER);
         Program.BuildScene();
         FrameLoop.Run(3.5f);
 
