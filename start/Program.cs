@@ -154,6 +154,7 @@ public static class Program
     }
 
     // what a tap clicks: active click handlers (buttons while interactable) with a place on the screen
+    // that a tap reaches (no other screen's graphic over its middle)
     static List<GameObject> Buttons(GameObject screen)
     {
         var buttons = new List<GameObject>();
@@ -161,7 +162,7 @@ public static class Program
         {
             Selectable selectable = b as Selectable;
             if (b is IPointerClickHandler && b.isActiveAndEnabled && (selectable == null || selectable.IsInteractable())
-                && Place(b.gameObject) != null && !buttons.Contains(b.gameObject))
+                && Place(b.gameObject) != null && Reached(b.gameObject) && !buttons.Contains(b.gameObject))
                 buttons.Add(b.gameObject);
         }
         return buttons;
@@ -174,6 +175,18 @@ public static class Program
             foreach (GameObject button in Buttons(screens[i]))
                 if (string.Equals(button.name, name, StringComparison.OrdinalIgnoreCase)) return button;
         return null;
+    }
+
+    // a tap at the button's middle clicks it: the top graphic there is the button's or under it
+    // (with no event system a tap clicks nothing)
+    static bool Reached(GameObject button)
+    {
+        if (EventSystem.current == null) return false;
+        var hits = new List<RaycastResult>();
+        EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = ScreenCentre(button) }, hits);
+        Transform t = hits.Count > 0 ? hits[0].gameObject.transform : null;
+        while (t != null && t.GetComponent<IPointerClickHandler>() == null) t = t.parent;
+        return t == button.transform;
     }
 
     // the graphic a tap on the button hits: its own, else the first one under it

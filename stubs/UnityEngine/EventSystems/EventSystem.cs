@@ -2,6 +2,7 @@
 // with its input module's part, a tap released over a UI element clicks the nearest click handler at or above it,
 // and a press that moves past the drag threshold drags the nearest drag handler under the press instead.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.EventSystems
 {
@@ -40,23 +41,28 @@ namespace UnityEngine.EventSystems
             return RaycastUI(position) != null;
         }
 
-        // the top UI graphic under a screen point: the highest canvas sorting order, then the last drawn
+        // the top UI graphic under a screen point
         internal static UI.Graphic RaycastUI(Vector2 screenPosition)
         {
-            UI.Graphic best = null;
-            int bestOrder = int.MinValue;
+            List<UI.Graphic> hits = Hits(screenPosition);
+            return hits.Count > 0 ? hits[0] : null;
+        }
+
+        // the UI graphics under the pointer's point, the one a tap hits first
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+        {
+            foreach (UI.Graphic g in Hits(eventData.position)) raycastResults.Add(new RaycastResult { gameObject = g.gameObject });
+        }
+
+        // the UI graphics under a screen point: the highest canvas sorting order first, then the last drawn
+        static List<UI.Graphic> Hits(Vector2 screenPosition)
+        {
+            var hits = new List<UI.Graphic>();
             foreach (UI.Graphic g in FindObjectsOfType<UI.Graphic>())
             {
-                if (!g.raycastTarget || !g.IsActive() || !g.Contains(screenPosition)) continue;
-                Canvas canvas = g.GetComponentInParent<Canvas>();
-                int order = canvas != null ? canvas.sortingOrder : 0;
-                if (best == null || order >= bestOrder)
-                {
-                    best = g;
-                    bestOrder = order;
-                }
+                if (g.raycastTarget && g.IsActive() && g.Contains(screenPosition)) hits.Insert(0, g);
             }
-            return best;
+            return hits.OrderByDescending(g => g.GetComponentInParent<Canvas>() != null ? g.GetComponentInParent<Canvas>().sortingOrder : 0).ToList();
         }
 
         void Update()
