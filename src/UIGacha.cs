@@ -212,6 +212,18 @@ public class UIGacha : MonoBehaviour
             {
                 if (tube.GetCharID() == charId)
                 {
+                    // 新角色: the locked head gives way to the character
+                    if (result._resultType == GachaResultType.NewCharacter && tube.m_char_tk2dSprite != null)
+                    {
+                        Destroy(tube.m_char_tk2dSprite);
+                        tube.m_char_tk2dSprite = null;
+                        tube.AttachChar();
+                        // 舞台上的胶囊 keeps its renderers off, as at its first Update
+                        if (mainRoom.charStage.CurrentCharacterInfo.m_index == charId)
+                        {
+                            System.Array.ForEach(tube.charObject.GetComponentsInChildren<Renderer>(), r => r.enabled = false);
+                        }
+                    }
                     tube.RefreshTube();
                 }
             }

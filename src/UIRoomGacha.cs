@@ -105,6 +105,8 @@ public class UIRoomGacha : MonoBehaviour
             Singleton<RoomManager>.Instance().InitCurRooms();
             SingletonBehaviour<GameController>.Instance().ReloadNextRoomInMainRoom(null);
             mainRoom.ShowRoomGallery(-1);
+            // 每扇抽到的门 (not only the staged one) loses the locked look
+            mainRoom.GetComponentInChildren<csDoorsScreen>().Refresh();
             // 教程: the main room's load-over check opens the gallery lesson at the drawn room
             if (mainRoom.onRoomLoadOver != null)
             {

@@ -4,7 +4,8 @@ using Xunit;
 
 // The main room between runs, from the start's scene: the capsule and the wake-up for a resting
 // character, the info panel's switch, the TV's progress toward the next room, the place a newly
-// unlocked room takes in the run, and the swipes of the character carousel and of the room gallery.
+// unlocked room takes in the run, the swipes of the character carousel and of the room gallery, and
+// what the gachas drew: the character in its tube, the rooms' doors in the gallery.
 public class MainRoomTests
 {
     // the start's scene, past the consent and the tutorial, once the main room is shown
@@ -146,5 +147,47 @@ public class MainRoomTests
         FrameLoop.Run(1f);
         Assert.NotEqual(staged, name.text);
         Assert.Contains(Singleton<RoomManager>.Instance().GetRoomList(), r => r.m_name == name.text);
+    }
+
+    [Fact]
+    public void ACharacterDrawnByTheGachaStandsInItsTube()
+    {
+        TestWorld.Fresh();
+        MainRoom room = Boot();
+        foreach (string button in new[] { "BtnGacha", "BtnGachaSpin" })
+        {
+            Assert.Equal(0f, Program.Touch(button));
+            FrameLoop.Run(0.1f);
+        }
+
+        int drawn = SingletonBehaviour<GameController>.Instance().GachaCharIndex;
+        UICharTube tube = System.Array.Find(room.m_charsScroll.GetComponentsInChildren<UICharTube>(), t => t.GetCharID() == drawn);
+        Assert.NotNull(tube.GetComponentInChildren<CharacterBase>());
+        Assert.Null(tube.transform.Find("CharacterHead(Clone)"));
+    }
+
+    [Fact]
+    public void EachDoorOfARoomTheGachaDrewShowsUnlockedInTheGallery()
+    {
+        TestWorld.Fresh();
+        MainRoom room = Boot();
+        Helper.AddCoin(2000);
+        RoomManager rooms = Singleton<RoomManager>.Instance();
+        // the rooms built so far are at the top level: each spin draws a room still locked
+        rooms.GetUnlockedRooms().ForEach(r => r.RoomLevel = RoomManager.MAX_ROOM_LEVEL);
+        foreach (string button in new[] { "BtnRoomGacha", "BtnRoomGachaSpin", "BtnRoomGachaSpin", "BtnRoomGachaBack" })
+        {
+            Assert.Equal(0f, Program.Touch(button));
+            FrameLoop.Run(0.1f);
+        }
+        FrameLoop.Run(2f);
+
+        foreach (csScrollDoor door in room.GetComponentsInChildren<csScrollDoor>())
+        {
+            if (rooms.IsUnlocked(door.RoomID()))
+            {
+                Assert.Equal(Color.white, TestWorld.GetField<Image>(door, "ImageDoor").color);
+            }
+        }
     }
 }
