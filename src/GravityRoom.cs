@@ -1,7 +1,8 @@
 using UnityEngine;
 
 // 重力实验室: the prop (gravity device) drops when the character passes TriggerToDropProp; from then
-// on a tap flips the gravity, until the action zone ends.
+// on a tap flips the gravity, until the action zone ends; a character left upside down there (or, if
+// it was still turning, at the room's exit) goes on the right way up.
 public class GravityRoom : RoomBase
 {
     [SerializeField]
@@ -39,6 +40,23 @@ public class GravityRoom : RoomBase
     {
         base.OnExitActionZone();
         m_canFlip = false;
+        RightWayUp();
+    }
+
+    public override void OnExitRoom()
+    {
+        base.OnExitRoom();
+        RightWayUp();
+    }
+
+    // ReverseGravity is ignored while the character still turns from a flip
+    void RightWayUp()
+    {
+        CharacterBase character = SingletonBehaviour<GameController>.Instance().GetCharacter();
+        if (character && character.CRigidbody.gravityScale < 0f)
+        {
+            character.ReverseGravity();
+        }
     }
 
     public override void Reset()

@@ -365,6 +365,42 @@ public class RoomTests
         Assert.True(character.transform.position.y > 6f);
     }
 
+    // three flips leave the action zone on the ceiling: past it the character goes on the right way up
+    [Fact]
+    public void GravityRoomLeftUpsideDownGoesOnTheRightWayUp()
+    {
+        GameController gc = Boot("GravityRoom");
+        CharacterBase character = Play(gc);
+        Room room = gc.GetActiveRoom();
+        foreach (float x in new[] { 7f, 14f, 19f })
+        {
+            Until(() => X(character, room) > x, 2f);
+            InputFeed.Tap(360f, 640f);
+        }
+
+        Until(() => gc.GetActiveRoom() != room, 4f);
+        FrameLoop.Run(0.5f);
+        Assert.True(character.CRigidbody.gravityScale > 0f);
+        Assert.Equal(0f, character.transform.position.y, 1);
+    }
+
+    // a character that comes down past the ghost touches the flag low, which turns green
+    [Fact]
+    public void GhostRoomFlagTouchedLowTurnsGreen()
+    {
+        GameController gc = Boot("GhostRoom");
+        CharacterBase character = Play(gc);
+        Room room = gc.GetActiveRoom();
+        foreach (float x in new[] { 7f, 10f, 13f, 16f })
+        {
+            Until(() => X(character, room) > x, 3f);
+            InputFeed.Tap(360f, 640f);
+        }
+
+        Until(() => gc.GetActiveRoom() != room, 5f);
+        Assert.Equal(Color.green, room.transform.Find("Flag").GetComponent<SpriteRenderer>().material.color);
+    }
+
     // a tap jumps the cart over the hazard and the lava onto the second rail, whose buffer throws the
     // character out onto the floor; a cart that rides on crashes and throws it into the lava
     [Theory]

@@ -703,7 +703,9 @@ public static class RoomPrefabs
         Object.Instantiate(Resources.Load(characters.GetCharacterResourcePathPrefix() + characters.GetCharacterList()[0].m_prefabName), ghost.transform);
         Coins(go, 14f, 4f);
         go.AddComponent<GhostRoomRatioParameters>();
-        Part<Flag>(go, "Flag", 22f, 1f, 0.5f, 2f).gameObject.AddComponent<SpriteRenderer>();
+        GameObject flag = Part<Flag>(go, "Flag", 22f, 1f, 0.5f, 2f).gameObject;
+        flag.AddComponent<SpriteRenderer>();
+        flag.AddComponent<AudioSource>();
         Named<MovePingPongUD>(ghost.gameObject, "PingPong");
         Prefab.Set(Named<ForwardDetection>(go, "ForwardDetection", 12f, 4f), "m_currentTarget", ghost.transform);
         Named<SetTargetImageProcess>(ghost.gameObject, "ImageProcess");
