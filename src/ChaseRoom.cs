@@ -29,10 +29,11 @@ public class ChaseRoom : JumpRoom
         }
     }
 
-    // 被狗抓到了
+    // 被狗抓到了, unless the monkey's skill lets it escape
     public void OnDeath()
     {
-        m_isCaught = true;
+        SkillEscapeChaser escape = Helper.GetGameController().GetCharacter().GetComponent<SkillEscapeChaser>();
+        m_isCaught = escape == null || !escape.CanEscape();
         InVisibleDogFoodIcon();
     }
 

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// God mode skill: the character flies on untouchable through the rooms. A plain SkillGodMode starts
 /// it once at the first landing of the run (CharacterBase); the ice queen grants it from a roulette.
-/// It lasts until m_roomCount more rooms are entered. IsUsed is true while it runs and once no use is
+/// It lasts through the next m_roomCount rooms entered. IsUsed is true while it runs and once no use is
 /// left after it.
 /// </summary>
 public class SkillGodMode : SkillBase
@@ -86,7 +86,7 @@ public class SkillGodMode : SkillBase
         m_direction = direction.normalized;
     }
 
-    /// <summary>Counts the rooms entered in god mode; the last one ends it.</summary>
+    /// <summary>Counts the rooms entered in god mode; the one after m_roomCount ends it.</summary>
     public void OnEnterRoom(RoomBase room)
     {
         if (!IsGod)
@@ -94,7 +94,7 @@ public class SkillGodMode : SkillBase
             return;
         }
         m_roomCounter++;
-        if (m_roomCounter >= m_roomCount)
+        if (m_roomCounter > m_roomCount)
         {
             SetState(eState.STATE_END);
         }

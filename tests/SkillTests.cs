@@ -215,4 +215,32 @@ public class SkillTests
         Assert.True(nana.GetComponent<SkillBirdNana>().IsGod());
         Assert.False(nana.IsDead());
     }
+
+    // the Dasher's god mode from the run's first landing carries it through the first room's lasers
+    [Fact]
+    public void TheDasherFliesThroughTheFirstRoom()
+    {
+        CharacterBase dasher = Run(142, 16);
+        RunTo(16);
+        RunPast(dasher, 30f);
+
+        Assert.False(dasher.IsDead());
+        Assert.True(dasher.GetComponent<SkillGodMode>().IsGod);
+    }
+
+    // the dog catches the monkey against the crate and the skill lets it escape: a tap then jumps it
+    // over the crate and it runs on
+    [Fact]
+    public void TheMonkeyJumpsOnAfterEscapingTheDog()
+    {
+        CharacterBase monkey = Run(127, 5);
+        RunTo(5);
+        FrameLoop.Run(5f);
+        InputFeed.Tap(360f, 640f);
+        RunPast(monkey, 30f);
+
+        Assert.Equal(1, monkey.GetComponent<SkillEscapeChaser>().m_count);
+        Assert.False(monkey.IsDead());
+        Assert.True(X(monkey) >= 30f);
+    }
 }
