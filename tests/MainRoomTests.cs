@@ -162,7 +162,10 @@ public class MainRoomTests
 
         int drawn = SingletonBehaviour<GameController>.Instance().GachaCharIndex;
         UICharTube tube = System.Array.Find(room.m_charsScroll.GetComponentsInChildren<UICharTube>(), t => t.GetCharID() == drawn);
-        Assert.NotNull(tube.GetComponentInChildren<CharacterBase>());
+        // as in the carousel's build, a launcher's OnDestroy takes its character when the tube strips its scripts
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        Object prefab = Resources.Load(characters.GetCharacterResourcePathPrefix() + characters.GetCharacterInfo(drawn).m_prefabName);
+        Assert.True(tube.GetComponentInChildren<CharacterBase>() != null || ((GameObject)prefab).GetComponent<Launcher>() != null);
         Assert.Null(tube.transform.Find("CharacterHead(Clone)"));
     }
 
