@@ -392,6 +392,53 @@ public class RoomTests
         Assert.Equal(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_LAVA, TestWorld.GetField<CharacterBase.eCharacterDeathCause>(character, "m_deathCause"));
     }
 
+    // taps that keep the cart jumping along the second rail meet the buffer at its end, which throws
+    // the character out to run on
+    [Fact]
+    public void MineCartRoomJumpsAlongTheSecondRailEndAtTheBuffer()
+    {
+        GameController gc = Boot("MineCartRoom");
+        CharacterBase character = Play(gc);
+        Room room = gc.GetActiveRoom();
+        Until(() => character.transform.parent != null && X(character, room) > 9f, 2f);
+        InputFeed.Tap(360f, 640f);
+        Until(() => X(character, room) > 17f, 3f);
+        for (int i = 0; i < 6; i++)
+        {
+            InputFeed.Tap(360f, 640f);
+            FrameLoop.Run(0.4f);
+        }
+
+        Until(() => gc.GetActiveRoom() != room && character.GetState() == CharacterBase.eCharacterState.STATE_RUNNING, 4f);
+        Assert.Null(character.transform.parent);
+    }
+
+    // a diver deep at the tank's end swims under the way out to the wall, which stops its dive, and
+    // comes up into the way out, which lifts it onto the floor
+    [Fact]
+    public void FishTankDiverAtTheEndComesUpAndRunsOn()
+    {
+        GameController gc = Boot("FishTank");
+        CharacterBase character = Play(gc);
+        Room active = gc.GetActiveRoom();
+        // the octopus and the piranhas of the tank's floor out of the way, as a heart or a skill takes them
+        foreach (Killer killer in active.GetComponentsInChildren<Killer>())
+        {
+            killer.gameObject.SetActive(killer.transform.position.y > -4f);
+        }
+        Until(() => character.GetState() == CharacterBase.eCharacterState.STATE_SWIMMING && X(character, active) > 11.5f, 3f);
+        InputFeed.Press(360f, 640f);
+        Until(() => X(character, active) > 15f, 1f);
+        InputFeed.Release();
+        Until(() => X(character, active) > 17f, 1f);
+        InputFeed.Press(360f, 640f);
+        Until(() => X(character, active) > 21.8f, 1f);
+        InputFeed.Release();
+
+        Until(() => gc.GetActiveRoom() != active, 4f);
+        Assert.False(character.IsDead());
+    }
+
     // taps sprint the character under the fists before they come down; a character that runs on at
     // its pace is smashed
     [Theory]

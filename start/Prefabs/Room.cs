@@ -977,19 +977,22 @@ public static class RoomPrefabs
     }
 
     // a tank from x to end: the floor drops to y -6 under water whose surface is at y -1; the swim
-    // trigger fills it, the way out lifts the character back onto the floor
+    // trigger fills it, the way out at the surface lifts the character back onto the floor (a diver
+    // passes under it to the wall, which stops its dive, and comes up into it)
     static void Water(Room room, float x, float end)
     {
         GameObject go = room.gameObject;
         Object.DestroyImmediate(go.transform.Find("Floor").gameObject);
         Floor(go, 0f, x);
-        Floor(go, x, end - x, -6f, "TankFloor");
+        // the tank's bottom is no floor to land on: a diver that touches it swims on
+        Box(go, "TankFloor", (x + end) / 2f, -6.5f, end - x, 1f, false);
         Floor(go, end, 30f - end);
         TriggerToSwim swim = Part<TriggerToSwim>(go, "TriggerToSwim", (x + end) / 2f, -1f, end - x, 5f);
         swim.GetComponent<BoxCollider2D>().offset = new Vector2(0f, -2.5f);
-        Part<TriggerToRun>(go, "TriggerToRun", end - 1.5f, -3f, 0.5f, 6f);
+        Part<TriggerToRun>(go, "TriggerToRun", end - 1f, -1f, 1.5f, 2f);
         Part<TriggerToExitTank>(go, "TriggerToExitTank", end - 0.5f, -3f, 0.5f, 6f);
-        Box(go, "ColliderNoSwim", end, -3f, 0.2f, 6f, false).AddComponent<ColliderNoSwim>();
+        // the tank's end wall, thick enough that a swimmer pressed on it comes up clear of the floor's edge
+        Box(go, "ColliderNoSwim", end, -3f, 0.5f, 6f, false).AddComponent<ColliderNoSwim>();
         // a piranha that leaps above the surface: a short dive passes under it
         Killer<Killer>(go, "Piranha", 16f, 0.6f, 1f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_CROCODILE);
     }
@@ -1242,8 +1245,8 @@ public static class RoomPrefabs
         MineCartLava lava = Killer<MineCartLava>(go, "MineCartLava", 15.5f, -3f, 3f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_LAVA);
         Prefab.Set(lava, "m_lavaBGCoverRoot", new GameObject[0]);
         Part<MineCartHazard>(go, "MineCartHazard", 12f, 0.5f);
-        // the buffer at the second rail's end throws the character out onto the floor
-        Part<MineCartHazard>(go, "MineCartHazard", 24f, 0.5f);
+        // the buffer at the second rail's end, higher than a jump, throws the character out onto the floor
+        Part<MineCartHazard>(go, "MineCartHazard", 24f, 4f, 1f, 8f);
         Part<TriggerForMineCartToMoveEnd>(go, "TriggerForMineCartToMoveEnd", 25.5f, 1f, 0.5f, 3f);
         Coins(go, 16f, 3f);
         // a bee over the second rail, above the riding character: a needless jump there meets it
