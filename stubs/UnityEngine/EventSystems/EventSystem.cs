@@ -54,7 +54,8 @@ namespace UnityEngine.EventSystems
             foreach (UI.Graphic g in Hits(eventData.position)) raycastResults.Add(new RaycastResult { gameObject = g.gameObject });
         }
 
-        // the UI graphics under a screen point: the highest canvas sorting order first, then the last drawn
+        // the UI graphics under a screen point: the screen overlay's over the canvases a camera renders,
+        // then the highest canvas sorting order first, then the last drawn
         static List<UI.Graphic> Hits(Vector2 screenPosition)
         {
             var hits = new List<UI.Graphic>();
@@ -62,7 +63,12 @@ namespace UnityEngine.EventSystems
             {
                 if (g.raycastTarget && g.IsActive() && g.Contains(screenPosition)) hits.Insert(0, g);
             }
-            return hits.OrderByDescending(g => g.GetComponentInParent<Canvas>() != null ? g.GetComponentInParent<Canvas>().sortingOrder : 0).ToList();
+            return hits.OrderByDescending(g => Order(g.GetComponentInParent<Canvas>())).ToList();
+        }
+
+        static long Order(Canvas canvas)
+        {
+            return canvas == null ? (long)int.MaxValue + 1 : canvas.sortingOrder + (canvas.worldCamera == null ? (long)int.MaxValue + 1 : 0);
         }
 
         void Update()
