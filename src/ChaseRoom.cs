@@ -29,11 +29,16 @@ public class ChaseRoom : JumpRoom
         }
     }
 
-    // 被狗抓到了, unless the monkey's skill lets it escape
+    // 被狗抓到了, unless a skill lets the character off the bite (Chaser.EatEvent's checks): the
+    // monkey's escape, the cactus, the ghost form
     public void OnDeath()
     {
-        SkillEscapeChaser escape = Helper.GetGameController().GetCharacter().GetComponent<SkillEscapeChaser>();
-        m_isCaught = escape == null || !escape.CanEscape();
+        CharacterBase character = Helper.GetGameController().GetCharacter();
+        SkillEscapeChaser escape = character.GetComponent<SkillEscapeChaser>();
+        SkillCactus cactus = character.GetComponent<SkillCactus>();
+        SkillGhostForm ghost = character.GetComponent<SkillGhostForm>();
+        m_isCaught = !(escape != null && escape.CanEscape()) && !(cactus != null && cactus.IsEffective(GetComponentInChildren<Chaser>()))
+            && !(ghost != null && ghost.IsInGhostForm());
         InVisibleDogFoodIcon();
     }
 

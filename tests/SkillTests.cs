@@ -243,4 +243,18 @@ public class SkillTests
         Assert.False(monkey.IsDead());
         Assert.True(X(monkey) >= 30f);
     }
+
+    // the cactus makes the dog sick instead of being eaten, and then jumps on
+    [Fact]
+    public void TheCactusJumpsOnAfterTheDogsBite()
+    {
+        CharacterBase cactus = Run(117, 5);
+        RunTo(5);
+        FrameLoop.Run(5f);
+        InputFeed.Tap(360f, 640f);
+        RunPast(cactus, 30f);
+
+        Assert.False(cactus.IsDead());
+        Assert.True(X(cactus) >= 30f);
+    }
 }
