@@ -184,9 +184,7 @@ public static class Program
         if (EventSystem.current == null) return false;
         var hits = new List<RaycastResult>();
         EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = ScreenCentre(button) }, hits);
-        Transform t = hits.Count > 0 ? hits[0].gameObject.transform : null;
-        while (t != null && t.GetComponent<IPointerClickHandler>() == null) t = t.parent;
-        return t == button.transform;
+        return hits.Count > 0 && ExecuteEvents.GetEventHandler<IPointerClickHandler>(hits[0].gameObject) == button;
     }
 
     // the graphic a tap on the button hits: its own, else the first one under it

@@ -63,13 +63,13 @@ namespace UnityEngine.EventSystems
             {
                 if (g.raycastTarget && g.IsActive() && g.Contains(screenPosition)) hits.Insert(0, g);
             }
-            return hits.OrderByDescending(g => Order(g.GetComponentInParent<Canvas>())).ToList();
+            return hits.Select(g => new { g, canvas = g.GetComponentInParent<Canvas>() })
+                .OrderByDescending(h => h.canvas == null || h.canvas.worldCamera == null)
+                .ThenByDescending(h => h.canvas != null ? h.canvas.sortingOrder : 0)
+                .Select(h => h.g).ToList();
         }
 
-        static long Order(Canvas canvas)
-        {
-            return canvas == null ? (long)int.MaxValue + 1 : canvas.sortingOrder + (canvas.worldCamera == null ? (long)int.MaxValue + 1 : 0);
-        }
+
 
         void Update()
         {
@@ -85,7 +85,7 @@ namespace UnityEngine.EventSystems
                 Canvas canvas = pressed != null ? pressed.GetComponentInParent<Canvas>() : null;
                 m_drag = new PointerEventData(this) { position = position, pressEventCamera = canvas != null ? canvas.worldCamera : null };
                 m_pressPosition = position;
-                m_dragged = Handler<IDragHandler>(pressed);
+                m_dragged = pressed != null ? ExecuteEvents.GetEventHandler<IDragHandler>(pressed.gameObject) : null;
                 m_dragging = false;
             }
             // a press that moves past the threshold begins a drag, which each move after goes on with
@@ -110,22 +110,13 @@ namespace UnityEngine.EventSystems
                 Execute<IEndDragHandler>(m_dragged, h => h.OnEndDrag(m_drag));
                 return;
             }
-            GameObject clicked = Handler<IPointerClickHandler>(RaycastUI(position));
+            UI.Graphic hit = RaycastUI(position);
+            GameObject clicked = hit != null ? ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit.gameObject) : null;
             if (clicked != null)
             {
                 m_currentSelected = clicked;
                 clicked.GetComponent<IPointerClickHandler>().OnPointerClick(new PointerEventData(this));
             }
-        }
-
-        // the nearest object at or above the graphic with a handler of the event
-        static GameObject Handler<T>(UI.Graphic hit)
-        {
-            for (Transform t = hit != null ? hit.transform : null; t != null; t = t.parent)
-            {
-                if (t.GetComponent<T>() != null) return t.gameObject;
-            }
-            return null;
         }
 
         // to each active handler of the event on the object
