@@ -228,33 +228,33 @@ public class SkillTests
         Assert.True(dasher.GetComponent<SkillGodMode>().IsGod);
     }
 
-    // the dog catches the monkey against the crate and the skill lets it escape: a tap then jumps it
-    // over the crate and it runs on
+    // the dog catches the character against the crate and its skill lets it off the bite: a tap then
+    // jumps it over the crate and it runs on
+    static CharacterBase JumpsOnAfterTheDogsBite(int charId)
+    {
+        CharacterBase character = Run(charId, 5);
+        RunTo(5);
+        FrameLoop.Run(5f);
+        InputFeed.Tap(360f, 640f);
+        RunPast(character, 30f);
+
+        Assert.False(character.IsDead());
+        Assert.True(X(character) >= 30f);
+        return character;
+    }
+
+    // the monkey escapes
     [Fact]
     public void TheMonkeyJumpsOnAfterEscapingTheDog()
     {
-        CharacterBase monkey = Run(127, 5);
-        RunTo(5);
-        FrameLoop.Run(5f);
-        InputFeed.Tap(360f, 640f);
-        RunPast(monkey, 30f);
-
+        CharacterBase monkey = JumpsOnAfterTheDogsBite(127);
         Assert.Equal(1, monkey.GetComponent<SkillEscapeChaser>().m_count);
-        Assert.False(monkey.IsDead());
-        Assert.True(X(monkey) >= 30f);
     }
 
-    // the cactus makes the dog sick instead of being eaten, and then jumps on
+    // the cactus makes the dog sick instead of being eaten
     [Fact]
     public void TheCactusJumpsOnAfterTheDogsBite()
     {
-        CharacterBase cactus = Run(117, 5);
-        RunTo(5);
-        FrameLoop.Run(5f);
-        InputFeed.Tap(360f, 640f);
-        RunPast(cactus, 30f);
-
-        Assert.False(cactus.IsDead());
-        Assert.True(X(cactus) >= 30f);
+        JumpsOnAfterTheDogsBite(117);
     }
 }
