@@ -64,15 +64,15 @@ public class Coin : SceneObject
                 switch (m_coinType)
                 {
                     case Type.CopperCoin:
-                        Helper.AddCopper(1);
+                        Helper.AddCopper(val);
                         MissionManager.OnEvent(MissionEvent.GetCoin_Copper, 1);
                         break;
                     case Type.SliverCoin:
-                        Helper.AddSliver(1);
+                        Helper.AddSliver(val);
                         MissionManager.OnEvent(MissionEvent.GetCoin_Silver, 1);
                         break;
                     case Type.GoldCoin:
-                        Helper.AddGold(1);
+                        Helper.AddGold(val);
                         MissionManager.OnEvent(MissionEvent.GetCoin_Gold, 1);
                         break;
                     default:

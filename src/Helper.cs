@@ -128,7 +128,7 @@ public static class Helper
         return Singleton<CoinsInGame>.Instance().m_coins;
     }
 
-    // Each copper, silver or gold coin picked up is one coin more in the wallet.
+    // Each copper, silver or gold coin picked up puts what it is worth in the wallet.
     public static void AddCopper(int count)
     {
         Singleton<CoinsInGame>.Instance().m_copper += count;

@@ -73,6 +73,11 @@ public class SkillEatFish : SkillBase
 
     public bool CanEat(Killer killer)
     {
+        // the food being eaten, met again by the body or the mouth before it is gone: one use
+        if (killer != null && killer.gameObject == m_eatenFood)
+        {
+            return true;
+        }
         if (!m_enable || m_skillNumbers <= 0f || killer == null || !m_foodTypes.Contains(killer.DeathCause))
         {
             return false;

@@ -543,4 +543,36 @@ public class CharacterTests
             Assert.True(info.IsMaxLevel());
         }
     }
+
+    [Fact]
+    public void FisherEatingAnOctopusSpendsOneUse()
+    {
+        Start();
+        CharacterBase character = BuildCharacter(118);
+        FishTank room = TestWorld.Room<FishTank>(2);
+        Play(room, character);
+        character.DropInWater(character.transform.position.y);
+        SkillEatFish skill = character.GetComponent<SkillEatFish>();
+
+        TestWorld.Meet(room.transform.Find("Octopus").gameObject, character);
+        Assert.False(character.IsDead());
+        Assert.Equal(2f, TestWorld.GetField<float>(skill, "m_skillNumbers"));
+    }
+
+    [Fact]
+    public void CoinyPicksUpACoinWorthTwoInTheWallet()
+    {
+        Start();
+        Singleton<UserData>.Instance().Init();
+        int wallet = Helper.GetCoin();
+        CharacterBase character = BuildCharacter(104);
+        LaserRoom room = TestWorld.Room<LaserRoom>(16);
+        Play(room, character);
+        room.GenerateCoins();
+
+        TestWorld.Meet(room.GetComponentInChildren<Coin>().gameObject, character);
+        Assert.Equal(1, Helper.GetCoinInGame());
+        Assert.Equal(2, Helper.GetGoldCoinsInGame());
+        Assert.Equal(wallet + 2, Helper.GetCoin());
+    }
 }
