@@ -10,8 +10,12 @@ public class SkillDreamland : SkillBase
 
 	public Vector3 m_offset = Vector3.zero;
 
+	// set by Start: a copy whose scripts are destroyed before it starts (a carousel tube's) leaves the camera alone
+	private bool m_started;
+
 	private void Start()
 	{
+		this.m_started = true;
 		this.Init();
 	}
 
@@ -36,12 +40,12 @@ public class SkillDreamland : SkillBase
 	private void OnDestroy()
 	{
 		Transform transform = Camera.main.gameObject.transform.Find("CameraEffectsClouds(Clone)");
-		if (transform != null)
+		if (this.m_started && transform != null)
 		{
 			UnityEngine.Object.Destroy(transform.gameObject);
 		}
 		GameObject global = Singleton<GameManager>.Instance().GetGlobal();
-		if (global)
+		if (this.m_started && global)
 		{
 			global.GetComponent<AudioSource>().outputAudioMixerGroup = null;
 			global.GetComponent<AudioSource>().Play();

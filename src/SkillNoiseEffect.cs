@@ -3,8 +3,12 @@ using Random = UnityEngine.Random;
 
 public class SkillNoiseEffect : SkillBase 
 {
+	// set by Start: a copy whose scripts are destroyed before it starts (a carousel tube's) leaves the camera alone
+	private bool m_started;
+
 	private void Start()
 	{
+		m_started = true;
 		NoiseEffect noiseComp = Camera.main.GetComponent<NoiseEffect>();
 		if (noiseComp != null)
 		{
@@ -18,7 +22,7 @@ public class SkillNoiseEffect : SkillBase
 
 	private void OnDestroy()
 	{
-		if (Camera.main)
+		if (m_started && Camera.main)
 		{
 			NoiseEffect noiseComp = Camera.main.GetComponent<NoiseEffect>();
 			if (noiseComp != null)

@@ -4,8 +4,12 @@ public class SkillSetGray : SkillBase
 {
     public Shader m_prefabShader;
 
+    // set by Start: a copy whose scripts are destroyed before it starts (a carousel tube's) leaves the camera alone
+    private bool m_started;
+
     private void Start()
     {
+        m_started = true;
         Camera.main.gameObject.AddComponent<GrayscaleEffect>();
         GrayscaleEffect component = Camera.main.GetComponent<GrayscaleEffect>();
         if (component != null)
@@ -17,7 +21,7 @@ public class SkillSetGray : SkillBase
     private void OnDestroy()
     {
         GrayscaleEffect component = Camera.main.GetComponent<GrayscaleEffect>();
-        if (component != null)
+        if (m_started && component != null)
         {
             Destroy(component);
         }

@@ -193,4 +193,20 @@ public class MainRoomTests
             }
         }
     }
+
+    [Fact]
+    public void TheCameraEffectOfTheCharacterStagedAtLaunchIsOnInItsFirstRun()
+    {
+        TestWorld.Fresh();
+        // Static, whose skill turns the camera's noise on; its carousel tube copies it at launch
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        characters.Unlock(133);
+        characters.SetSelectedCharacter(133);
+        Boot();
+        Assert.Equal(0f, Program.Touch("BtnPlay"));
+        FrameLoop.Run(1f);
+
+        Assert.Equal(133, SingletonBehaviour<GameController>.Instance().GetCharacter().GetCharacterID());
+        Assert.True(Camera.main.GetComponent<NoiseEffect>().enabled);
+    }
 }

@@ -214,7 +214,8 @@ public static class SceneObjectPrefabs
         go.AddComponent<CameraFollow>();
         go.AddComponent<CameraZoom>();
         go.AddComponent<CameraMove>();
-        go.AddComponent<NoiseEffect>();
+        // off until SkillNoiseEffect turns it on
+        go.AddComponent<NoiseEffect>().enabled = false;
         GameCamera camera = go.AddComponent<GameCamera>();
         camera.m_screenCam = Prefab.Child<Camera>(go, "ScreenCam");
         camera.m_blackBG = Prefab.Child(go, "BlackBG");
