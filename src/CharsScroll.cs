@@ -154,7 +154,7 @@ public class CharsScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
 
     private void Select(UICharTube tube)
     {
-        if (tube == null || tube == m_selectedTube)
+        if (tube == null)
         {
             return;
         }

@@ -209,4 +209,29 @@ public class MainRoomTests
         Assert.Equal(133, SingletonBehaviour<GameController>.Instance().GetCharacter().GetCharacterID());
         Assert.True(Camera.main.GetComponent<NoiseEffect>().enabled);
     }
+
+    [Fact]
+    public void ACharacterDrawnOnTheStagedTubeRunsAfterTheGachasPlay()
+    {
+        TestWorld.Fresh();
+        MainRoom room = Boot();
+        Helper.AddCoin(1000000);
+        // the locked Sprinter staged, Proto still selected; spun until Sprinter is drawn
+        room.m_charsScroll.GoToTube(102, true);
+        FrameLoop.Run(1f);
+        Assert.Equal(0f, Program.Touch("BtnGacha"));
+        FrameLoop.Run(0.1f);
+        for (int i = 0; i < 500 && !Singleton<CharacterManager>.Instance().IsUnlocked(102); i++)
+        {
+            Program.Touch(i == 0 ? "BtnGachaSpin" : "BtnGachaSpinAgain");
+            FrameLoop.Run(0.1f);
+        }
+
+        foreach (string button in new[] { "BtnGachaPlay", "BtnPlay" })
+        {
+            Assert.Equal(0f, Program.Touch(button));
+            FrameLoop.Run(1f);
+        }
+        Assert.Equal(102, SingletonBehaviour<GameController>.Instance().GetCharacter().GetCharacterID());
+    }
 }
