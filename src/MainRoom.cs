@@ -125,7 +125,7 @@ public class MainRoom : Room
         }
     }
 
-    // 唤醒冷却中的角色 (free: the free wake-ups of FreeReviveCharacter)
+    // 唤醒冷却中的角色 (free: the free wake-ups of FreeReviveCharacter; a wake-up after SkillFreeRegen's death is free too)
     public void Revive(bool isFree)
     {
         CharacterManager cm = Singleton<CharacterManager>.Instance();
@@ -135,7 +135,11 @@ public class MainRoom : Room
             return;
         }
 
-        if (!isFree)
+        if (!isFree && cm.FreeRegen)
+        {
+            cm.UseFreeRegen();
+        }
+        else if (!isFree)
         {
             if (Helper.GetCoin() < info.m_reviveCost)
             {
