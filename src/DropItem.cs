@@ -18,4 +18,6 @@ public class DropItem
     public DropItemID m_itemID;
     /// <summary>Position relative to the room.</summary>
     public Vector3 m_pos;
+    /// <summary>Coins a dropped box holds.</summary>
+    public int m_coin;
 }

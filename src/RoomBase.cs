@@ -157,6 +157,30 @@ public class RoomBase : Room
                 LoadHazards(m_difficulty);
             }
             GenerateCoins();
+            LoadDropItems();
+        }
+    }
+
+    // 技能掉落的物品 (SkillDropGift's box, kept in RoomManager until picked up): laid where it fell
+    private void LoadDropItems()
+    {
+        List<DropItem> items = Singleton<RoomManager>.Instance().GetDropItems(GetRoomID());
+        for (int i = 0; i < items.Count; i++)
+        {
+            GameObject prefab = SkillDropGift.GetPrefab(items[i].m_itemID);
+            if (prefab == null)
+            {
+                continue;
+            }
+            GameObject obj = Instantiate(prefab) as GameObject;
+            obj.transform.SetParent(transform);
+            obj.transform.position = transform.position + items[i].m_pos;
+            RecycleBin(obj);
+            CoinBox box = obj.GetComponent<CoinBox>();
+            if (box)
+            {
+                box.SetCoin(items[i].m_itemID, items[i].m_coin);
+            }
         }
     }
 

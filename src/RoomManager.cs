@@ -383,6 +383,11 @@ public class RoomManager : Singleton<RoomManager>
         }
     }
 
+    public List<DropItem> GetDropItems(int roomID)
+    {
+        return m_dropItems.FindAll(d => d.m_roomID == roomID);
+    }
+
     public void DeleteDropItem(DropItem.DropItemID itemID)
     {
         int index = m_dropItems.FindIndex(d => d.m_itemID == itemID);

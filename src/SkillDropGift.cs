@@ -37,6 +37,7 @@ public class SkillDropGift : SkillBase
             item.m_roomID = room.GetRoomID();
             item.m_itemID = m_itemID;
             item.m_pos = pos;
+            item.m_coin = (int)(Helper.GetGameController().GetLevelCoinCount() * m_ratio + 1);
             RoomManager rmgr = Helper.GetRoomManager();
             if (rmgr != null)
                 rmgr.AddDropItem(item);
@@ -45,10 +46,10 @@ public class SkillDropGift : SkillBase
         }
     }
 
-    GameObject GetPrefab()
+    public static GameObject GetPrefab(DropItem.DropItemID itemID)
     {
         string prefabPath = string.Empty;
-        switch (m_itemID)
+        switch (itemID)
         {
             case DropItem.DropItemID.DropItemRebirthFlower:
                 prefabPath = "SceneObjects/Skills/RebirthFlower";
@@ -71,13 +72,16 @@ public class SkillDropGift : SkillBase
 
     protected void CreateObject()
     {
-        GameObject obj = (GameObject)Instantiate(GetPrefab());
+        GameObject obj = (GameObject)Instantiate(GetPrefab(m_itemID));
         GameController controller = Helper.GetGameController();
         if (obj && controller != null)
         {
             obj.transform.SetParent(controller.GetActiveRoom().transform);
             obj.transform.position = m_tmpPos;
             obj.GetComponent<Collider2D>().enabled = false;
+            RoomBase room = controller.GetActiveRoom() as RoomBase;
+            if (room)
+                room.RecycleBin(obj);
             CoinBox box = obj.GetComponent<CoinBox>();
             if(box)
                 box.SetCoin(m_itemID, (int)(Helper.GetGameController().GetLevelCoinCount() * m_ratio + 1));

@@ -484,7 +484,7 @@ public class CharacterTests
         FrameLoop.Run(1.5f);
 
         // level 1 puts in a tenth of the 20 coins picked up, and one more (the box is dropped with its
-        // collider off, and nothing turns it on: no contact opens it)
+        // collider off: the room lays it out again in a later run, where a contact opens it)
         Assert.Equal(3, TestWorld.GetField<int>(room.GetComponentInChildren<CoinBox>(), "m_coin"));
     }
 

@@ -420,4 +420,79 @@ public class MetaTests
         csDoorInfo info = SingletonBehaviour<RoomLoader>.Instance().GetMainRoom().GetComponentInChildren<csDoorInfo>();
         Assert.Equal(drawn.m_name, TestWorld.GetField<Text>(info, "TextRoomName").text);
     }
+
+    // the character staged and played, killed a few steps into the first room with 20 coins picked up in
+    // the run, and back in the main room
+    static RoomBase DieInTheFirstRoom(int charId)
+    {
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        Singleton<RoomManager>.Instance().GetRoomList().ForEach(r => r.IsPassed = true);
+        Singleton<CharacterManager>.Instance().Unlock(charId);
+        Singleton<CharacterManager>.Instance().SetSelectedCharacter(charId);
+        gc.LoadCharacterInMainRoom();
+        FrameLoop.Run(1f);
+        RoomBase room = (RoomBase)gc.GetNextRoom();
+        Tap("BtnPlay");
+        for (int i = 0; i < 300 && (gc.GetActiveRoom() != room || gc.GetCharacter().transform.position.x < room.transform.position.x + 4f); i++)
+        {
+            FrameLoop.Step();
+        }
+        Assert.Same(room, gc.GetActiveRoom());
+        Helper.AddCopper(20);
+        GameObject killer = new GameObject("Killer");
+        killer.AddComponent<BoxCollider2D>().isTrigger = true;
+        killer.AddComponent<Killer>();
+        TestWorld.Meet(killer, gc.GetCharacter());
+        Object.Destroy(killer);
+        FrameLoop.Run(4f);
+        Tap("BtnPlayAgain");
+        FrameLoop.Run(3f);
+        return room;
+    }
+
+    // Phoenix's death makes the main room's next wake-up free; Proto's wake-up after it costs again
+    [Fact]
+    public void PhoenixsDeathMakesTheNextWakeUpFree()
+    {
+        BootIntoTheMainRoom();
+        CharacterManager characters = Singleton<CharacterManager>.Instance();
+        foreach (int id in new[] { 130, 101 })
+        {
+            DieInTheFirstRoom(id);
+            int wallet = Helper.GetCoin();
+            Assert.True(characters.GetCharacterInfo(id).IsColdDown());
+            Assert.Equal(0f, Program.Touch("360 800"));
+            FrameLoop.Run(0.1f);
+            Assert.False(characters.GetCharacterInfo(id).IsColdDown());
+            Assert.Equal(id == 130 ? wallet : wallet - characters.GetCharacterInfo(id).m_reviveCost, Helper.GetCoin());
+            Assert.False(characters.FreeRegen);
+        }
+    }
+
+    // Flower's box, dropped on its death in a run with coins, lies in that room in a later run and pays
+    [Fact]
+    public void FlowersDroppedBoxLiesInItsRoomInALaterRunAndPays()
+    {
+        BootIntoTheMainRoom();
+        GameController gc = SingletonBehaviour<GameController>.Instance();
+        RoomManager rooms = Singleton<RoomManager>.Instance();
+        RoomBase room = DieInTheFirstRoom(108);
+        DropItem item = rooms.GetDropItems(room.GetRoomID()).Single();
+
+        // a later run, with Proto, through that room
+        Singleton<CharacterManager>.Instance().SetSelectedCharacter(101);
+        gc.LoadCharacterInMainRoom();
+        gc.ReloadNextRoomInMainRoom(room.GetRoomInfo());
+        FrameLoop.Run(1f);
+        Tap("BtnPlay");
+        FrameLoop.Run(3f);
+        Assert.Equal(room.GetRoomID(), gc.GetActiveRoom().GetRoomID());
+        CoinBox box = gc.GetActiveRoom().GetComponentsInChildren<CoinBox>().Single();
+        Assert.Equal(gc.GetActiveRoom().transform.position + item.m_pos, box.transform.position);
+        int wallet = Helper.GetCoin();
+        // a tenth of the run's 20 coins, and one more
+        TestWorld.Meet(box.gameObject, gc.GetCharacter());
+        Assert.Equal(wallet + 3, Helper.GetCoin());
+        Assert.Empty(rooms.GetDropItems(room.GetRoomID()));
+    }
 }
