@@ -49,10 +49,10 @@ public class CreateCoin : MonoBehaviour
 		{
 			Init();
 			m_launcher = GetComponent<Launcher>();
-			if (m_launcher != null)
-			{
-				m_launcher.SetON();
-			}
+		}
+		if (m_launcher != null)
+		{
+			m_launcher.SetON();
 		}
 		m_isEffective = true;
 	}

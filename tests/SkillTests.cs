@@ -257,4 +257,25 @@ public class SkillTests
     {
         JumpsOnAfterTheDogsBite(117);
     }
+
+    // the wallet past the bird poop room with that character, run with a jump at x 20 over the splat
+    static int WalletPastTheBird(int charId)
+    {
+        CharacterBase character = Run(charId, 6);
+        RunTo(6);
+        RunPast(character, 20f);
+        InputFeed.Tap(360f, 640f);
+        RunPast(character, 26f);
+
+        Assert.False(character.IsDead());
+        return Helper.GetCoin();
+    }
+
+    // the bird poop room's bird shoots Minter's coins, which fall on its way: with the same jump as
+    // Proto it ends with more in its wallet
+    [Fact]
+    public void TheBirdsCoinsReachMinter()
+    {
+        Assert.True(WalletPastTheBird(122) > WalletPastTheBird(101));
+    }
 }

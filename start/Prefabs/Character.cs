@@ -164,7 +164,11 @@ public static class CharacterPrefabs
                 break;
             case 28:
                 go.AddComponent<Launcher>();
-                go.AddComponent<SkillCreateCoin>();
+                // the bird poop room's bird shoots at these intervals (CreateCoin copies them): often
+                // enough to meet the short while it hovers in the view
+                SkillCreateCoin createCoin = go.AddComponent<SkillCreateCoin>();
+                createCoin.m_minInterval = 0.5f;
+                createCoin.m_maxInterval = 1f;
                 break;
             case 29: go.AddComponent<SkillDreamland>().m_dreamland = Prefab.Root("CameraEffectsClouds"); break;
             case 30: go.AddComponent<SkillDropKey>(); break;

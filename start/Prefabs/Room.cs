@@ -636,14 +636,18 @@ public static class RoomPrefabs
         Prefab.Set(birdPoop, "m_sight", Named<Animator>(bird, "Sight").transform);
         Prefab.Set(birdPoop, "m_sightVFX", Prefab.Child(bird, "SightVFX").transform);
         Prefab.Set(birdPoop, "m_speedMoving", 6f);
-        // it hovers ahead of the character: the poop falls before it, where it keeps in the view
-        Prefab.Set(birdPoop, "m_offsetHover", new Vector2(3f, 6f));
+        // it hovers ahead of the character, inside the view (which trails a running character and
+        // reaches about 1.6 before it): the poop falls before it, and the coins it shoots for Minter
+        // live only in the view
+        Prefab.Set(birdPoop, "m_offsetHover", new Vector2(1.2f, 6f));
         // it waits for the room's enter
         birdPoop.enabled = false;
         Prefab.Set(Named<BirdPoopSettings>(go, "BirdPoopSettings", 14f, 6f), "m_birdPoopPrefab", bird.transform);
         Coins(go, 11f, 3f);
         Prefab.Set(Named<BirdPoopRoomCoinMovement>(go, "BirdPoopRoomCoinMovement", 20f, 6f), "finalDest", Prefab.Child(go, "CoinDest", 20f, 1f).transform);
+        // Minter's coins: shot ahead at the character's running speed, they fall on its way
         bird.AddComponent<CreateCoin>();
+        bird.GetComponent<Launcher>().m_speed = 8f;
         return go;
     }
 
