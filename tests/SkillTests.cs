@@ -278,4 +278,26 @@ public class SkillTests
     {
         Assert.True(WalletPastTheBird(122) > WalletPastTheBird(101));
     }
+
+    // the wallet past the speed-up room after the kitchen, whose robot a jump clears
+    static int WalletPastTheSpeedUpRoom(int charId)
+    {
+        CharacterBase character = Run(charId, 12);
+        RunTo(12);
+        RunPast(character, 11f);
+        InputFeed.Tap(360f, 640f);
+        RunTo(-1);
+        RunPast(character, 26f);
+
+        Assert.False(character.IsDead());
+        return Helper.GetCoin();
+    }
+
+    // Scatter's coins fly out in view as it enters the speed-up room (a coin out of the view is gone):
+    // it picks up some, which Proto does not have
+    [Fact]
+    public void ScatterPicksUpItsCoinsInTheSpeedUpRoom()
+    {
+        Assert.True(WalletPastTheSpeedUpRoom(135) > WalletPastTheSpeedUpRoom(101));
+    }
 }

@@ -180,7 +180,8 @@ public static class CharacterPrefabs
             case 36: go.AddComponent<SkillNoEasy>(); break;
             case 37: go.AddComponent<SkillNoiseEffect>(); break;
             case 38: go.AddComponent<SkillPlayFireworks>().m_fireworks = Vfx("VFXFireworks"); break;
-            case 39: go.AddComponent<SkillScatterCoin>(); break;
+            // its ten coins fly out in one fan, one a frame
+            case 39: go.AddComponent<SkillScatterCoin>().m_interval = 0f; break;
             case 40: go.AddComponent<SkillSepiaToneEffect>().m_prefabShader = Shader.Find("Hidden/Sepiatone Effect"); break;
             case 41: go.AddComponent<SkillSetGray>().m_prefabShader = Shader.Find("Hidden/Grayscale Effect"); break;
             case 42: go.AddComponent<SkillShout>().m_audios = new[] { new AudioClip(), new AudioClip() }; break;

@@ -319,7 +319,8 @@ public static class RoomPrefabs
         Door(go);
         Prefab.Set(Part<RoomAction>(go, "Jump", 9f, 1f, 0.5f, 3f), "m_actionName", "Jump");
         Prefab.Set(Part<RoomAction>(go, "JumpInto", 12f, 2f, 0.5f, 4f), "m_actionName", "JumpInto");
-        room.m_coinSpawn = Prefab.Child(go, "CoinSpawn", 14f, 4f);
+        // where Scatter's coins fly out as the room is entered: before the character at the door, in the view
+        room.m_coinSpawn = Prefab.Child(go, "CoinSpawn", 1f, 1f);
         Prefab.Set(room, "m_tvAnimator", Named<Animator>(go, "TV", 14f, 6f));
         Prefab.Set(room, "m_tvBroken", Prefab.Child(go, "TVBroken", 14f, 6f));
         Prefab.Set(room, "m_tvPointerAnimator", Named<Animator>(go, "TVPointer", 14f, 6f));
