@@ -257,4 +257,47 @@ public class SkillTests
     {
         JumpsOnAfterTheDogsBite(117);
     }
+
+    // the wallet past the bird poop room with that character, run with a jump at x 20 over the splat
+    static int WalletPastTheBird(int charId)
+    {
+        CharacterBase character = Run(charId, 6);
+        RunTo(6);
+        RunPast(character, 20f);
+        InputFeed.Tap(360f, 640f);
+        RunPast(character, 26f);
+
+        Assert.False(character.IsDead());
+        return Helper.GetCoin();
+    }
+
+    // the bird poop room's bird shoots Minter's coins, which fall on its way: with the same jump as
+    // Proto it ends with more in its wallet
+    [Fact]
+    public void TheBirdsCoinsReachMinter()
+    {
+        Assert.True(WalletPastTheBird(122) > WalletPastTheBird(101));
+    }
+
+    // the wallet past the speed-up room after the kitchen, whose robot a jump clears
+    static int WalletPastTheSpeedUpRoom(int charId)
+    {
+        CharacterBase character = Run(charId, 12);
+        RunTo(12);
+        RunPast(character, 11f);
+        InputFeed.Tap(360f, 640f);
+        RunTo(-1);
+        RunPast(character, 26f);
+
+        Assert.False(character.IsDead());
+        return Helper.GetCoin();
+    }
+
+    // Scatter's coins fly out in view as it enters the speed-up room (a coin out of the view is gone):
+    // it picks up some, which Proto does not have
+    [Fact]
+    public void ScatterPicksUpItsCoinsInTheSpeedUpRoom()
+    {
+        Assert.True(WalletPastTheSpeedUpRoom(135) > WalletPastTheSpeedUpRoom(101));
+    }
 }

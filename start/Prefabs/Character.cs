@@ -164,7 +164,11 @@ public static class CharacterPrefabs
                 break;
             case 28:
                 go.AddComponent<Launcher>();
-                go.AddComponent<SkillCreateCoin>();
+                // the bird poop room's bird shoots at these intervals (CreateCoin copies them): often
+                // enough to meet the short while it hovers in the view
+                SkillCreateCoin createCoin = go.AddComponent<SkillCreateCoin>();
+                createCoin.m_minInterval = 0.5f;
+                createCoin.m_maxInterval = 1f;
                 break;
             case 29: go.AddComponent<SkillDreamland>().m_dreamland = Prefab.Root("CameraEffectsClouds"); break;
             case 30: go.AddComponent<SkillDropKey>(); break;
@@ -176,7 +180,8 @@ public static class CharacterPrefabs
             case 36: go.AddComponent<SkillNoEasy>(); break;
             case 37: go.AddComponent<SkillNoiseEffect>(); break;
             case 38: go.AddComponent<SkillPlayFireworks>().m_fireworks = Vfx("VFXFireworks"); break;
-            case 39: go.AddComponent<SkillScatterCoin>(); break;
+            // its ten coins fly out in one fan, one a frame
+            case 39: go.AddComponent<SkillScatterCoin>().m_interval = 0f; break;
             case 40: go.AddComponent<SkillSepiaToneEffect>().m_prefabShader = Shader.Find("Hidden/Sepiatone Effect"); break;
             case 41: go.AddComponent<SkillSetGray>().m_prefabShader = Shader.Find("Hidden/Grayscale Effect"); break;
             case 42: go.AddComponent<SkillShout>().m_audios = new[] { new AudioClip(), new AudioClip() }; break;
