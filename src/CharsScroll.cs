@@ -26,7 +26,6 @@ public class CharsScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
     private int m_loadedCount;
     private bool m_isLockScroll;
 
-    private UICharTube m_selectedTube;
     private UICharTube m_targetTube;
     private bool m_isScrolling;
 
@@ -158,7 +157,6 @@ public class CharsScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
         {
             return;
         }
-        m_selectedTube = tube;
         if (m_charStage != null)
         {
             m_charStage.Stage(tube);

@@ -37,13 +37,19 @@ public class SkillDropGift : SkillBase
             item.m_roomID = room.GetRoomID();
             item.m_itemID = m_itemID;
             item.m_pos = pos;
-            item.m_coin = (int)(Helper.GetGameController().GetLevelCoinCount() * m_ratio + 1);
+            item.m_coin = BoxCoins();
             RoomManager rmgr = Helper.GetRoomManager();
             if (rmgr != null)
                 rmgr.AddDropItem(item);
             m_tmpPos = transform.position - Vector3.right * 2f;
             Invoke("CreateObject", 1.0f);
         }
+    }
+
+    // the coins a dropped box holds: a share of the run's coins, and one more
+    int BoxCoins()
+    {
+        return (int)(Helper.GetGameController().GetLevelCoinCount() * m_ratio + 1);
     }
 
     public static GameObject GetPrefab(DropItem.DropItemID itemID)
@@ -84,7 +90,7 @@ public class SkillDropGift : SkillBase
                 room.RecycleBin(obj);
             CoinBox box = obj.GetComponent<CoinBox>();
             if(box)
-                box.SetCoin(m_itemID, (int)(Helper.GetGameController().GetLevelCoinCount() * m_ratio + 1));
+                box.SetCoin(m_itemID, BoxCoins());
         }
     }
 }

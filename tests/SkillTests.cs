@@ -258,13 +258,15 @@ public class SkillTests
         JumpsOnAfterTheDogsBite(117);
     }
 
-    // the wallet past the bird poop room with that character, run with a jump at x 20 over the splat
-    static int WalletPastTheBird(int charId)
+    // the wallet with that character, run to the room, with a jump at that x there, then to x 26 of the
+    // next room it names (the same room, or -1 for the speed-up room after it)
+    static int WalletPast(int charId, int roomId, float jumpX, int nextRoomId)
     {
-        CharacterBase character = Run(charId, 6);
-        RunTo(6);
-        RunPast(character, 20f);
+        CharacterBase character = Run(charId, roomId);
+        RunTo(roomId);
+        RunPast(character, jumpX);
         InputFeed.Tap(360f, 640f);
+        RunTo(nextRoomId);
         RunPast(character, 26f);
 
         Assert.False(character.IsDead());
@@ -276,21 +278,8 @@ public class SkillTests
     [Fact]
     public void TheBirdsCoinsReachMinter()
     {
-        Assert.True(WalletPastTheBird(122) > WalletPastTheBird(101));
-    }
-
-    // the wallet past the speed-up room after the kitchen, whose robot a jump clears
-    static int WalletPastTheSpeedUpRoom(int charId)
-    {
-        CharacterBase character = Run(charId, 12);
-        RunTo(12);
-        RunPast(character, 11f);
-        InputFeed.Tap(360f, 640f);
-        RunTo(-1);
-        RunPast(character, 26f);
-
-        Assert.False(character.IsDead());
-        return Helper.GetCoin();
+        // (a jump at x 20 over the splat)
+        Assert.True(WalletPast(122, 6, 20f, 6) > WalletPast(101, 6, 20f, 6));
     }
 
     // Scatter's coins fly out in view as it enters the speed-up room (a coin out of the view is gone):
@@ -298,6 +287,7 @@ public class SkillTests
     [Fact]
     public void ScatterPicksUpItsCoinsInTheSpeedUpRoom()
     {
-        Assert.True(WalletPastTheSpeedUpRoom(135) > WalletPastTheSpeedUpRoom(101));
+        // (after the kitchen, whose robot a jump at x 11 clears)
+        Assert.True(WalletPast(135, 12, 11f, -1) > WalletPast(101, 12, 11f, -1));
     }
 }
