@@ -246,7 +246,7 @@ public class Barrel : MonoBehaviour
 
     public float GetWidth()
     {
-        return (GetLaunchPosition() - transform.position).y;
+        return (GetLaunchPosition() - transform.position).x * 2.0f;
     }
 
     public bool Launch()
@@ -293,6 +293,12 @@ public class Barrel : MonoBehaviour
         BarrelRoom.CreateFollowingVFX(m_character.gameObject);
 
         m_curState = eState.kLaunched;
+        m_timer = 0.0f;
+        m_warningIntervalTimer = 0.0f;
+        m_curWarningInterval = kWarningInterval;
+        m_warningFlag = 1;
+        m_renderer.SetActive(true);
+        m_warning.SetActive(false);
 
         PlayerEventParam eventParam;
         eventParam = new PlayerEventParam();
@@ -320,9 +326,6 @@ public class Barrel : MonoBehaviour
             {
                 m_timer = 0.0f;
                 Launch();
-
-                m_renderer.SetActive(false);
-                m_warning.SetActive(true);
             }
             else
             {
