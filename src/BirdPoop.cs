@@ -274,6 +274,7 @@ public class BirdPoop : MonoBehaviour {
             CharacterBase cb = m_target.GetComponent<CharacterBase>();
             if (cb != null && cb.IsDead())
             {
+                CancelInvoke(FUNCTION_NAME_SET_STATE_ACQUIRE);
                 SetState(eState.FLYING_AWAY);
                 return;
             }
