@@ -51,7 +51,7 @@ public class BouncyBubble : MonoBehaviour
 
         if (Vector2.Distance(transform.position, givenPos.position) < 1)
         {
-            float scale = gameObject.transform.localScale.x;
+            float scale = Mathf.Abs(gameObject.transform.localScale.x);
             scale = Mathf.MoveTowards(scale, 0, m_speedScale * Time.deltaTime);
 
             SetSize(scale);
