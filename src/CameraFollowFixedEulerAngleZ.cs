@@ -29,7 +29,7 @@ public class CameraFollowFixedEulerAngleZ : CameraFollowPolicy
 
         float l_orthographicSize = Camera.main.orthographicSize;
 
-        Vector2 l_targetPosition = m_transform.position;
+        Vector3 l_targetPosition = m_transform.position;
         l_targetPosition.x = m_cf.m_trackTarget.position.x + l_orthographicSize * m_ratioX.Value * Camera.main.aspect;
         l_targetPosition.y = m_initPos.y + (l_targetPosition.x - m_initPos.x) * Mathf.Tan(m_eulerAngleZ * Mathf.Deg2Rad);
 

@@ -32,7 +32,7 @@ public class CameraFollowFixedTarget : CameraFollowPolicy
 
         float l_orthographicSize = Camera.main.orthographicSize;
 
-        Vector2 l_targetPosition = m_transform.position;
+        Vector3 l_targetPosition = m_transform.position;
         if (!m_isFixedX)
             l_targetPosition.x = m_cf.m_trackTarget.position.x + l_orthographicSize * m_ratioX.Value * Camera.main.aspect;
         if (!m_isFixedY)
