@@ -10,7 +10,7 @@ public static class CameraTool
         //高度的一半
         float half_y = camera.orthographicSize * ratio + offsetY;
         //宽度的一半
-        float half_x = camera.aspect * half_y * ratio + offsetX;
+        float half_x = camera.aspect * camera.orthographicSize * ratio + offsetX;
 
         //判断x或y是否超出屏幕
         return (position.x < cameraPosition.x - half_x)
