@@ -678,6 +678,7 @@ public class CharacterBase : MonoBehaviour
 			if(m_cacheJumpCommand)
 			{
 				animationType = CACHE_JUMP_ANIMATION;
+				m_cacheJumpCommand = false;
 			}
 
 			SetAnimation(animationType, false);                       
@@ -1291,11 +1292,11 @@ public class CharacterBase : MonoBehaviour
 				animation1 = "swim2_openmouth";
 				animation2 = "swim_openmouth";
 				if (!skillEatFish.IsEating()) {
-					m_currentAnimation = animation1;
+					m_currentAnimation = animation2;
 					m_skeletonAnimation.state.SetAnimation(0, animation2, true);
 				}
 			} else {
-				m_currentAnimation = animation1;
+				m_currentAnimation = animation2;
 				m_skeletonAnimation.state.SetAnimation(0, animation2, true);
 			}
 		}
@@ -1705,7 +1706,6 @@ public class CharacterBase : MonoBehaviour
             if (m_cacheJumpCommand)
             {
                 Jump();
-                m_cacheJumpCommand = false;
             }
 		}
 	}
@@ -1809,7 +1809,7 @@ public class CharacterBase : MonoBehaviour
 	/// </summary>
 	void UpdatePos()
 	{
-		if (Time.time % 10 == 0
+		if (Time.time % 10f < Time.deltaTime
 			&& SingletonBehaviour<GameController>.Instance().GetNextRoom() != null
 			&& m_rigidbody != null)
         {
@@ -2277,13 +2277,13 @@ public class CharacterBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Like GetOutOfWater without the lift. Running is set first, so leaving swimming has already
-	/// removed the bubbles and dive tilt before StopSwimDive runs.
+	/// Like GetOutOfWater without the lift. The dive is stopped before running is set, so the
+	/// running clips replace the swim clip.
 	/// </summary>
 	public void GetOutOfTank()
 	{
-		SetState(eCharacterState.STATE_RUNNING);
 		this.StopSwimDive();
+		SetState(eCharacterState.STATE_RUNNING);
 		m_audio2.clip = m_soundOutOfWater;
 		m_audio2.Play();
 
@@ -2601,14 +2601,17 @@ public class CharacterBase : MonoBehaviour
         {
 			if(skin.ReplaceSkin(index))
 			{
+				m_skeletonAnimation.state.Event -= CutEvent;
 				m_skeletonAnimation.state.Event += CutEvent;
 
                 var renderFire = GetComponent<AttachmentFire>();
                 if (renderFire)
                 {
+                    m_skeletonAnimation.state.Event -= renderFire.LightUpEvent;
                     m_skeletonAnimation.state.Event += renderFire.LightUpEvent;
                 }
 
+				m_skeletonAnimation.state.Complete -= OnComplete;
 				m_skeletonAnimation.state.Complete += OnComplete;
 				m_skeletonAnimation.state.Data.SetMix(CharacterBase.JUMP_DOWN_ANIMATION, CharacterBase.RUN_ANIMATION, 0f);
                 m_skeletonAnimation.state.Data.SetMix(CharacterBase.RUN_SPECIAL, CharacterBase.RUN_ANIMATION, 0f);
