@@ -64,7 +64,6 @@ public class ChaseRoomBox : MonoBehaviour
                     default:
                         break;
                 }
-                numCoins = 1;
 
                 // reward animation
                 for (int i = 0; i < numCoins; i++)
