@@ -116,6 +116,7 @@ public class Chaser : Killer
         if (this.m_skeletonAnimation != null)
         {
             this.m_skeletonAnimation.Reset();
+            this.m_currentAnimation = string.Empty;
             this.m_skeletonAnimation.GetComponent<Renderer>().sortingLayerName = "PlayerBack";
             this.m_skeletonAnimation.GetComponent<Renderer>().sortingOrder = -50;
             this.m_mediumBooster.GetComponent<Renderer>().sortingLayerName = "PlayerBack";
