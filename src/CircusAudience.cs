@@ -95,7 +95,7 @@ public class CircusAudience : MonoBehaviour
 	private IEnumerator InnerAsyncSetState(eState state)
 	{
 		if(m_curState == state)
-			yield return null;
+			yield break;
 		float offset = m_animationOffset.RandomBetween();
 		// A zero or negative draw becomes 0.01 seconds, so every change still waits briefly.
 		if(offset <= 0)
