@@ -216,12 +216,14 @@ public class CircusBall : SpineBehaviour, Resettable
                  rotateAmount = m_recoverySpeed * Time.deltaTime;
                 m_curRecoveryAngle -= rotateAmount;
             }
-            m_character.SetAnimation("death", true);
+            if (m_character != null)
+                m_character.SetAnimation("death", true);
         }
         else
         {
             m_curState = eState.kMoving;
-            m_character.SetAnimation("run", true);
+            if (m_character != null)
+                m_character.SetAnimation("run", true);
         }
     }
 
