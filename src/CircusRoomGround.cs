@@ -64,6 +64,7 @@ public class CircusRoomGround : Killer
 		m_stayTimer += Time.deltaTime;
 		if (m_stayTimer >= 1f)
 		{
+			m_stayTimer = 0f;
 			OnCollisionEnter2D(other);
 		}
 	}
