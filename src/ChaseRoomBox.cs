@@ -70,6 +70,8 @@ public class ChaseRoomBox : MonoBehaviour
                 {
                     Debug.Log("generating coin " + i);
                     GameObject generatedCoin = CoinSequence.GenerateCoin(transform.position);
+                    if (generatedCoin == null)
+                        continue;
 					generatedCoin.AddComponent<Rigidbody2D>();
 					Rigidbody2D rb = generatedCoin.GetComponent<Rigidbody2D>();
 					if (rb != null)

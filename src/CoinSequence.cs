@@ -13,6 +13,7 @@ public class CoinSequence : MonoBehaviour, Resettable
 	{
 		DestroyCoin();
 		m_isCreated = false;
+		CoinsInSequence = CoinNumber;
 	}
 
 	void Awake()
@@ -178,7 +179,7 @@ public class CoinSequence : MonoBehaviour, Resettable
 			coin.transform.SetParent(activeRoom.transform);
 			coin.transform.position = kPos;
 		}	
-		return coin.gameObject;
+		return coin ? coin.gameObject : null;
 	}
 
 	void OnDestroy()
