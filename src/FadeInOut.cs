@@ -34,6 +34,7 @@ public class FadeInOut : MonoBehaviour
         m_curColor = m_render.color;
         m_curColor.a = m_minAlpha;
         m_render.color = m_curColor;
+        m_timer = 0;
         if (m_autoFadeIn)
         {
             SetState(FadeStatus.FADEIN);
@@ -127,6 +128,7 @@ public class FadeInOut : MonoBehaviour
     public void Hide()
     {
         SetState(FadeStatus.FADEOUT);
+        m_timer = Mathf.InverseLerp(m_maxAlpha, m_minAlpha, m_curColor.a) * m_fadeOutTime;
     }
     enum FadeStatus
     {
