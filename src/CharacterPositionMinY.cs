@@ -6,7 +6,7 @@ public class CharacterPositionMinY : MonoBehaviour, Resettable {
     
     private bool m_isActive;
     
-    private Vector2 m_initLocalPos;
+    private Vector3 m_initLocalPos;
     
     public bool IsActive {
         set { m_isActive = value; }

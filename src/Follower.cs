@@ -9,7 +9,7 @@ public class Follower : MonoBehaviour, Resettable
 	[SerializeField]
 	private bool m_fixedY;
 
-	private Vector2 m_initLocalPos;
+	private Vector3 m_initLocalPos;
 
 	public void Reset ()
 	{

@@ -143,8 +143,8 @@ public class HolidayHut : RoomBase
     private const string ANIM_SANTA_ANGRY = "angry";
     private const string ANIM_SANTA_SUCK_BACK = "suckback";
 
-    private Vector2 m_initPosPlatform;
-    private Vector2 m_initPosCeiling;
+    private Vector3 m_initPosPlatform;
+    private Vector3 m_initPosCeiling;
 
     private List<BouncyBubble> m_presentsAll = new List<BouncyBubble>();
     private List<BouncyBubble> m_hazardsAll = new List<BouncyBubble>();

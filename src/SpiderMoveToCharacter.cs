@@ -14,7 +14,7 @@ public class SpiderMoveToCharacter : MonoBehaviour, Resettable {
 	private Transform m_target;
 
 	private bool m_active = false;
-	private Vector2 m_initPos;
+	private Vector3 m_initPos;
 	private bool m_back = false;
 
 	[SerializeField] 
@@ -69,7 +69,7 @@ public class SpiderMoveToCharacter : MonoBehaviour, Resettable {
 
 	private void Move() {
 		if (m_back) {
-			transform.localPosition = Vector2.MoveTowards(transform.localPosition, m_initPos, m_speed * Time.deltaTime);
+			transform.localPosition = Vector3.MoveTowards(transform.localPosition, m_initPos, m_speed * Time.deltaTime);
 		}
 		else {
 			transform.position = Vector2.MoveTowards(transform.position, (Vector2)m_target.position + m_offset, m_speed * Time.deltaTime);
