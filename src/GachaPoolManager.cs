@@ -62,7 +62,7 @@ public class GachaPoolManager : Singleton<GachaPoolManager>
                     GachaCharacter gc = new GachaCharacter();
                     gc.m_index = int.Parse(cxmlElement.GetAttribute("Index"));
                     gc.m_name = cxmlElement.GetAttribute("Name");
-                    gc.m_gachaWeight = float.Parse(cxmlElement.GetAttribute("GachaWeight"));
+                    gc.m_gachaWeight = float.Parse(cxmlElement.GetAttribute("GachaWeight"), System.Globalization.CultureInfo.InvariantCulture);
 
                     newPool.m_GachaCharacters.Add(gc);
                 }

@@ -612,14 +612,14 @@ public class HolidayHut : RoomBase
 
         m_configLootAmountRange = new MinMax(int.Parse(tSplittedLootData[0]), int.Parse(tSplittedLootData[1]));
         m_configLootAmount = m_configLootAmountRange.RandomBetween();
-        m_configLootDelay = float.Parse(tSplittedLootData[2]);
-        m_configLootInterval = float.Parse(tSplittedLootData[3]);
+        m_configLootDelay = float.Parse(tSplittedLootData[2], System.Globalization.CultureInfo.InvariantCulture);
+        m_configLootInterval = float.Parse(tSplittedLootData[3], System.Globalization.CultureInfo.InvariantCulture);
         m_configLootSuckbackAfterDelay = int.Parse(tSplittedLootData[4]) == 1;
 
         m_configHazardAmountRange = new MinMax(int.Parse(tSplittedHazardData[0]), int.Parse(tSplittedHazardData[1]));
         m_configHazardAmount = m_configHazardAmountRange.RandomBetween();
-        m_configHazardDelay = float.Parse(tSplittedHazardData[2]);
-        m_configHazardInterval = float.Parse(tSplittedHazardData[3]);
+        m_configHazardDelay = float.Parse(tSplittedHazardData[2], System.Globalization.CultureInfo.InvariantCulture);
+        m_configHazardInterval = float.Parse(tSplittedHazardData[3], System.Globalization.CultureInfo.InvariantCulture);
         m_configHazardSuckbackAfterDelay = int.Parse(tSplittedHazardData[4]) == 1;
 
         m_numHazardsReleasedThisConfig = 0f;

@@ -72,7 +72,7 @@ public class UIReviveScreen : MonoBehaviour
             {
                 try
                 {
-                    float onlineMultiplier = float.Parse(OnlineRevive);
+                    float onlineMultiplier = float.Parse(OnlineRevive, System.Globalization.CultureInfo.InvariantCulture);
                     multiplier = onlineMultiplier;
                 }
                 catch (Exception e)
