@@ -165,7 +165,7 @@ public class Giant : Killer
             {
                 GetComponent<AudioSource>().clip = AudioEating;
                 GetComponent<AudioSource>().loop = false;
-                GetComponent<AudioSource>().PlayScheduled(trackEntry.animation.Duration);
+                GetComponent<AudioSource>().PlayScheduled(AudioSettings.dspTime + trackEntry.animation.Duration);
             }
         }
     }
@@ -195,7 +195,7 @@ public class Giant : Killer
                     SuckDone();
                 }
 
-                _forcetime += Time.fixedDeltaTime;
+                _forcetime += Time.deltaTime;
             }
         }
     }
