@@ -242,6 +242,9 @@ public class HolidayHut : RoomBase
 
     private void UpdatePlatform()
     {
+        if (!m_canRisePlatform)
+            return;
+
         m_ceiling.Translate(0f, m_ceilingRiseSpeed * Time.deltaTime, 0f);
         m_platform.Translate(0f, m_platformRiseSpeed * Time.deltaTime, 0f);
         if (m_platform.position.y > m_floorRight.position.y)
@@ -283,7 +286,11 @@ public class HolidayHut : RoomBase
             {
                 BouncyBubble tBouncyBubble = m_hazardsAll[i];
                 if (tBouncyBubble == null)
+                {
+                    m_hazardsAll.RemoveAt(i);
+                    i--;
                     continue;
+                }
 
                 if (tBouncyBubble.BackToHome(m_posReleaseLoot))
                 {
@@ -312,7 +319,11 @@ public class HolidayHut : RoomBase
             {
                 BouncyBubble tBouncyBubble = m_presentsAll[i];
                 if (tBouncyBubble == null)
+                {
+                    m_presentsAll.RemoveAt(i);
+                    i--;
                     continue;
+                }
 
                 if (tBouncyBubble.enabled == false)
                     continue;
@@ -587,13 +598,13 @@ public class HolidayHut : RoomBase
         }
         foreach (BouncyBubble tHazard in m_hazardsAll)
         {
-            if (tHazard.gameObject != null) Destroy(tHazard.gameObject);
+            if (tHazard != null) Destroy(tHazard.gameObject);
         }
         m_hazardsAll.Clear();
 
         foreach (BouncyBubble tHazard in m_presentsAll)
         {
-            Destroy(tHazard.gameObject);
+            if (tHazard != null) Destroy(tHazard.gameObject);
         }
         m_presentsAll.Clear();
         m_currentSantaState = SANTA_STATE_IDLE;
