@@ -31,7 +31,7 @@ public static class ImageProcess
 
 		for(int i = 0; i < colors.Length; i ++)
 		{
-			colors[i] = new Color((colors[i].r + colors[i].g + colors[i].b) / 3f, (colors[i].r + colors[i].g + colors[i].b) / 3f, (colors[i].r + colors[i].g + colors[i].b) / 3f);
+			colors[i] = new Color((colors[i].r + colors[i].g + colors[i].b) / 3f, (colors[i].r + colors[i].g + colors[i].b) / 3f, (colors[i].r + colors[i].g + colors[i].b) / 3f, colors[i].a);
 		}
 
 		ret.SetPixels(colors);
@@ -84,7 +84,7 @@ public static class ImageProcess
 		for(int i = 0; i < colors.Length; i ++)
 		{
 			Color c = colors[i];
-			colors[i] = new Color(1 - c.r, 1 - c.g, 1 - c.b);
+			colors[i] = new Color(1 - c.r, 1 - c.g, 1 - c.b, c.a);
 		}
 
 		ret.SetPixels(colors);
