@@ -33,7 +33,7 @@ public class JellyFish : MonoBehaviour {
         Vector3 p = transform.position;
         if (p.y + m_height >= m_moveMax)
         {
-            p.y = m_moveMax;
+            p.y = m_moveMax - m_height;
             m_curDirection = eDirection.FROM_TOP;
         } else if (p.y <= m_moveMin) {
             p.y = m_moveMin;
