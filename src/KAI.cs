@@ -147,7 +147,7 @@ public class KAI : MonoBehaviour
 		float scale = Camera.main.orthographicSize / (Screen.height / 2.0f);
 		_worldOffset.y = OffsetScreenCenter.y * scale;
 		
-		scale = Camera.main.orthographicSize / (Screen.width / 2.0f);
+		scale = Camera.main.orthographicSize / (Screen.height / 2.0f);
 		_worldOffset.x = OffsetScreenCenter.x * scale;
 		
 		
