@@ -375,7 +375,7 @@ public class KillerGhost : Killer
                     }
                 }
                 
-                if(m_audioSource == null)
+                if(m_audioSource == null || !m_audioSource.isPlaying)
                 {
                     m_audioSource = SingletonBehaviour<AudioManager>.Instance().Play(kAudioFlashRed, transform, true);
                 }
