@@ -41,6 +41,11 @@ public class LaserSingleStatic2 : MonoBehaviour
         StartCoroutine(CreateAsync());
     }
 
+    private static bool IsOffState(char c)
+    {
+        return c == 'n' || c == 'N';
+    }
+
     private IEnumerator CreateAsync()
     {
         ArrayList ratios = new ArrayList();
@@ -59,13 +64,13 @@ public class LaserSingleStatic2 : MonoBehaviour
             bool isActiveOnStart = true;
             string activeOnStartString = m_presetInfo[index].m_activeOnStart;
 
-            // A second sound source is wanted only when both 'n' and 'y' appear. For an empty
+            // A second sound source is wanted only when both off and on states appear. For an empty
             // string this stays 1, so the else-if below never reaches its character lookup.
             int numAudioSourceToCreate = 1;
             int numAudioSourceCreated = 0;
             char firstLaserActiveState = ' ';
 
-            if (activeOnStartString.Contains("n") && activeOnStartString.Contains("y"))
+            if (activeOnStartString.IndexOfAny(new char[] { 'n', 'N' }) >= 0 && activeOnStartString.Trim('n', 'N').Length > 0)
             {
                 numAudioSourceToCreate = 2;
             }
@@ -98,7 +103,7 @@ public class LaserSingleStatic2 : MonoBehaviour
 
                     numAudioSourceCreated = 1;
                 }
-                else if (numAudioSourceToCreate > numAudioSourceCreated && activeOnStartString[i] != firstLaserActiveState)
+                else if (numAudioSourceToCreate > numAudioSourceCreated && IsOffState(activeOnStartString[i]) != IsOffState(firstLaserActiveState))
                 {
                     AudioSource audio = go.AddComponent<AudioSource>();
                     audio.clip = m_laserAudioClip;
