@@ -37,7 +37,7 @@ public class LaserVehicle : MonoBehaviour
                 EndMove();
             }
 
-            float angleZ = m_laser.rotation.z;
+            float angleZ = Mathf.DeltaAngle(0.0f, m_laser.eulerAngles.z);
 
             if (m_rotateDirection > 0 && angleZ < m_maxAngle)
             {
