@@ -126,7 +126,7 @@ public class Meteor : MonoBehaviour, Moving2DMessageListener
 					component.constraints = RigidbodyConstraints2D.None;
 					component.gravityScale = 0f;
 					Vector2 vector = new Vector2(UnityEngine.Random.Range(this.m_inertiaMin.x, this.m_inertiaMax.x), UnityEngine.Random.Range(this.m_inertiaMin.y, this.m_inertiaMax.y));
-					component.AddForceAtPosition(vector, Vector2.up, ForceMode2D.Force);
+					component.AddForceAtPosition(vector, component.position + Vector2.up, ForceMode2D.Force);
 					Spine.Unity.SkeletonAnimation component2 = character.GetComponent<Spine.Unity.SkeletonAnimation>();
 					if (component2)
 					{
