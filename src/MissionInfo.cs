@@ -127,7 +127,7 @@ public class MissionInfo
 	{
 		string[] missionInfo = raw.Split(new char[]{','});
 		
-		if (missionInfo.Length >= DATA_COLUM_NUM)
+		if (missionInfo.Length > 12)
 		{
 			m_id 				= int.Parse(missionInfo[0]);
 			m_category			= int.Parse(missionInfo[1]);
