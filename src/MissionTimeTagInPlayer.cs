@@ -11,12 +11,14 @@ public class MissionTimeTagInPlayer : MonoBehaviour {
 		goalTime = time;
 		timeMesh.text = goalTime.ToString("0.0") + "s";
 		gameObject.SetActive(true);
+        StopAllCoroutines();
         StartCoroutine(UpdateTextMesh());
     }
 
     public void StartUpdateTextMesh()
 	{
 		CancelInvoke("UpdateTextMesh");
+		StopAllCoroutines();
 		StartCoroutine(UpdateTextMesh());
 	}
 
