@@ -10,7 +10,7 @@ public class MovePingPongUD : MonoBehaviour
     {
         m_angle += m_angleVeclocity * Time.deltaTime;
 
-        Vector2 pos = transform.localPosition;
+        Vector3 pos = transform.localPosition;
         pos.y = Mathf.Sin(m_angle) * m_pingPongRadius;
 
         transform.localPosition = pos;
