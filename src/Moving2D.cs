@@ -36,7 +36,7 @@ public class Moving2D : Action, Resettable {
 	}
 
 
-	private Vector2 m_initLocalPos;
+	private Vector3 m_initLocalPos;
 	private Vector2 m_initSpeed;
 	private List<Moving2DMessageListener> listeners;
 	private Moving2DMessageListener[] parentListeners;
