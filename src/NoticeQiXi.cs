@@ -7,7 +7,7 @@ public class NoticeQiXi : MonoBehaviour
 {
 	public static float barLength = 800f;
 	public static float initPosX = -435f;
-	public static float progressStartPos;
+	public static float progressStartPos = NoticeQiXi.initPosX;
 	public static float progressStartGift;
 	public UIPopupNoticeTip popupTip;
 	public ProgressBar progress;
