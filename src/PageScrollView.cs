@@ -43,6 +43,7 @@ public class PageScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHandler,
 	{
 		this.rect = base.GetComponent<ScrollRect>();
 		this.pageIndex = 0;
+		this.targethorizontal = this.page[this.pageIndex];
 		this.rect.horizontalNormalizedPosition = this.page[this.pageIndex];
 		this.SetThePageNum(this.pageIndex);
 		StatisticsAnalytics.CustomEvent("Notice_Activity_Scroll_Item1");
