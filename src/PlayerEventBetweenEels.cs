@@ -109,6 +109,8 @@ public class PlayerEventBetweenEels : MonoBehaviour
                     {
                         m_pe.pe = RoDPlayerEvent.PE_SWIMBTWEELS;
                         Singleton<PlayerEventMgr>.Instance().SendEvent(m_pe);
+                        _flagCrossMinX = false;
+                        _flagCrossMaxX = false;
                     }
                 }
             }
@@ -119,6 +121,8 @@ public class PlayerEventBetweenEels : MonoBehaviour
         else
         {
             _isValidX = false;
+            _flagCrossMinX = false;
+            _flagCrossMaxX = false;
         }
     }
 }
