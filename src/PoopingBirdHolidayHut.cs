@@ -134,6 +134,7 @@ public class PoopingBirdHolidayHut : MonoBehaviour
 	        case eState.INIT:               CheckToActive();                break;
 	        case eState.FLYING_IDLY:        FlyingIdly();                   break;
             case eState.FLYING_WAITING_TO_POOP: FlyingReadyToPoop();        break;
+            case eState.FOLLOWING:          FlyingIdly();                   break;
             case eState.PREPARE_TO_POOP:                                    break;
             case eState.POOPING:                                            break;
             case eState.OVER:                                               break;
