@@ -24,9 +24,9 @@ public class Projectile : MonoBehaviour
 			effect.GetComponent<Renderer>().sortingLayerName = "FGVFX";
 			if (m_speed.x > 0)
 			{
-				Quaternion rol = m_vfxPostion.localRotation;
+				Vector3 rol = m_vfxPostion.localEulerAngles;
 				rol.y = 90f;
-				m_vfxPostion.localRotation = rol;
+				m_vfxPostion.localEulerAngles = rol;
 			}
 			effect.GetComponent<ParticleSystem>().Play();
 		}
