@@ -88,13 +88,14 @@ public class RandomCreateCoinBetweenHazard : RatioParameters<CoinParameter>, Res
 
         // Too few gaps for the minimum returns null; fewer than the maximum lowers the maximum to
         // the gap count.
+        MinMax coinCountRange = m_coinCountRange;
         if (maxHazardCount < m_coinCountRange.Min)
         {
             return null;
         }
         else if (maxHazardCount < m_coinCountRange.Max)
         {
-            m_coinCountRange = new MinMax(m_coinCountRange.Min, maxHazardCount);
+            coinCountRange = new MinMax(m_coinCountRange.Min, maxHazardCount);
         }
 
         List<Vector3> positions = new List<Vector3>();
@@ -103,7 +104,7 @@ public class RandomCreateCoinBetweenHazard : RatioParameters<CoinParameter>, Res
             positions.Add((sortedPositions[i] + sortedPositions[i + 1]) / 2.0f);
         }
 
-        int coinCount = m_coinCountRange.RandomBetweenInt();
+        int coinCount = coinCountRange.RandomBetweenInt();
         // Continuing the example: a count of 3 removes 2 of the 5 midpoints at random.
         int removeCount = maxHazardCount - coinCount;
         while (removeCount-- > 0)
