@@ -852,6 +852,7 @@ public class RoomLoader : SingletonBehaviour<RoomLoader>
                 }
                 removeNameList.Add(m_cachedRooms[j].m_prefabName);
                 ret = true;
+                break;
             }
         }
 
