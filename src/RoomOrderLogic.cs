@@ -160,7 +160,7 @@ public class RoomOrderLogic : SingletonBehaviour<RoomOrderLogic>
 
                     for (int j = 0; j < itemElement.ChildNodes.Count; j++)
                     {
-                        XmlElement effect = (XmlElement)itemElement.ChildNodes[j];
+                        XmlElement effect = itemElement.ChildNodes[j] as XmlElement;
                         if (effect == null)
                         {
                             continue;
@@ -205,7 +205,7 @@ public class RoomOrderLogic : SingletonBehaviour<RoomOrderLogic>
 
                     for (int j = 0; j < itemElement.ChildNodes.Count; j++)
                     {
-                        XmlElement skillRoot = (XmlElement)itemElement.ChildNodes[j];
+                        XmlElement skillRoot = itemElement.ChildNodes[j] as XmlElement;
                         if (skillRoot == null)
                         {
                             continue;
@@ -215,7 +215,7 @@ public class RoomOrderLogic : SingletonBehaviour<RoomOrderLogic>
 
                         for (int k = 0; k < skillRoot.ChildNodes.Count; k++)
                         {
-                            XmlElement skillEffectRoom = (XmlElement)skillRoot.ChildNodes[k];
+                            XmlElement skillEffectRoom = skillRoot.ChildNodes[k] as XmlElement;
                             if (skillEffectRoom == null)
                             {
                                 continue;
@@ -504,7 +504,10 @@ public class RoomOrderLogic : SingletonBehaviour<RoomOrderLogic>
                 {
                     ranked = avgRate - m_orderInfos[i].m_percentageOfPlayedCount;
                     ranked *= weightSum;
-                    m_orderInfos[i].m_weight += ranked;
+                    if (m_orderInfos[i].m_weight + ranked > 0.0f)
+                    {
+                        m_orderInfos[i].m_weight += ranked;
+                    }
                 }
 
                 allRate += m_orderInfos[i].m_weight;
