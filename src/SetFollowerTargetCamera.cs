@@ -7,7 +7,7 @@ public class SetFollowerTargetCamera : MonoBehaviour, Resettable {
 
     [SerializeField]
     private float m_maxFollowedX = 0f;
-    Vector2 m_initPos;
+    Vector3 m_initPos;
     public void Reset() {
         if (m_follower)
         {
