@@ -45,7 +45,7 @@ public class ShowScore : MonoBehaviour {
                 Color co = m_textShow.color;
                 float a = m_textTimer / m_textTime + 0.2f;
                 a = a > 1.0f ? 1 : a;
-                co.a *= a;
+                co.a = a;
                 m_textShow.color = co;
             }
         }
