@@ -10,6 +10,8 @@ public class SkillBefriendBee : SkillEffectKiller
 	private string m_notFlyAnimation = string.Empty;
 	
 	private List<Renderer> m_skillOthers = new List<Renderer>();
+	
+	private Dictionary<Renderer, string> m_coinLayers = new Dictionary<Renderer, string>();
 
 	protected override void OnLaunch()
 	{
@@ -83,6 +85,10 @@ public class SkillBefriendBee : SkillEffectKiller
 				Renderer r = coins[i].GetComponent<Renderer>();
 				if(r)
 				{
+					if(!m_coinLayers.ContainsKey(r))
+					{
+						m_coinLayers[r] = r.sortingLayerName;
+					}
 					r.sortingLayerName = "SkillOther";
 				}
 			}
@@ -102,6 +108,15 @@ public class SkillBefriendBee : SkillEffectKiller
 		}
 		
 		m_skillOthers.Clear();
+		
+		foreach(KeyValuePair<Renderer, string> kv in m_coinLayers)
+		{
+			if(kv.Key)
+			{
+				kv.Key.sortingLayerName = kv.Value;
+			}
+		}
+		m_coinLayers.Clear();
 	}
 	
 	public void SprintUp()
