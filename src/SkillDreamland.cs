@@ -39,7 +39,8 @@ public class SkillDreamland : SkillBase
 
 	private void OnDestroy()
 	{
-		Transform transform = Camera.main.gameObject.transform.Find("CameraEffectsClouds(Clone)");
+		Camera main = Camera.main;
+		Transform transform = (main != null) ? main.transform.Find("CameraEffectsClouds(Clone)") : null;
 		if (this.m_started && transform != null)
 		{
 			UnityEngine.Object.Destroy(transform.gameObject);

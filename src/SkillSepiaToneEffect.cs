@@ -21,7 +21,7 @@ public class SkillSepiaToneEffect : SkillBase
 
 	private void OnDestroy()
 	{
-		SepiaToneEffect component = Camera.main.GetComponent<SepiaToneEffect>();
+		SepiaToneEffect component = Camera.main ? Camera.main.GetComponent<SepiaToneEffect>() : null;
 		if (m_started && component != null)
 		{
 			Destroy(component);

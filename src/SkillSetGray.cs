@@ -20,7 +20,7 @@ public class SkillSetGray : SkillBase
 
     private void OnDestroy()
     {
-        GrayscaleEffect component = Camera.main.GetComponent<GrayscaleEffect>();
+        GrayscaleEffect component = Camera.main ? Camera.main.GetComponent<GrayscaleEffect>() : null;
         if (m_started && component != null)
         {
             Destroy(component);
