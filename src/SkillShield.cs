@@ -53,6 +53,7 @@ public class SkillShield : SkillBase {
     public void TakeEffect()
     {
         m_isEffective = true;
+        m_counter = 0;
         if (m_shield == null)
         {
             m_shield = GameObject.Instantiate(m_prefabShield);
