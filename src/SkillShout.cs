@@ -37,7 +37,7 @@ public class SkillShout : SkillBase
             if(random < m_soundChance)
             {
                 Shout();
-                return true;
+                return !m_canShout;
             }
         }
         return false;
