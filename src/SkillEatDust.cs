@@ -128,7 +128,7 @@ public class SkillEatDust : SkillEffectKiller
 	}
 	protected override void CreateVfxBG( float scaleRatio, Transform trans = null)
 	{
-		base.CreateVfxBG(scaleRatio);
+		base.CreateVfxBG(scaleRatio, trans);
 		if(m_emotionIcon!= null)
 		{
 			Vector3 iconPos = m_emotionIcon.gameObject.transform.position;

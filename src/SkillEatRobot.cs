@@ -35,7 +35,7 @@ public class SkillEatRobot : SkillEffectKiller
 	}
 	protected override void CreateVfxBG( float scaleRatio, Transform trans = null)
 	{
-		base.CreateVfxBG(scaleRatio);
+		base.CreateVfxBG(scaleRatio, trans);
 		if(m_emotionIcon!= null)
 		{
 			Vector3 iconPos = m_emotionIcon.gameObject.transform.position;

@@ -52,7 +52,7 @@ public class SkillShroom : SkillEffectKiller
     
     protected override void CreateVfxBG(float scaleRatio, Transform trans = null)
     {
-        base.CreateVfxBG(scaleRatio);
+        base.CreateVfxBG(scaleRatio, trans);
         if (m_emotionIcon != null)
         {
             Vector3 pos = m_emotionIcon.gameObject.transform.position;
