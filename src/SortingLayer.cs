@@ -25,6 +25,8 @@ public class SortingLayer : MonoBehaviour {
         for ( int i = 0; i < m_rendererArray.Length; ++i )
         {
             Renderer subRenderer = m_rendererArray[i];
+            if ( subRenderer == renderer )
+                continue;
             subRenderer.sortingLayerName = m_sortLayerName;
             subRenderer.sortingOrder = m_sortOrder + 1;
         }
