@@ -54,6 +54,8 @@ public class SpikeBall : MonoBehaviour
     [SerializeField]
     private bool m_isNothingInEgg = false; // 蛋裡面是空的
 
+    private bool m_isHatching = false; // 蛋已開始孵化
+
     [SerializeField]
     private ParticleSystem m_vfxEggBurst; // 破殼.炸開特效
 
@@ -237,12 +239,13 @@ public class SpikeBall : MonoBehaviour
         {
             if ((Mathf.Abs(camera.transform.position.y - transform.position.y)) < camera.orthographicSize + threshold)
             {
-                if (!m_canMove || m_isEgg)
+                if ((!m_canMove && !m_isHatching) || m_isEgg)
                 {
                     m_crawlSound.Play();
                     if(m_isEgg)
                     {
                         m_isEgg = false;
+                        m_isHatching = true;
                         Invoke("EmergeFromEgg", m_timeTillEmergeFromEgg);
                     }
                     else
@@ -296,7 +299,7 @@ public class SpikeBall : MonoBehaviour
         if (m_warningAni)
         {
             Vector2 localPos = m_warningAni.transform.localPosition;
-            localPos.x = (transform.position.x == m_right) ? 3.28f : 5.28f;
+            localPos.x = (transform.position.x == m_centerPointX + m_right) ? 3.28f : 5.28f;
             m_warningAni.transform.localPosition = localPos;
             m_warningAni.SetActive(true);
         }
@@ -366,7 +369,7 @@ public class SpikeBall : MonoBehaviour
             }
 
             Vector2 forceAfterHitCharacter = m_forceAfterHitCharacter;
-            forceAfterHitCharacter.x *= (transform.position.x == m_right) ? -1f : 1f;
+            forceAfterHitCharacter.x *= (transform.position.x == m_centerPointX + m_right) ? -1f : 1f;
 
             if (character && !character.IsNotControl()) {
                 SkillBirthKid skill = character.GetComponent<SkillBirthKid>();
