@@ -90,9 +90,9 @@ public static class TextHelper
         }
 		string ret;
 		if (CurrentLanguage() == "Arabic") {
-			ret = LocalizationManager.GetTermTranslation(key);
+			ret = LocalizationManager.GetTermTranslation(key, overrideLanguage: language);
 		} else {
-			ret =  LocalizationManager.GetTermTranslation(key);
+			ret =  LocalizationManager.GetTermTranslation(key, overrideLanguage: language);
 		}
 		return ret;
     }

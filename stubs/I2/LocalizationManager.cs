@@ -30,11 +30,12 @@ namespace I2.Loc
             s_currentLanguage = LanguageName;
         }
 
-        public static string GetTermTranslation(string Term)
+        // in the current language, or in overrideLanguage where it is given
+        public static string GetTermTranslation(string Term, string overrideLanguage = null)
         {
             foreach (LanguageSource source in Sources)
             {
-                string translation = source.GetTranslation(Term, CurrentLanguage);
+                string translation = source.GetTranslation(Term, overrideLanguage ?? CurrentLanguage);
                 if (!string.IsNullOrEmpty(translation)) return translation;
             }
             return Term;
