@@ -30,7 +30,7 @@ public static class TransformExtensions
         {
             return;
         }
-        Vector3 localScale = GetLocalScaleWithParents(transform);
+        Vector3 localScale = worldPositionStays ? GetLocalScaleWithParents(transform) : transform.localScale;
 
 
         transform.SetParent(parent, worldPositionStays);
