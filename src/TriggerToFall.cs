@@ -41,7 +41,7 @@ public class TriggerToFall : MonoBehaviour {
 			CanSlowFall = true;
 			
 			CharacterBase character = collider.gameObject.GetComponentInParent<CharacterBase>();
-			SkillGodMode god = character.GetComponent<SkillGodMode>();
+			SkillGodMode god = character ? character.GetComponent<SkillGodMode>() : null;
 			
 			if (god && god.IsGod)
 			{
