@@ -79,7 +79,7 @@ public class Trondisc : MonoBehaviour, Moving2DMessageListener
 					vec.y = 0.0f;
 					rigidbody2D.velocity = vec;
 					rigidbody2D.constraints = RigidbodyConstraints2D.None; // 前か後かランダムで回転するゲームみたいだから、回転OK
-					rigidbody2D.AddForceAtPosition(m_inertia, Vector2.down, ForceMode2D.Impulse);
+					rigidbody2D.AddForceAtPosition(m_inertia, rigidbody2D.position + Vector2.down, ForceMode2D.Impulse);
 				}
 				obj1.transform.position = 
 					character.GetComponent<Renderer>().bounds.center;
