@@ -1085,7 +1085,7 @@ public class TutorialChecker : MonoBehaviour
 			     && Global.IsShowScientistBottom == false)
 		{		
 			string key = "WaitForRandomCharTutorial";
-			TutorialStepWatcher logger = GetStepWatcher(key);
+			TutorialStepWatcher logger = FindStepWatcherByName(key);
 			if(logger == null)
 			{
 				CharacterManager.CharacterInfo charInfo = CharScroll.m_charStage.CurrentCharacterInfo;
@@ -1231,6 +1231,18 @@ public class TutorialChecker : MonoBehaviour
 		if (watcherDic.ContainsKey(name))
 		{
 			return watcherDic[name];
+		}
+		return null;
+	}
+
+	private TutorialStepWatcher FindStepWatcherByName(string name)
+	{
+		foreach (TutorialStepWatcher w in watcherDic.Values)
+		{
+			if (w != null && w.id.EndsWith("_" + name))
+			{
+				return w;
+			}
 		}
 		return null;
 	}
