@@ -58,6 +58,12 @@ public class TutorialStautsWatcher : MonoBehaviour {
             this.onEnable(this);
     }
 
+    void Update()
+    {
+        if (this.onUpdate != null)
+            this.onUpdate(this);
+    }
+
     void OnDisable()
     {
         if (this.onDisable != null)
