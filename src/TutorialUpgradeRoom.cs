@@ -64,7 +64,8 @@ public class TutorialUpgradeRoom : MonoBehaviour
             }
             for (int nCnt = 0; nCnt < m_buttons.Length; nCnt++)
             {
-                m_buttons[nCnt].SetActive(true);
+                if (m_buttons[nCnt] != null)
+                    m_buttons[nCnt].SetActive(true);
             }
 
             TutorialManager tutorialManager = SingletonBehaviour<TutorialManager>.Instance();
