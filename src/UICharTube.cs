@@ -785,7 +785,7 @@ public class UICharTube : MonoBehaviour
 		if (this.m_char_tk2dSprite != null)
 		{
 			Color color = this.m_char_tk2dSprite.GetComponent<tk2dSprite>().color;
-			zero = new Vector3(color.r, color.b, color.g);
+			zero = new Vector3(color.r, color.g, color.b);
 		}
 		else if (this.m_charAnim)
 		{
