@@ -152,6 +152,14 @@ public class UICharacters : MonoBehaviour
         m_coinChangedSubject.OnNotify += OnCoinChanged;
         Refresh();
     }
+
+    private void OnDestroy()
+    {
+        if (m_coinChangedSubject != null)
+        {
+            m_coinChangedSubject.OnNotify -= OnCoinChanged;
+        }
+    }
         
     private void GenerateCells()
     {
@@ -413,6 +421,10 @@ public class UICharacters : MonoBehaviour
         {
             cell.Refresh();
         }
+        Refresh();
+        var c = m_selectedCell;
+        m_selectedCell = null;
+        Click(c);
     }
 
     public void ClickCheatUnlock()
