@@ -129,6 +129,7 @@ public class UIPopupCloudSave : UIPopupConfirmBase
 
 	private void LoadToCloud(bool updateUserData = true)
 	{
+		this.timeout = false;
 		base.Invoke("LoadTimeout", 5f);
 		if (updateUserData)
 		{
@@ -159,7 +160,7 @@ public class UIPopupCloudSave : UIPopupConfirmBase
 		else
 		{
 			this.confirmTextList[0].text = TextHelper.Text("TXT_CLOUDSAVE_TIME") + " --";
-			this.confirmTextList[1].text = TextHelper.Text("COINS") + " 0";
+			this.confirmTextList[1].text = TextHelper.Text("TXT_COINS") + " 0";
 			this.confirmTextList[2].text = TextHelper.Text("Minion") + " 0";
 			this.confirmTextList[3].text = TextHelper.Text("TXT_ROOM") + " 0";
 			this.confrimLoadDic = null;
@@ -184,6 +185,7 @@ public class UIPopupCloudSave : UIPopupConfirmBase
 
 	private void LoadTimeout()
 	{
+		this.timeout = true;
 		this.SetStatus(UIPopupCloudSave.Status.NoCloudInfo);
 	}
 }
