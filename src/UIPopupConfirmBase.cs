@@ -76,8 +76,6 @@ public class UIPopupConfirmBase : MonoBehaviour
 
     public virtual void Init()
     {
-        m_isAutoDestroy = true;
-
         if (m_btnConfirm)
         {
             m_btnConfirm.onClick = new Button.ButtonClickedEvent();
