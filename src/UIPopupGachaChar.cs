@@ -88,6 +88,7 @@ public class UIPopupGachaChar : MonoBehaviour
     void OnDisable()
     {
         CancelInvoke("CaptureScreen");
+        StopCoroutine("CaptureScreen");
         if (photoObj)
             photoObj.SetActive(false);
     }
