@@ -154,7 +154,7 @@ public class UIPrizeScreen : MonoBehaviour
                     int.TryParse( Global.GetMiscData( maxString ), out max );
                 }
             }
-            int awardNumber = UnityEngine.Random.Range( min, max );
+            int awardNumber = UnityEngine.Random.Range( min, max + 1 );
             // 没领取过奖品的话
             if( !TutorialManager.IsGachaAfterGift )
             {
