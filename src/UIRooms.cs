@@ -169,6 +169,14 @@ public class UIRooms : MonoBehaviour
         Refresh();
     }
 
+    private void OnDestroy()
+    {
+        if (m_coinChangedSubject != null)
+        {
+            m_coinChangedSubject.OnNotify -= OnCoinChanged;
+        }
+    }
+
     public void OnCoinChanged()
     {
         m_textCoinCount.text = Helper.GetCoinToShow();
