@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class UserData : Singleton<UserData>
@@ -225,7 +226,7 @@ public class UserData : Singleton<UserData>
                 int skinSelected = characterInfo._selectedSkinIdx;
                 float coldDown = characterInfo.m_coldDownRemainingTime;
                 string lastCDTime = characterInfo.m_coldDownLastTime.ToString();
-                tmpCharacters.Add(characterInfo.m_index, skillID + "," + isUnlocked + "," + level + "," + levelUsed + "," + atkUsed + "," + deathCount + "," + skinU + "," + skinSelected + "," + coldDown + "," + lastCDTime);
+                tmpCharacters.Add(characterInfo.m_index, skillID + "," + isUnlocked + "," + level + "," + levelUsed + "," + atkUsed + "," + deathCount + "," + skinU + "," + skinSelected + "," + coldDown.ToString(CultureInfo.InvariantCulture) + "," + lastCDTime);
             }
         }
         data.Add(CHARACTERS_KEY, tmpCharacters);
@@ -351,7 +352,7 @@ public class UserData : Singleton<UserData>
                                 ss[i] = int.Parse(skinss[i]);
                             }
 							PlayerPrefsX.SetIntArray("CharacterSelectedSkin_" + characterIndex, ss);
-                            PlayerPrefsX.SetFloat("CharacterIndex_" + characterIndex + "_ColdDowmRemaining", float.Parse(content[8]));
+                            PlayerPrefsX.SetFloat("CharacterIndex_" + characterIndex + "_ColdDowmRemaining", float.Parse(content[8], CultureInfo.InvariantCulture));
                             PlayerPrefsX.SetString("CharacterIndex_" + characterIndex + "_ColdDowmLastTime", content[9]);
                         }
                         ret[2] = true;
