@@ -25,6 +25,12 @@ public class VFXBySpineEvent : MonoBehaviour {
 		m_skeletonAnimation.state.Event += Event;
 	}
 
+	private void OnDestroy(){
+		if(m_skeletonAnimation != null && m_skeletonAnimation.state != null){
+			m_skeletonAnimation.state.Event -= Event;
+		}
+	}
+
 	private void Event(Spine.AnimationState state, int trackIndex, Spine.Event e){
 		OnEvent(state.GetCurrent(trackIndex).Animation.Name, e.Data.Name);
 	}
