@@ -88,5 +88,6 @@ public class VideoRecord : MonoBehaviour {
         ReplayKitROD.StopRecording();
 
         IsVideoOn = false;
+        UpdateAnimation();
     }
 }
