@@ -125,7 +125,7 @@ public class ZiplineTourRoom : RoomBase
                             collider.enabled = false;
                         m_hazardGameObjects.Add(character.gameObject);
 
-                        AudioListener audioListener = Camera.main.GetComponent<AudioListener>();
+                        AudioListener audioListener = character.GetComponentInChildren<AudioListener>();
                         if (audioListener != null)
                             audioListener.enabled = false;
 
