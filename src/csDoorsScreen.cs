@@ -16,7 +16,7 @@ public class csDoorsScreen : MonoBehaviour
     [SerializeField]
     private ParticleSystem VFXGachaUpgrade;
 
-    private List<GameObject> cellsList_;
+    private List<GameObject> cellsList_ = new List<GameObject>();
 
     private csDoorStage doorStage_;
 
@@ -38,7 +38,18 @@ public class csDoorsScreen : MonoBehaviour
         LoadingCompletedSubject loadingCompletedSubject = SingletonBehaviour<SubjectManager>.Instance().GetSubject<LoadingCompletedSubject>();
         if (loadingCompletedSubject != null)
         {
-            loadingCompletedSubject.OnNotify += () => { ScrollToStageDoor(); };
+            loadingCompletedSubject.OnNotify += ScrollToStageDoor;
+        }
+    }
+
+    private void OnDestroy()
+    {
+        SingletonBehaviour<GameController>.Instance().EventMainroomLoaded -= ScrollToStageDoor;
+
+        LoadingCompletedSubject loadingCompletedSubject = SingletonBehaviour<SubjectManager>.Instance().GetSubject<LoadingCompletedSubject>();
+        if (loadingCompletedSubject != null)
+        {
+            loadingCompletedSubject.OnNotify -= ScrollToStageDoor;
         }
     }
 
@@ -168,6 +179,7 @@ public class csDoorsScreen : MonoBehaviour
                 float _v = (stageCorner[2].x - objCorner[0].x) / rt.rect.size.x;
                 if (_v > min2)
                 {
+                    min2 = _v;
                     target = obj;
                 }
             }
@@ -177,6 +189,7 @@ public class csDoorsScreen : MonoBehaviour
                 float _v2 = (objCorner[2].x - stageCorner[0].x) / rt.rect.size.x;
                 if (_v2 > min2)
                 {
+                    min2 = _v2;
                     target = obj;
                 }
             }
