@@ -575,4 +575,44 @@ public class CharacterTests
         Assert.Equal(2, Helper.GetGoldCoinsInGame());
         Assert.Equal(wallet + 2, Helper.GetCoin());
     }
+
+    // a room used again (RoomLoader resets it for its cache) counts its coin row anew: all of it taken
+    // is a coin group again
+    [Fact]
+    public void ACoinRowOfAReusedRoomIsAGroupAgain()
+    {
+        Start();
+        Singleton<UserData>.Instance().Init();
+        CharacterBase character = BuildCharacter();
+        LaserRoom room = TestWorld.Room<LaserRoom>(16);
+        Play(room, character);
+        int groups = 0;
+        Singleton<PlayerEventMgr>.Instance().onSendEvent += p => { if (p.pe == RoDPlayerEvent.PE_COINSEQUENCE) groups++; };
+        for (int pass = 0; pass < 2; pass++)
+        {
+            room.Reset();
+            room.GenerateCoins();
+            foreach (Coin coin in room.GetComponentInChildren<CoinSequence>().GetComponentsInChildren<Coin>())
+            {
+                TestWorld.Meet(coin.gameObject, character);
+            }
+        }
+        Assert.Equal(2, groups);
+    }
+
+    // out of the tank in a dive the character lands and runs, no longer with the swim clip
+    [Fact]
+    public void LeavingTheTankInADiveDropsTheSwimClip()
+    {
+        Start();
+        CharacterBase character = BuildCharacter();
+        FrameLoop.Step();
+        character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
+        character.DropInWater(0f);
+        character.SwimDive();
+        FrameLoop.Step();
+
+        character.GetOutOfTank();
+        Assert.Equal(CharacterBase.JUMP_DOWN_ANIMATION, character.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName);
+    }
 }

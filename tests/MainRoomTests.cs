@@ -234,4 +234,25 @@ public class MainRoomTests
         }
         Assert.Equal(102, SingletonBehaviour<GameController>.Instance().GetCharacter().GetCharacterID());
     }
+
+    // a swipe that leaves two doors in the stage stages the one most in it
+    [Fact]
+    public void TheGalleryStagesTheDoorMostInTheStage()
+    {
+        TestWorld.Fresh();
+        MainRoom room = Boot();
+        Assert.Equal(0f, Program.Touch("BtnRoomGallery"));
+        FrameLoop.Run(2f);
+        csDoorsScreen doors = room.GetComponentInChildren<csDoorsScreen>();
+        var cells = TestWorld.GetField<System.Collections.Generic.List<GameObject>>(doors, "cellsList_");
+        GameObject door = cells[cells.Count / 2];
+
+        // the door three quarters in the stage at its left edge, the next one a little in at its right
+        Vector3[] stage = new Vector3[4], corners = new Vector3[4];
+        TestWorld.GetField<RectTransform>(doors, "StageRect").GetWorldCorners(stage);
+        door.GetComponent<RectTransform>().GetWorldCorners(corners);
+        doors.GetComponentInChildren<ScrollRect>().content.position += Vector3.right * (stage[0].x - 0.5f - corners[0].x);
+        FrameLoop.Step();
+        Assert.Same(door.GetComponent<csScrollDoor>(), TestWorld.GetField<csScrollDoor>(doors.GetComponentInChildren<csDoorStage>(), "stagedDoor_"));
+    }
 }

@@ -692,4 +692,41 @@ public class RoomTests
 
         Assert.True(rm.IsPausedInitRooms());
     }
+
+    // a tap that blasts the character out after the barrel has blinked to its warning shows the
+    // barrel again, not the warning
+    [Fact]
+    public void BarrelRoomTapAfterTheWarningBlinkShowsTheBarrelAgain()
+    {
+        GameController gc = Boot("BarrelRoom");
+        CharacterBase character = Play(gc);
+        Until(() => character.transform.parent != null, 2f);
+        Transform barrel = character.transform.parent;
+        FrameLoop.Run(1.1f);
+        Assert.False(barrel.Find("Sprite").gameObject.activeSelf);
+
+        InputFeed.Tap(360f, 640f);
+        FrameLoop.Step();
+        Assert.Null(character.transform.parent);
+        Assert.True(barrel.Find("Sprite").gameObject.activeSelf);
+        Assert.False(barrel.Find("Warning").gameObject.activeSelf);
+    }
+
+    // the chase room's box pays its tier's coins (the first tier's seven while the progress is not shown)
+    [Fact]
+    public void TheChaseRoomsBoxPaysItsTiersCoins()
+    {
+        GameController gc = Boot("ChaseRoom");
+        CharacterBase character = Play(gc);
+        Room active = gc.GetActiveRoom();
+        foreach (float x in new[] { 11f, 20f })
+        {
+            Until(() => X(character, active) > x, 3f);
+            InputFeed.Tap(360f, 640f);
+        }
+        ChaseRoomBox box = active.GetComponentInChildren<ChaseRoomBox>();
+        Until(() => !box.dogFoodIcon.activeSelf, 5f);
+
+        Assert.Equal(box.numCoinsRewardTier1, Array.FindAll(active.GetComponentsInChildren<Rigidbody2D>(), r => r.GetComponent<Coin>() != null).Length);
+    }
 }
