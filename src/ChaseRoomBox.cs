@@ -64,13 +64,14 @@ public class ChaseRoomBox : MonoBehaviour
                     default:
                         break;
                 }
-                numCoins = 1;
 
                 // reward animation
                 for (int i = 0; i < numCoins; i++)
                 {
                     Debug.Log("generating coin " + i);
                     GameObject generatedCoin = CoinSequence.GenerateCoin(transform.position);
+                    if (generatedCoin == null)
+                        continue;
 					generatedCoin.AddComponent<Rigidbody2D>();
 					Rigidbody2D rb = generatedCoin.GetComponent<Rigidbody2D>();
 					if (rb != null)

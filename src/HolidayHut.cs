@@ -143,8 +143,8 @@ public class HolidayHut : RoomBase
     private const string ANIM_SANTA_ANGRY = "angry";
     private const string ANIM_SANTA_SUCK_BACK = "suckback";
 
-    private Vector2 m_initPosPlatform;
-    private Vector2 m_initPosCeiling;
+    private Vector3 m_initPosPlatform;
+    private Vector3 m_initPosCeiling;
 
     private List<BouncyBubble> m_presentsAll = new List<BouncyBubble>();
     private List<BouncyBubble> m_hazardsAll = new List<BouncyBubble>();
@@ -242,6 +242,9 @@ public class HolidayHut : RoomBase
 
     private void UpdatePlatform()
     {
+        if (!m_canRisePlatform)
+            return;
+
         m_ceiling.Translate(0f, m_ceilingRiseSpeed * Time.deltaTime, 0f);
         m_platform.Translate(0f, m_platformRiseSpeed * Time.deltaTime, 0f);
         if (m_platform.position.y > m_floorRight.position.y)
@@ -283,7 +286,11 @@ public class HolidayHut : RoomBase
             {
                 BouncyBubble tBouncyBubble = m_hazardsAll[i];
                 if (tBouncyBubble == null)
+                {
+                    m_hazardsAll.RemoveAt(i);
+                    i--;
                     continue;
+                }
 
                 if (tBouncyBubble.BackToHome(m_posReleaseLoot))
                 {
@@ -312,7 +319,11 @@ public class HolidayHut : RoomBase
             {
                 BouncyBubble tBouncyBubble = m_presentsAll[i];
                 if (tBouncyBubble == null)
+                {
+                    m_presentsAll.RemoveAt(i);
+                    i--;
                     continue;
+                }
 
                 if (tBouncyBubble.enabled == false)
                     continue;
@@ -587,13 +598,13 @@ public class HolidayHut : RoomBase
         }
         foreach (BouncyBubble tHazard in m_hazardsAll)
         {
-            if (tHazard.gameObject != null) Destroy(tHazard.gameObject);
+            if (tHazard != null) Destroy(tHazard.gameObject);
         }
         m_hazardsAll.Clear();
 
         foreach (BouncyBubble tHazard in m_presentsAll)
         {
-            Destroy(tHazard.gameObject);
+            if (tHazard != null) Destroy(tHazard.gameObject);
         }
         m_presentsAll.Clear();
         m_currentSantaState = SANTA_STATE_IDLE;
@@ -612,14 +623,14 @@ public class HolidayHut : RoomBase
 
         m_configLootAmountRange = new MinMax(int.Parse(tSplittedLootData[0]), int.Parse(tSplittedLootData[1]));
         m_configLootAmount = m_configLootAmountRange.RandomBetween();
-        m_configLootDelay = float.Parse(tSplittedLootData[2]);
-        m_configLootInterval = float.Parse(tSplittedLootData[3]);
+        m_configLootDelay = float.Parse(tSplittedLootData[2], System.Globalization.CultureInfo.InvariantCulture);
+        m_configLootInterval = float.Parse(tSplittedLootData[3], System.Globalization.CultureInfo.InvariantCulture);
         m_configLootSuckbackAfterDelay = int.Parse(tSplittedLootData[4]) == 1;
 
         m_configHazardAmountRange = new MinMax(int.Parse(tSplittedHazardData[0]), int.Parse(tSplittedHazardData[1]));
         m_configHazardAmount = m_configHazardAmountRange.RandomBetween();
-        m_configHazardDelay = float.Parse(tSplittedHazardData[2]);
-        m_configHazardInterval = float.Parse(tSplittedHazardData[3]);
+        m_configHazardDelay = float.Parse(tSplittedHazardData[2], System.Globalization.CultureInfo.InvariantCulture);
+        m_configHazardInterval = float.Parse(tSplittedHazardData[3], System.Globalization.CultureInfo.InvariantCulture);
         m_configHazardSuckbackAfterDelay = int.Parse(tSplittedHazardData[4]) == 1;
 
         m_numHazardsReleasedThisConfig = 0f;
