@@ -328,95 +328,87 @@ public class UICharTube : MonoBehaviour
 				{
 					foreach (SpriteRenderer spriteRenderer in componentsInChildren)
 					{
-						Color color = Color.white;
-						spriteRenderer.color = color;
+						spriteRenderer.color = Color.white;
 					}
 					if (this.CharacterInfo.IsColdDown())
 					{
-						foreach (SpriteRenderer spriteRenderer2 in componentsInChildren)
+						foreach (SpriteRenderer spriteRenderer in componentsInChildren)
 						{
-							if (spriteRenderer2.gameObject.name.Equals("BackGlass"))
+							if (spriteRenderer.gameObject.name.Equals("BackGlass"))
 							{
-								Color color2 = Color.red;
-								color2.a = 1f;
-								spriteRenderer2.color = color2;
+								spriteRenderer.color = Color.red;
 							}
-							if (spriteRenderer2.gameObject.name.Equals("FrontGlass"))
+							if (spriteRenderer.gameObject.name.Equals("FrontGlass"))
 							{
-								Color color3 = Color.red;
-								color3.a = 1f;
-								spriteRenderer2.color = color3;
+								spriteRenderer.color = Color.red;
 							}
 						}
 					}
 					else if (this.CharacterInfo.IsMaxLevel())
 					{
-						foreach (SpriteRenderer spriteRenderer3 in componentsInChildren)
+						foreach (SpriteRenderer spriteRenderer in componentsInChildren)
 						{
-							if (spriteRenderer3.gameObject.name.Equals("BackGlass"))
+							if (spriteRenderer.gameObject.name.Equals("BackGlass"))
 							{
 								if (this.HighlightBackGlass != null)
 								{
-									spriteRenderer3.sprite = this.HighlightBackGlass;
+									spriteRenderer.sprite = this.HighlightBackGlass;
 								}
-								Color color4 = new Color(1f, 1f, 1f, 0.5f);
-								spriteRenderer3.color = color4;
+								spriteRenderer.color = new Color(1f, 1f, 1f, 0.5f);
 							}
-							if (spriteRenderer3.gameObject.name.Equals("FrontGlass"))
+							if (spriteRenderer.gameObject.name.Equals("FrontGlass"))
 							{
 								if (this.HighlightFrontGlass != null)
 								{
-									spriteRenderer3.sprite = this.HighlightFrontGlass;
+									spriteRenderer.sprite = this.HighlightFrontGlass;
 								}
-								Color color5 = new Color(1f, 1f, 1f, 0.5f);
-								spriteRenderer3.color = color5;
+								spriteRenderer.color = new Color(1f, 1f, 1f, 0.5f);
 							}
 						}
 					}
 					else
 					{
-						foreach (SpriteRenderer spriteRenderer4 in componentsInChildren)
+						foreach (SpriteRenderer spriteRenderer in componentsInChildren)
 						{
-							if (spriteRenderer4.gameObject.name.Equals("BackGlass") && this.NormalBackGlass != null)
+							if (spriteRenderer.gameObject.name.Equals("BackGlass") && this.NormalBackGlass != null)
 							{
-								spriteRenderer4.sprite = this.NormalBackGlass;
+								spriteRenderer.sprite = this.NormalBackGlass;
 							}
-							if (spriteRenderer4.gameObject.name.Equals("FrontGlass"))
+							if (spriteRenderer.gameObject.name.Equals("FrontGlass"))
 							{
 								if (this.NormalFrontGlass != null)
 								{
-									spriteRenderer4.sprite = this.NormalFrontGlass;
+									spriteRenderer.sprite = this.NormalFrontGlass;
 								}
-								Color color6 = new Color(1f, 1f, 1f, 0.5f);
-								spriteRenderer4.color = color6;
+								spriteRenderer.color = new Color(1f, 1f, 1f, 0.5f);
 							}
 						}
 					}
 				}
 				else
 				{
-					foreach (SpriteRenderer spriteRenderer5 in componentsInChildren)
+					foreach (SpriteRenderer spriteRenderer in componentsInChildren)
 					{
-						if (spriteRenderer5.gameObject.name.Equals("BackGlass"))
+						if (spriteRenderer.gameObject.name.Equals("BackGlass"))
 						{
-							Color color7 = spriteRenderer5.color;
-							color7.a = 0.5f;
-							spriteRenderer5.color = color7;
+							Color color = spriteRenderer.color;
+							color.a = 0.5f;
+							spriteRenderer.color = color;
 						}
-						if (spriteRenderer5.gameObject.name.Equals("FrontGlass"))
+						if (spriteRenderer.gameObject.name.Equals("FrontGlass"))
 						{
-							float a = spriteRenderer5.color.a;
-							Color color8 = Color.grey;
-							color8.a = a;
-							spriteRenderer5.color = color8;
+							float a = spriteRenderer.color.a;
+							Color color = Color.grey;
+							color.a = a;
+							spriteRenderer.color = color;
 						}
-						if (spriteRenderer5.gameObject.name.Equals("BackGlass") && this.NormalBackGlass != null)
+						if (spriteRenderer.gameObject.name.Equals("BackGlass") && this.NormalBackGlass != null)
 						{
-							spriteRenderer5.sprite = this.NormalBackGlass;
+							spriteRenderer.sprite = this.NormalBackGlass;
 						}
-						if (spriteRenderer5.gameObject.name.Equals("FrontGlass") && this.NormalFrontGlass != null)
+						if (spriteRenderer.gameObject.name.Equals("FrontGlass") && this.NormalFrontGlass != null)
 						{
-							spriteRenderer5.sprite = this.NormalFrontGlass;
+							spriteRenderer.sprite = this.NormalFrontGlass;
 						}
 					}
 				}
@@ -536,47 +528,46 @@ public class UICharTube : MonoBehaviour
 			this.charObject.transform.localPosition = Vector3.zero;
 			this.charObject.transform.localScale = Vector3.one * 0.6f;
 			this.m_char = this.charObject.GetComponent<CharacterBase>();
-			Rigidbody2D component = this.charObject.GetComponent<Rigidbody2D>();
-			if (component)
+			Rigidbody2D rigidbody = this.charObject.GetComponent<Rigidbody2D>();
+			if (rigidbody)
 			{
-				UnityEngine.Object.Destroy(component);
+				UnityEngine.Object.Destroy(rigidbody);
 			}
 			Collider2D collider2D = this.charObject.GetComponent<Collider2D>();
 			if (collider2D)
 			{
 				UnityEngine.Object.Destroy(collider2D);
 			}
-			Collider2D[] componentsInChildren = this.charObject.GetComponentsInChildren<Collider2D>();
-			if (componentsInChildren != null && componentsInChildren.Length > 0)
+			Collider2D[] colliders = this.charObject.GetComponentsInChildren<Collider2D>();
+			if (colliders != null && colliders.Length > 0)
 			{
-				for (int i = 0; i < componentsInChildren.Length; i++)
+				for (int i = 0; i < colliders.Length; i++)
 				{
-					collider2D = componentsInChildren[i];
+					collider2D = colliders[i];
 					UnityEngine.Object.Destroy(collider2D);
 				}
 			}
-			AudioListener component2 = this.charObject.GetComponent<AudioListener>();
-			if (component2)
+			AudioListener audioListener = this.charObject.GetComponent<AudioListener>();
+			if (audioListener)
 			{
-				UnityEngine.Object.Destroy(component2);
+				UnityEngine.Object.Destroy(audioListener);
 			}
-			MeshRenderer component3 = this.charObject.GetComponent<MeshRenderer>();
-			if (component3 != null)
+			MeshRenderer meshRenderer = this.charObject.GetComponent<MeshRenderer>();
+			if (meshRenderer != null)
 			{
-				component3.sortingLayerName = "FGObjects";
-				component3.sortingOrder = 1;
+				meshRenderer.sortingLayerName = "FGObjects";
+				meshRenderer.sortingOrder = 1;
 			}
-			ParticleSystem[] componentsInChildren2 = base.GetComponentsInChildren<ParticleSystem>();
-			for (int j = 0; j < componentsInChildren2.Length; j++)
+			ParticleSystem[] particleSystems = base.GetComponentsInChildren<ParticleSystem>();
+			for (int j = 0; j < particleSystems.Length; j++)
 			{
-                if (componentsInChildren2[j] != null && componentsInChildren2[j] != m_vfxSparks)
-					UnityEngine.Object.Destroy(componentsInChildren2[j].gameObject);
+                if (particleSystems[j] != null && particleSystems[j] != m_vfxSparks)
+					UnityEngine.Object.Destroy(particleSystems[j].gameObject);
 			}
 			MonoBehaviour[] components = this.charObject.GetComponents<MonoBehaviour>();
-			MonoBehaviour[] array = components;
-			for (int k = 0; k < array.Length; k++)
+			for (int k = 0; k < components.Length; k++)
 			{
-				MonoBehaviour monoBehaviour = array[k];
+				MonoBehaviour monoBehaviour = components[k];
 				if (!(monoBehaviour as Spine.Unity.SkeletonAnimation))
 				{
 					if (!(monoBehaviour as TransformSkins))
@@ -610,11 +601,11 @@ public class UICharTube : MonoBehaviour
 		{
 			this.charObject.transform.SetParent(base.transform);
 			this.charObject.transform.localScale = Vector3.one * 0.6f;
-			MeshRenderer component = this.charObject.GetComponent<MeshRenderer>();
-			if (component != null)
+			MeshRenderer meshRenderer = this.charObject.GetComponent<MeshRenderer>();
+			if (meshRenderer != null)
 			{
-				component.sortingLayerName = "FGObjects";
-				component.sortingOrder = 1;
+				meshRenderer.sortingLayerName = "FGObjects";
+				meshRenderer.sortingOrder = 1;
 			}
 			this.RefreshTube();
 			this.charObject.transform.localPosition = new Vector3(-0.2f, 0.6f, 0f);
@@ -624,21 +615,21 @@ public class UICharTube : MonoBehaviour
 
 	public UnityEngine.Vector2 GetCharacterLocalPosition()
 	{
-		Vector2 vector = Vector2.zero;
-		Transform transform = base.transform.Find("CharPos");
-		if (transform)
+		Vector2 position = Vector2.zero;
+		Transform charPos = base.transform.Find("CharPos");
+		if (charPos)
 		{
-			vector = transform.localPosition;
+			position = charPos.localPosition;
 		}
 		for (int i = 0; i < this.m_offsetXCharacter.Length; i++)
 		{
 			if (this.m_offsetXCharacter[i].characterID == this.m_charid)
 			{
-				vector.x += this.m_offsetXCharacter[i].offsetX;
+				position.x += this.m_offsetXCharacter[i].offsetX;
 				break;
 			}
 		}
-		return vector;
+		return position;
 	}
 
 	public void RefreshLevel()
@@ -647,12 +638,10 @@ public class UICharTube : MonoBehaviour
 		{
 			return;
 		}
-		int num = 0;
 		CharacterManager.CharacterInfo characterInfo = Singleton<CharacterManager>.Instance().GetCharacterInfo(this.m_charid);
 		if (characterInfo != null)
 		{
-			num = characterInfo.RarityLevel;
-			this.starbackground.sprite = this.StarBG[num - 1];
+			this.starbackground.sprite = this.StarBG[characterInfo.RarityLevel - 1];
 			this.m_cooldownText.color = Color.white;
 			if (characterInfo.m_isUnlocked)
 			{
@@ -779,42 +768,42 @@ public class UICharTube : MonoBehaviour
 		{
 			return;
 		}
-		Vector3 a = new Vector3(0.2f, 0.2f, 0.2f);
-		Vector3 zero = Vector3.zero;
-		Vector3 a2 = default(Vector3);
+		Vector3 dim = new Vector3(0.2f, 0.2f, 0.2f);
+		Vector3 tint = Vector3.zero;
+		Vector3 target = default(Vector3);
 		if (this.m_char_tk2dSprite != null)
 		{
 			Color color = this.m_char_tk2dSprite.GetComponent<tk2dSprite>().color;
-			zero = new Vector3(color.r, color.g, color.b);
+			tint = new Vector3(color.r, color.g, color.b);
 		}
 		else if (this.m_charAnim)
 		{
-			zero = new Vector3(this.m_charAnim.skeleton.r, this.m_charAnim.skeleton.g, this.m_charAnim.skeleton.b);
+			tint = new Vector3(this.m_charAnim.skeleton.r, this.m_charAnim.skeleton.g, this.m_charAnim.skeleton.b);
 		}
 		if (this.IsStageTube)
 		{
 			if (this._animSkinUp)
 			{
-				a2 = Vector3.one * 1f;
-				zero = Vector3.MoveTowards(zero, a2, 0.04f);
+				target = Vector3.one;
+				tint = Vector3.MoveTowards(tint, target, 0.04f);
 				if (this.m_char_tk2dSprite != null)
 				{
-					this.m_char_tk2dSprite.GetComponent<tk2dSprite>().color = new Color(zero.x, zero.y, zero.z);
+					this.m_char_tk2dSprite.GetComponent<tk2dSprite>().color = new Color(tint.x, tint.y, tint.z);
 				}
-				if (zero == a2)
+				if (tint == target)
 				{
 					this._animSkinUp = false;
 				}
 			}
 			else
 			{
-				a2 = a;
-				zero = Vector3.MoveTowards(zero, a2, 0.04f);
+				target = dim;
+				tint = Vector3.MoveTowards(tint, target, 0.04f);
 				if (this.m_char_tk2dSprite != null)
 				{
-					this.m_char_tk2dSprite.GetComponent<tk2dSprite>().color = new Color(zero.x, zero.y, zero.z);
+					this.m_char_tk2dSprite.GetComponent<tk2dSprite>().color = new Color(tint.x, tint.y, tint.z);
 				}
-				if (zero == a2)
+				if (tint == target)
 				{
 					this._animSkinUp = true;
 				}
@@ -826,26 +815,26 @@ public class UICharTube : MonoBehaviour
                 m_vfxSparks.Play();
 			if (this._animSkinUp)
 			{
-				a2 = Vector3.one * 1f;
-				zero = Vector3.MoveTowards(zero, a2, 0.2f);
+				target = Vector3.one;
+				tint = Vector3.MoveTowards(tint, target, 0.2f);
 				if (this.m_char_tk2dSprite != null)
 				{
-					this.m_char_tk2dSprite.GetComponent<tk2dSprite>().color = new Color(zero.x, zero.y, zero.z);
+					this.m_char_tk2dSprite.GetComponent<tk2dSprite>().color = new Color(tint.x, tint.y, tint.z);
 				}
-				if (zero.Equals(Vector3.one))
+				if (tint.Equals(Vector3.one))
 				{
 					this._animSkinUp = false;
 				}
 			}
 			else
 			{
-				a2 = a;
-				zero = Vector3.MoveTowards(zero, a, 0.2f);
+				target = dim;
+				tint = Vector3.MoveTowards(tint, dim, 0.2f);
 				if (this.m_char_tk2dSprite != null)
 				{
-					this.m_char_tk2dSprite.GetComponent<tk2dSprite>().color = new Color(zero.x, zero.y, zero.z);
+					this.m_char_tk2dSprite.GetComponent<tk2dSprite>().color = new Color(tint.x, tint.y, tint.z);
 				}
-				if (zero.Equals(a))
+				if (tint.Equals(dim))
 				{
 					this._animSkinUp = true;
 					this.lockCharAnimCount++;
@@ -858,14 +847,14 @@ public class UICharTube : MonoBehaviour
 		}
 		if (this.charObject != null && this.m_charAnim != null)
 		{
-			this.m_charAnim.skeleton.r = zero.x;
-			this.m_charAnim.skeleton.g = zero.y;
-			this.m_charAnim.skeleton.b = zero.z;
+			this.m_charAnim.skeleton.r = tint.x;
+			this.m_charAnim.skeleton.g = tint.y;
+			this.m_charAnim.skeleton.b = tint.z;
 			if (this.m_backGlassSR.enabled)
 			{
-				Color color2 = this.m_backGlassSR.color;
-				color2.a = 0.5f + zero.x * 0.5f;
-				this.m_backGlassSR.color = color2;
+				Color color = this.m_backGlassSR.color;
+				color.a = 0.5f + tint.x * 0.5f;
+				this.m_backGlassSR.color = color;
 			}
 		}
 	}
