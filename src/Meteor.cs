@@ -58,8 +58,8 @@ public class Meteor : MonoBehaviour, Moving2DMessageListener
 	private void Start()
 	{
 		this.isMoving = false;
-		Moving2D componentInChildren = base.GetComponentInChildren<Moving2D>();
-		componentInChildren.SetSpeed(Vector2.zero);
+		Moving2D moving = base.GetComponentInChildren<Moving2D>();
+		moving.SetSpeed(Vector2.zero);
 		if (this.m_isFlashing)
 		{
 			base.GetComponent<Animator>().Play(0, 0, UnityEngine.Random.Range(0f, 1f));
@@ -71,29 +71,29 @@ public class Meteor : MonoBehaviour, Moving2DMessageListener
 		CharacterBase character = SingletonBehaviour<GameController>.Instance().GetCharacter();
 		if (!this.isMoving && character != null)
 		{
-			float num = Mathf.Abs(character.transform.position.x - base.transform.position.x);
+			float distanceX = Mathf.Abs(character.transform.position.x - base.transform.position.x);
 			if (this.needWarning)
 			{
 				if (this.isShowingWarning)
 				{
-					Vector3 vector = Camera.main.ScreenToWorldPoint(new Vector3((float)(Camera.main.pixelWidth - 20), (float)(Camera.main.pixelHeight / 2), 0f));
-					Vector3 position = new Vector3(vector.x, base.transform.position.y, 0f);
+					Vector3 rightEdge = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth - 20, Camera.main.pixelHeight / 2, 0f));
+					Vector3 position = new Vector3(rightEdge.x, base.transform.position.y, 0f);
 					this.m_warning.transform.position = position;
 				}
-				else if (num <= 22f)
+				else if (distanceX <= 22f)
 				{
 					this.isShowingWarning = true;
 					this.m_warning.SetActive(true);
 				}
 			}
-			if (num <= 14f)
+			if (distanceX <= 14f)
 			{
 				if (this.m_warning)
 				{
 					this.m_warning.SetActive(false);
 				}
-				Moving2D componentInChildren = base.GetComponentInChildren<Moving2D>();
-				componentInChildren.SetSpeed(new Vector3(this.m_moveSpeed, 0f));
+				Moving2D moving = base.GetComponentInChildren<Moving2D>();
+				moving.SetSpeed(new Vector3(this.m_moveSpeed, 0f));
 				this.isMoving = true;
 			}
 		}
@@ -110,30 +110,30 @@ public class Meteor : MonoBehaviour, Moving2DMessageListener
 
 	private void PlayVfx()
 	{
-		GameObject gameObject = TriggerToAddVFXR.CreateAndPlayVFX(this.m_killedVfx1, false, 0f);
-		if (gameObject)
+		GameObject vfx = TriggerToAddVFXR.CreateAndPlayVFX(this.m_killedVfx1, false, 0f);
+		if (vfx)
 		{
 			CharacterBase character = SingletonBehaviour<GameController>.Instance().GetCharacter();
 			if (character)
 			{
-				Rigidbody2D component = character.GetComponent<Rigidbody2D>();
-				if (component)
+				Rigidbody2D rigidbody = character.GetComponent<Rigidbody2D>();
+				if (rigidbody)
 				{
-					Vector2 velocity = component.velocity;
+					Vector2 velocity = rigidbody.velocity;
 					velocity.y = UnityEngine.Random.Range(-1f, 1f);
 					velocity.x = UnityEngine.Random.Range(2f, 4f);
-					component.velocity = velocity;
-					component.constraints = RigidbodyConstraints2D.None;
-					component.gravityScale = 0f;
-					Vector2 vector = new Vector2(UnityEngine.Random.Range(this.m_inertiaMin.x, this.m_inertiaMax.x), UnityEngine.Random.Range(this.m_inertiaMin.y, this.m_inertiaMax.y));
-					component.AddForceAtPosition(vector, component.position + Vector2.up, ForceMode2D.Force);
-					Spine.Unity.SkeletonAnimation component2 = character.GetComponent<Spine.Unity.SkeletonAnimation>();
-					if (component2)
+					rigidbody.velocity = velocity;
+					rigidbody.constraints = RigidbodyConstraints2D.None;
+					rigidbody.gravityScale = 0f;
+					Vector2 inertia = new Vector2(UnityEngine.Random.Range(this.m_inertiaMin.x, this.m_inertiaMax.x), UnityEngine.Random.Range(this.m_inertiaMin.y, this.m_inertiaMax.y));
+					rigidbody.AddForceAtPosition(inertia, rigidbody.position + Vector2.up, ForceMode2D.Force);
+					Spine.Unity.SkeletonAnimation skeleton = character.GetComponent<Spine.Unity.SkeletonAnimation>();
+					if (skeleton)
 					{
-						component2.timeScale = 0.5f;
+						skeleton.timeScale = 0.5f;
 					}
 				}
-				gameObject.transform.position = character.GetComponent<Renderer>().bounds.center;
+				vfx.transform.position = character.GetComponent<Renderer>().bounds.center;
 				Collider2D[] componentsInChildren = character.GetComponentsInChildren<Collider2D>();
 				foreach (Collider2D collider2D in componentsInChildren)
 				{
@@ -141,7 +141,7 @@ public class Meteor : MonoBehaviour, Moving2DMessageListener
 					collider2D.enabled = false;
 				}
 			}
-			SingletonBehaviour<AudioManager>.Instance().Play(this.m_soundDisintegrate, gameObject.transform);
+			SingletonBehaviour<AudioManager>.Instance().Play(this.m_soundDisintegrate, vfx.transform);
 		}
 	}
 
@@ -151,12 +151,12 @@ public class Meteor : MonoBehaviour, Moving2DMessageListener
 		{
 			return;
 		}
-		Moving2D component = sender.GetComponent<Moving2D>();
-		if (component == null)
+		Moving2D moving = sender.GetComponent<Moving2D>();
+		if (moving == null)
 		{
 			return;
 		}
-		if (component.Speed.x > 0f)
+		if (moving.Speed.x > 0f)
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
 		}
