@@ -21,13 +21,13 @@ public class SkillDreamland : SkillBase
 
 	private void Init()
 	{
-		GameObject gameObject = Camera.main.gameObject;
-		GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this.m_dreamland);
-		if (gameObject && gameObject2)
+		GameObject mainCamera = Camera.main.gameObject;
+		GameObject clouds = UnityEngine.Object.Instantiate<GameObject>(this.m_dreamland);
+		if (mainCamera && clouds)
 		{
-			gameObject2.transform.SetParent(gameObject.transform);
-			gameObject2.transform.localPosition = this.m_offset;
-			gameObject2.transform.localScale = Vector3.one;
+			clouds.transform.SetParent(mainCamera.transform);
+			clouds.transform.localPosition = this.m_offset;
+			clouds.transform.localScale = Vector3.one;
 		}
 		GameObject global = Singleton<GameManager>.Instance().GetGlobal();
 		if (global)
@@ -40,10 +40,10 @@ public class SkillDreamland : SkillBase
 	private void OnDestroy()
 	{
 		Camera main = Camera.main;
-		Transform transform = (main != null) ? main.transform.Find("CameraEffectsClouds(Clone)") : null;
-		if (this.m_started && transform != null)
+		Transform clouds = (main != null) ? main.transform.Find("CameraEffectsClouds(Clone)") : null;
+		if (this.m_started && clouds != null)
 		{
-			UnityEngine.Object.Destroy(transform.gameObject);
+			UnityEngine.Object.Destroy(clouds.gameObject);
 		}
 		GameObject global = Singleton<GameManager>.Instance().GetGlobal();
 		if (this.m_started && global)
