@@ -146,15 +146,15 @@ public class NoticeQiXi : MonoBehaviour
 			yield return new WaitForSeconds(0.1f);
 		}
 		this.progressIcon.transform.localPosition = new Vector3(targetPos, this.progressIcon.transform.localPosition.y, this.progressIcon.transform.localPosition.z);
-		foreach (GameObject current2 in this.progressItem)
+		foreach (GameObject item in this.progressItem)
 		{
-			if (current2.transform.localPosition.x <= this.progressIcon.transform.localPosition.x + 5f)
+			if (item.transform.localPosition.x <= this.progressIcon.transform.localPosition.x + 5f)
 			{
-				current2.SetActive(true);
+				item.SetActive(true);
 			}
 			else
 			{
-				current2.SetActive(false);
+				item.SetActive(false);
 			}
 		}
 		this.progressText.text = gift + string.Empty;

@@ -74,14 +74,14 @@ public class Present : MonoBehaviour {
                     
 
                 // present
-                GameObject vfx2 = (GameObject)Instantiate(m_vfxPrefab);
-                if (vfx2 != null)
+                GameObject vfx = Instantiate(m_vfxPrefab);
+                if (vfx != null)
                 {
-                    ParticleSystem ps = vfx2.GetComponent<ParticleSystem>();
+                    ParticleSystem ps = vfx.GetComponent<ParticleSystem>();
                     ps.Play();
-                    vfx2.transform.position = gameObject.transform.position;
+                    vfx.transform.position = gameObject.transform.position;
 
-                    Destroy(vfx2, 0.8f);
+                    Destroy(vfx, 0.8f);
                 }
             }
             else
