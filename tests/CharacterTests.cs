@@ -193,6 +193,12 @@ public class CharacterTests
         character.StopSwimDive();
         FrameLoop.Run(0.5f);
         Assert.True(character.CRigidbody.velocity.y > 0f);
+
+        // out of the tank in a dive the character lands and runs, no longer with the swim clip
+        character.SwimDive();
+        FrameLoop.Step();
+        character.GetOutOfTank();
+        Assert.Equal(CharacterBase.JUMP_DOWN_ANIMATION, character.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName);
     }
 
     [Fact]
@@ -598,21 +604,5 @@ public class CharacterTests
             }
         }
         Assert.Equal(2, groups);
-    }
-
-    // out of the tank in a dive the character lands and runs, no longer with the swim clip
-    [Fact]
-    public void LeavingTheTankInADiveDropsTheSwimClip()
-    {
-        Start();
-        CharacterBase character = BuildCharacter();
-        FrameLoop.Step();
-        character.SetState(CharacterBase.eCharacterState.STATE_RUNNING);
-        character.DropInWater(0f);
-        character.SwimDive();
-        FrameLoop.Step();
-
-        character.GetOutOfTank();
-        Assert.Equal(CharacterBase.JUMP_DOWN_ANIMATION, character.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName);
     }
 }
