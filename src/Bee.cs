@@ -132,7 +132,7 @@ public class Bee : MonoBehaviour
     {
         if(m_isQueen)
         {
-            m_isQueen.FriendEffect();
+            m_isQueen.UnfriendEffect();
             return;
         }
 

@@ -415,8 +415,6 @@ public class GameController : SingletonBehaviour<GameController> {
 
 			SetCharacterHeadToPosition(m_character, GetTailRoom().transform.position);
 		} else if (m_currentGameState == eGameState.REVIVE_FOR_SKILL) {
-			Global.CreateRoomCount -= 2;
-
 			Vector3 charPos = GetActiveRoom().transform.position;
 			if (Vector3.Distance(m_character.transform.position, charPos) > 0.01f) {
 				m_character.transform.position = Vector3.MoveTowards(m_character.transform.position, charPos, 20f * Time.deltaTime);
@@ -427,6 +425,7 @@ public class GameController : SingletonBehaviour<GameController> {
 				m_currentGameState = eGameState.PLAYING;
 
 				// 复活角色
+				Global.CreateRoomCount -= 2;
 				m_enteredRoomCount--;
 				SingletonBehaviour<RoomLoader>.Instance().ReloadActiveRoom();
 
@@ -531,14 +530,15 @@ public class GameController : SingletonBehaviour<GameController> {
 					}
 				}
 			} else {
-				if (!(_slowmodelayTimer > 0)) {
+				if (_slowmodelayTimer == 0) {
 
-					// _slowmodelayTimer already reach zero
+					// no delay: slow down once, the delay timer then marked as passed
 					if (_deathEffectParams.slowmoLength > 0 && _deathEffectParams.slowmoRatio > 0) {
 						Time.timeScale *= _deathEffectParams.slowmoRatio;
 						_slowmolengthTimer = _deathEffectParams.slowmoLength;
 						Debug.Log("GameController, Update-2, Set Time Scale: " + Time.timeScale);
 					}
+					_slowmodelayTimer = -1f;
 				}
 			}
 

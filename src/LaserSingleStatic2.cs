@@ -23,8 +23,8 @@ public class LaserSingleStatic2 : MonoBehaviour
         public int m_count;
 
         /// <summary>
-        /// Indexed by laser number. An empty string skips the active-state setup entirely, so Init
-        /// is never called on any laser.
+        /// Indexed by laser number. A laser past the string's end (every laser, for an empty string)
+        /// skips the active-state setup, so Init is never called on it.
         /// </summary>
         public string m_activeOnStart;
     }
@@ -120,7 +120,7 @@ public class LaserSingleStatic2 : MonoBehaviour
                 // Example for "yny": laser 0 gets sound and records 'y', laser 1 differs and gets
                 // the second source, and laser 2 gets none. Init then receives true, false and
                 // true.
-                if (activeOnStartString != string.Empty)
+                if (i < activeOnStartString.Length)
                 {
                     isActiveOnStart = !(activeOnStartString[i] == 'n' || activeOnStartString[i] == 'N');
                     TriggerToToggleActive triggerToToggleActive = go.GetComponent<TriggerToToggleActive>();

@@ -260,18 +260,17 @@ public class SkillRepelGhost : SkillCombo
 				m_emotionIcon.m_fadeInOut.GetComponent<SpriteRenderer>().color = Color.red;
 				m_emotionIcon.m_fadeInOut.ResetRenderColor();
 				
-				Time.timeScale *= m_slowTimeRatio;
-				
 				AudioSource audio = GetComponent<AudioSource>();
 				audio.PlayOneShot( m_inactiveSound );
 
 				if(isSlowingTimeForSkillUse == false)
 				{
+					Time.timeScale *= m_slowTimeRatio;
 					Invoke( "ResetTimeScaleOnly", 0.3f );
-					
-					Invoke( "EndActive", 0.5f );
 					isSlowingTimeForSkillUse = true;
 				}
+
+				Invoke( "EndActive", 0.5f );
 			}
 			else
 			{

@@ -248,9 +248,9 @@ public class SkillRepelSlime : SkillCombo
                 {
                     Time.timeScale *= m_slowTimeRatio;
                     Invoke("ResetTimeScaleOnly", 0.3f);
-                    Invoke("EndActive", 0.5f);
                     isSlowingTimeForSkillUse = true;
                 }
+                Invoke("EndActive", 0.5f);
             }
             else
             {

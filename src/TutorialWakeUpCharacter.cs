@@ -175,6 +175,7 @@ public class TutorialWakeUpCharacter : MonoBehaviour {
 		
 		if(tutorialManager.IsTutorialFinished(TutorialManager.eEventSequence.TEACH_WAKEUP_CHARACTER)) {
 			// 예외처리
+			Destroy(this); // taught at the click: the cooldown's end takes the speech bubble down
 			return;
 		}
 		
@@ -185,7 +186,10 @@ public class TutorialWakeUpCharacter : MonoBehaviour {
 			End();
 		}
 		
-		Destroy(this);
+		// the speech bubble stays until the cooldown ends
+		if(m_speechBubble == null) {
+			Destroy(this);
+		}
 	}
 	#endregion
 }

@@ -340,6 +340,10 @@ public class UICharacters : MonoBehaviour
 
         if (character.m_coldDownRemainingTime > 0)
         {
+            if (!cM.FreeRegen && Helper.GetCoin() < m_reviveCost)
+            {
+                return;
+            }
             character.ClearColdDown();
             var playerEvent = new PlayerEventParam();
             playerEvent.pe = RoDPlayerEvent.PE_REVIVECHARACTER;

@@ -243,13 +243,13 @@ public class CharacterTests
         Assert.Equal(-gravity, character.CRigidbody.gravityScale, 3);
     }
 
-    // the scene's death effect settings for a cause: a slow motion after a short delay
-    static void SlowMotionOnDeath(CharacterBase.eCharacterDeathCause cause)
+    // the scene's death effect settings for a cause: a slow motion after a short delay, or none
+    static void SlowMotionOnDeath(CharacterBase.eCharacterDeathCause cause, float delay = 0.1f)
     {
         cfgDeathEffects.sDeathEffectParams effect = new cfgDeathEffects.sDeathEffectParams();
         effect.death = cause;
         effect.slowmo = true;
-        effect.slowmoDelay = 0.1f;
+        effect.slowmoDelay = delay;
         effect.slowmoRatio = 0.5f;
         effect.slowmoLength = 1f;
         Singleton<GameManager>.Instance().GetConfigsCenter().GetComponent<cfgDeathEffects>().DeathEffectParams = new[] { effect };
@@ -278,6 +278,22 @@ public class CharacterTests
         Assert.True(PlayerPrefsX.GetFloat("CharacterIndex_101_ColdDowmRemaining", 0f) > 0f);
         Assert.Equal(101, CharacterManager.LastSelectedCharIndex);
         Assert.False(manager.GetRandomAvailableCharacter().IsColdDown());
+    }
+
+    // with no delay the slow motion starts at once, once, and ends after its length
+    [Fact]
+    public void DeathEffectWithoutDelaySlowsDownOnce()
+    {
+        Start();
+        CharacterBase character = BuildCharacter(101);
+        GameController gc = Play(TestWorld.Room<LaserRoom>(16), character);
+        SlowMotionOnDeath(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_SPIKE, 0f);
+
+        Touch(BuildKiller(), character);
+        FrameLoop.Run(0.3f);
+        Assert.Equal(0.5f, Time.timeScale, 3);
+        FrameLoop.Run(3f);
+        Assert.Equal(GameController.eGameState.GAMEOVER, gc.GetGameState());
     }
 
     // the heart a player picks up in a room: it rides over the character's head
@@ -415,6 +431,23 @@ public class CharacterTests
         TestWorld.Meet(coin.gameObject, character);
         Assert.Equal(1, Helper.GetCoinInGame());
         Assert.False(character.IsDead());
+    }
+
+    // a bee met turns the room's bees friendly, the queen with them, and when the skill ends the
+    // queen is a foe again
+    [Fact]
+    public void BefriendBeeSkillBefriendsTheQueenUntilItEnds()
+    {
+        Start();
+        CharacterBase keeper = BuildCharacter(121);
+        BeeHiveRoom room = TestWorld.Room<BeeHiveRoom>(3);
+        Play(room, keeper);
+        BeeQueen queen = room.GetComponentsInChildren<BeeQueen>(true)[0];
+
+        Touch(BuildKiller(CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE, room.transform), keeper);
+        Assert.True(TestWorld.GetField<bool>(queen, "m_isFriend"));
+        FrameLoop.Run(5f);
+        Assert.False(TestWorld.GetField<bool>(queen, "m_isFriend"));
     }
 
     [Fact]

@@ -191,7 +191,7 @@ public class StartTests
     }
 
     // Out of the room gallery: the room selection's back brings the camera to the main room, where
-    // the wake-up lesson follows for the resting minion.
+    // the wake-up lesson follows for the resting minion, its speech bubble kept until the minion wakes.
     [Fact]
     public void TheRoomSelectionsBackLeadsFromTheGalleryToTheWakeUpLesson()
     {
@@ -214,6 +214,14 @@ public class StartTests
         Assert.Equal(0f, Program.Touch("UIScientistBottomMessageBlackBG"));
         FrameLoop.Run(0.2f);
         Assert.True(TutorialManager.IsTeachWakeUpCharacter);
+        Assert.NotNull(Object.FindObjectOfType<UISpeechBubble>());
+
+        // the speech bubble stays until the minion is woken
+        Helper.AddCoin(1000);
+        Assert.Equal(0f, Program.Touch("360 800"));
+        FrameLoop.Run(1f);
+        Assert.False(characters.GetCharacterInfo(TutorialChecker.CHAR_ID_MONKEY).m_coldDownRemainingTime > 0);
+        Assert.Null(Object.FindObjectOfType<UISpeechBubble>());
     }
 
     // The random-character lesson's use, taken after a run: the main screen is kept through the run

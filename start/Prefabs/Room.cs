@@ -499,6 +499,8 @@ public static class RoomPrefabs
         Coins(go, 11f, 3f);
         BeeQueen queen = Killer<Killer>(settings.gameObject, "BeeQueen", 0f, 1f, 1f, 1f, CharacterBase.eCharacterDeathCause.DEATH_CAUSE_BEE).gameObject.AddComponent<BeeQueen>();
         Children(queen, "m_artLeft", "m_artRight", "m_warning");
+        // a bee too, which hands the befriend skill's effects on to the queen
+        queen.gameObject.AddComponent<Bee>();
         Named<UpdateFaceDirection>(settings.gameObject, "FaceDirection");
         DeathEffectBee burst = Named<DeathEffectBee>(go, "DeathEffectBee", 18f, 0.5f);
         Prefab.Set(burst, "m_vfxPrefab", Vfx("BeeBurst"));
